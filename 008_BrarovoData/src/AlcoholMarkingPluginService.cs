@@ -29,7 +29,7 @@ using Brarovo.Framework.Common.Streams;namespace Brarovo.Data.V3
 
         public void GetNomenclature(AsyncErrorHandler errorHandler, Action<System.Collections.Generic.List<AlcoholMarkingPluginNomenclatureItemDto>> resultHandler)
         {
-            getNomenclatureCaller.CallAsync<System.Collections.Generic.List<AlcoholMarkingPluginNomenclatureItemDto>>(new object[0], resultHandler, errorHandler, (IDeserializationContext)null);
+            getNomenclatureCaller.CallAsync<System.Collections.Generic.List<AlcoholMarkingPluginNomenclatureItemDto>>(new object[0], resultHandler, errorHandler, null);
         }
 
         /// <summary>

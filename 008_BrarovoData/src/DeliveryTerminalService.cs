@@ -72,7 +72,7 @@ using Brarovo.Framework.Common.Streams;namespace Brarovo.Data.V3
         /// </summary>
         public void GetAllDeliveryTerminals(int revision, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.ICollection<DeliveryTerminal>> resultHandler)
         {
-            getAllDeliveryTerminalsCaller.CallAsync<System.Collections.Generic.ICollection<DeliveryTerminal>>(new object[] { revision }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getAllDeliveryTerminalsCaller.CallAsync<System.Collections.Generic.ICollection<DeliveryTerminal>>(new object[] { revision }, resultHandler, errorHandler, null);
         }
 
         /// <summary>
@@ -81,17 +81,17 @@ using Brarovo.Framework.Common.Streams;namespace Brarovo.Data.V3
         /// </summary>
         public void SaveDeliveryTerminal(ByValue<DeliveryTerminal> terminal, AsyncErrorHandler errorHandler, Action resultHandler)
         {
-            saveDeliveryTerminalCaller.CallAsync(new object[] { terminal }, resultHandler, errorHandler, (IDeserializationContext)null);
+            saveDeliveryTerminalCaller.CallAsync(new object[] { terminal }, resultHandler, errorHandler, null);
         }
 
         public void SetDeliveryTerminalDeleted(Nullable<Guid> deliveryTerminalId, bool deleted, AsyncErrorHandler errorHandler, Action resultHandler)
         {
-            setDeliveryTerminalDeletedCaller.CallAsync(new object[] { deliveryTerminalId, deleted }, resultHandler, errorHandler, (IDeserializationContext)null);
+            setDeliveryTerminalDeletedCaller.CallAsync(new object[] { deliveryTerminalId, deleted }, resultHandler, errorHandler, null);
         }
 
         public void SetDeliveryTerminalRegistered(Nullable<Guid> deliveryTerminalId, bool registered, AsyncErrorHandler errorHandler, Action resultHandler)
         {
-            setDeliveryTerminalRegisteredCaller.CallAsync(new object[] { deliveryTerminalId, registered }, resultHandler, errorHandler, (IDeserializationContext)null);
+            setDeliveryTerminalRegisteredCaller.CallAsync(new object[] { deliveryTerminalId, registered }, resultHandler, errorHandler, null);
         }
 
         /// <summary>

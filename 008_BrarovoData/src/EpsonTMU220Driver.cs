@@ -205,7 +205,7 @@ namespace Brarovo.Data
             {
                 // The image is scaled to the printable width of the page settings, with no height
                 // limit given.
-                context.Cache.Set(ImageHelper.CreateImageFromElement(imageElement, (PageSettings.PrintableWidthOrDefault, (int?)null), true));
+                context.Cache.Set(ImageHelper.CreateImageFromElement(imageElement, (PageSettings.PrintableWidthOrDefault, null), true));
             }
 
             var image = context.Cache.Image;

@@ -173,7 +173,7 @@ namespace Brarovo.Data {
 
             // Without an image helper the barcode size can't be computed, so the element is
             // dropped entirely.
-            if((object)ImageHelper == null) return ElementMetrics.Empty;
+            if(ImageHelper == null) return ElementMetrics.Empty;
 
             // The size is computed once and reused through the cache on the print pass.
             if(!context.Cache.IsSet)

@@ -144,7 +144,7 @@ namespace Brarovo.Data {
         protected override ElementMetrics ProcessBarcode(IPrintingLayoutContext context
             , BarcodeElement barcodeElement, bool calculateOnly) {
 
-            if((object)ImageHelper == null) return ElementMetrics.Empty;
+            if(ImageHelper == null) return ElementMetrics.Empty;
 
             if(!context.Cache.IsSet)
                 context.Cache.Set(ImageHelper.CalcEan13BarcodeSize(barcodeElement, 2));

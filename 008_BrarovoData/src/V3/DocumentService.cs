@@ -483,7 +483,7 @@ namespace Brarovo.Data.V3
         /// </summary>
         public void DeleteIncomingDocument(System.Nullable<System.Guid> documentId, DocumentType docType, AsyncErrorHandler errorHandler, Action<System.Nullable<bool>> resultHandler)
         {
-            deleteIncomingDocumentCaller.CallAsync<System.Nullable<bool>>(new object[] { documentId, docType }, resultHandler, errorHandler, (IDeserializationContext)null);
+            deleteIncomingDocumentCaller.CallAsync<System.Nullable<bool>>(new object[] { documentId, docType }, resultHandler, errorHandler, null);
         }
 
         /// <summary>
@@ -492,209 +492,209 @@ namespace Brarovo.Data.V3
         /// </summary>
         public void DuplicateAndProcessNontypedDocumentsByIds(System.Collections.Generic.ICollection<System.Guid> oldDocuments, System.Collections.Generic.Dictionary<Store, Store> storesMapping, AsyncErrorHandler errorHandler, Action resultHandler)
         {
-            duplicateAndProcessNontypedDocumentsByIdsCaller.CallAsync(new object[] { oldDocuments, storesMapping }, resultHandler, errorHandler, (IDeserializationContext)null);
+            duplicateAndProcessNontypedDocumentsByIdsCaller.CallAsync(new object[] { oldDocuments, storesMapping }, resultHandler, errorHandler, null);
         }
 
         public void DuplicateDocument(DocumentType type, System.Nullable<System.Guid> documentId, AsyncErrorHandler errorHandler, Action<AbstractDocument> resultHandler)
         {
-            duplicateDocumentCaller.CallAsync<AbstractDocument>(new object[] { type, documentId }, resultHandler, errorHandler, (IDeserializationContext)null);
+            duplicateDocumentCaller.CallAsync<AbstractDocument>(new object[] { type, documentId }, resultHandler, errorHandler, null);
         }
 
         public void ExistUnprocessedSalesDocuments(System.Nullable<System.DateTime> dateFrom, System.Nullable<System.DateTime> dateTo, System.Collections.Generic.HashSet<Store> stores, AsyncErrorHandler errorHandler, Action<bool> resultHandler)
         {
-            existUnprocessedSalesDocumentsCaller.CallAsync<bool>(new object[] { dateFrom, dateTo, stores }, resultHandler, errorHandler, (IDeserializationContext)null);
+            existUnprocessedSalesDocumentsCaller.CallAsync<bool>(new object[] { dateFrom, dateTo, stores }, resultHandler, errorHandler, null);
         }
 
         public void GenerateDocumentsForSessions(System.Collections.Generic.ICollection<System.Guid> sessionIds, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.ICollection<PartiallyProcessableDocument>> resultHandler)
         {
-            generateDocumentsForSessionsCaller.CallAsync<System.Collections.Generic.ICollection<PartiallyProcessableDocument>>(new object[] { sessionIds }, resultHandler, errorHandler, (IDeserializationContext)null);
+            generateDocumentsForSessionsCaller.CallAsync<System.Collections.Generic.ICollection<PartiallyProcessableDocument>>(new object[] { sessionIds }, resultHandler, errorHandler, null);
         }
 
         public void GetAbstractDocument(System.Nullable<System.Guid> id, AsyncErrorHandler errorHandler, Action<AbstractDocument> resultHandler)
         {
-            getAbstractDocumentCaller.CallAsync<AbstractDocument>(new object[] { id }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getAbstractDocumentCaller.CallAsync<AbstractDocument>(new object[] { id }, resultHandler, errorHandler, null);
         }
 
         public void GetAbstractDocuments(System.Collections.Generic.ICollection<System.Guid> documentIds, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.ICollection<AbstractDocument>> resultHandler)
         {
-            getAbstractDocumentsCaller.CallAsync<System.Collections.Generic.ICollection<AbstractDocument>>(new object[] { documentIds }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getAbstractDocumentsCaller.CallAsync<System.Collections.Generic.ICollection<AbstractDocument>>(new object[] { documentIds }, resultHandler, errorHandler, null);
         }
 
         public void GetDeliveryAddresses(System.Collections.Generic.ICollection<System.Guid> outgoingInvoices, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.Dictionary<System.Guid, string>> resultHandler)
         {
-            getDeliveryAddressesCaller.CallAsync<System.Collections.Generic.Dictionary<System.Guid, string>>(new object[] { outgoingInvoices }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDeliveryAddressesCaller.CallAsync<System.Collections.Generic.Dictionary<System.Guid, string>>(new object[] { outgoingInvoices }, resultHandler, errorHandler, null);
         }
 
         public void GetDocument(DocumentType docType, System.Nullable<System.Guid> id, AsyncErrorHandler errorHandler, Action<AbstractDocument> resultHandler)
         {
-            getDocumentCaller.CallAsync<AbstractDocument>(new object[] { docType, id }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDocumentCaller.CallAsync<AbstractDocument>(new object[] { docType, id }, resultHandler, errorHandler, null);
         }
 
         public void GetDocumentItemsCosts(System.Nullable<System.Guid> documentId, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.Dictionary<System.Guid, decimal>> resultHandler)
         {
-            getDocumentItemsCostsCaller.CallAsync<System.Collections.Generic.Dictionary<System.Guid, decimal>>(new object[] { documentId }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDocumentItemsCostsCaller.CallAsync<System.Collections.Generic.Dictionary<System.Guid, decimal>>(new object[] { documentId }, resultHandler, errorHandler, null);
         }
 
         public void GetDocumentItemsPricing(System.Nullable<System.Guid> documentId, PricingParameters pricingParameters, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.Dictionary<System.Guid, PricingInfo>> resultHandler)
         {
-            getDocumentItemsPricingCaller.CallAsync<System.Collections.Generic.Dictionary<System.Guid, PricingInfo>>(new object[] { documentId, pricingParameters }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDocumentItemsPricingCaller.CallAsync<System.Collections.Generic.Dictionary<System.Guid, PricingInfo>>(new object[] { documentId, pricingParameters }, resultHandler, errorHandler, null);
         }
 
         public void GetDocumentTransactions(System.Nullable<System.Guid> documentId, System.Collections.Generic.HashSet<System.Guid> documentItemIds, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.List<StoreTransactionInfo>> resultHandler)
         {
-            getDocumentTransactionsCaller.CallAsync<System.Collections.Generic.List<StoreTransactionInfo>>(new object[] { documentId, documentItemIds }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDocumentTransactionsCaller.CallAsync<System.Collections.Generic.List<StoreTransactionInfo>>(new object[] { documentId, documentItemIds }, resultHandler, errorHandler, null);
         }
 
         public void GetDocuments(DocumentType docType, System.Collections.Generic.List<System.Guid> ids, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.List<AbstractDocument>> resultHandler)
         {
-            getDocumentsCaller.CallAsync<System.Collections.Generic.List<AbstractDocument>>(new object[] { docType, ids }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDocumentsCaller.CallAsync<System.Collections.Generic.List<AbstractDocument>>(new object[] { docType, ids }, resultHandler, errorHandler, null);
         }
 
         public void GetDocumentsByIds(System.Collections.Generic.ICollection<System.Guid> oldDocuments, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.ICollection<AbstractStoreDocument>> resultHandler)
         {
-            getDocumentsByIdsCaller.CallAsync<System.Collections.Generic.ICollection<AbstractStoreDocument>>(new object[] { oldDocuments }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDocumentsByIdsCaller.CallAsync<System.Collections.Generic.ICollection<AbstractStoreDocument>>(new object[] { oldDocuments }, resultHandler, errorHandler, null);
         }
 
         public void GetDocumentsByTypeList(System.Collections.Generic.List<DocumentType> docTypes, System.Collections.Generic.List<System.Guid> ids, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.List<AbstractDocument>> resultHandler)
         {
-            getDocumentsByTypeListCaller.CallAsync<System.Collections.Generic.List<AbstractDocument>>(new object[] { docTypes, ids }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDocumentsByTypeListCaller.CallAsync<System.Collections.Generic.List<AbstractDocument>>(new object[] { docTypes, ids }, resultHandler, errorHandler, null);
         }
 
         public void GetDocumentsByTypes(System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<System.Guid>> typeIds, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<AbstractDocument>>> resultHandler)
         {
-            getDocumentsByTypesCaller.CallAsync<System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<AbstractDocument>>>(new object[] { typeIds }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDocumentsByTypesCaller.CallAsync<System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<AbstractDocument>>>(new object[] { typeIds }, resultHandler, errorHandler, null);
         }
 
         public void GetDocumentsItemsCosts(System.Collections.Generic.List<System.Guid> documentsIds, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.Dictionary<System.Guid, decimal>> resultHandler)
         {
-            getDocumentsItemsCostsCaller.CallAsync<System.Collections.Generic.Dictionary<System.Guid, decimal>>(new object[] { documentsIds }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDocumentsItemsCostsCaller.CallAsync<System.Collections.Generic.Dictionary<System.Guid, decimal>>(new object[] { documentsIds }, resultHandler, errorHandler, null);
         }
 
         public void GetDocumentsStoresByIds(System.Collections.Generic.ICollection<System.Guid> documents, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.ICollection<Store>> resultHandler)
         {
-            getDocumentsStoresByIdsCaller.CallAsync<System.Collections.Generic.ICollection<Store>>(new object[] { documents }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDocumentsStoresByIdsCaller.CallAsync<System.Collections.Generic.ICollection<Store>>(new object[] { documents }, resultHandler, errorHandler, null);
         }
 
         public void GetDocumentsTransactions(System.Collections.Generic.ICollection<System.Guid> documentIds, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<StoreTransactionInfo>>> resultHandler)
         {
-            getDocumentsTransactionsCaller.CallAsync<System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<StoreTransactionInfo>>>(new object[] { documentIds }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDocumentsTransactionsCaller.CallAsync<System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<StoreTransactionInfo>>>(new object[] { documentIds }, resultHandler, errorHandler, null);
         }
 
         public void GetDocumentsTransactionsWithoutTotalAmountsBefore(System.Collections.Generic.ICollection<System.Guid> documentIds, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<StoreTransactionInfo>>> resultHandler)
         {
-            getDocumentsTransactionsWithoutTotalAmountsBeforeCaller.CallAsync<System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<StoreTransactionInfo>>>(new object[] { documentIds }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getDocumentsTransactionsWithoutTotalAmountsBeforeCaller.CallAsync<System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<StoreTransactionInfo>>>(new object[] { documentIds }, resultHandler, errorHandler, null);
         }
 
         public void GetIncomingDocumentsRecords(System.Nullable<System.DateTime> dateFrom, System.Nullable<System.DateTime> dateTo, DocumentType docType, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.List<AbstractDocumentListRecord>> resultHandler)
         {
-            getIncomingDocumentsRecordsCaller.CallAsync<System.Collections.Generic.List<AbstractDocumentListRecord>>(new object[] { dateFrom, dateTo, docType }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getIncomingDocumentsRecordsCaller.CallAsync<System.Collections.Generic.List<AbstractDocumentListRecord>>(new object[] { dateFrom, dateTo, docType }, resultHandler, errorHandler, null);
         }
 
         public void GetIncomingDocumentsRecordsByDepartments(System.Nullable<System.DateTime> dateFrom, System.Nullable<System.DateTime> dateTo, DocumentType docType, System.Collections.Generic.HashSet<DepartmentEntity> departmentsSet, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.List<AbstractDocumentListRecord>> resultHandler)
         {
-            getIncomingDocumentsRecordsByDepartmentsCaller.CallAsync<System.Collections.Generic.List<AbstractDocumentListRecord>>(new object[] { dateFrom, dateTo, docType, departmentsSet }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getIncomingDocumentsRecordsByDepartmentsCaller.CallAsync<System.Collections.Generic.List<AbstractDocumentListRecord>>(new object[] { dateFrom, dateTo, docType, departmentsSet }, resultHandler, errorHandler, null);
         }
 
         public void GetIncomingDocumentsRecordsByIds(DocumentType docType, System.Collections.Generic.List<System.Guid> ids, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.List<AbstractDocumentListRecord>> resultHandler)
         {
-            getIncomingDocumentsRecordsByIdsCaller.CallAsync<System.Collections.Generic.List<AbstractDocumentListRecord>>(new object[] { docType, ids }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getIncomingDocumentsRecordsByIdsCaller.CallAsync<System.Collections.Generic.List<AbstractDocumentListRecord>>(new object[] { docType, ids }, resultHandler, errorHandler, null);
         }
 
         public void GetIncomingDocumentsRecordsByParams(System.Nullable<System.DateTime> dateFrom, System.Nullable<System.DateTime> dateTo, System.Collections.Generic.HashSet<DocumentType> docType, System.Collections.Generic.HashSet<DepartmentEntity> departments, System.Collections.Generic.HashSet<DocumentStatus> statuses, bool withAlcoholClassOnly, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<AbstractDocumentListRecord>>> resultHandler)
         {
-            getIncomingDocumentsRecordsByParamsCaller.CallAsync<System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<AbstractDocumentListRecord>>>(new object[] { dateFrom, dateTo, docType, departments, statuses, withAlcoholClassOnly }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getIncomingDocumentsRecordsByParamsCaller.CallAsync<System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<AbstractDocumentListRecord>>>(new object[] { dateFrom, dateTo, docType, departments, statuses, withAlcoholClassOnly }, resultHandler, errorHandler, null);
         }
 
         public void GetInvoiceDocumentSimpleRecords(System.Nullable<System.DateTime> dateFrom, System.Nullable<System.DateTime> dateTo, DocumentType documentType, System.Collections.Generic.ICollection<DocumentStatus> statuses, System.Collections.Generic.HashSet<DepartmentEntity> departments, bool onlyWithSupplier, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.List<InvoiceDocumentSimpleListRecord>> resultHandler)
         {
-            getInvoiceDocumentSimpleRecordsCaller.CallAsync<System.Collections.Generic.List<InvoiceDocumentSimpleListRecord>>(new object[] { dateFrom, dateTo, documentType, statuses, departments, onlyWithSupplier }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getInvoiceDocumentSimpleRecordsCaller.CallAsync<System.Collections.Generic.List<InvoiceDocumentSimpleListRecord>>(new object[] { dateFrom, dateTo, documentType, statuses, departments, onlyWithSupplier }, resultHandler, errorHandler, null);
         }
 
         public void GetLinkedOutgoingInvoiceIdByIncoming(System.Nullable<System.Guid> incomingInvoiceId, AsyncErrorHandler errorHandler, Action<System.Nullable<System.Guid>> resultHandler)
         {
-            getLinkedOutgoingInvoiceIdByIncomingCaller.CallAsync<System.Nullable<System.Guid>>(new object[] { incomingInvoiceId }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getLinkedOutgoingInvoiceIdByIncomingCaller.CallAsync<System.Nullable<System.Guid>>(new object[] { incomingInvoiceId }, resultHandler, errorHandler, null);
         }
 
         public void GetNewDocumentNumber(AbstractDocument document, AsyncErrorHandler errorHandler, Action<string> resultHandler)
         {
-            getNewDocumentNumberCaller.CallAsync<string>(new object[] { document }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getNewDocumentNumberCaller.CallAsync<string>(new object[] { document }, resultHandler, errorHandler, null);
         }
 
         public void GetNextDocumentNumber(DocumentType documentType, AsyncErrorHandler errorHandler, Action<string> resultHandler)
         {
-            getNextDocumentNumberCaller.CallAsync<string>(new object[] { documentType }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getNextDocumentNumberCaller.CallAsync<string>(new object[] { documentType }, resultHandler, errorHandler, null);
         }
 
         public void GetNextDocumentNumbers(DocumentType documentType, int documentCount, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.List<string>> resultHandler)
         {
-            getNextDocumentNumbersCaller.CallAsync<System.Collections.Generic.List<string>>(new object[] { documentType, documentCount }, resultHandler, errorHandler, (IDeserializationContext)null);
+            getNextDocumentNumbersCaller.CallAsync<System.Collections.Generic.List<string>>(new object[] { documentType, documentCount }, resultHandler, errorHandler, null);
         }
 
         public void GetNumberingAutoIncrementValues(AsyncErrorHandler errorHandler, Action<System.Collections.Generic.ICollection<DocumentNumberingAutoincrementValues>> resultHandler)
         {
             // An empty argument array, matching the caller's empty declaration.
-            getNumberingAutoIncrementValuesCaller.CallAsync<System.Collections.Generic.ICollection<DocumentNumberingAutoincrementValues>>(new object[0], resultHandler, errorHandler, (IDeserializationContext)null);
+            getNumberingAutoIncrementValuesCaller.CallAsync<System.Collections.Generic.ICollection<DocumentNumberingAutoincrementValues>>(new object[0], resultHandler, errorHandler, null);
         }
 
         public void IsAccountingOnlyInChain(AsyncErrorHandler errorHandler, Action<bool> resultHandler)
         {
-            isAccountingOnlyInChainCaller.CallAsync<bool>(new object[0], resultHandler, errorHandler, (IDeserializationContext)null);
+            isAccountingOnlyInChainCaller.CallAsync<bool>(new object[0], resultHandler, errorHandler, null);
         }
 
         public void SaveDocumentNumberWithValidation(StubDocument stubDocument, AsyncErrorHandler errorHandler, Action<DocumentValidationResult> resultHandler)
         {
-            saveDocumentNumberWithValidationCaller.CallAsync<DocumentValidationResult>(new object[] { stubDocument }, resultHandler, errorHandler, (IDeserializationContext)null);
+            saveDocumentNumberWithValidationCaller.CallAsync<DocumentValidationResult>(new object[] { stubDocument }, resultHandler, errorHandler, null);
         }
 
         public void SaveOrUpdateDocument(AbstractDocument document, System.Collections.Generic.ICollection<ValidationWarning> suppressWarnings, AsyncErrorHandler errorHandler, Action<DocumentValidationResult> resultHandler)
         {
-            saveOrUpdateDocumentCaller.CallAsync<DocumentValidationResult>(new object[] { document, suppressWarnings }, resultHandler, errorHandler, (IDeserializationContext)null);
+            saveOrUpdateDocumentCaller.CallAsync<DocumentValidationResult>(new object[] { document, suppressWarnings }, resultHandler, errorHandler, null);
         }
 
         public void SaveOrUpdateDocumentWithValidation(AbstractDocument document, System.Collections.Generic.ICollection<ValidationWarning> suppressWarnings, AsyncErrorHandler errorHandler, Action<DocumentValidationResult> resultHandler)
         {
-            saveOrUpdateDocumentWithValidationCaller.CallAsync<DocumentValidationResult>(new object[] { document, suppressWarnings }, resultHandler, errorHandler, (IDeserializationContext)null);
+            saveOrUpdateDocumentWithValidationCaller.CallAsync<DocumentValidationResult>(new object[] { document, suppressWarnings }, resultHandler, errorHandler, null);
         }
 
         public void SaveOrUpdateNumberingSettings(System.Collections.Generic.ICollection<Brarovo.Framework.Data.ByValue<DocumentNumberingSettings>> settings, AsyncErrorHandler errorHandler, Action resultHandler)
         {
             // Non-generic CallAsync, because the remote method returns nothing.
-            saveOrUpdateNumberingSettingsCaller.CallAsync(new object[] { settings }, resultHandler, errorHandler, (IDeserializationContext)null);
+            saveOrUpdateNumberingSettingsCaller.CallAsync(new object[] { settings }, resultHandler, errorHandler, null);
         }
 
         public void SetNumberingAutoIncrementValues(System.Collections.Generic.ICollection<DocumentNumberingAutoincrementValues> Values, AsyncErrorHandler errorHandler, Action resultHandler)
         {
-            setNumberingAutoIncrementValuesCaller.CallAsync(new object[] { Values }, resultHandler, errorHandler, (IDeserializationContext)null);
+            setNumberingAutoIncrementValuesCaller.CallAsync(new object[] { Values }, resultHandler, errorHandler, null);
         }
 
         public void UnDeleteIncomingDocument(System.Nullable<System.Guid> documentId, DocumentType docType, AsyncErrorHandler errorHandler, Action resultHandler)
         {
-            unDeleteIncomingDocumentCaller.CallAsync(new object[] { documentId, docType }, resultHandler, errorHandler, (IDeserializationContext)null);
+            unDeleteIncomingDocumentCaller.CallAsync(new object[] { documentId, docType }, resultHandler, errorHandler, null);
         }
 
         public void UndoProcessDocument(System.Nullable<System.Guid> documentId, DocumentType documentType, AsyncErrorHandler errorHandler, Action resultHandler)
         {
-            undoProcessDocumentCaller.CallAsync(new object[] { documentId, documentType }, resultHandler, errorHandler, (IDeserializationContext)null);
+            undoProcessDocumentCaller.CallAsync(new object[] { documentId, documentType }, resultHandler, errorHandler, null);
         }
 
         public void UpdateDefaultInvoiceAccounts(Account revenueAccount, Account accountTo, AsyncErrorHandler errorHandler, Action resultHandler)
         {
-            updateDefaultInvoiceAccountsCaller.CallAsync(new object[] { revenueAccount, accountTo }, resultHandler, errorHandler, (IDeserializationContext)null);
+            updateDefaultInvoiceAccountsCaller.CallAsync(new object[] { revenueAccount, accountTo }, resultHandler, errorHandler, null);
         }
 
         public void UpdateReportOfQualitySettings(ReportOfQualitySettings setting, AsyncErrorHandler errorHandler, Action resultHandler)
         {
-            updateReportOfQualitySettingsCaller.CallAsync(new object[] { setting }, resultHandler, errorHandler, (IDeserializationContext)null);
+            updateReportOfQualitySettingsCaller.CallAsync(new object[] { setting }, resultHandler, errorHandler, null);
         }
 
         public void ValidateAutomaticNotProcessedDocumentsAbsence(System.Nullable<System.DateTime> dateFrom, AsyncErrorHandler errorHandler, Action<DocumentValidationResult> resultHandler)
         {
-            validateAutomaticNotProcessedDocumentsAbsenceCaller.CallAsync<DocumentValidationResult>(new object[] { dateFrom }, resultHandler, errorHandler, (IDeserializationContext)null);
+            validateAutomaticNotProcessedDocumentsAbsenceCaller.CallAsync<DocumentValidationResult>(new object[] { dateFrom }, resultHandler, errorHandler, null);
         }
 
         public void ValidateDocumentNumber(AbstractDocument document, AsyncErrorHandler errorHandler, Action<DocumentValidationResult> resultHandler)
         {
-            validateDocumentNumberCaller.CallAsync<DocumentValidationResult>(new object[] { document }, resultHandler, errorHandler, (IDeserializationContext)null);
+            validateDocumentNumberCaller.CallAsync<DocumentValidationResult>(new object[] { document }, resultHandler, errorHandler, null);
         }
 
         /// <summary>

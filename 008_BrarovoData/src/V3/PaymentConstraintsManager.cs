@@ -26,7 +26,7 @@ namespace Brarovo.Data.V3 {
 		public void SetConstraint(PaymentType paymentType, DiscountType discountType, bool isUnbound, AsyncErrorHandler errorHandler, Action<PaymentTypeDiscountConstraint> resultHandler) {
 			// A null deserialization context is passed explicitly so this overload resolves to the
 			// CallAsync taking one.
-			setConstraintCaller.CallAsync<PaymentTypeDiscountConstraint>(new object[] {paymentType, discountType, isUnbound}, resultHandler, errorHandler, (IDeserializationContext)null);
+			setConstraintCaller.CallAsync<PaymentTypeDiscountConstraint>(new object[] {paymentType, discountType, isUnbound}, resultHandler, errorHandler, null);
 		}
 
 		/// <summary>

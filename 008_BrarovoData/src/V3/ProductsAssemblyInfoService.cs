@@ -129,7 +129,7 @@ namespace Brarovo.Data.V3 {
             // The callback form passes a null deserialization context, cast so the intended
             // CallAsync overload is chosen. The result reaches resultHandler, and failures go to
             // errorHandler instead of being thrown here.
-            getAllergenGroupsCaller.CallAsync<System.Collections.Generic.Dictionary<Product, System.Collections.Generic.HashSet<AllergenGroup>>>(new object[] { department, products, date }, resultHandler, errorHandler, (Brarovo.Framework.Common.XmlSerialization.DeserializationContexts.IDeserializationContext)null);
+            getAllergenGroupsCaller.CallAsync<System.Collections.Generic.Dictionary<Product, System.Collections.Generic.HashSet<AllergenGroup>>>(new object[] { department, products, date }, resultHandler, errorHandler, null);
         }
 
         /// <summary>
@@ -137,7 +137,7 @@ namespace Brarovo.Data.V3 {
         /// the deferred and task forms.
         /// </summary>
         public void GetDisassembledAmounts(System.Collections.Generic.Dictionary<ProductSizeKey, decimal> productSizeSet, System.Nullable<System.DateTime> date, Store store, AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<Product, decimal>> resultHandler) {
-            getDisassembledAmountsCaller.CallAsync<System.Collections.Generic.Dictionary<Product, decimal>>(new object[] { productSizeSet, date, store }, resultHandler, errorHandler, (Brarovo.Framework.Common.XmlSerialization.DeserializationContexts.IDeserializationContext)null);
+            getDisassembledAmountsCaller.CallAsync<System.Collections.Generic.Dictionary<Product, decimal>>(new object[] { productSizeSet, date, store }, resultHandler, errorHandler, null);
         }
 
         /// <summary>
@@ -145,35 +145,35 @@ namespace Brarovo.Data.V3 {
         /// registration.
         /// </summary>
         public void GetModifiersContainingProduct(System.Collections.Generic.List<Product> modifiers, Product product, DepartmentEntity department, AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.ICollection<string>> resultHandler) {
-            getModifiersContainingProductCaller.CallAsync<System.Collections.Generic.ICollection<string>>(new object[] { modifiers, product, department }, resultHandler, errorHandler, (Brarovo.Framework.Common.XmlSerialization.DeserializationContexts.IDeserializationContext)null);
+            getModifiersContainingProductCaller.CallAsync<System.Collections.Generic.ICollection<string>>(new object[] { modifiers, product, department }, resultHandler, errorHandler, null);
         }
 
         /// <summary>
         /// Callback form with a one-element argument array holding only the date.
         /// </summary>
         public void GetProductOutcomes(System.Nullable<System.DateTime> date, AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<Product, decimal>> resultHandler) {
-            getProductOutcomesCaller.CallAsync<System.Collections.Generic.Dictionary<Product, decimal>>(new object[] { date }, resultHandler, errorHandler, (Brarovo.Framework.Common.XmlSerialization.DeserializationContexts.IDeserializationContext)null);
+            getProductOutcomesCaller.CallAsync<System.Collections.Generic.Dictionary<Product, decimal>>(new object[] { date }, resultHandler, errorHandler, null);
         }
 
         /// <summary>
         /// Callback form. The date comes before the products.
         /// </summary>
         public void GetProductOutputComments(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Product> products, AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<Product, string>> resultHandler) {
-            getProductOutputCommentsCaller.CallAsync<System.Collections.Generic.Dictionary<Product, string>>(new object[] { date, products }, resultHandler, errorHandler, (Brarovo.Framework.Common.XmlSerialization.DeserializationContexts.IDeserializationContext)null);
+            getProductOutputCommentsCaller.CallAsync<System.Collections.Generic.Dictionary<Product, string>>(new object[] { date, products }, resultHandler, errorHandler, null);
         }
 
         /// <summary>
         /// Callback form. It uses the same three-argument order as the constructor registration.
         /// </summary>
         public void GetProductsFromModifierAssemblyChartContainingThatSameModifier(Product modifier, System.Collections.Generic.List<Product> modifierProducts, DepartmentEntity department, AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<string>> resultHandler) {
-            getProductsFromModifierAssemblyChartContainingThatSameModifierCaller.CallAsync<System.Collections.Generic.List<string>>(new object[] { modifier, modifierProducts, department }, resultHandler, errorHandler, (Brarovo.Framework.Common.XmlSerialization.DeserializationContexts.IDeserializationContext)null);
+            getProductsFromModifierAssemblyChartContainingThatSameModifierCaller.CallAsync<System.Collections.Generic.List<string>>(new object[] { modifier, modifierProducts, department }, resultHandler, errorHandler, null);
         }
 
         /// <summary>
         /// Callback form. The date comes before the products.
         /// </summary>
         public void GetProductsWithDeprecatedProductScale(System.Nullable<System.DateTime> date, System.Collections.Generic.List<Product> products, AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.HashSet<string>> resultHandler) {
-            getProductsWithDeprecatedProductScaleCaller.CallAsync<System.Collections.Generic.HashSet<string>>(new object[] { date, products }, resultHandler, errorHandler, (Brarovo.Framework.Common.XmlSerialization.DeserializationContexts.IDeserializationContext)null);
+            getProductsWithDeprecatedProductScaleCaller.CallAsync<System.Collections.Generic.HashSet<string>>(new object[] { date, products }, resultHandler, errorHandler, null);
         }
 
         /// <summary>
