@@ -160,7 +160,7 @@ namespace IxteMex.Controllers {
     public IAddressModel SearchStreetAndCreateNewAddressWithIt(string searchString) {
       // The call goes through the interface, so it reaches whatever implements
       // IAddressAndStreetOperationsController.SearchOrGetNewStreet on this instance.
-      IStreet street = ((IAddressAndStreetOperationsController) this).SearchOrGetNewStreet(searchString);
+      IStreet street = this.SearchOrGetNewStreet(searchString);
 
       // A cancelled street search yields null. No address model is created in that case.
       if (street == null) {

@@ -31,7 +31,7 @@ namespace IxteMex.Controllers
                 return;
             }
 
-            var newAddress = Controller.Controllers.GetAddressesAndStreetsOperations().SearchStreetAndCreateNewAddressWithIt(((IStringSearchModel)Model).SearchString);
+            var newAddress = Controller.Controllers.GetAddressesAndStreetsOperations().SearchStreetAndCreateNewAddressWithIt(Model.SearchString);
 
             // A failed street search leaves the popup open.
             if (newAddress is null) return;

@@ -73,7 +73,7 @@ namespace IxteMex.Controllers
                     // With DisplayEmployee off, the logged-in user is left out of the list, so
                     // staff do not see their own attendance here.
                     Func<IUser, bool> userPredicate = Services.Config.RestarauntDepartment.OperationalDaySettings.DisplayEmployee
-                        ? (Func<IUser, bool>)(u => u.IsEmployee)
+                        ? (u => u.IsEmployee)
                         : u => u.IsEmployee && !Services.CurrentUser.ActiveSession.User.Equals(u);
                     // Employees are sorted by name before being handed to the model, so the list
                     // order is stable between reloads.

@@ -295,11 +295,11 @@ namespace IxteMex.Controllers
                 Log.Debug("Removing session data.");
                 Services.CafeSessions.RemoveCafeSessionRelatedData(CafeSessionInfoModel.CafeSession, CafeSessionInfoModel.RelatedEntities, CafeSessionInfoModel.LockedObjectsToken);
                 Log.Debug("Updating orders after removing session data.");
-                UiDispatcher.Execute((Action)(() =>
+                UiDispatcher.Execute(() =>
                 {
                     ModelFactory.UpdateOrders();
                     ModelFactory.UpdateDeliveries();
-                }));
+                });
             }
 
             private IReport PrepareCafeSessionClosingSummaryReportMarkup()
@@ -634,7 +634,7 @@ namespace IxteMex.Controllers
                 if (payInResult.Success)
                 {
                     CafeSessionInfoModel.CafeSession.PayInEvent(authPayInOut, CurrentUser,
-                        (decimal)payInSum, ViewManager.CallerDeterminator);
+                        payInSum, ViewManager.CallerDeterminator);
                 }
                 else
                 {

@@ -603,7 +603,7 @@ namespace IxteMex.Controllers
 					// On a Posnet thermal driver, or when storno on the cash register is off, a
 					// new type must have the same PrintCheque flag as every type already used.
 					// This is enforced by the last filter below.
-					var needHideOnCashRegister = ((IAgentDevice)cafeSession.CashRegister).Driver is PosnetThermalDriver ||
+					var needHideOnCashRegister = cafeSession.CashRegister.Driver is PosnetThermalDriver ||
 									!Controller.Services.Config.CanStornoOnCashRegister;
 
 					var usedPaymentTypes = closedOrder.BaseOrder.GetPaymentItems().Select(p => p.BaseType).ToList();
@@ -864,7 +864,7 @@ namespace IxteMex.Controllers
 			// Plugin buttons for closed orders apply only to the closed-order model. The delivery
 			// model yields null and the click is ignored.
 			var order = model.Case(o => ((IClosedOrderInfoModel)o.Order).BaseOrder,
-								_ => null as IBaseOrderEntity);
+								_ => null);
 			if(order == null)
 				return;
 
@@ -909,7 +909,7 @@ namespace IxteMex.Controllers
 
 			// This handler expects a past-order model. Any other model is treated as an invalid
 			// state.
-			var modelOfTheOrder = model.Case(o => o.Order, _ => null as IClosedOrderBaseModel);
+			var modelOfTheOrder = model.Case(o => o.Order, _ => null);
 			var pastOrder = modelOfTheOrder as IPastOrderModel;
 			if (pastOrder == null)
 				throw new InvalidOperationException();

@@ -472,7 +472,7 @@ namespace IxteMex.Controllers
             // the order untouched.
             if (MarkBarcodeScanned(barcode, newAmount) && newAmount.HasValue)
             {
-                Controller.Services.Orders.ChangeCookingItemAmount((ICookingOrderItemBuilder)builder, newAmount.Value);
+                Controller.Services.Orders.ChangeCookingItemAmount(builder, newAmount.Value);
             }
         }
 
@@ -1213,7 +1213,7 @@ namespace IxteMex.Controllers
             // With a fractional amount, the price is scaled. For example, a price of 200 with
             // FractionalAmount 0.25 gives 50; without one, the full price with VAT is used.
             var amountToDecrement = model.CommodityMarkInfo.FractionalAmount == null
-                ? (decimal?)orderTaxes[orderEntry].PriceWithVat
+                ? orderTaxes[orderEntry].PriceWithVat
                 : (orderTaxes[orderEntry].PriceWithVat * model.CommodityMarkInfo.FractionalAmount);
             // guest may be null when no guest matches the item's GuestId; this dereference then
             // throws, and CheckFfd12Mark catches it.

@@ -288,7 +288,7 @@ namespace IxteMex.Controllers
                 throw new InvalidOperationException("Order item isn't splitted.");
 
             var leftCaption = string.Format(OrderScreenLocalResources.SelectLeftCompoundOrderItemComponentAnswer, Model.PrimaryComponent.Product.LocalizedName);
-            var rightCaption = string.Format(OrderScreenLocalResources.SelectRightCompoundOrderItemComponentAnswer, ((IDishOrderEntry)builder.SecondaryComponent).GetEntryLocalizedName());
+            var rightCaption = string.Format(OrderScreenLocalResources.SelectRightCompoundOrderItemComponentAnswer, builder.SecondaryComponent.GetEntryLocalizedName());
             var isUsePrimary = Controller.MessageBox.ShowVariant1Variant2Cancel(OrderScreenLocalResources.SelectCompoundOrderItemComponentQuestion,
                                                                                 CommonUILocalResources.Confirm,
                                                                                 leftCaption,

@@ -208,7 +208,7 @@ namespace IxteMex.Controllers
                                     deleteOrderItemInfo.DeletionMethod, authData.User,
                                     isBackground
                                         ? ServiceBackgroundRunner.NullAction
-                                        : (Action<string>) messages.OnNext),
+                                        : messages.OnNext),
                         CommonUILocalResources.PleaseWait);
                 if (suppressMessages.Count > 0)
                 {
@@ -299,7 +299,7 @@ namespace IxteMex.Controllers
 
             // Discounts tied to specific entries are captured before deletion, since deleting the
             // printed items can remove or shrink these discounts.
-            var discountItems = ((IBaseOrderBuilder) delivery.Builder).Discounts.Items.OfType<ISimpleDiscountItem>()
+            var discountItems = delivery.Builder.Discounts.Items.OfType<ISimpleDiscountItem>()
                 .Where(discountItem => discountItem.ApplicableEntryIds != null).ToList();
 
             // Any failure here (handler veto, deletion error, leftover printed items) returns null
@@ -316,7 +316,7 @@ namespace IxteMex.Controllers
             // Each captured discount is matched to whatever matching discount survived deletion;
             // an unmatched one yields null and is re-added as a copy limited to the new entries.
             foreach (var (oldDiscount, newDiscount) in discountItems.LeftOuterJoin(
-                ((IBaseOrderBuilder) delivery.Builder).Discounts.Items.OfType<ISimpleDiscountItem>(),
+                delivery.Builder.Discounts.Items.OfType<ISimpleDiscountItem>(),
                 d => d, d => d)
                 .Select(x => (oldDiscount: x.First, newDiscount: x.Second.GetValueOrDefault())))
             {
@@ -343,7 +343,7 @@ namespace IxteMex.Controllers
 
             // Combo group slots that pointed at a deleted original are repointed to the id of its
             // copy, matched through CopiedFromItemId.
-            foreach (var combo in ((IBaseOrderBuilder) delivery.Builder).Combos)
+            foreach (var combo in delivery.Builder.Combos)
             {
                 combo.OrderRootItemsByGroups
                     .Join(childOfId, kvp => kvp.Value, cookingItem => cookingItem.CopiedFromItemId,

@@ -445,7 +445,7 @@ namespace IxteMex.Controllers
             // The stored customer is passed only when it is saved and unchanged, so a reload does
             // not overwrite customer edits in progress.
             var customer = delivery.Customer != null && !delivery.Customer.IsNew && !delivery.Customer.IsDirty
-                ? (ICustomerEntity)delivery.Customer.BaseCustomer
+                ? delivery.Customer.BaseCustomer
                 : null;
             delivery.Update(deliveryEntityCopy, customer);
         }

@@ -18,7 +18,7 @@ namespace IxteMex.Controllers
 				// Each field folds in as hash * 397 ^ next, and a null field adds 0. The street
 				// goes through EntityEqualityComparer so that equal street entities give the same
 				// hash.
-				return ((((EntityEqualityComparer.Default.GetHashCode((IEntity)street) * 397 ^ (house != null ? house.GetHashCode() : 0)) * 397 ^ (building != null ? building.GetHashCode() : 0)) * 397 ^ (flat != null ? flat.GetHashCode() : 0)) * 397 ^ (line1 != null ? line1.GetHashCode() : 0)) * 397 ^ (line2 != null ? line2.GetHashCode() : 0);
+				return ((((EntityEqualityComparer.Default.GetHashCode(street) * 397 ^ (house != null ? house.GetHashCode() : 0)) * 397 ^ (building != null ? building.GetHashCode() : 0)) * 397 ^ (flat != null ? flat.GetHashCode() : 0)) * 397 ^ (line1 != null ? line1.GetHashCode() : 0)) * 397 ^ (line2 != null ? line2.GetHashCode() : 0);
 			}
 
 			public BlackListAddress(Address address)

@@ -207,7 +207,7 @@ namespace IxteMex.Controllers
                 return;
             }
             
-            ViewManager.NavigateToDeliveryEdit(infoModel.BaseOrder, ((IDeliveryOrder)infoModel.BaseOrder).Delivery.GetCustomer(), fastClose);
+            ViewManager.NavigateToDeliveryEdit(infoModel.BaseOrder, infoModel.BaseOrder.Delivery.GetCustomer(), fastClose);
         }
 
         #endregion
@@ -465,7 +465,7 @@ namespace IxteMex.Controllers
                 PrintDeliveryBillInternal(delivery.Builder, token, false);
                 var deliveryOrder = delivery.Builder.ToBaseOrder();
                 deliveryOrder.Save(token);
-                delivery.Update(deliveryOrder, ((IDeliveryOrder)deliveryOrder).Delivery.GetCustomer());
+                delivery.Update(deliveryOrder, deliveryOrder.Delivery.GetCustomer());
             }
         }
         
@@ -512,7 +512,7 @@ namespace IxteMex.Controllers
                 AutomaticallyPrintDeliveryBill(delivery.Builder, token);
                 var deliveryOrder = orderBuilder.ToBaseOrder();
                 deliveryOrder.Save(token);
-                delivery.Update(deliveryOrder, ((IDeliveryOrder) deliveryOrder).Delivery.GetCustomer());
+                delivery.Update(deliveryOrder, deliveryOrder.Delivery.GetCustomer());
             }
 
             // Only Selected counts as success. NotSelected and None both return false.
@@ -533,7 +533,7 @@ namespace IxteMex.Controllers
             AutomaticallyPrintDeliveryBill(orderBuilder, token);
             var deliveryOrder = orderBuilder.ToBaseOrder();
             deliveryOrder.Save(token);
-            deliveryModel.Update(deliveryOrder, ((IDeliveryOrder) deliveryOrder).Delivery.GetCustomer());
+            deliveryModel.Update(deliveryOrder, deliveryOrder.Delivery.GetCustomer());
         }
 
         /// <summary>

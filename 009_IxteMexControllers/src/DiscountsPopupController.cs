@@ -97,7 +97,7 @@ namespace IxteMex.Controllers
             // keys must match those read in CardRolledHandler.
             AddDisposable(inputEvents.SubscribeToCardRolled(
                 CardRolledHandler,
-                (EventHandler<Brarovo.Framework.Common.EventArgs<object>>)CardRolledErrorHandler,
+                CardRolledErrorHandler,
                 new SubCardHandlerInfo.List
                 {
                     {"auth", false},

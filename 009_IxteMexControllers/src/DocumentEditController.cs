@@ -976,7 +976,7 @@ namespace IxteMex.Controllers
         private static IDocumentSpecificOperationsController CreateDocumentTypeSpecificSingleSelectionModeEditor(IDocumentModel documentModel)
         {
             return documentModel.Document.DocumentType == DocumentType.Inventory
-                ? (IDocumentSpecificOperationsController)new InventoryDocumentOperationsController()
+                ? new InventoryDocumentOperationsController()
                 : new CommonDocumentOperationsController();
         }
 

@@ -21,7 +21,7 @@ namespace IxteMex.Controllers
 
             // The cast to object forces a reference comparison with null, bypassing any ==
             // overload on the returned type.
-            if ((object)Services.Documents.GetPointOfDocumentCreationForLocalTerminal() == null)
+            if (Services.Documents.GetPointOfDocumentCreationForLocalTerminal() == null)
             {
                 MessageBox.ShowOk(DocumentsCirculationLocalResources.TerminalNotLinkedToAnyPointOfDocumentCreation, DocumentsCirculationLocalResources.NewDocumentWindowCaption);
                 return;
@@ -42,7 +42,7 @@ namespace IxteMex.Controllers
                 return;
             }
 
-            if ((object)Services.Documents.GetPointOfDocumentCreationForLocalTerminal() == null)
+            if (Services.Documents.GetPointOfDocumentCreationForLocalTerminal() == null)
             {
                 MessageBox.ShowOk(DocumentsCirculationLocalResources.TerminalNotLinkedToAnyPointOfDocumentCreation, DocumentsCirculationLocalResources.NewDocumentWindowCaption);
                 return;

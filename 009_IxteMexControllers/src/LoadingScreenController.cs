@@ -260,7 +260,7 @@ namespace IxteMex.Controllers
       }
       catch (OperationCanceledException)
       {
-        ((IDisposable)Services.Plugins).Dispose();
+                Services.Plugins.Dispose();
         // Cancelling disposes plugins and stops the server, which may be only partly started.
         server.Shutdown();
       }

@@ -233,7 +233,7 @@ namespace IxteMex.Controllers
 		{
 			// Selecting the guest already shown on this side selects all its items and clears the
 			// other side. Selecting a different guest only switches the side.
-			if (args.Model == (object)model.LeftGuest)
+			if (args.Model == model.LeftGuest)
 			{
 				model.RightGuest.UnselectAll();
 				args.Model.SelectAll();
@@ -245,7 +245,7 @@ namespace IxteMex.Controllers
 
 		private void EventsOnMoveDishesToAnotherGuestRightGuestSelected(object sender, ModelEventArgs<IGuestItem> args)
 		{
-			if (args.Model == (object)model.RightGuest)
+			if (args.Model == model.RightGuest)
 			{
 				model.LeftGuest.UnselectAll();
 				args.Model.SelectAll();
@@ -784,7 +784,7 @@ namespace IxteMex.Controllers
 						RegionalFeatureId.ENFORCE_UKRAINE_FISCALIZATION);
 
 				var o = (ICookingOrderItemBuilder)orderItem;
-				var n = Services.Orders.GetCopyOfOrderItem((ICookingOrderItem)o);
+				var n = Services.Orders.GetCopyOfOrderItem(o);
 				var initialAmount = o.GetAmount();
 
 				if (isLegalWithUkraineFeatureAllowed)

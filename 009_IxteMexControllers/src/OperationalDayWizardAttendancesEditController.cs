@@ -151,7 +151,7 @@ namespace IxteMex.Controllers
             {
                 string message = string.Format(AttendanceLocalResources.AttendanceTooLongTemplate,
                                                (int)properties.MaximumSessionDuration.TotalHours,
-                                               (int)properties.MaximumSessionDuration.Minutes);
+                                               properties.MaximumSessionDuration.Minutes);
                 MessageBox.ShowOk(message, CommonUILocalResources.Attention);
             }
 
@@ -165,7 +165,7 @@ namespace IxteMex.Controllers
                 string message = string.Format(AttendanceLocalResources.TotalAttendancesLengthTooLongForPositionTemplate,
                                                role.Name,
                                                (int)maxLengthForRole.TotalHours,
-                                               (int)maxLengthForRole.Minutes);
+                                               maxLengthForRole.Minutes);
                 MessageBox.ShowOk(message, CommonUILocalResources.Attention);
             }
         }

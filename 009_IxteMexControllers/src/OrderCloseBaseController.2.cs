@@ -186,7 +186,7 @@ namespace IxteMex.Controllers
                     nonCashPaymentItemWithChange == null ? Model.ChangeSum : decimal.Zero,
                     nonCashPaymentItemWithChange != null && Model.ChangeSum != decimal.Zero
                         ? new Pair<IPaymentType, decimal>(nonCashPaymentItemWithChange.Type, Model.ChangeSum)
-                        : (Pair<IPaymentType, decimal>?)null,
+                        : null,
                     Model.Order.NeedHideOnCashRegister,
                     organizationDetailsInfo,
                     Model.PaCompanyDetails,

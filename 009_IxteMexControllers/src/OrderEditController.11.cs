@@ -114,7 +114,7 @@ namespace IxteMex.Controllers
                         // is identified by its compound order item, not its base entry.
                         itemsNeedToBeDeleted = productItems.Where(p => p is IOrderItemWithDishModelBase &&
                             unprocessedItems.Contains((IRootOrderItem) ((IOrderItemWithDishModelBase) p).BaseOrderEntry))
-                            .Concat(productItems.Where(p => p is IOrderItemCompoundModel && unprocessedItems.Contains((IRootOrderItem)((IOrderItemCompoundModel)p).CompoundOrderItem)))
+                            .Concat(productItems.Where(p => p is IOrderItemCompoundModel && unprocessedItems.Contains(((IOrderItemCompoundModel)p).CompoundOrderItem)))
                             .ToList();
                     }
                 }
@@ -134,8 +134,8 @@ namespace IxteMex.Controllers
                                 .SelectMany(
                                     item =>
                                         Services.FrontEvents.GetEventEntry(
-                                            (IDishOrderEntry) item.BaseOrderEntry, item.Order.OrderPrices))
-                                .Concat(productItems.OfType<IOrderItemCompoundModel>().SelectMany(item => Services.FrontEvents.GetEventEntry((IRootOrderItem) item.CompoundOrderItem, item.Order.OrderPrices))
+                                             item.BaseOrderEntry, item.Order.OrderPrices))
+                                .Concat(productItems.OfType<IOrderItemCompoundModel>().SelectMany(item => Services.FrontEvents.GetEventEntry(item.CompoundOrderItem, item.Order.OrderPrices))
                         ).ToList();
                     }
 

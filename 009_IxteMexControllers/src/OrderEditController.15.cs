@@ -144,7 +144,7 @@ namespace IxteMex.Controllers
                                     //If AmountIndependentOfParentAmount is true, then amount does not multiply by parent amount, otherwise it does
                                     additionalAmount = a.a.a.a.proxyChild.AmountIndependentOfParentAmount
                                         ? a.amountDiff
-                                        : a.amountDiff * ((IOrderItemChildWithDishModelBase) groupModifier).Parent.Amount
+                                        : a.amountDiff * groupModifier.Parent.Amount
                                 })
                                 .Where(a => a.additionalAmount > decimal.Zero)
                                 .Select(a => new KeyValuePair<Pair<IProduct, IProductSize>, decimal>(

@@ -346,7 +346,7 @@ namespace IxteMex.Controllers
 								// is independent of it. Example: a parent of amount 2 gives -2.
 								var amountDiffAbsolute = selectedSimpleModifier.ChoiceBinding.AmountIndependentOfParentAmount
 															 ? -1
-															 : -((IOrderItemWithDishModelBase)selectedSimpleModifier.Parent).Amount;
+															 : -selectedSimpleModifier.Parent.Amount;
 								ChangeOrderItemSimpleModifierAmount(selectedSimpleModifier, -1, amountDiffAbsolute);
 
 								ShowOrderItemOnCustomerDisplay(selectedSimpleModifier, false);

@@ -65,7 +65,7 @@ namespace IxteMex.Controllers {
                             // binding allows 0.
                             var showPopupResult = ViewManager.ShowAmountEditPopup(modifier.ChoiceBindingEntry.Dish, modifier.Amount,
                                 Math.Max(1, (decimal)modifier.ChoiceBinding.MinimumAmount),
-                                (decimal)modifier.ChoiceBinding.MaximumAmount, true);
+                                modifier.ChoiceBinding.MaximumAmount, true);
                             if (!showPopupResult.HasValue)
                                 return;
                             newModifierAmount = showPopupResult.Value;
@@ -286,7 +286,7 @@ namespace IxteMex.Controllers {
                             var createdOrderItemBuilder = Services.Orders.GetNewCompoundOrderItem(compoundWithIncreasedAmount.ToCompoundOrderItem());
                             IOrderItemCompoundModel createdOrderItemModel = null;
                             TryToExecuteAddItemOrSugestCreateNewOrder(
-                                () => createdOrderItemModel = (IOrderItemCompoundModel)Order.CreateCompound(createdOrderItemBuilder,
+                                () => createdOrderItemModel = Order.CreateCompound(createdOrderItemBuilder,
                                     CreateCompoundAdditionalActions, token));
                             // A null model means the compound was not created, for example when
                             // creating a new order was declined. The original line stays as it

@@ -205,7 +205,7 @@ namespace IxteMex.Controllers
 					throw new ArgumentNullException(nameof(comboOfProduct));
 				}
 
-				var comboBuilder = (IOrderComboBuilder)comboOfProduct.BaseOrderCombo;
+				var comboBuilder = comboOfProduct.BaseOrderCombo;
 				// The group is found by reverse lookup on the item id. With no match the key is
 				// null, and the method returns null.
 				var groupIdAndName = comboBuilder.OrderRootItemsByGroups.FirstOrDefault(g => g.Value == product.Id).Key;
@@ -301,8 +301,8 @@ namespace IxteMex.Controllers
 									OrderScreenLocalResources.GuestDeletionDialogueCaption,
 									OrderScreenLocalResources.GuestDeletionDialogueMove,
 									CommonUILocalResources.CANCEL) == false
-								? (bool?) null
-								: false
+								? null
+                                : false
 							: MessageBox.ShowVariant1Variant2Cancel(
 								string.Format(OrderScreenLocalResources.GuestDeletionDialogueMoveOrDeleteText,
 								selectedGuest.Name, otherGuest.Name),

@@ -170,7 +170,7 @@ namespace IxteMex.Controllers
                 case DialogResult.No:
                     return;
                 case DialogResult.Yes:
-                    var selectLastChildOrParent = (Action<IOrderItemGroupModifierModel>) selectLastChildOrParentAction;
+                    var selectLastChildOrParent = selectLastChildOrParentAction;
                     bool changed;
 
                     // No visible choice is selected yet, so the group modifier line does not exist

@@ -333,7 +333,7 @@ namespace IxteMex.Controllers
                 return null;
             }
 
-            (delayedItemsPrintingSuspension ?? (delayedItemsPrintingSuspension = new CountingHashSet<Guid>((IEqualityComparer<Guid>)null))).AddOne(item.Id);
+            (delayedItemsPrintingSuspension ?? (delayedItemsPrintingSuspension = new CountingHashSet<Guid>(null))).AddOne(item.Id);
 
             return Disposable.Create(() =>
             {
@@ -363,7 +363,7 @@ namespace IxteMex.Controllers
 
             if (delayedItemsPrintingSuspension == null)
             {
-                delayedItemsPrintingSuspension = new CountingHashSet<Guid>((IEqualityComparer<Guid>)null);
+                delayedItemsPrintingSuspension = new CountingHashSet<Guid>(null);
             }
 
             delayedItems.ForEach(i => delayedItemsPrintingSuspension.AddOne(i.Id));
@@ -541,7 +541,7 @@ namespace IxteMex.Controllers
                 // If the plugin gave no screen to navigate to and the order changed between
                 // fast-food and regular, the order edit screen is reopened for the new kind.
                 if (!ViewManager.TryNavigateTo(navigateTo, new ScreenWithOrderToNavigate(order.Builder))
-                    && fastFoodOrder != ((IBaseOrder)order.Builder).IsFastFoodOrder())
+                    && fastFoodOrder != order.Builder.IsFastFoodOrder())
                 {
                     ViewManager.NavigateToOrderEditIfPossible(order.Builder, false, false, LockedObjectsToken);
                 }

@@ -59,7 +59,7 @@ namespace IxteMex.Controllers
                 // selection Preparing-only; otherwise only non-Preparing items are kept. This
                 // keeps every selected item in one cooking state.
                 var selectorWithPreparingState = hasCompoundsAndProductsWithPreparingState || combosAndComboModifiersHasPreparingState
-                    ? (Predicate<OrderProductState>)(s => s == OrderProductState.CookingStarted)
+                    ? (s => s == OrderProductState.CookingStarted)
                     : (Predicate<OrderProductState>)(s => s != OrderProductState.CookingStarted);
 
                 if (compoundsAndProducts.Count > 0)
@@ -100,7 +100,7 @@ namespace IxteMex.Controllers
                     // The clicked combo's own state decides which state the rest of the selection
                     // must share.
                     Predicate<OrderProductState> selector = combo.State == OrderProductState.CookingStarted
-                        ? (Predicate<OrderProductState>) (s => s == OrderProductState.CookingStarted)
+                        ? (s => s == OrderProductState.CookingStarted)
                         : (s => s != OrderProductState.CookingStarted);
                     combo.SelectWithChildren();
 
@@ -191,7 +191,7 @@ namespace IxteMex.Controllers
                 // The clicked product's state sets the rule; selected items in the other state are
                 // then dropped.
                 Predicate<OrderProductState> selector = product.State == OrderProductState.CookingStarted
-                    ? (Predicate<OrderProductState>) (s => s == OrderProductState.CookingStarted)
+                    ? (s => s == OrderProductState.CookingStarted)
                     : (s => s != OrderProductState.CookingStarted);
 
                 UnselectCompoundsWithOtherStateAndSelectedModifiersOfNonselectedCompounds(selector);
@@ -203,7 +203,7 @@ namespace IxteMex.Controllers
                 compound.SelectWithChildren();
 
                 Predicate<OrderProductState> selector = compound.State == OrderProductState.CookingStarted
-                    ? (Predicate<OrderProductState>) (s => s == OrderProductState.CookingStarted)
+                    ? (s => s == OrderProductState.CookingStarted)
                     : (s => s != OrderProductState.CookingStarted);
 
                 UnselectCompoundsWithOtherStateAndSelectedModifiersOfNonselectedCompounds(selector);

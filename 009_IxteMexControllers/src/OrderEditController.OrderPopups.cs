@@ -82,7 +82,7 @@ namespace IxteMex.Controllers {
                     // current builder by Id; Single throws if that Id is no longer present exactly
                     // once.
                     if (!TryChangeCookingItemComment(
-                            (ICookingOrderItemBuilder) order.Builder.Items.Single(item => item.Id == ((ICookingOrderItemBuilder) cookingItem).Id),
+                            (ICookingOrderItemBuilder) order.Builder.Items.Single(item => item.Id == cookingItem.Id),
                             result)) {
                         return;
                     }

@@ -131,7 +131,7 @@ namespace IxteMex.Controllers
                             var commodityMark = disableWeighting ? null : dish != null && dish.CanChangeQuality(1) ? dish : markLocal;
                             // A marked container with a fractional amount adds that amount instead
                             // of 1.
-                            TryAddProduct(product.Dish, product.ProductSize, commodityMark?.Container != null && commodityMark.FractionalAmount.HasValue ? (decimal)commodityMark.FractionalAmount.Value : 1, false, null, token, null, commodityMark, true, disableWeighting, null);
+                            TryAddProduct(product.Dish, product.ProductSize, commodityMark?.Container != null && commodityMark.FractionalAmount.HasValue ? commodityMark.FractionalAmount.Value : 1, false, null, token, null, commodityMark, true, disableWeighting, null);
                         }
                         else
                         {

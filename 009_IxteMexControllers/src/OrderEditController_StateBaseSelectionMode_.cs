@@ -126,7 +126,7 @@ namespace IxteMex.Controllers
                         !exitNoPrint
                                     ? (items, reason) => PrintManager.PrintProductsDeletedServiceCheque(Order.Builder,
                                         items.OfType<IOrderItemCookingModel>().Select(i => i.CookingItem).ToList(), reason, Services.Orders.CreatePrinterCounter(Order.Builder))
-                                    : (Action<IReadOnlyCollection<IOrderItemModel>, string>)null,
+                                    : null,
                         m => DeleteProduct(m, token),
                         token,
                         exitNoPrint);

@@ -253,7 +253,7 @@ namespace IxteMex.Controllers
                 // removal; declining cancels.
                 return MessageBox.ShowYesNo(msgText, CommodityMarkLocalResources.MarkedProducts)
                     ? MarkDeletionResult.PartiallyDeleted(1, productWithMark)
-                    : (MarkDeletionResult)MarkDeletionResult.Canceled();
+                    : MarkDeletionResult.Canceled();
             }
 
             // When no product in the order carries the scanned code, the user is warned and

@@ -26,7 +26,7 @@ namespace IxteMex.Controllers
 		{
 			// The cast truncates any fractional part, so 123.9 closes the popup with 123; the
 			// input model must be a decimal value input or this cast throws.
-			ClosePopup((int)((IBaseDecimalValueInputModel)searchModel.InputModel).DecimalValue);
+			ClosePopup((int)searchModel.InputModel.DecimalValue);
 		}
 	}
 }

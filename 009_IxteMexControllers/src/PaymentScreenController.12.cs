@@ -218,7 +218,7 @@ namespace IxteMex.Controllers
 				}
 				// An order whose earlier payment failed on another cash register needs
 				// emergency-cancel permission before it can be paid here.
-				if (model.Order.CashRegisterIdPaymentFailed != Guid.Empty && model.Order.CashRegisterIdPaymentFailed != cafeSession.CashRegister.Id && MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL, string.Format(PaymentPageLocalResources.CheckPermissionToPayFailedOrderOnOtherCR, ((LocalizableName<Permission>)Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL).GetLocalName())) == null)
+				if (model.Order.CashRegisterIdPaymentFailed != Guid.Empty && model.Order.CashRegisterIdPaymentFailed != cafeSession.CashRegister.Id && MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL, string.Format(PaymentPageLocalResources.CheckPermissionToPayFailedOrderOnOtherCR, Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.GetLocalName())) == null)
 				{
 					BrarovoActivity.SetFailureReason("CAN_AUTHORIZE_EMERGENCY_CANCEL - Check permission returned false");
 					return false;

@@ -109,7 +109,7 @@ namespace IxteMex.Controllers
             }
 
             // The user check is passed as null here, and navigation goes on to the common cleanup.
-            return CanNavigateFrom((IUser)null);
+            return CanNavigateFrom(null);
         }
 
         private IReadOnlyCollection<((IDonationType donationType,

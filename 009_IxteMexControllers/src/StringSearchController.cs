@@ -192,7 +192,7 @@ namespace IxteMex.Controllers {
 		private void Events_StringSearchCancel(object sender, ModelEventArgs<object> e) {
 			if (!NeedHandleEvent(e.Model)) return;
 			// Cancel closes with an empty match rather than with no result at all.
-			ClosePopup(new Maybe<SearchMatches<TSource>>((SearchMatches<TSource>)null));
+			ClosePopup(new Maybe<SearchMatches<TSource>>(null));
 		}
 
 		private void Events_StringSearchEditButtonClick(object sender, ModelEventArgs<object> e) {

@@ -38,7 +38,7 @@ namespace IxteMex.Controllers
 		/// </summary>
 		private void ViewManager_PopupShown(object sender, PopupChangedEventArgs e)
 		{
-			if (!(((FrameworkElement)e.View).DataContext is ModelInterfaces.ITechSupportModel))
+			if (!(e.View.DataContext is ModelInterfaces.ITechSupportModel))
 			{
 				this.model.HideBrowser = true;
 				FrameworkLegacy.UiDispatcher.ExecuteAsync(() =>

@@ -145,7 +145,7 @@ namespace IxteMex.Controllers
 			var attendanceCreaters = createAttendances
 				.Select(att => new EmployeeAttendanceEntry(att.Id, att.Confirmed.Begin, att.Confirmed.End, convertedUsersCache[att.Employee.User], serverDepartment, serverDepartment)
 				{
-					Role = att.Role == null ? null : convertedRolesCache[att.Role] as Role,
+					Role = att.Role == null ? null : convertedRolesCache[att.Role],
 					Comment = att.Comment
 				}).ToList();
 
@@ -161,7 +161,7 @@ namespace IxteMex.Controllers
 					att.Confirmed.End,
 					att.Comment,
 					att.AttendanceTypeId,
-					Role = att.Role == null ? null : convertedRolesCache[att.Role] as Role,
+					Role = att.Role == null ? null : convertedRolesCache[att.Role],
 					att.Department
 				})
 				.ToList();

@@ -467,7 +467,7 @@ namespace IxteMex.Controllers.Barcode
 			if(product == null)
 				return false;
 
-			var components = new BarcodeWithProductAmount(barcode.BarcodeString, (decimal)amount.Value);
+			var components = new BarcodeWithProductAmount(barcode.BarcodeString, amount.Value);
 			UiDispatcher.ExecuteAsync(() => ViewManager.InputEvents.OnProductWithAmountBarcodeScanned(
 				new ModelEventArgs<IProductModel, BarcodeWithProductAmount>(product, components)));
 			return true;

@@ -147,7 +147,7 @@ namespace IxteMex.Controllers.Core
                     ? product.Num.CreateWeightProductBarcodeEan13(amount)
                     : product.Num.CreatePieceProductBarcodeEan13((int)amount);
             }
-            PrintPriceTicket(product, amount, barcode == null ? null : ((IBarcode, bool)?)(barcode, true));
+            PrintPriceTicket(product, amount, barcode == null ? null : (barcode, true));
         }
 
         public void PrintPriceTicket(IProduct product, decimal amount, (IBarcode, bool)? barcodeInfo)

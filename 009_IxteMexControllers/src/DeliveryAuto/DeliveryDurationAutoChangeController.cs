@@ -51,27 +51,27 @@ namespace IxteMex.Controllers.DeliveryAuto
         /// </summary>
         void OnTerminalDeliveryDurationChanged(IFrontDeliverySettings settings)
         {
-            UiDispatcher.ExecuteAsync((Action) (() =>
+            UiDispatcher.ExecuteAsync(() =>
             {
                 // Add throws on a duplicate id, so a delivery listed twice by
                 // GetWaitingToCookDeliveries would fail the whole batch.
                 var deliveryToChangeDurations =
                     new Dictionary<Guid, long?>();
-                
+
                 // Берём все доставки
                 // Необходимо только для доставок, которые в ожидании готовки.
                 ModelFactory.Deliveries.GetWaitingToCookDeliveries().Where(d => !d.IsSelfService)
                     .ForEach(d =>
-                        deliveryToChangeDurations.Add(d.Id, (long?) settings.CourierDeliveryDuration?.TotalMinutes));
+                        deliveryToChangeDurations.Add(d.Id, (long?)settings.CourierDeliveryDuration?.TotalMinutes));
 
                 // Self-service deliveries use the self-service duration; the two Where filters
                 // split the same list, so each id is added once.
                 ModelFactory.Deliveries.GetWaitingToCookDeliveries().Where(d => d.IsSelfService)
                     .ForEach(d =>
-                        deliveryToChangeDurations.Add(d.Id, (long?) settings.SelfServiceDeliveryDuration?.TotalMinutes));
+                        deliveryToChangeDurations.Add(d.Id, (long?)settings.SelfServiceDeliveryDuration?.TotalMinutes));
 
                 ChangeDeliveryDurationAutomaticallyIfNeed(deliveryToChangeDurations, false);
-            }));
+            });
         }
         
         /// <summary>

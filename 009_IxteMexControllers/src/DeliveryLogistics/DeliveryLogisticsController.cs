@@ -269,7 +269,7 @@ namespace IxteMex.Controllers.DeliveryLogistics
             }
 
             // Deleted couriers and couriers with any on-way or delivered order are not free.
-            return !(((IServerEntity)courier).Deleted || logisticsModel.OnWayDeliveries.Concat(logisticsModel.DeliveredDeliveries)
+            return !(courier.Deleted || logisticsModel.OnWayDeliveries.Concat(logisticsModel.DeliveredDeliveries)
                 .Any(d => d.Courier?.User != null &&
                           courier.Equals(d.Courier.User)));
         }

@@ -77,7 +77,7 @@ namespace IxteMex.Controllers.Kitchen
                     ? items.Min(y => y.ProcessingStatus)
                     : items.Max(y => y.ProcessingStatus),
                 isChangeRelativeToMinStatus
-                    ? (Func<IReadOnlyCollection<IKitchenOrderItemModel>, ProductProcessingStatus, ProductProcessingStatus, ProductProcessingStatus>) NextStatus
+                    ? NextStatus
                     : NextGeneralStatus,
                 kitchenScreenController);
         }

@@ -155,7 +155,7 @@ namespace IxteMex.Controllers.Prepay
 
             // The numpad is cleared before the change check so the typed value is not reused as a
             // new sum.
-            Model.Numpad.SetValue((decimal)0);
+            Model.Numpad.SetValue(0);
             if (!CheckPaymentsWithChange(PaymentModel.ChangeSum))
                 return;
 
@@ -181,14 +181,14 @@ namespace IxteMex.Controllers.Prepay
                 if (itemEditedPayment > decimal.Zero)
                 {
                     prepayWithChange.Sum = itemEditedPayment;
-                    var model = (IPaymentItem)Model.Order.GetPaymentItems().SingleOrDefault(p => p.Id == prepayWithChange.Id);
+                    var model = Model.Order.GetPaymentItems().SingleOrDefault(p => p.Id == prepayWithChange.Id);
                     if (model != null)
                         model.Sum = itemEditedPayment;
                     prepayWithChange = null;
                 }
                 else
                 {
-                    itemEditedPaymentType = (IPaymentItem)Model.Order.GetPaymentItems().Single(p => p.Id == prepayWithChange.Id);
+                    itemEditedPaymentType = Model.Order.GetPaymentItems().Single(p => p.Id == prepayWithChange.Id);
                     changeLeft = 0;
                 }
             }
@@ -223,7 +223,7 @@ namespace IxteMex.Controllers.Prepay
                 // т.к. все эти предварительные оплаты наследуются от последовательно внесенных друг за другом,
                 // внесение предварительной оплаты по существу есть замена ранее существовавшей последовательной оплаты
                 // с тем же payment_type_id на предварительную оплату, а значит мы должны убрать ее их BaseOrder
-                var payment = (IPaymentItem)Model.Order.GetPaymentItems().SingleOrDefault(p => p.Id == prepayItemModel.Id);
+                var payment = Model.Order.GetPaymentItems().SingleOrDefault(p => p.Id == prepayItemModel.Id);
                 if (payment != null)
                 {
                     // An item is either preliminary or external here; it is taken out of the order
@@ -297,7 +297,7 @@ namespace IxteMex.Controllers.Prepay
             if (paymentItemModel == null)
                 return;
 
-            var paymentItem = (IPaymentItem)Model.Order.GetPaymentItems().SingleOrDefault(p => p.Id == paymentItemModel.Id);
+            var paymentItem = Model.Order.GetPaymentItems().SingleOrDefault(p => p.Id == paymentItemModel.Id);
             if (paymentItem == null)
             {
                 throw new InvalidOperationException($"Cannot find payment item, id {paymentItemModel.Id}.");
@@ -337,7 +337,7 @@ namespace IxteMex.Controllers.Prepay
             if (paymentItemModel == null)
                 return;
 
-            var paymentItem = (IPaymentItem)Model.Order.GetPaymentItems().SingleOrDefault(p => p.Id == paymentItemModel.Id);
+            var paymentItem = Model.Order.GetPaymentItems().SingleOrDefault(p => p.Id == paymentItemModel.Id);
             if (paymentItem == null)
             {
                 throw new InvalidOperationException(string.Format("Cannot find payment item, id {0}.", paymentItemModel.Id));

@@ -281,7 +281,7 @@ namespace IxteMex.Controllers.ProductAssemblyChart
             // has no end date or ends at or after now. Both bounds are inclusive. If several
             // charts match, the first in enumeration order is taken.
             var activeAssemblyChart = assemblyCharts.FirstOrDefault(ac => ac.DateFrom != null && ac.DateFrom <= now && (ac.DateTo == null || ac.DateTo >= now));
-            return activeAssemblyChart != null ? GetAssemblyCharWithImage(product, cache, activeAssemblyChart) : ((ProductAssemblyChart, string)?) null;
+            return activeAssemblyChart != null ? GetAssemblyCharWithImage(product, cache, activeAssemblyChart) : null;
         }
 
         private (ProductAssemblyChart, string) GetAssemblyCharWithImage([NotNull] IEntity product, [NotNull] IDeserializationContext cache, [NotNull] ProductAssemblyChart activeAssemblyChart)

@@ -262,7 +262,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
             // the device is another type or has no agent id. The OPOS name list is fetched fresh
             // each time the popup opens.
             var oposCashRegisterNames = Core.Controller.Services.Hardware.GetOposCashRegisterNames(
-                ((AgentDevice)this.model.Device).AgentId.Value);
+                model.Device.AgentId.Value);
 
             var oposName = Core.Controller.ViewManager.ShowStringSelectPopup(
                 oposCashRegisterNames,

@@ -30,17 +30,17 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
             // One row per rate: the rated fields hold the VAT amount, NoVat and zero VAT the sum
             // itself; NoVat has no percent, so it is sent as not taxable.
             var taxInfos = new[] {
-                (Tax: CorrectionChequeTaxRate.NoVat, TaxPercent: (decimal?)null, IsCalculated: false, TaxAmount: correctionChequeModel.NoVatSum),
-                (Tax: CorrectionChequeTaxRate.Vat0, TaxPercent: (decimal?)0m, IsCalculated: false, TaxAmount: correctionChequeModel.Vat0Sum),
-                (Tax: CorrectionChequeTaxRate.Vat5, TaxPercent: (decimal?)5m, IsCalculated: false, TaxAmount: correctionChequeModel.Vat5Sum),
-                (Tax: CorrectionChequeTaxRate.Vat5To105, TaxPercent: (decimal?)5m, IsCalculated: true, TaxAmount: correctionChequeModel.Vat5To105Sum),
-                (Tax: CorrectionChequeTaxRate.Vat7, TaxPercent: (decimal?)7m, IsCalculated: false, TaxAmount: correctionChequeModel.Vat7Sum),
-                (Tax: CorrectionChequeTaxRate.Vat7To107, TaxPercent: (decimal?)7m, IsCalculated: true, TaxAmount: correctionChequeModel.Vat7To107Sum),
-                (Tax: CorrectionChequeTaxRate.Vat10, TaxPercent: (decimal?)10m, IsCalculated: false, TaxAmount: correctionChequeModel.Vat10Sum),
-                (Tax: CorrectionChequeTaxRate.Vat10To110, TaxPercent: (decimal?)10m, IsCalculated: true, TaxAmount: correctionChequeModel.Vat10To110Sum),
-                (Tax: CorrectionChequeTaxRate.Vat20, TaxPercent: (decimal?)20m, IsCalculated: false, TaxAmount: correctionChequeModel.Vat20Sum),
-                (Tax: CorrectionChequeTaxRate.Vat20To120, TaxPercent: (decimal?)20m, IsCalculated: true, TaxAmount: correctionChequeModel.Vat20To120Sum),
-                (Tax: CorrectionChequeTaxRate.Vat22, TaxPercent: (decimal?)22m, IsCalculated: false, TaxAmount: correctionChequeModel.Vat22Sum),
+                (Tax: CorrectionChequeTaxRate.NoVat, TaxPercent: null, IsCalculated: false, TaxAmount: correctionChequeModel.NoVatSum),
+                (Tax: CorrectionChequeTaxRate.Vat0, TaxPercent: 0m, IsCalculated: false, TaxAmount: correctionChequeModel.Vat0Sum),
+                (Tax: CorrectionChequeTaxRate.Vat5, TaxPercent: 5m, IsCalculated: false, TaxAmount: correctionChequeModel.Vat5Sum),
+                (Tax: CorrectionChequeTaxRate.Vat5To105, TaxPercent: 5m, IsCalculated: true, TaxAmount: correctionChequeModel.Vat5To105Sum),
+                (Tax: CorrectionChequeTaxRate.Vat7, TaxPercent: 7m, IsCalculated: false, TaxAmount: correctionChequeModel.Vat7Sum),
+                (Tax: CorrectionChequeTaxRate.Vat7To107, TaxPercent: 7m, IsCalculated: true, TaxAmount: correctionChequeModel.Vat7To107Sum),
+                (Tax: CorrectionChequeTaxRate.Vat10, TaxPercent: 10m, IsCalculated: false, TaxAmount: correctionChequeModel.Vat10Sum),
+                (Tax: CorrectionChequeTaxRate.Vat10To110, TaxPercent: 10m, IsCalculated: true, TaxAmount: correctionChequeModel.Vat10To110Sum),
+                (Tax: CorrectionChequeTaxRate.Vat20, TaxPercent: 20m, IsCalculated: false, TaxAmount: correctionChequeModel.Vat20Sum),
+                (Tax: CorrectionChequeTaxRate.Vat20To120, TaxPercent: 20m, IsCalculated: true, TaxAmount: correctionChequeModel.Vat20To120Sum),
+                (Tax: CorrectionChequeTaxRate.Vat22, TaxPercent: 22m, IsCalculated: false, TaxAmount: correctionChequeModel.Vat22Sum),
                 (Tax: CorrectionChequeTaxRate.Vat22To122, TaxPercent: (decimal?)22m, IsCalculated: true, TaxAmount: correctionChequeModel.Vat22To122Sum)
             };
             if (correctionChequeModel.AdvancedMode)
