@@ -73,7 +73,7 @@ namespace Brarovo.Data {
                 // The cast to object makes this a reference check that ignores any equality
                 // operators the LocalizableName base may define, so only a true null reference is
                 // rejected.
-                if((object)value == null)
+                if(value == null)
                     throw new ArgumentNullException("value", "Unable to assign null to property marked as NotNull");
                 this.serviceType = value;
             }

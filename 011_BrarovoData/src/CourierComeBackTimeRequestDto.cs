@@ -42,7 +42,7 @@ public class CourierComeBackTimeRequestDto
         string str = value;
         // Null is rejected because the field is marked NotNullField; an empty string is still
         // accepted.
-        if (!(str == (string) null))
+        if (!(str == null))
         {
           this.terminalAddress = str;
         }

@@ -47,7 +47,7 @@ public class CourierDto
       {
         string str = value;
         // The null check keeps the NotNullField rule on name, whose default is the empty string.
-        if (!(str == (string) null))
+        if (!(str == null))
         {
           this.name = str;
         }

@@ -41,7 +41,7 @@ namespace Brarovo.Data
             {
                 // The object cast compares references, so an overloaded == on Department cannot
                 // change the check.
-                if ((object)value == null)
+                if (value == null)
                 {
                     throw new ArgumentNullException("value", "Unable to assign null to property marked as NotNull");
                 }

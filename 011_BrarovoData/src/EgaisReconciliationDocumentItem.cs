@@ -126,7 +126,7 @@ namespace Brarovo.Data {
 			// The cast to object forces a reference null check, bypassing any overloaded equality
 			// operator on the document type.
 			set {
-				if ((object)value == null) {
+				if (value == null) {
 					// Document is NotNull; null here throws ArgumentNullException, though the
 					// constructors do not check it.
 					throw new ArgumentNullException("value", "Unable to assign null to property marked as NotNull");

@@ -219,7 +219,7 @@ namespace Brarovo.Data
 			}
 			set
 			{
-				if (((object)value) == null)
+				if (value == null)
 				{
 					throw new System.ArgumentNullException("value", "Unable to assign null to property marked as NotNull");
 

@@ -199,9 +199,9 @@ namespace Brarovo.Data {
             // These five defaults repeat in every constructor; a new constructor that skips them
             // leaves the fields null instead of false or zero.
             this.orderBanquet = false;
-            this.nds = ((decimal)(0));
-            this.ndsSum = ((decimal)(0));
-            this.ndsSumFiscal = ((decimal)(0));
+            this.nds = 0;
+            this.ndsSum = 0;
+            this.ndsSumFiscal = 0;
             this.ndsEnabled = false;
         }
         
@@ -212,9 +212,9 @@ namespace Brarovo.Data {
         public ItemSaleEvent(System.Guid id, DepartmentEntity department, System.DateTime date, SalesVersionCompatibility versionCompatibility, System.Guid orderId, CafeSessionProperties session, CookingPlaceType cookingPlaceType, RestaurantSection cookingPlace, RestaurantSection restaurantSection, Store store, PaymentType writeoffPaymentType, Nullable<System.DateTime> openTime, Nullable<System.DateTime> printTime, Nullable<System.DateTime> deliverTime, int orderNum, string tableNum, Product dishInfo, Nullable<decimal> dishPrice, Nullable<decimal> dishAmount, decimal payableAmount, Nullable<decimal> dishSum, Nullable<decimal> discount, Nullable<decimal> discountSum, Nullable<decimal> increase, Nullable<decimal> increaseSum, Nullable<decimal> dishDiscountSum, Nullable<bool> ndsInPrice, Nullable<bool> localTax1InPrice, Nullable<bool> localTax2InPrice, Nullable<bool> localTax3InPrice, Nullable<bool> localTax4InPrice, Nullable<bool> localTax5InPrice, User waiter, int prechequeGuestNum, string deletionMethodId, Nullable<int> removalTypeId, RemovalType removalType, DishDeletionStatus deletedWithWriteoff, bool boughtFromCashdesk) : 
                 base(id, department, date) {
             this.orderBanquet = false;
-            this.nds = ((decimal)(0));
-            this.ndsSum = ((decimal)(0));
-            this.ndsSumFiscal = ((decimal)(0));
+            this.nds = 0;
+            this.ndsSum = 0;
+            this.ndsSumFiscal = 0;
             this.ndsEnabled = false;
             this.versionCompatibility = versionCompatibility;
             this.orderId = orderId;
@@ -261,9 +261,9 @@ namespace Brarovo.Data {
         public ItemSaleEvent(System.Guid id, System.DateTime date, SalesVersionCompatibility versionCompatibility, System.Guid orderId, CafeSessionProperties session, Product dishInfo, decimal payableAmount, bool boughtFromCashdesk) : 
                 base(id, date) {
             this.orderBanquet = false;
-            this.nds = ((decimal)(0));
-            this.ndsSum = ((decimal)(0));
-            this.ndsSumFiscal = ((decimal)(0));
+            this.nds = 0;
+            this.ndsSum = 0;
+            this.ndsSumFiscal = 0;
             this.ndsEnabled = false;
             this.versionCompatibility = versionCompatibility;
             this.orderId = orderId;

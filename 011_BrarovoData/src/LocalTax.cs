@@ -58,7 +58,7 @@ namespace Brarovo.Data {
 			set {
 				// The object cast makes this a reference check that an overloaded == on Account
 				// cannot bypass.
-				if ((object)value == null) {
+				if (value == null) {
 					throw new ArgumentNullException("value", "Unable to assign null to property marked as NotNull");
 				}
 				account = value;

@@ -39,7 +39,7 @@ namespace Brarovo.Data
             set
             {
                 // The object cast keeps this a pure reference check.
-                if ((object)value == null)
+                if (value == null)
                 {
                     throw new ArgumentNullException("value", "Unable to assign null to property marked as NotNull");
                 }

@@ -56,7 +56,7 @@ public class LogisticAddressDto
         string str = value;
         // Rejects null to keep the NotNullField rule; the same check guards Street and House
         // below.
-        if (!(str == (string) null))
+        if (!(str == null))
         {
           this.city = str;
         }
@@ -74,7 +74,7 @@ public class LogisticAddressDto
       set
       {
         string str = value;
-        if (!(str == (string) null))
+        if (!(str == null))
         {
           this.street = str;
         }
@@ -92,7 +92,7 @@ public class LogisticAddressDto
       set
       {
         string str = value;
-        if (!(str == (string) null))
+        if (!(str == null))
         {
           this.house = str;
         }

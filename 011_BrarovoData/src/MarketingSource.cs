@@ -40,7 +40,7 @@ public class MarketingSource : PersistedEntity
       {
         string str = value;
         // Rejects null to honour NotNullField on name.
-        if (!(str == (string) null))
+        if (!(str == null))
         {
           this.name = str;
         }

@@ -49,7 +49,7 @@ public class OrderErrorDto
       {
         string str = value;
         // Enforces the NotNullField rule on error; an empty message is still allowed.
-        if (!(str == (string) null))
+        if (!(str == null))
         {
           this.error = str;
         }

@@ -14,7 +14,7 @@ public class RouteDto
     private Guid courierId;
     [NotNullField]
     [HasDefaultValue]
-    private readonly ICollection<LegDto> path = (ICollection<LegDto>) new List<LegDto>();
+    private readonly ICollection<LegDto> path = new List<LegDto>();
 
     protected RouteDto()
     {

@@ -473,7 +473,7 @@ namespace IxteMex.Api.Delivery
 			if (client == null) throw new ArgumentNullException("client");
 
 			// An empty id is sent as null, so "no account" is not sent as a zero guid.
-			var braratroNetInfoDto = new CustomerBraratroNetInfoDto(client.BraratroBizId != Guid.Empty ? client.BraratroBizId : (Guid?) null);
+			var braratroNetInfoDto = new CustomerBraratroNetInfoDto(client.BraratroBizId != Guid.Empty ? client.BraratroBizId : null);
 			var blackListInfoDto = new BlackListInfoDto(client.InBlacklist, client.BlacklistReason);
 			var counteragent = client.LinkedCounteragent?.WriteFields();
 

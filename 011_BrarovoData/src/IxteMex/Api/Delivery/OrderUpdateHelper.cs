@@ -484,7 +484,7 @@ namespace IxteMex.Api.Delivery
 			{
 				var product = PluginContext.Operations.GetProductById(newItem.Product.ProductId);
 				var group = newItem.ModifierGroup == null ? null : PluginContext.Operations.GetProductGroupById(newItem.ModifierGroup.ProductGroupId);
-				addOrderModifierItem((Guid) newItem.Id, (int) newItem.Amount, product, group);
+				addOrderModifierItem(newItem.Id, (int) newItem.Amount, product, group);
 			}
 
 			itemsDiff.NewItemsToRemove.ForEach(deleteOrderModifierItem);

@@ -1181,7 +1181,7 @@ namespace IxteMex.Api.Delivery
 			var productSize = orderProductItem.Size != null ? PluginContext.Operations.GetProductSizeById(orderProductItem.Size.Id) : null;
 			// The server price is kept only when marked predefined; otherwise null lets pricing
 			// determine it.
-			decimal? predefinedPrice = orderProductItem.IsPricePredefined ? orderProductItem.Price : (decimal?)null;
+			decimal? predefinedPrice = orderProductItem.IsPricePredefined ? orderProductItem.Price : null;
 
 			var itemStub = editSession.AddOrderProductItem(serverItemId, itemAmount, itemProduct, orderStub, guestStub, productSize, OrderItemCourse.NotSpecified, predefinedPrice);
 
@@ -1206,7 +1206,7 @@ namespace IxteMex.Api.Delivery
 			var compoundItemServerId = serverCompoundItem.Id;
 			var itemAmount = serverCompoundItem.Amount;
 			var productSize = serverCompoundItem.Size != null ? PluginContext.Operations.GetProductSizeById(serverCompoundItem.Size.Id) : null;
-			decimal? primaryComponentPrice = serverCompoundItem.PrimaryComponent.IsPricePredefined ? serverCompoundItem.PrimaryComponent.Price : (decimal?)null;
+			decimal? primaryComponentPrice = serverCompoundItem.PrimaryComponent.IsPricePredefined ? serverCompoundItem.PrimaryComponent.Price : null;
 			var primaryProduct = PluginContext.Operations.GetProductById(serverCompoundItem.PrimaryComponent.Product.ProductId);
 
 			// The compound item is created without an amount; the amount is set at the end, after
@@ -1234,7 +1234,7 @@ namespace IxteMex.Api.Delivery
 				var secondaryProduct = PluginContext.Operations.GetProductById(serverCompoundItem.SecondaryComponent.Product.ProductId);
 				decimal? secondaryComponentPrice = serverCompoundItem.SecondaryComponent.IsPricePredefined
 					? serverCompoundItem.SecondaryComponent.Price
-					: (decimal?)null;
+					: null;
 				var secondaryComponentStub = editSession.AddSecondaryComponent(serverCompoundItem.SecondaryComponent.Id, secondaryProduct, orderStub, compoundItemStub, secondaryComponentPrice);
 				serverCompoundItem.SecondaryComponent.Modifiers.ForEach(
 					modifier => AddModifiersToOrderItem(
@@ -1275,7 +1275,7 @@ namespace IxteMex.Api.Delivery
 			var modifierGroup = modifier.ModifierGroup != null ? PluginContext.Operations.GetProductGroupById(modifier.ModifierGroup.ProductGroupId) : null;
 			//Модификаторы доставки - целочисленные
 			var modifierAmount = (int)modifier.Amount;
-			decimal? modifierPredefinedPrice = modifier.IsPricePredefined ? modifier.Price : (decimal?)null;
+			decimal? modifierPredefinedPrice = modifier.IsPricePredefined ? modifier.Price : null;
 
 			createModifierAction(modifierId, modifierAmount, modifierProduct, modifierGroup, modifierPredefinedPrice);
 		}
