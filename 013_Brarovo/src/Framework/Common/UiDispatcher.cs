@@ -180,7 +180,7 @@ namespace Brarovo.Framework.Common
 			using (var done = new ManualResetEventSlim())
 			{
 				object result = null;
-				AppDispatcher.BeginInvoke(priority, (Action)(() => { try { result = method.DynamicInvoke(); } finally { done.Set(); } }));
+				AppDispatcher.BeginInvoke(priority, () => { try { result = method.DynamicInvoke(); } finally { done.Set(); } });
 				done.Wait();
 				return result;
 			}
@@ -203,22 +203,22 @@ namespace Brarovo.Framework.Common
 			{
 				// The exception is caught on the UI thread and handed back as a value, then
 				// rethrown on the calling thread. Capture keeps the original stack trace.
-				var ex = (ExceptionDispatchInfo)InvokeAndWait(priority, (Func<ExceptionDispatchInfo>)(() =>
-				{
-					try
-					{
-						action();
-						return null;
-					}
-					catch (TargetInvocationException ex)
-					{
-						return ExceptionDispatchInfo.Capture(ex.InnerException);
-					}
-					catch (Exception ex)
-					{
-						return ExceptionDispatchInfo.Capture(ex);
-					}
-				}));
+				var ex = (ExceptionDispatchInfo)InvokeAndWait(priority, () =>
+                {
+                    try
+                    {
+                        action();
+                        return null;
+                    }
+                    catch (TargetInvocationException ex)
+                    {
+                        return ExceptionDispatchInfo.Capture(ex.InnerException);
+                    }
+                    catch (Exception ex)
+                    {
+                        return ExceptionDispatchInfo.Capture(ex);
+                    }
+                });
 
 
 				ex?.Throw();
@@ -277,21 +277,21 @@ namespace Brarovo.Framework.Common
 			else
 			{
 				return
-					((Either<TResult, ExceptionDispatchInfo>)InvokeAndWait(priority, (Func<Either<TResult, ExceptionDispatchInfo>>)(() =>
-					{
-						try
-						{
-							return Either<TResult, ExceptionDispatchInfo>.CreateLeft(func());
-						}
-						catch (TargetInvocationException ex)
-						{
-							return Either<TResult, ExceptionDispatchInfo>.CreateRight(ExceptionDispatchInfo.Capture(ex.InnerException));
-						}
-						catch (Exception ex)
-						{
-							return Either<TResult, ExceptionDispatchInfo>.CreateRight(ExceptionDispatchInfo.Capture(ex));
-						}
-					})))
+					((Either<TResult, ExceptionDispatchInfo>)InvokeAndWait(priority, () =>
+                    {
+                        try
+                        {
+                            return Either<TResult, ExceptionDispatchInfo>.CreateLeft(func());
+                        }
+                        catch (TargetInvocationException ex)
+                        {
+                            return Either<TResult, ExceptionDispatchInfo>.CreateRight(ExceptionDispatchInfo.Capture(ex.InnerException));
+                        }
+                        catch (Exception ex)
+                        {
+                            return Either<TResult, ExceptionDispatchInfo>.CreateRight(ExceptionDispatchInfo.Capture(ex));
+                        }
+                    }))
 					.Case(
 						result => result,
 						exception =>

@@ -301,7 +301,7 @@ namespace Brarovo.Common.Ui.Helpers
 
 					Bitmap monochromeBitmap = ConvertToBlackAndWhiteWithLockBits(bitmap);
 
-					return new ImageElement(((Image)monochromeBitmap).ToBase64String(), "left",
+					return new ImageElement(monochromeBitmap.ToBase64String(), "left",
 						TagImage.ResizeModeClipIgnoreMargins);
 				}
 			}

@@ -155,7 +155,7 @@ namespace Brarovo.Common.Ui.Print.VirtualTape.Encoders {
 
         private void WriteImage(XElement element) {
             var imageElement = MarkupHelper.ParseImageElement(element);
-            var image = ImageHelper.CreateImageFromElement(imageElement, (widthInDots, (int?)null));
+            var image = ImageHelper.CreateImageFromElement(imageElement, (widthInDots, null));
             AppendImage(image, imageElement.Align);
         }
 
