@@ -17,7 +17,7 @@ namespace IxteMex.Api {
 			// Only orders whose SyncRevision is strictly greater than revisionFrom are returned,
 			// so passing the last revision already seen skips it. The casts assume every delivery
 			// order entity also implements ISynchronizedFrontEntity and IDeliveryOrder.
-			return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(order => ((ISynchronizedFrontEntity)order).SyncRevision > revisionFrom && ((Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder)order).IsOrderStatusValid());
+			return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(order => order.SyncRevision > revisionFrom && order.IsOrderStatusValid());
 		}
 
 		/// <summary>
