@@ -139,7 +139,7 @@ namespace IxteMex.Api.V10 {
         /// remove the resource that was added when the plugin subscribed.
         /// </summary>
         private void OnGetKitchenOrderChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “GetKitchenOrderChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “GetKitchenOrderChanged”"));
         }
 
         /// <summary>
@@ -150,11 +150,11 @@ namespace IxteMex.Api.V10 {
         /// </summary>
         private void OnGetKitchenOrderChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “GetKitchenOrderChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “GetKitchenOrderChanged”"));
         }
 
         private void OnRoleChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “RoleChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “RoleChanged”"));
         }
 
         /// <summary>
@@ -163,11 +163,11 @@ namespace IxteMex.Api.V10 {
         /// </summary>
         private void OnRoleChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “RoleChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “RoleChanged”"));
         }
 
         private void OnTableChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “TableChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “TableChanged”"));
         }
 
         /// <summary>
@@ -176,11 +176,11 @@ namespace IxteMex.Api.V10 {
         /// </summary>
         private void OnTableChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “TableChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “TableChanged”"));
         }
 
         private void OnTerminalChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “TerminalChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “TerminalChanged”"));
         }
 
         /// <summary>
@@ -189,74 +189,74 @@ namespace IxteMex.Api.V10 {
         /// </summary>
         private void OnTerminalChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “TerminalChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “TerminalChanged”"));
         }
 
         private void OnOrderTypeChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “OrderTypeChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “OrderTypeChanged”"));
         }
 
         private void OnOrderTypeChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “OrderTypeChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “OrderTypeChanged”"));
         }
 
         private void OnProductGroupChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductGroupChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductGroupChanged”"));
         }
 
         private void OnProductGroupChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductGroupChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductGroupChanged”"));
         }
 
         private void OnProductCategoryChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductCategoryChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductCategoryChanged”"));
         }
 
         private void OnProductCategoryChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductCategoryChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductCategoryChanged”"));
         }
 
         private void OnProductItemCategoryChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductItemCategoryChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductItemCategoryChanged”"));
         }
 
         private void OnProductItemCategoryChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductItemCategoryChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductItemCategoryChanged”"));
         }
 
         private void OnProductScaleChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductScaleChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductScaleChanged”"));
         }
 
         private void OnProductScaleChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductScaleChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductScaleChanged”"));
         }
 
         private void OnMeasuringUnitChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “MeasuringUnitChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “MeasuringUnitChanged”"));
         }
 
         private void OnMeasuringUnitChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “MeasuringUnitChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “MeasuringUnitChanged”"));
         }
 
         private void OnProductSizeChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductSizeChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductSizeChanged”"));
         }
 
         private void OnProductSizeChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductSizeChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductSizeChanged”"));
         }
 
         private void OnProductTagChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductTagChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductTagChanged”"));
         }
 
         /// <summary>
@@ -265,37 +265,37 @@ namespace IxteMex.Api.V10 {
         /// </summary>
         private void OnProductTagChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductTagChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductTagChanged”"));
         }
 
         private void OnProductTagGroupChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductTagGroupChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductTagGroupChanged”"));
         }
         private void OnProductTagGroupChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductTagGroupChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductTagGroupChanged”"));
         }
 
         private void OnCompoundItemTemplateChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “CompoundItemTemplateChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “CompoundItemTemplateChanged”"));
         }
 
         private void OnCompoundItemTemplateChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “CompoundItemTemplateChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “CompoundItemTemplateChanged”"));
         }
 
         private void OnRemovalTypeChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “RemovalTypeChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “RemovalTypeChanged”"));
         }
 
         private void OnRemovalTypeChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “RemovalTypeChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “RemovalTypeChanged”"));
         }
 
         private void OnDeliveryOrderChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “DeliveryOrderChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “DeliveryOrderChanged”"));
         }
 
         /// <summary>
@@ -303,47 +303,47 @@ namespace IxteMex.Api.V10 {
         /// </summary>
         private void OnDeliveryOrderChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “DeliveryOrderChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “DeliveryOrderChanged”"));
         }
 
         private void OnPriceCategoryChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “PriceCategoryChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “PriceCategoryChanged”"));
         }
 
         private void OnPriceCategoryChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “PriceCategoryChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “PriceCategoryChanged”"));
         }
 
         private void OnDiscountTypeChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “DiscountTypeChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “DiscountTypeChanged”"));
         }
 
         private void OnDiscountTypeChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “DiscountTypeChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “DiscountTypeChanged”"));
         }
 
         private void OnDiscountCardChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “DiscountCardChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “DiscountCardChanged”"));
         }
 
         private void OnDiscountCardChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “DiscountCardChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “DiscountCardChanged”"));
         }
 
         private void OnPreliminaryOrderChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “PreliminaryOrderChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “PreliminaryOrderChanged”"));
         }
 
         private void OnPreliminaryOrderChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “PreliminaryOrderChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “PreliminaryOrderChanged”"));
         }
 
         private void OnProductStocksListChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductStocksListChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ProductStocksListChanged”"));
         }
 
         /// <summary>
@@ -352,128 +352,128 @@ namespace IxteMex.Api.V10 {
         /// </summary>
         private void OnProductStocksListChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductStocksListChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ProductStocksListChanged”"));
         }
 
         private void OnDeliveryCancelCauseChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “DeliveryCancelCauseChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “DeliveryCancelCauseChanged”"));
         }
 
         private void OnDeliveryCancelCauseChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “DeliveryCancelCauseChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “DeliveryCancelCauseChanged”"));
         }
 
         private void OnReserveChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ReserveChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ReserveChanged”"));
         }
 
         private void OnReserveChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ReserveChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ReserveChanged”"));
         }
 
         private void OnRegionChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “RegionChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “RegionChanged”"));
         }
 
         private void OnRegionChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “RegionChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “RegionChanged”"));
         }
 
         private void OnCityChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “CityChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “CityChanged”"));
         }
 
         private void OnCityChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “CityChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “CityChanged”"));
         }
 
         private void OnStreetChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “StreetChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “StreetChanged”"));
         }
 
         private void OnStreetChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “StreetChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “StreetChanged”"));
         }
 
         private void OnClientChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ClientChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ClientChanged”"));
         }
 
         private void OnClientChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ClientChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ClientChanged”"));
         }
 
         private void OnMarketingSourceChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “MarketingSourceChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “MarketingSourceChanged”"));
         }
 
         private void OnMarketingSourceChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “MarketingSourceChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “MarketingSourceChanged”"));
         }
 
         private void OnPaymentTypeChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “PaymentTypeChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “PaymentTypeChanged”"));
         }
 
         private void OnPaymentTypeChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “PaymentTypeChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “PaymentTypeChanged”"));
         }
 
         private void OnDonationTypeChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “DonationTypeChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “DonationTypeChanged”"));
         }
 
         private void OnDonationTypeChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “DonationTypeChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “DonationTypeChanged”"));
         }
 
         private void OnTaxCategoryChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “TaxCategoryChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “TaxCategoryChanged”"));
         }
 
         private void OnTaxCategoryChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “TaxCategoryChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “TaxCategoryChanged”"));
         }
 
         private void OnCafeSessionChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “CafeSessionChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “CafeSessionChanged”"));
         }
 
         private void OnCafeSessionChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “CafeSessionChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “CafeSessionChanged”"));
         }
 
         private void OnWaiterTeamChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “WaiterTeamChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “WaiterTeamChanged”"));
         }
 
         private void OnWaiterTeamChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “WaiterTeamChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “WaiterTeamChanged”"));
         }
 
         private void OnChangeSumChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ChangeSumChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ChangeSumChanged”"));
         }
 
         private void OnChangeSumChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ChangeSumChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ChangeSumChanged”"));
         }
 
         private void OnScreenChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ScreenChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ScreenChanged”"));
         }
 
         /// <summary>
@@ -481,20 +481,20 @@ namespace IxteMex.Api.V10 {
         /// </summary>
         private void OnScreenChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ScreenChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ScreenChanged”"));
         }
 
         private void OnOrderBillCancelledUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “OrderBillCancelled”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “OrderBillCancelled”"));
         }
 
         private void OnOrderBillCancelledSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “OrderBillCancelled”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “OrderBillCancelled”"));
         }
 
         private void OnConnectionToMainTerminalChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ConnectionToMainTerminalChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “ConnectionToMainTerminalChanged”"));
         }
 
         /// <summary>
@@ -503,14 +503,14 @@ namespace IxteMex.Api.V10 {
         /// </summary>
         private void OnConnectionToMainTerminalChangedSubscribed(IDisposable subscription) {
             plugin.AddResource(subscription);
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ConnectionToMainTerminalChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” subscribed to notification “ConnectionToMainTerminalChanged”"));
         }
 
         /// <summary>
         /// Unsubscribe logging only. Like the other ...Unsubscribed handlers, it changes no state.
         /// </summary>
         private void OnStopListProductsRemainingAmountsChangedUnsubscribed() {
-            Log.Debug((object)string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “StopListProductsRemainingAmountsChanged”"));
+            Log.Debug(string.Concat("Plugin “", plugin.Name, "” unsubscribed from notification “StopListProductsRemainingAmountsChanged”"));
         }
     }
 }

@@ -332,7 +332,7 @@ namespace IxteMex.Api.V10
                      addingModifierItems,
                      apiUser,
                      // ReSharper disable once RedundantNameQualifier
-                     (IxteMex.Api.UI.IViewManager)viewManager)),
+                     viewManager)),
                 projector);
         }
 
@@ -701,7 +701,7 @@ namespace IxteMex.Api.V10
             // be shorter than orderItemsId, or empty.
             var rootItems = baseOrder.Items
                 .Where(i => orderItemsId.Contains(i.Id))
-                .Select(i => projector.CreateFrom((IRootOrderItem)i, baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder]))
+                .Select(i => projector.CreateFrom(i, baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder]))
                 .OfType<IxteMex.Api.Data.Orders.IOrderCookingItem>()
                 .ToArray();
             using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))

@@ -105,7 +105,7 @@ namespace IxteMex.Api.V10
                 // The count is boxed to object so both branches of the conditional have one type.
                 // A null array logs the text "null" instead of a count.
                 Log.Trace(string.Format("Start method GetAllergenGroupsByProductIds from plugin “{0}” with argument(s) productIds within {1} items ({2})",
-                    plugin.Name, productIds == null ? "null" : (object)productIds.Count(), methodCallId));
+                    plugin.Name, productIds == null ? "null" : productIds.Count(), methodCallId));
             }
 
 			// The null check comes after the Start trace, so the trace above has to handle null
@@ -583,7 +583,7 @@ namespace IxteMex.Api.V10
 			var user_converted = GetUserSource(user);
 			// The cast gives the conditional a single type, so null can be passed as the core
 			// IRole.
-			var role_converted = role == null ? (global::Brarovo.CashServer.Services.Data.IRole) null : GetRoleSource(role);
+			var role_converted = role == null ? null : GetRoleSource(role);
             using (PreventDisposing())
             {
                 Log.DebugFormat(@"Plugin “{0}” is calling CheckPermission operation", plugin.Name);
@@ -618,7 +618,7 @@ namespace IxteMex.Api.V10
             {
                 // The codes themselves are not logged, only how many there are, or "null".
                 Log.Trace(string.Format("Start method CheckPermissions from plugin “{0}” with argument(s) user=\"{1}\" permissionCodes within {2} items checkMode=\"{3}\" role=\"{4}\" ({5})",
-                    plugin.Name,user?.Id,permissionCodes == null ? "null" : (object)permissionCodes.Count(),checkMode,role?.Id, methodCallId));
+                    plugin.Name,user?.Id,permissionCodes == null ? "null" : permissionCodes.Count(), checkMode,role?.Id, methodCallId));
             }
 
 			if (user == null)
@@ -632,7 +632,7 @@ namespace IxteMex.Api.V10
 
 			var user_converted = GetUserSource(user);
 			// The same optional-role rule as in CheckPermission: only a non-null role is mapped.
-			var role_converted = role == null ? (global::Brarovo.CashServer.Services.Data.IRole) null : GetRoleSource(role);
+			var role_converted = role == null ? null : GetRoleSource(role);
             using (PreventDisposing())
             {
                 Log.DebugFormat(@"Plugin “{0}” is calling CheckPermissions operation", plugin.Name);

@@ -162,7 +162,7 @@ namespace IxteMex.Api.V10
             // the conditional mix the "null" string with an int count, so a null list logs as
             // "settings within null items" instead of throwing before validation.
             if (traceRequested)
-                Log.Trace(String.Format("Start method ConfigureSettings from plugin “{0}” with argument(s) cashRegister=\"{1}\" settings within {2} items ({3})", plugin.Name, cashRegister?.Id, settings == null ? "null" : (object)settings.Count(), traceId));
+                Log.Trace(String.Format("Start method ConfigureSettings from plugin “{0}” with argument(s) cashRegister=\"{1}\" settings within {2} items ({3})", plugin.Name, cashRegister?.Id, settings == null ? "null" : settings.Count(), traceId));
 
             if (credentials == null) throw new ArgumentNullException("credentials");
             if (settings == null) throw new ArgumentNullException("settings");

@@ -437,7 +437,7 @@ namespace IxteMex.Api.V10
                     // The cast assumes the handler always passes the cash server
                     // PaymentScreenUpdatedContext. Any other type throws InvalidCastException
                     // outside the try block.
-                    var castedContext = (CashServicesEntities.Api.PaymentScreenUpdatedContext)context;
+                    var castedContext = context;
 
                     using (var viewManager = new PluginViewManager(changeMessage))
                     using (var operationService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, token)))

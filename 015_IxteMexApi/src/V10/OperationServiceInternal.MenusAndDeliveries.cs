@@ -119,8 +119,8 @@ namespace IxteMex.Api.V10 {
 				var itemOrGroup=Services.ServerEntities.TryGet<IProductTreeEntity>(label.ProductId);
 				if(itemOrGroup!=null && !itemOrGroup.Deleted)
 					pageItems[label.RowIndex,label.ColumnIndex]=itemOrGroup is IProduct item
-						? (IQuickMenuItem) new Data.Assortment.QuickMenuProductItem() { Product=projector.CreateFrom(item) }
-						: new Data.Assortment.QuickMenuProductGroupItem() { ProductGroup=projector.CreateFrom((IProductGroup)itemOrGroup) };
+						? new Data.Assortment.QuickMenuProductItem() { Product = projector.CreateFrom(item) }
+                        : new Data.Assortment.QuickMenuProductGroupItem() { ProductGroup=projector.CreateFrom((IProductGroup)itemOrGroup) };
 			}
 
 			return new Data.Assortment.QuickMenuPage {

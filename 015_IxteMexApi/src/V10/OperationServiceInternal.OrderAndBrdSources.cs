@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10 {
         internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IxteMex.Api.Data.Orders.IOrder order) {
             // The Guid? cast lets the start trace run before the null check, so a null argument is
             // still logged (as an empty value) before the exception is thrown.
-            Log.Trace("Start method TryGetOrder with " + ((order == null) ? ((System.Guid?)null) : ((System.Guid?)order.Id)));
+            Log.Trace("Start method TryGetOrder with " + ((order == null) ? null : ((System.Guid?)order.Id)));
 
             // The null check comes after the start trace and before any use of Id, so the failing
             // call still leaves a trace entry.
@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10 {
         /// missing, so callers never receive null.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder) {
-            Log.Trace("Start method GetDeliveryOrder with " + ((deliveryOrder == null) ? ((System.Guid?)null) : ((System.Guid?)deliveryOrder.Id)));
+            Log.Trace("Start method GetDeliveryOrder with " + ((deliveryOrder == null) ? null : ((System.Guid?)deliveryOrder.Id)));
 
             if (deliveryOrder == null) {
                 throw new System.ArgumentNullException("deliveryOrder");
@@ -57,7 +57,7 @@ namespace IxteMex.Api.V10 {
         /// exception. Callers must check the result.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder) {
-            Log.Trace("Start method TryGetDeliveryOrder with " + ((deliveryOrder == null) ? ((System.Guid?)null) : ((System.Guid?)deliveryOrder.Id)));
+            Log.Trace("Start method TryGetDeliveryOrder with " + ((deliveryOrder == null) ? null : ((System.Guid?)deliveryOrder.Id)));
 
             if (deliveryOrder == null) {
                 throw new System.ArgumentNullException("deliveryOrder");
@@ -74,7 +74,7 @@ namespace IxteMex.Api.V10 {
         /// FrontEntities. Moving a type to the other store changes which records can be found.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType) {
-            Log.Trace("Start method GetCookingPlaceType with " + ((cookingPlaceType == null) ? ((System.Guid?)null) : ((System.Guid?)cookingPlaceType.Id)));
+            Log.Trace("Start method GetCookingPlaceType with " + ((cookingPlaceType == null) ? null : ((System.Guid?)cookingPlaceType.Id)));
 
             if (cookingPlaceType == null) {
                 throw new System.ArgumentNullException("cookingPlaceType");
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10 {
         /// Returns null for an unknown Id. It throws only on a null argument.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType) {
-            Log.Trace("Start method TryGetCookingPlaceType with " + ((cookingPlaceType == null) ? ((System.Guid?)null) : ((System.Guid?)cookingPlaceType.Id)));
+            Log.Trace("Start method TryGetCookingPlaceType with " + ((cookingPlaceType == null) ? null : ((System.Guid?)cookingPlaceType.Id)));
 
             if (cookingPlaceType == null) {
                 throw new System.ArgumentNullException("cookingPlaceType");
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V10 {
         /// record with this Id but of another type is not returned here.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory) {
-            Log.Trace("Start method GetPriceCategory with " + ((priceCategory == null) ? ((System.Guid?)null) : ((System.Guid?)priceCategory.Id)));
+            Log.Trace("Start method GetPriceCategory with " + ((priceCategory == null) ? null : ((System.Guid?)priceCategory.Id)));
 
             if (priceCategory == null) {
                 throw new System.ArgumentNullException("priceCategory");
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V10 {
         /// Returns null when no IClientPriceCategory has this Id.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory) {
-            Log.Trace("Start method TryGetPriceCategory with " + ((priceCategory == null) ? ((System.Guid?)null) : ((System.Guid?)priceCategory.Id)));
+            Log.Trace("Start method TryGetPriceCategory with " + ((priceCategory == null) ? null : ((System.Guid?)priceCategory.Id)));
 
             if (priceCategory == null) {
                 throw new System.ArgumentNullException("priceCategory");
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V10 {
         /// with this Id satisfies the lookup.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType) {
-            Log.Trace("Start method GetDiscountType with " + ((discountType == null) ? ((System.Guid?)null) : ((System.Guid?)discountType.Id)));
+            Log.Trace("Start method GetDiscountType with " + ((discountType == null) ? null : ((System.Guid?)discountType.Id)));
 
             if (discountType == null) {
                 throw new System.ArgumentNullException("discountType");
@@ -161,7 +161,7 @@ namespace IxteMex.Api.V10 {
         /// Null-returning variant of GetDiscountTypeSource.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType) {
-            Log.Trace("Start method TryGetDiscountType with " + ((discountType == null) ? ((System.Guid?)null) : ((System.Guid?)discountType.Id)));
+            Log.Trace("Start method TryGetDiscountType with " + ((discountType == null) ? null : ((System.Guid?)discountType.Id)));
 
             if (discountType == null) {
                 throw new System.ArgumentNullException("discountType");
@@ -178,7 +178,7 @@ namespace IxteMex.Api.V10 {
         /// carrying the plugin's IDiscountCard type.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IDiscountCard GetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
-            Log.Trace("Start method GetDiscountCard with " + ((discountCard == null) ? ((System.Guid?)null) : ((System.Guid?)discountCard.Id)));
+            Log.Trace("Start method GetDiscountCard with " + ((discountCard == null) ? null : ((System.Guid?)discountCard.Id)));
 
             if (discountCard == null) {
                 throw new System.ArgumentNullException("discountCard");
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V10 {
         /// Returns null for an unknown card Id, and throws only on a null argument.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
-            Log.Trace("Start method TryGetDiscountCard with " + ((discountCard == null) ? ((System.Guid?)null) : ((System.Guid?)discountCard.Id)));
+            Log.Trace("Start method TryGetDiscountCard with " + ((discountCard == null) ? null : ((System.Guid?)discountCard.Id)));
 
             if (discountCard == null) {
                 throw new System.ArgumentNullException("discountCard");
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V10 {
         /// Kitchen orders are looked up in FrontEntities, like orders and deliveries.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder GetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder) {
-            Log.Trace("Start method GetKitchenOrder with " + ((kitchenOrder == null) ? ((System.Guid?)null) : ((System.Guid?)kitchenOrder.Id)));
+            Log.Trace("Start method GetKitchenOrder with " + ((kitchenOrder == null) ? null : ((System.Guid?)kitchenOrder.Id)));
 
             if (kitchenOrder == null) {
                 throw new System.ArgumentNullException("kitchenOrder");
@@ -228,7 +228,7 @@ namespace IxteMex.Api.V10 {
         /// Null-returning variant of GetKitchenOrderSource.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder) {
-            Log.Trace("Start method TryGetKitchenOrder with " + ((kitchenOrder == null) ? ((System.Guid?)null) : ((System.Guid?)kitchenOrder.Id)));
+            Log.Trace("Start method TryGetKitchenOrder with " + ((kitchenOrder == null) ? null : ((System.Guid?)kitchenOrder.Id)));
 
             if (kitchenOrder == null) {
                 throw new System.ArgumentNullException("kitchenOrder");
@@ -245,7 +245,7 @@ namespace IxteMex.Api.V10 {
         /// not-found error names IProductStocksList, the type the plugin sees.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer GetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList) {
-            Log.Trace("Start method GetProductStocksList with " + ((productStocksList == null) ? ((System.Guid?)null) : ((System.Guid?)productStocksList.Id)));
+            Log.Trace("Start method GetProductStocksList with " + ((productStocksList == null) ? null : ((System.Guid?)productStocksList.Id)));
 
             if (productStocksList == null) {
                 throw new System.ArgumentNullException("productStocksList");
@@ -262,7 +262,7 @@ namespace IxteMex.Api.V10 {
         /// Returns null when no stock container has this Id.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer TryGetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList) {
-            Log.Trace("Start method TryGetProductStocksList with " + ((productStocksList == null) ? ((System.Guid?)null) : ((System.Guid?)productStocksList.Id)));
+            Log.Trace("Start method TryGetProductStocksList with " + ((productStocksList == null) ? null : ((System.Guid?)productStocksList.Id)));
 
             if (productStocksList == null) {
                 throw new System.ArgumentNullException("productStocksList");
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V10 {
         /// FrontEntities.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause) {
-            Log.Trace("Start method GetDeliveryCancelCause with " + ((deliveryCancelCause == null) ? ((System.Guid?)null) : ((System.Guid?)deliveryCancelCause.Id)));
+            Log.Trace("Start method GetDeliveryCancelCause with " + ((deliveryCancelCause == null) ? null : ((System.Guid?)deliveryCancelCause.Id)));
 
             if (deliveryCancelCause == null) {
                 throw new System.ArgumentNullException("deliveryCancelCause");
@@ -296,7 +296,7 @@ namespace IxteMex.Api.V10 {
         /// Null-returning variant of GetDeliveryCancelCauseSource.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause) {
-            Log.Trace("Start method TryGetDeliveryCancelCause with " + ((deliveryCancelCause == null) ? ((System.Guid?)null) : ((System.Guid?)deliveryCancelCause.Id)));
+            Log.Trace("Start method TryGetDeliveryCancelCause with " + ((deliveryCancelCause == null) ? null : ((System.Guid?)deliveryCancelCause.Id)));
 
             if (deliveryCancelCause == null) {
                 throw new System.ArgumentNullException("deliveryCancelCause");
@@ -313,7 +313,7 @@ namespace IxteMex.Api.V10 {
         /// EntityNotFoundException with the plugin's IReserve type.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IReserveEntity GetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve) {
-            Log.Trace("Start method GetReserve with " + ((reserve == null) ? ((System.Guid?)null) : ((System.Guid?)reserve.Id)));
+            Log.Trace("Start method GetReserve with " + ((reserve == null) ? null : ((System.Guid?)reserve.Id)));
 
             if (reserve == null) {
                 throw new System.ArgumentNullException("reserve");
@@ -330,7 +330,7 @@ namespace IxteMex.Api.V10 {
         /// Returns null for an unknown reservation Id.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IReserveEntity TryGetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve) {
-            Log.Trace("Start method TryGetReserve with " + ((reserve == null) ? ((System.Guid?)null) : ((System.Guid?)reserve.Id)));
+            Log.Trace("Start method TryGetReserve with " + ((reserve == null) ? null : ((System.Guid?)reserve.Id)));
 
             if (reserve == null) {
                 throw new System.ArgumentNullException("reserve");
@@ -347,7 +347,7 @@ namespace IxteMex.Api.V10 {
         /// with the plugin's IRegion type.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IRegion GetRegionSource(IxteMex.Api.Data.Brd.IRegion region) {
-            Log.Trace("Start method GetRegion with " + ((region == null) ? ((System.Guid?)null) : ((System.Guid?)region.Id)));
+            Log.Trace("Start method GetRegion with " + ((region == null) ? null : ((System.Guid?)region.Id)));
 
             if (region == null) {
                 throw new System.ArgumentNullException("region");
@@ -364,7 +364,7 @@ namespace IxteMex.Api.V10 {
         /// Null-returning variant of GetRegionSource.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IRegion TryGetRegionSource(IxteMex.Api.Data.Brd.IRegion region) {
-            Log.Trace("Start method TryGetRegion with " + ((region == null) ? ((System.Guid?)null) : ((System.Guid?)region.Id)));
+            Log.Trace("Start method TryGetRegion with " + ((region == null) ? null : ((System.Guid?)region.Id)));
 
             if (region == null) {
                 throw new System.ArgumentNullException("region");

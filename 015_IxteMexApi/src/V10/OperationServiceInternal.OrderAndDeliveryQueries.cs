@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10
 				// than to this method, because an explicit interface implementation cannot be
 				// called by its simple name. Renaming either side can silently change which member
 				// is called.
-				var res = GetOrders(includeDeleted, excludeDeliveryOrders).Select(e=>  (IOrder) projector.CreateFrom(e)).ToList();
+				var res = GetOrders(includeDeleted, excludeDeliveryOrders).Select(e=> projector.CreateFrom(e)).ToList();
 				// The End trace runs only on success; an exception leaves the operation id with a
 				// Start line only, which is how failed calls can be told apart in the log.
 				Log.Trace(string.Format("End method GetOrders from plugin “{0}” with {1} items ({2})", plugin.Name, res.Count, operationId));

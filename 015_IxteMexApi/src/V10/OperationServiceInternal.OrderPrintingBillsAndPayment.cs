@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10
 						new object[] {
 							plugin.Name,
 							order == null ? (Guid?)null : order.Id,
-                            orderItems == null ? "null" : (object)orderItems.Count(),
+                            orderItems == null ? "null" : orderItems.Count(),
 							id
 						}));
             }
@@ -214,9 +214,9 @@ namespace IxteMex.Api.V10
                 
                 // The result is captured before tracing, so the caller receives the same string
                 // that was logged.
-                string __sys_result_for_trace = (string)(
+                string __sys_result_for_trace =
                 this.BillOrder(user, orderSource, tapeWidth)
-                );
+                ;
                 // A null result concatenates as empty text, so tracing does not throw on it.
                 if(traceEnabled)
                     Log.Trace(
@@ -381,7 +381,7 @@ namespace IxteMex.Api.V10
 						new object[] {
 							plugin.Name,
 							order == null ? (Guid?)null : order.Id,
-                            products == null ? "null" : (object)products.Count(),
+                            products == null ? "null" : products.Count(),
 							id
 						}));
             }

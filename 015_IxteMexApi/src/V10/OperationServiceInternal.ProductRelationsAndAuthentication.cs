@@ -307,7 +307,7 @@ namespace IxteMex.Api.V10
             {
                 Log.DebugFormat("Plugin “{0}” is calling AuthenticateByUser operation", plugin.Name);
                 var result = AuthenticateByUser(source, clientId);
-                Log.Trace(string.Format("End method AuthenticateByUser from plugin “{0}” with {1} ({2})", (object)plugin.Name, (object)result, (object)uo));
+                Log.Trace(string.Format("End method AuthenticateByUser from plugin “{0}” with {1} ({2})", plugin.Name, result, uo));
                 return result;
             }
         }
@@ -320,7 +320,7 @@ namespace IxteMex.Api.V10
         {
             var uo = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetUser", new Dictionary<string, object>{ {"ApiVersion", "V10"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
-            Log.Trace(string.Format("Start method GetUser from plugin “{0}” ({1})", (object)plugin.Name, (object)uo));
+            Log.Trace(string.Format("Start method GetUser from plugin “{0}” ({1})", plugin.Name, uo));
             if (credentials == null)
             {
                 throw new ArgumentNullException("credentials");
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V10
                 var user = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling GetUser operation", plugin.Name);
                 var result = new Projector().CreateFrom(user);
-                Log.Trace(string.Format("End method GetUser from plugin “{0}” with {1} ({2})", (object)plugin.Name, (object)result, (object)uo));
+                Log.Trace(string.Format("End method GetUser from plugin “{0}” with {1} ({2})", plugin.Name, result, uo));
                 return result;
             }
         }
@@ -341,7 +341,7 @@ namespace IxteMex.Api.V10
         {
             var uo = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetUsers", new Dictionary<string, object>{ {"ApiVersion", "V10"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
-            Log.Trace(string.Format("Start method GetUsers from plugin “{0}” with argument(s) fromAllDepartments=\"{1}\" ({2})", (object)plugin.Name, (object)fromAllDepartments, (object)uo));
+            Log.Trace(string.Format("Start method GetUsers from plugin “{0}” with argument(s) fromAllDepartments=\"{1}\" ({2})", plugin.Name, fromAllDepartments, uo));
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling GetUsers operation", plugin.Name);
@@ -351,7 +351,7 @@ namespace IxteMex.Api.V10
                 var result = GetUsers(fromAllDepartments).Select(e => projector.CreateFrom(e)).ToList();
                 // Only the item count is traced, so the End line stays short for large staff
                 // lists.
-                Log.Trace(string.Format("End method GetUsers from plugin “{0}” with {1} items ({2})", (object)plugin.Name, (object)result.Count, (object)uo));
+                Log.Trace(string.Format("End method GetUsers from plugin “{0}” with {1} items ({2})", plugin.Name, result.Count, uo));
                 return result;
             }
         }
@@ -363,7 +363,7 @@ namespace IxteMex.Api.V10
         {
             var uo = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetUserFullName", new Dictionary<string, object>{ {"ApiVersion", "V10"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
-            Log.Trace(string.Format("Start method GetUserFullName from plugin “{0}” with argument(s) user=\"{1}\" ({2})", (object)plugin.Name, user == null ? (Guid?)null : user.Id, (object)uo));
+            Log.Trace(string.Format("Start method GetUserFullName from plugin “{0}” with argument(s) user=\"{1}\" ({2})", plugin.Name, user == null ? (Guid?)null : user.Id, uo));
             // The user goes straight to GetUserFullName with no separate null check in this
             // method, unlike the other user operations here.
             var internalUser = GetUserSource(user);
@@ -371,7 +371,7 @@ namespace IxteMex.Api.V10
             {
                 Log.DebugFormat("Plugin “{0}” is calling GetUserFullName operation", plugin.Name);
                 var result = GetUserFullName(internalUser);
-                Log.Trace(string.Format("End method GetUserFullName from plugin “{0}” with {1} ({2})", (object)plugin.Name, (object)result, (object)uo));
+                Log.Trace(string.Format("End method GetUserFullName from plugin “{0}” with {1} ({2})", plugin.Name, result, uo));
                 return result;
             }
         }

@@ -186,7 +186,7 @@ namespace IxteMex.Api.V10
             
             // Only the element count of request is logged, never its bytes; the null case is
             // logged as "null" because validation comes after this trace.
-            Log.Trace($"Start method CallExternalOperation from plugin “{plugin.Name}” with argument(s) pluginModuleId=\"{pluginModuleId}\" serviceName=\"{serviceName}\" operationName=\"{operationName}\" request within {(request == null ? "null" : (object) request.Count())} items terminal=\"{terminal?.Id}\" ({operationId})");
+            Log.Trace($"Start method CallExternalOperation from plugin “{plugin.Name}” with argument(s) pluginModuleId=\"{pluginModuleId}\" serviceName=\"{serviceName}\" operationName=\"{operationName}\" request within {(request == null ? "null" : request.Count())} items terminal=\"{terminal?.Id}\" ({operationId})");
             
             if (serviceName == null)
                 throw new ArgumentNullException(nameof(serviceName));

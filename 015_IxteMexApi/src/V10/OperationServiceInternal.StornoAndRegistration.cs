@@ -480,7 +480,7 @@ namespace IxteMex.Api.V10
         {
             return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
                 providerId,
-                () => getServicesCallback().ToList() as IReadOnlyList<(Guid, string, bool, byte[], string)>,
+                () => getServicesCallback().ToList(),
                 (deliveryPoint, courierServiceId, setCourierServiceError) => getOfferCallback((deliveryPoint.ConvertToApi(), courierServiceId, null)).ConvertToCahServer(),
                 () => new PluginRegistrationException("The courier service provider '{0}' has already been registered.", providerId));
         }

@@ -150,7 +150,7 @@ namespace IxteMex.Api.V10
 
       // Cities are logged as a count, or as "null" when absent, rather than itemised.
       if (isTraceLoggingEnabled)
-        Log.Trace(string.Format(@"Start method SearchStreets from plugin “{0}” with argument(s) query=""{1}"" searchType=""{2}"" fields=""{3}"" cities within {4} items ({5})", plugin.Name, query, searchType, fields, cities != null ? (object)cities.Count() : "null", trackingId));
+        Log.Trace(string.Format(@"Start method SearchStreets from plugin “{0}” with argument(s) query=""{1}"" searchType=""{2}"" fields=""{3}"" cities within {4} items ({5})", plugin.Name, query, searchType, fields, cities != null ? cities.Count() : "null", trackingId));
       // The null check comes after the metric and the trace, so a rejected call is still counted
       // and logged.
       if (query == null) throw new ArgumentNullException("query");

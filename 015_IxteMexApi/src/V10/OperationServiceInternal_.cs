@@ -20,7 +20,7 @@ namespace IxteMex.Api.V10
 		{
 			// The trace level is read once so the message id and both trace lines are built only
 			// when tracing is on; with tracing off the id stays empty and no Guid is created.
-			bool loggerTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+			bool loggerTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			// The same id goes into the start and end trace lines so the two can be paired when
 			// calls from several plugins interleave.
 			string loggerMessageId = loggerTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -70,7 +70,7 @@ namespace IxteMex.Api.V10
 		/// </summary>
 		System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetHostTerminalRestaurantSections()
 		{
-			bool loggerTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+			bool loggerTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string loggerMessageId = loggerTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			Telemetry.BrarovoMetrics.RecordWithTags(
 				"brarovo.api.get_host_terminal_restaurant_sections",
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V10
 		/// </summary>
 		System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Organization.Sections.ITable> IOperationServiceInternal.GetRestaurantSectionTables(IxteMex.Api.Data.Organization.Sections.IRestaurantSection section)
 		{
-			bool loggerTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+			bool loggerTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string loggerMessageId = loggerTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			Telemetry.BrarovoMetrics.RecordWithTags(
 				"brarovo.api.get_restaurant_section_tables",
@@ -159,7 +159,7 @@ namespace IxteMex.Api.V10
 		/// </summary>
 		System.Collections.Generic.Dictionary<IxteMex.Api.Data.Payments.IAdditionalCurrency, decimal> IOperationServiceInternal.GetCurrencyRates(global::System.Nullable<System.DateTime> date)
 		{
-			bool loggerTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+			bool loggerTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string loggerMessageId = loggerTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			Telemetry.BrarovoMetrics.RecordWithTags(
 				"brarovo.api.get_currency_rates",
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V10
 		/// </summary>
 		System.Collections.Generic.Dictionary<IxteMex.Api.Data.Payments.IAdditionalCurrency, decimal> IOperationServiceInternal.GetCurrencyRatesForOrder(IxteMex.Api.Data.Orders.IOrder order)
 		{
-			bool loggerTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+			bool loggerTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string loggerMessageId = loggerTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			Telemetry.BrarovoMetrics.RecordWithTags(
 				"brarovo.api.get_currency_rates_for_order",
@@ -232,7 +232,7 @@ namespace IxteMex.Api.V10
 		/// </summary>
 		IxteMex.Api.Data.Device.Results.PostResult IOperationServiceInternal.OpenCashRegisterSession(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool loggerTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+			bool loggerTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string loggerMessageId = loggerTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			Telemetry.BrarovoMetrics.RecordWithTags(
 				"brarovo.api.open_cash_register_session",
@@ -282,7 +282,7 @@ namespace IxteMex.Api.V10
 		/// </summary>
 		IxteMex.Api.Data.Device.Results.PostResult IOperationServiceInternal.DoZReport(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, bool printCashRegisterTape, IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool loggerTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+			bool loggerTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string loggerMessageId = loggerTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			Telemetry.BrarovoMetrics.RecordWithTags(
 				"brarovo.api.do_z_report",
@@ -324,7 +324,7 @@ namespace IxteMex.Api.V10
 		/// </summary>
 		void IOperationServiceInternal.CashRegisterOpenDrawer(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, bool ignoreSuspending, IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool loggerTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+			bool loggerTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string loggerMessageId = loggerTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			Telemetry.BrarovoMetrics.RecordWithTags(
 				"brarovo.api.cash_register_open_drawer",
@@ -365,7 +365,7 @@ namespace IxteMex.Api.V10
 		/// </summary>
 		bool IOperationServiceInternal.CashRegisterDrawerIsOpened(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool loggerTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+			bool loggerTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string loggerMessageId = loggerTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			Telemetry.BrarovoMetrics.RecordWithTags(
 				"brarovo.api.cash_register_drawer_is_opened",
@@ -409,7 +409,7 @@ namespace IxteMex.Api.V10
 
 		IxteMex.Api.Data.Device.Results.PostResult IOperationServiceInternal.GetCashRegisterData(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool loggerTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+			bool loggerTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string loggerMessageId = loggerTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			Telemetry.BrarovoMetrics.RecordWithTags(
 				"brarovo.api.get_cash_register_data",
@@ -452,7 +452,7 @@ namespace IxteMex.Api.V10
 		/// </summary>
 		IxteMex.Api.Data.Device.Results.CashRegisterStatus IOperationServiceInternal.GetCashRegisterStatus(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields, IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool loggerTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+			bool loggerTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string loggerMessageId = loggerTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			Telemetry.BrarovoMetrics.RecordWithTags(
 				"brarovo.api.get_cash_register_status",
@@ -465,7 +465,7 @@ namespace IxteMex.Api.V10
 			// Only the number of status fields is traced, not their values; when the list is null
 			// the count is written as "null".
 			if (loggerTraceEnabled)
-				Log.Trace(string.Format("Start method GetCashRegisterStatus from plugin “{0}” with argument(s) cashRegister=\"{1}\" statusFields within {2} items ({3})", plugin.Name, (cashRegister == null?null:new System.Nullable<System.Guid>(cashRegister.Id)), statusFields == null ? "null" : (object)statusFields.Count(), loggerMessageId));
+				Log.Trace(string.Format("Start method GetCashRegisterStatus from plugin “{0}” with argument(s) cashRegister=\"{1}\" statusFields within {2} items ({3})", plugin.Name, (cashRegister == null?null:new System.Nullable<System.Guid>(cashRegister.Id)), statusFields == null ? "null" : statusFields.Count(), loggerMessageId));
 
 			if (credentials == null)
 				throw new ArgumentNullException("credentials");
@@ -502,7 +502,7 @@ namespace IxteMex.Api.V10
 		/// </summary>
 		IxteMex.Api.Data.Device.Results.QueryInfoResult IOperationServiceInternal.GetQueryInfo(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool loggerTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+			bool loggerTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string loggerMessageId = loggerTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			Telemetry.BrarovoMetrics.RecordWithTags(
 				"brarovo.api.get_query_info",

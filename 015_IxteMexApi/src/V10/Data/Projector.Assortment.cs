@@ -102,7 +102,7 @@ namespace IxteMex.Api.V10.Data
             product.Number = protoEntity.Num;
             // A zero expiration time means none, so it is exposed as null. For example, 00:00
             // gives null and 00:30 gives 30 minutes.
-            product.ExpirationTime = protoEntity.ExpirationTime != TimeSpan.Zero ? (TimeSpan?)protoEntity.ExpirationTime : null;
+            product.ExpirationTime = protoEntity.ExpirationTime != TimeSpan.Zero ? protoEntity.ExpirationTime : null;
             product.Scale = this.CreateFrom(protoEntity.Scale);
             product.Template = this.CreateFrom(protoEntity.ModifierSchema);
             product.MeasuringUnit = this.CreateFrom(protoEntity.MeasuringUnit);
@@ -430,7 +430,7 @@ namespace IxteMex.Api.V10.Data
             // An empty Guid counts as no image, just like a missing picture.
             assemblyChart.HasImage = protoEntity.Picture != null && protoEntity.Picture.ImageId != default(Guid);
             // Uses the same test as HasImage, so ImageId is set exactly when HasImage is true.
-            assemblyChart.ImageId = protoEntity.Picture != null && protoEntity.Picture.ImageId != default(Guid) ? (Guid?)protoEntity.Picture.ImageId : null;
+            assemblyChart.ImageId = protoEntity.Picture != null && protoEntity.Picture.ImageId != default(Guid) ? protoEntity.Picture.ImageId : null;
             assemblyChart.ProductSizeAssemblyStrategy = protoEntity.ProductSizeAssemblyStrategy.ToApiProductSizeAssemblyStrategy();
             // Items are converted after the chart is cached. A chart that shares items with
             // another one receives the same cached item instances.

@@ -187,7 +187,7 @@ namespace IxteMex.Api.V10.Data
 			result.IsHidden = src.HideInFront;
 			result.CanDisplayChange = src.CanDisplayChange;
 			// The explicit cast picks the overload that takes IBaseDiscountType.
-			result.DiscountType = CreateFrom( (Brarovo.CashServer.Services.Data.IBaseDiscountType)src.Discount );
+			result.DiscountType = CreateFrom(src.Discount);
 			result.CanBeExternalProcessed = src.CanBeExternalProcessed();
 			result.OpenCashDrawerOnPay = src.BaseType.OpenCashDrawerOnPay;
 			// The null-conditional makes a missing category list project to null, not to an empty

@@ -86,7 +86,7 @@ namespace IxteMex.Api.V10.Data {
 			if (cache.TryGetValue(source.Id, out cached))
 				return (Api.Data.Documents.IDocument) cached;
 
-			var t = source as Brarovo.CashServer.Services.Data.Documents.IDocumentEntity;
+			var t = source;
 			var document = new Documents.Document(t.Id);
 			cache.Add(document.Id, document);
 			document.Type = t.Type.DocumentType.ToApiDocumentType();

@@ -82,7 +82,7 @@ namespace IxteMex.Api.V10.Data
         // Whole minutes become a TimeSpan, e.g. 45 gives 00:45:00; a missing value stays null
         // instead of zero.
         target.Duration = delivery.Delivery.DeliveryDurationInMinutes == null ?
-          (TimeSpan?) null : TimeSpan.FromMinutes(delivery.Delivery.DeliveryDurationInMinutes.Value);
+           null : TimeSpan.FromMinutes(delivery.Delivery.DeliveryDurationInMinutes.Value);
 
         target.FixedRestrictions = delivery.Delivery.FixedRestrictions;
 
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V10.Data
         // Same minute-to-TimeSpan rule as Duration, taken from the last default terminal delivery
         // duration.
         target.ExpectedDuration = delivery.Delivery.LastDefaultTerminalDeliveryDurationInMinutes == null
-          ? (TimeSpan?) null
+          ? null
           : TimeSpan.FromMinutes(delivery.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value);
 
         target.MovedToDeliveryId = delivery.Delivery.MovedToDeliveryId;
@@ -150,8 +150,8 @@ namespace IxteMex.Api.V10.Data
         target.Cashier = CreateFrom(delivery.CloseInfo == null ? null : delivery.CloseInfo.Cashier);
         // An empty Guid marks no reservation and is passed on as null; the same holds for the
         // e-invoice organization below.
-        target.ReserveId = delivery.ReserveId == Guid.Empty ? (Guid?) null : delivery.ReserveId;
-        target.EInvoiceOrganizationId = delivery.EInvoiceOrganizationId == Guid.Empty ? (Guid?) null : delivery.EInvoiceOrganizationId;
+        target.ReserveId = delivery.ReserveId == Guid.Empty ? null : delivery.ReserveId;
+        target.EInvoiceOrganizationId = delivery.EInvoiceOrganizationId == Guid.Empty ? null : delivery.EInvoiceOrganizationId;
         target.IsBanquetOrder = delivery.IsBanquetOrder();
         target.IsFastFoodOrder = delivery.IsFastFoodOrder();
         target.ProcessedPaymentsSum = delivery.ProcessedPaymentsSum();
@@ -216,8 +216,8 @@ namespace IxteMex.Api.V10.Data
         target.Tables = source.Tables.Select(CreateFrom).ToList();
         target.Waiter = CreateFrom(source.Waiter);
         target.Cashier = CreateFrom(source.CloseInfo == null ? null : source.CloseInfo.Cashier);
-        target.ReserveId = source.ReserveId == Guid.Empty ? (Guid?) null : source.ReserveId;
-        target.EInvoiceOrganizationId = source.EInvoiceOrganizationId == Guid.Empty ? (Guid?) null : source.EInvoiceOrganizationId;
+        target.ReserveId = source.ReserveId == Guid.Empty ? null : source.ReserveId;
+        target.EInvoiceOrganizationId = source.EInvoiceOrganizationId == Guid.Empty ? null : source.EInvoiceOrganizationId;
         target.IsBanquetOrder = source.IsBanquetOrder();
         target.IsFastFoodOrder = source.IsFastFoodOrder();
         target.ProcessedPaymentsSum = source.ProcessedPaymentsSum();

@@ -64,7 +64,7 @@ namespace IxteMex.Api.V10.Data
 			instance.OwnerName = from.OwnerName;
 			// The cast picks the base discount type overload above, so the card and its type share
 			// the cached DiscountType for that id.
-			instance.DiscountType = CreateFrom((CashServerServices.Data.IBaseDiscountType)from.Type);
+			instance.DiscountType = CreateFrom(from.Type);
 			instance.PriceCategory = CreateFrom(from.PriceCategory);
 			instance.CardNumber = from.Card;
 			return instance;

@@ -194,7 +194,7 @@ namespace IxteMex.Api.V10.Editors
                 if (Order is INewEntityStub)
                     EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
                 else
-                    EditSessionWriter.CheckExistingEntityStub<R>((IEntity) Order);
+                    EditSessionWriter.CheckExistingEntityStub<R>(Order);
 
                 if (Component is INewEntityStub)
                     EditSessionWriter.CheckNewEntityStub((NewEntityStub)Component, sessionNumber, actionIndex);

@@ -272,7 +272,7 @@ namespace IxteMex.Api.V10.Editors
                 if (Order is INewEntityStub)
                     EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
                 else
-                    EditSessionWriter.CheckExistingEntityStub<R>((IEntity) Order);
+                    EditSessionWriter.CheckExistingEntityStub<R>(Order);
 
                 // An existing product item is not checked here; only new stubs are verified
                 // against the session and action number.

@@ -289,13 +289,13 @@ namespace IxteMex.Api.V10.Editors
 		{
 			// The argument is an int, so these bounds in effect allow 1 through 999. Zero and
 			// negative counts fail the first test.
-			if ((decimal)amount < 0.001m)
+			if (amount < 0.001m)
 			{
 				throw new ConstraintViolationException("Combo amount {0} is too small, it cannot be less than {1}.", amount,
 					0.001m);
 			}
 
-			if ((decimal)amount > 999.999m)
+			if (amount > 999.999m)
 			{
 				throw new ConstraintViolationException("Combo amount {0} is too large, it cannot be greater than {1}.", amount,
 					999.999m);

@@ -27,8 +27,8 @@ namespace IxteMex.Api.V10.Extensions
 				attention: checkConditionResult.Attention,
 
 				deliveryDurationInMinutes: checkConditionResult.DeliveryDurationInMinutes != null
-					? (long)checkConditionResult.DeliveryDurationInMinutes.Value
-					: (long?) null,
+					? checkConditionResult.DeliveryDurationInMinutes.Value
+                    : null,
 
 				location: checkConditionResult.Coordinates?.ConvertFromApi(),
 				allowedItem: null,

@@ -15,7 +15,7 @@ namespace IxteMex.Api.V10.Extensions {
 		/// the class is first used.
 		/// </summary>
 		private static readonly Dictionary<RemotePaymentState, PaymentActionFailedExceptionReason> RemotePaymentStateToPaymentActionFailedExceptionReason = new Dictionary<RemotePaymentState, PaymentActionFailedExceptionReason> {
-			{ (RemotePaymentState)1, (PaymentActionFailedExceptionReason)0 },
+			{ (RemotePaymentState)1, 0 },
 			{ (RemotePaymentState)2, (PaymentActionFailedExceptionReason)1 },
 			{ (RemotePaymentState)3, (PaymentActionFailedExceptionReason)2 },
 			{ (RemotePaymentState)4, (PaymentActionFailedExceptionReason)3 },

@@ -13,7 +13,7 @@ namespace IxteMex.Api.V10.Extensions
 		/// </summary>
 		private static readonly Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, ReserveStatus> ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, ReserveStatus>
 		{
-			{ (Brarovo.CashServer.Services.Data.ReserveStatus)1, (ReserveStatus)0 },
+			{ (Brarovo.CashServer.Services.Data.ReserveStatus)1, 0 },
 			{ (Brarovo.CashServer.Services.Data.ReserveStatus)2, (ReserveStatus)1 },
 			{ (Brarovo.CashServer.Services.Data.ReserveStatus)4, (ReserveStatus)2 },
 		};

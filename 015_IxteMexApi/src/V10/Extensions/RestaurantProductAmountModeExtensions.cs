@@ -12,7 +12,7 @@ namespace IxteMex.Api.V10.Extensions {
 		/// fixes the pairs ALLOWED→0, DENIED→1 and WEIGHT_ONLY→2.
 		/// </summary>
 		private static readonly Dictionary<Res.FractionalProductAmountMode, Api.FractionalProductAmountMode> ServerToApiFractionalProductAmountMode = new Dictionary<Res.FractionalProductAmountMode, Api.FractionalProductAmountMode> {
-			{ Res.FractionalProductAmountMode.ALLOWED, (Api.FractionalProductAmountMode)0 },
+			{ Res.FractionalProductAmountMode.ALLOWED, 0 },
 			{ Res.FractionalProductAmountMode.DENIED, (Api.FractionalProductAmountMode)1 },
 			{ Res.FractionalProductAmountMode.WEIGHT_ONLY, (Api.FractionalProductAmountMode)2 },
 		};

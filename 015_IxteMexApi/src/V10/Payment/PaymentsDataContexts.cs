@@ -157,7 +157,7 @@ namespace IxteMex.Api.V10.Payment
 			if (disposed)
 				throw new ObjectDisposedException(nameof(PluginPaymentDataContext));
 
-			((IPaymentItem)item).BankTransactionDetails = BankTransactionDetailsExtensions.ConvertFromApi(details);
+            item.BankTransactionDetails = BankTransactionDetailsExtensions.ConvertFromApi(details);
 		}
 
 		public BankTransactionDetails GetBankTransactionDetails()
@@ -165,7 +165,7 @@ namespace IxteMex.Api.V10.Payment
 			if (disposed)
 				throw new ObjectDisposedException(nameof(PluginPaymentDataContext));
 
-			var ded = ((IPaymentItem)item).BankTransactionDetails;
+			var ded = item.BankTransactionDetails;
 			// Null stays null instead of being passed to the converter.
 			return ded != null ? BankTransactionDetailsExtensions.ConvertToApi(ded) : null;
 		}

@@ -74,7 +74,7 @@ namespace IxteMex.Api.V10.Data.Payments
             MinSum = (decimal?)info.GetValue("MinSum", typeof(decimal?));
             MaxSum = (decimal?)info.GetValue("MaxSum", typeof(decimal?));
             Status = (IxteMex.Api.Data.Orders.PaymentStatus)info.GetValue("Status", typeof(IxteMex.Api.Data.Orders.PaymentStatus));
-            AdditionalData = (object)info.GetValue("AdditionalData", typeof(object));
+            AdditionalData = info.GetValue("AdditionalData", typeof(object));
             CurrencyInfo = (IxteMex.Api.Data.Payments.CurrencyInfo)info.GetValue("CurrencyInfo", typeof(IxteMex.Api.Data.Payments.CurrencyInfo));
             Type = (IxteMex.Api.Data.Payments.IPaymentType)info.GetValue("Type", typeof(IxteMex.Api.Data.Payments.IPaymentType));
             DonationType = (IxteMex.Api.Data.Payments.IDonationType)info.GetValue("DonationType", typeof(IxteMex.Api.Data.Payments.IDonationType));

@@ -39,7 +39,7 @@ namespace IxteMex.Api.V10.Data.PreliminaryOrders {
             info.AddValue("OriginName", this.OriginName);
             // The cast to object stores the list as an object graph. A null list is stored as null
             // and comes back as null.
-            info.AddValue("Products", (object)this.Products);
+            info.AddValue("Products", Products);
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10.Data.Kitchen {
             info.AddValue("Number", this.Number);
             info.AddValue("Table", this.Table);
             info.AddValue("Waiter", this.Waiter);
-            info.AddValue("Items", (object)this.Items);
+            info.AddValue("Items", Items);
             info.AddValue("BaseOrderId", this.BaseOrderId);
             info.AddValue("OrderType", this.OrderType);
             info.AddValue("IsTopCookingPriority", this.IsTopCookingPriority);
@@ -130,9 +130,9 @@ namespace IxteMex.Api.V10.Data.Kitchen {
             info.AddValue("ExternalNumber", this.ExternalNumber);
             // Boxing a null Guid? gives null, so "no group" is stored as null rather than as an
             // empty Guid.
-            info.AddValue("GroupKitchenOrderId", (object)this.GroupKitchenOrderId);
+            info.AddValue("GroupKitchenOrderId", GroupKitchenOrderId);
             info.AddValue("IsExternal", this.IsExternal);
-            info.AddValue("ProcessingStatus", (object)this.ProcessingStatus);
+            info.AddValue("ProcessingStatus", ProcessingStatus);
             // ExternalData may be null. The dictionary and every ExternalDataItem in it must be
             // serializable for saving to succeed.
             info.AddValue("ExternalData", this.ExternalData);
@@ -227,26 +227,26 @@ namespace IxteMex.Api.V10.Data.Kitchen {
             info.AddValue("Id", base.Id);
             info.AddValue("Amount", this.Amount);
             info.AddValue("Product", this.Product);
-            info.AddValue("Modifiers", (object)this.Modifiers);
-            info.AddValue("ZeroAmountModifiersData", (object)this.ZeroAmountModifiersData);
-            info.AddValue("FoodValue", (object)this.FoodValue);
+            info.AddValue("Modifiers", Modifiers);
+            info.AddValue("ZeroAmountModifiersData", ZeroAmountModifiersData);
+            info.AddValue("FoodValue", FoodValue);
             info.AddValue("Course", this.Course);
             info.AddValue("IsCookingStarted", this.IsCookingStarted);
             info.AddValue("PrintTime", this.PrintTime);
-            info.AddValue("EstimatedCookingBeginTime", (object)this.EstimatedCookingBeginTime);
-            info.AddValue("Processing1BeginTime", (object)this.Processing1BeginTime);
-            info.AddValue("Processing2BeginTime", (object)this.Processing2BeginTime);
-            info.AddValue("Processing3BeginTime", (object)this.Processing3BeginTime);
-            info.AddValue("Processing4BeginTime", (object)this.Processing4BeginTime);
-            info.AddValue("ProcessingCompleteTime", (object)this.ProcessingCompleteTime);
-            info.AddValue("ServeTime", (object)this.ServeTime);
-            info.AddValue("ProcessingStatus", (object)this.ProcessingStatus);
-            info.AddValue("CookingTime", (object)this.CookingTime);
-            info.AddValue("Kitchen", (object)this.Kitchen);
+            info.AddValue("EstimatedCookingBeginTime", EstimatedCookingBeginTime);
+            info.AddValue("Processing1BeginTime", Processing1BeginTime);
+            info.AddValue("Processing2BeginTime", Processing2BeginTime);
+            info.AddValue("Processing3BeginTime", Processing3BeginTime);
+            info.AddValue("Processing4BeginTime", Processing4BeginTime);
+            info.AddValue("ProcessingCompleteTime", ProcessingCompleteTime);
+            info.AddValue("ServeTime", ServeTime);
+            info.AddValue("ProcessingStatus", ProcessingStatus);
+            info.AddValue("CookingTime", CookingTime);
+            info.AddValue("Kitchen", Kitchen);
             info.AddValue("Size", this.Size);
             info.AddValue("Deleted", this.Deleted);
             info.AddValue("ServeGroupNumber", this.ServeGroupNumber);
-            info.AddValue("Comment", (object)this.Comment);
+            info.AddValue("Comment", Comment);
             info.AddValue("BaseOrderItemId", this.BaseOrderItemId);
         }
 
@@ -330,25 +330,25 @@ namespace IxteMex.Api.V10.Data.Kitchen {
             info.AddValue("Template", this.Template);
             info.AddValue("PrimaryComponent", this.PrimaryComponent);
             info.AddValue("SecondaryComponent", this.SecondaryComponent);
-            info.AddValue("CommonModifiers", (object)this.CommonModifiers);
-            info.AddValue("ZeroAmountCommonModifiersData", (object)this.ZeroAmountCommonModifiersData);
+            info.AddValue("CommonModifiers", CommonModifiers);
+            info.AddValue("ZeroAmountCommonModifiersData", ZeroAmountCommonModifiersData);
             info.AddValue("Course", this.Course);
             info.AddValue("IsCookingStarted", this.IsCookingStarted);
             info.AddValue("PrintTime", this.PrintTime);
-            info.AddValue("EstimatedCookingBeginTime", (object)this.EstimatedCookingBeginTime);
-            info.AddValue("Processing1BeginTime", (object)this.Processing1BeginTime);
-            info.AddValue("Processing2BeginTime", (object)this.Processing2BeginTime);
-            info.AddValue("Processing3BeginTime", (object)this.Processing3BeginTime);
-            info.AddValue("Processing4BeginTime", (object)this.Processing4BeginTime);
-            info.AddValue("ProcessingCompleteTime", (object)this.ProcessingCompleteTime);
-            info.AddValue("ServeTime", (object)this.ServeTime);
-            info.AddValue("ProcessingStatus", (object)this.ProcessingStatus);
-            info.AddValue("CookingTime", (object)this.CookingTime);
-            info.AddValue("Kitchen", (object)this.Kitchen);
+            info.AddValue("EstimatedCookingBeginTime", EstimatedCookingBeginTime);
+            info.AddValue("Processing1BeginTime", Processing1BeginTime);
+            info.AddValue("Processing2BeginTime", Processing2BeginTime);
+            info.AddValue("Processing3BeginTime", Processing3BeginTime);
+            info.AddValue("Processing4BeginTime", Processing4BeginTime);
+            info.AddValue("ProcessingCompleteTime", ProcessingCompleteTime);
+            info.AddValue("ServeTime", ServeTime);
+            info.AddValue("ProcessingStatus", ProcessingStatus);
+            info.AddValue("CookingTime", CookingTime);
+            info.AddValue("Kitchen", Kitchen);
             info.AddValue("Size", this.Size);
             info.AddValue("Deleted", this.Deleted);
             info.AddValue("ServeGroupNumber", this.ServeGroupNumber);
-            info.AddValue("Comment", (object)this.Comment);
+            info.AddValue("Comment", Comment);
             info.AddValue("BaseOrderItemId", this.BaseOrderItemId);
         }
 
@@ -387,9 +387,9 @@ namespace IxteMex.Api.V10.Data.Kitchen {
             info.AddValue("Id", base.Id);
             info.AddValue("Product", this.Product);
             info.AddValue("Amount", this.Amount);
-            info.AddValue("Modifiers", (object)this.Modifiers);
-            info.AddValue("ZeroAmountModifiersData", (object)this.ZeroAmountModifiersData);
-            info.AddValue("FoodValue", (object)this.FoodValue);
+            info.AddValue("Modifiers", Modifiers);
+            info.AddValue("ZeroAmountModifiersData", ZeroAmountModifiersData);
+            info.AddValue("FoodValue", FoodValue);
         }
 
         global::System.Guid IxteMex.Api.Data.Common.IEntity.Id => base.Id;
@@ -417,7 +417,7 @@ namespace IxteMex.Api.V10.Data.Kitchen {
             if (info == null) {
                 throw new global::System.ArgumentNullException(nameof(info));
             }
-            info.AddValue("Comment", (object)this.Comment);
+            info.AddValue("Comment", Comment);
             info.AddValue("Deleted", this.Deleted);
         }
     }

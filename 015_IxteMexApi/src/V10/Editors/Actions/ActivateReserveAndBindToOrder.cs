@@ -120,6 +120,6 @@ namespace IxteMex.Api.V10.Editors.Actions
 		}
 		#endregion
 
-		public override string ToString() => $"{GetType().Name}: {nameof(Reserve)}=\"{(Reserve is IEntity ? ((IEntity)Reserve).Id.ToString() : (Reserve?.ToString() ?? "null"))}\"";
+		public override string ToString() => $"{GetType().Name}: {nameof(Reserve)}=\"{(Reserve is IEntity ? Reserve.Id.ToString() : (Reserve?.ToString() ?? "null"))}\"";
 	}
 }

@@ -198,7 +198,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             if (Guest is INewEntityStub)

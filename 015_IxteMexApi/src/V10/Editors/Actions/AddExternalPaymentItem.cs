@@ -177,10 +177,10 @@ namespace IxteMex.Api.V10.Editors.Actions
             // Applies with or without a currency: any existing item of this type with no
             // additional currency blocks a new one when multiple items are not supported, so a
             // plain item of the type excludes all later ones.
-            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, (ServerAdditionalCurrency)null)))
+            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
                 throw new ConstraintViolationException(
                     "Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
-                    order.Number, order.Id, paymentType.GetNameWithCurrency((ServerAdditionalCurrency)null), paymentType.Id);
+                    order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
 
             // A guest that is not null must belong to this order; a null guest is allowed and
             // skips the check.
@@ -253,7 +253,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 
             if (Guest is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Guest, sessionNumber, actionIndex);

@@ -271,7 +271,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>( Order as IEntity );
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>( Order );
             }
 
             // Only a new guest stub is checked here. An existing guest or a null guest passes

@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             var oldAmount = 0m;
             // Entry amounts are stored per whole item, so the requested per-unit amount is scaled
             // by the item amount: 2 per unit on an item of 3 gives 6.
-            var amountDelta = (decimal)amount * productItem.Amount;
+            var amountDelta = amount * productItem.Amount;
             if (choiceBindingEntry != null)
             {
                 // Nothing changed: the entry is rebuilt under its existing Id and returned, with
@@ -96,7 +96,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
                 // Keeps the previous total so the stop-list change below can be worked out; the
                 // old entry is then replaced rather than edited in place.
-                oldAmount = (decimal) choiceBindingEntry.Amount;
+                oldAmount = choiceBindingEntry.Amount;
                 productItem.ChoiceBindingEntries.Remove(choiceBindingEntry);
             }
 
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
             // Old total minus new total: going from 6 to 10 gives -4, and from 10 to 6 gives 4; a
             // zero result leaves the stop list alone.
-            var stopListDelta = (decimal) oldAmount - amountDelta;
+            var stopListDelta = oldAmount - amountDelta;
             if (stopListDelta != decimal.Zero)
             {
                 ServiceFactory.Instance.StopList.ChangeProductsAmount(new[]
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Api.Data.Common.IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             if (OrderItemProduct is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) OrderItemProduct, sessionNumber, actionIndex);

@@ -387,7 +387,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 		public override string ToString()
 		{
-			return string.Format("{0}: Id=\"{1}\", Name=\"{2}\", Amount=\"{3}\", Price=\"{4}\", SourceActionId=\"{5}\", ProgramId=\"{6}\", ComboItems within {7} items, Order=\"{8}\", Guest=\"{9}\", Size=\"{10}\"", GetType().Name, Id, Name, Amount, Price, SourceActionId, ProgramId, (ComboItems == null ? ((object)"null") : ComboItems.Count), (Order is IEntity ? (Order as IEntity).Id.ToString() : (Order != null ? Order.ToString() : "null")), (Guest is IEntity ? (Guest as IEntity).Id.ToString() : (Guest != null ? Guest.ToString() : "null")), (Size is IEntity ? (Size as IEntity).Id.ToString() : (Size != null ? Size.ToString() : "null")));
+			return string.Format("{0}: Id=\"{1}\", Name=\"{2}\", Amount=\"{3}\", Price=\"{4}\", SourceActionId=\"{5}\", ProgramId=\"{6}\", ComboItems within {7} items, Order=\"{8}\", Guest=\"{9}\", Size=\"{10}\"", GetType().Name, Id, Name, Amount, Price, SourceActionId, ProgramId, (ComboItems == null ? "null" : ComboItems.Count), (Order is IEntity ? Order.Id.ToString() : (Order != null ? Order.ToString() : "null")), (Guest is IEntity ? Guest.Id.ToString() : (Guest != null ? Guest.ToString() : "null")), (Size is IEntity ? Size.Id.ToString() : (Size != null ? Size.ToString() : "null")));
 		}
 	}
 }

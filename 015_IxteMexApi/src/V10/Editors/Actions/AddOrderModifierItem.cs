@@ -145,7 +145,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IDataBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IDataBaseOrderEntity>(Order);
             // Only new product item stubs are checked here; existing ones are resolved later in
             // WriteChanges.
             if (ProductItem is INewEntityStub)
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         {
             // Prints ids for entities and falls back to ToString or "null" for stubs without an
             // id.
-            return $@"{GetType().Name}: Amount=""{Amount}"", PayableAmount=""{PayableAmount}"", PredefinedPrice=""{PredefinedPrice}"", Modifier=""{(Modifier == null ? Modifier?.ToString() ?? "null" : Modifier.Id.ToString())}"", ParentGroup=""{(ParentGroup == null ? ParentGroup?.ToString() ?? "null" : ParentGroup.Id.ToString())}"", Order=""{(Order as IEntity == null ? Order?.ToString() ?? "null" : (Order as IEntity).Id.ToString())}"", ProductItem=""{(ProductItem as IEntity == null ? ProductItem?.ToString() ?? "null" : (ProductItem as IEntity).Id.ToString())}""";
+            return $@"{GetType().Name}: Amount=""{Amount}"", PayableAmount=""{PayableAmount}"", PredefinedPrice=""{PredefinedPrice}"", Modifier=""{(Modifier == null ? Modifier?.ToString() ?? "null" : Modifier.Id.ToString())}"", ParentGroup=""{(ParentGroup == null ? ParentGroup?.ToString() ?? "null" : ParentGroup.Id.ToString())}"", Order=""{(Order == null ? Order?.ToString() ?? "null" : Order.Id.ToString())}"", ProductItem=""{(ProductItem == null ? ProductItem?.ToString() ?? "null" : ProductItem.Id.ToString())}""";
         }
 
         #endregion

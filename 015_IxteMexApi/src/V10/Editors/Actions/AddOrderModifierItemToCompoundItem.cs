@@ -162,7 +162,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IDataBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IDataBaseOrderEntity>(Order);
             // Existing compound item stubs are not checked here and are resolved in WriteChanges.
             if (CompoundItem is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) CompoundItem, sessionNumber, actionIndex);
@@ -170,7 +170,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
         public override string ToString()
         {
-            return $@"{GetType().Name}: Amount=""{Amount}"", PayableAmount=""{PayableAmount}"", PredefinedPrice=""{PredefinedPrice}"", Modifier=""{(Modifier == null ? Modifier?.ToString() ?? "null" : Modifier.Id.ToString())}"", ParentGroup=""{(ParentGroup == null ? ParentGroup?.ToString() ?? "null" : ParentGroup.Id.ToString())}"", Order=""{(Order as IEntity == null ? Order?.ToString() ?? "null" : (Order as IEntity).Id.ToString())}"", CompoundItem=""{(CompoundItem as IEntity == null ? CompoundItem?.ToString() ?? "null" : (CompoundItem as IEntity).Id.ToString())}""";
+            return $@"{GetType().Name}: Amount=""{Amount}"", PayableAmount=""{PayableAmount}"", PredefinedPrice=""{PredefinedPrice}"", Modifier=""{(Modifier == null ? Modifier?.ToString() ?? "null" : Modifier.Id.ToString())}"", ParentGroup=""{(ParentGroup == null ? ParentGroup?.ToString() ?? "null" : ParentGroup.Id.ToString())}"", Order=""{(Order == null ? Order?.ToString() ?? "null" : Order.Id.ToString())}"", CompoundItem=""{(CompoundItem == null ? CompoundItem?.ToString() ?? "null" : CompoundItem.Id.ToString())}""";
         }
 
         #endregion

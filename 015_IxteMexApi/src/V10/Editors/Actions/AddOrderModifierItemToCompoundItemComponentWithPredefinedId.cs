@@ -30,7 +30,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             // The component's own amount is used as the base amount, and the splittable fixed sets
             // are used instead of the common ones; the flag after the item is false here, true in
             // the whole-dish variant.
-            var orderModifierItem = EditSessionWriter.CreateModifier(id, amount, payableAmount, ((IDishOrderEntryBuilder)component).Amount, predefinedPrice, modifier, parentGroup, order, compoundItem.FixedSplittableSimpleModifiers, compoundItem.FixedSplittableGroupModifiers, compoundItem, false, context, true);
+            var orderModifierItem = EditSessionWriter.CreateModifier(id, amount, payableAmount, component.Amount, predefinedPrice, modifier, parentGroup, order, compoundItem.FixedSplittableSimpleModifiers, compoundItem.FixedSplittableGroupModifiers, compoundItem, false, context, true);
 
             // The modifier goes into the component's list, so it applies only to that part of the
             // dish.
@@ -136,7 +136,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             var compoundItem = EditSessionWriter.GetOrderCompoundItemByComponent(component, order);
             // The compound item is cast to a cooking item for the shared checks; the cast throws
             // if the builder does not implement that interface.
-            AddOrderModifierItemWithPredefinedId.CheckArguments(amount, order, modifier, (ICookingOrderItemBuilder)compoundItem, context, Modifier);
+            AddOrderModifierItemWithPredefinedId.CheckArguments(amount, order, modifier, compoundItem, context, Modifier);
         }
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
@@ -175,7 +175,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             // Only a new component stub is checked; an existing component is not checked here.

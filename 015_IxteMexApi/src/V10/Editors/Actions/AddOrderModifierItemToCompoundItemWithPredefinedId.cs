@@ -138,7 +138,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
             // The compound item is cast to a cooking item for the shared checks; this cast throws
             // if the builder does not implement that interface.
-            AddOrderModifierItemWithPredefinedId.CheckArguments(amount, order, modifier, (ICookingOrderItemBuilder)compoundItem, context, Modifier);
+            AddOrderModifierItemWithPredefinedId.CheckArguments(amount, order, modifier, compoundItem, context, Modifier);
         }
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             // Only a new compound-item stub is checked; an existing compound item is not checked

@@ -199,7 +199,7 @@ namespace IxteMex.Api.V10.Editors.Actions
       if (Order is Stubs.INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
       if (Guest is Stubs.INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub)Guest, sessionNumber, actionIndex);

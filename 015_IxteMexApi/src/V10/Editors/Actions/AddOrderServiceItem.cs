@@ -40,7 +40,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
 			if (Order is IEntity)
-				yield return ((IEntity)Order).Id;
+				yield return Order.Id;
 		}
 
 		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
@@ -137,7 +137,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			{
 				// A quantity of 1 with no product size is checked, since a time-billed service is
 				// added as a single item without a size.
-				if (ServiceFactory.Instance.StopList.IsInStopList(service, (IProductSize)null, 1))
+				if (ServiceFactory.Instance.StopList.IsInStopList(service, null, 1))
 				{
 					EditSessionWriter.CheckPermission(context.User,
 						Permission.CAN_SELL_STOP_LIST,
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub(((NewEntityStub)Order), sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			// An existing guest is not checked here; it is resolved and matched against the order
 			// in WriteChanges.
 			if (Guest is INewEntityStub)

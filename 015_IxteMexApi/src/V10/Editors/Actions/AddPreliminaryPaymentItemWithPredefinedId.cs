@@ -46,7 +46,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			paymentItem.Sum = paymentSum;
 			EditSessionWriter.NotifyBeforePaymentAdded(order, paymentItem);
 			ServiceFactory.Instance.Orders.AddPreliminaryPaymentItem(order, paymentItem);
-			return ActionResult.FromEntity(paymentItem, p => p.CreateFrom(paymentItem, (IBaseOrder) order));
+			return ActionResult.FromEntity(paymentItem, p => p.CreateFrom(paymentItem, order));
 		}
 
 		public Guid Id { get; set; }
@@ -162,7 +162,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 			}
 
 			if (Guest is INewEntityStub)

@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			{
 				// Anything that is not a new stub must be an existing order entity. CompoundItem
 				// is checked only when it is a new stub.
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 
 			if (CompoundItem is INewEntityStub)

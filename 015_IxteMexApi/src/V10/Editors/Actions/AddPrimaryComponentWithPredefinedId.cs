@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		{
 			// Only an order already backed by an entity yields an id to lock. A new-entity stub
 			// yields nothing.
-			if (Order is IEntity) yield return ((IEntity)Order).Id;
+			if (Order is IEntity) yield return Order.Id;
 		}
 
 		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 			if (CompoundItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) CompoundItem, sessionNumber, actionIndex);

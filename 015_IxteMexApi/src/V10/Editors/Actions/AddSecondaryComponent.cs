@@ -98,7 +98,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             // Anything that is not a new-entity stub is cast to IEntity and checked as an existing
             // order.
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 
             // Only a new compound item stub is checked here; an existing one is not checked in
             // this method.

@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         return;
       }
 
-      EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+      EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
     }
 
     public override string ToString()

@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10.Editors.Actions
       var clientText = clientEntity != null ? clientEntity.Id.ToString() : Client?.ToString() ?? "null";
       return String.Format("{0}: Addresses within {1} items, MainAddressIndex=\"{2}\", Client=\"{3}\"",
         GetType().Name,
-        Addresses == null ? "null" : (object)Addresses.Count(),
+        Addresses == null ? "null" : Addresses.Count(),
         MainAddressIndex,
         clientText);
     }

@@ -21,7 +21,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         /// </summary>
         private static void Apply(string name, ICustomerBuilder client, SessionContext context)
         {
-            client.Surname = string.IsNullOrWhiteSpace(name) ? (string)null : name;
+            client.Surname = string.IsNullOrWhiteSpace(name) ? null : name;
         }
 
         /// <summary>

@@ -111,7 +111,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 		}
 		#endregion

@@ -143,7 +143,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		/// <inheritdoc/>
 		public override string ToString()
 		{
-			return $"{GetType().Name}: Size=\"{ (Size as IEntity)?.Id.ToString() ?? (Size == null ? "null" : Size.ToString()) }\", Combo=\"{ (Combo is IEntity ? (Combo as IEntity).Id.ToString() : (Combo == null ? "null" : Combo.ToString())) }\", Order=\"{ (Order is IEntity ? (Order as IEntity).Id.ToString () : (Order == null ? "null" : Order.ToString()) ) }\"";
+			return $"{GetType().Name}: Size=\"{ (Size as IEntity)?.Id.ToString() ?? (Size == null ? "null" : Size.ToString()) }\", Combo=\"{ (Combo is IEntity ? Combo.Id.ToString() : (Combo == null ? "null" : Combo.ToString())) }\", Order=\"{ (Order is IEntity ? Order.Id.ToString () : (Order == null ? "null" : Order.ToString()) ) }\"";
 		}
 	}
 }

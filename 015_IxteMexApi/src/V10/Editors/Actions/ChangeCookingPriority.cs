@@ -104,7 +104,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		/// <inheritdoc/>
 		public override string ToString()
 		{
-			return $"{GetType().Name}: CustomPriority=\"{CustomPriority}\", IsTopPriority=\"{IsTopPriority}\", Order=\"{ (Order is IEntity ? (Order as IEntity).Id.ToString () : (Order == null ? "null" : Order.ToString()) ) }\"";
+			return $"{GetType().Name}: CustomPriority=\"{CustomPriority}\", IsTopPriority=\"{IsTopPriority}\", Order=\"{ (Order is IEntity ? Order.Id.ToString () : (Order == null ? "null" : Order.ToString()) ) }\"";
 		}
 	}
 }

@@ -113,7 +113,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		/// <inheritdoc/>
 		public override string ToString()
 		{
-			return $"{GetType().Name}: ActualDeliverTime=\"{ActualDeliverTime}\", Order=\"{ (Order is IEntity ? (Order as IEntity).Id.ToString () : (Order == null ? "null" : Order.ToString()) ) }\"";
+			return $"{GetType().Name}: ActualDeliverTime=\"{ActualDeliverTime}\", Order=\"{ (Order is IEntity ? Order.Id.ToString () : (Order == null ? "null" : Order.ToString()) ) }\"";
 		}
 	}
 }

@@ -76,13 +76,13 @@ namespace IxteMex.Api.V10.Editors.Actions {
 			SessionContext context)
 		{
 			if (order.OrderType == null)
-				throw new ConstraintViolationException("Can not change address on delivery without type, id = {0}.", ((IWithId<Guid>)order).Id);
+				throw new ConstraintViolationException("Can not change address on delivery without type, id = {0}.", order.Id);
 			// Self-service deliveries must have no address and courier deliveries must have one,
 			// so null is valid only for the first.
 			if (order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup && address != null)
-				throw new ConstraintViolationException("Can not change address on delivery {0}. Self-service delivery should not have address.", ((IWithId<Guid>)order).Id);
+				throw new ConstraintViolationException("Can not change address on delivery {0}. Self-service delivery should not have address.", order.Id);
 			if (order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier && address == null)
-				throw new ConstraintViolationException("Can not change address on delivery {0}. Delivery by courier should have address.", ((IWithId<Guid>)order).Id);
+				throw new ConstraintViolationException("Can not change address on delivery {0}. Delivery by courier should have address.", order.Id);
 			// Only a non-null address has a street to look up against the session's data.
 			if (address != null)
 				EditSessionWriter.CheckAddressStreetExist(address.StreetId, context);
@@ -112,7 +112,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 				return;
 			}
-			EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 		}
 
 		public override string ToString()

@@ -110,7 +110,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			else
 			{
 				// The cast throws if Order is neither a new-entity stub nor an IEntity.
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 			}
 		}
 

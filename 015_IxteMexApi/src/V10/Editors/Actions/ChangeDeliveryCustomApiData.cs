@@ -83,7 +83,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			{
 				// Any stub that is not a new-entity stub has to be an existing
 				// IDeliveryOrderEntity.
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 			}
 		}
 

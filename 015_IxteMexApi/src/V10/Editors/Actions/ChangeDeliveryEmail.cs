@@ -87,7 +87,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			else
 			{
 				// Casting to IEntity throws for a stub that is neither new nor an existing entity.
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 			}
 		}
 

@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 			if (Order is INewEntityStub) {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			} else {
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
 			}
 		}
 
@@ -81,7 +81,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 		public override string ToString() {
 			// Existing orders print as their id and new stubs through their own ToString, so the
 			// log line never throws on a null order.
-			return String.Format("{0}: SplitBetweenPersons=\"{1}\", Order=\"{2}\"", this.GetType().Name, SplitBetweenPersons, Order is IEntity ? ((IEntity)Order).Id.ToString() : ((object)Order)?.ToString() ?? "null");
+			return String.Format("{0}: SplitBetweenPersons=\"{1}\", Order=\"{2}\"", this.GetType().Name, SplitBetweenPersons, Order is IEntity ? Order.Id.ToString() : ((object)Order)?.ToString() ?? "null");
 		}
 	}
 }

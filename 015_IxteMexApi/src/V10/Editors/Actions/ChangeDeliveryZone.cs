@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 			if (Order is INewEntityStub) {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			} else {
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
 			}
 		}
 
@@ -81,7 +81,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 		public override string ToString() {
 			// A null zone prints as an empty value between the quotes, because string
 			// concatenation treats null as empty.
-			return this.GetType().Name + ": Zone=\"" + Zone + "\", Order=\"" + (Order is IEntity ? ((IEntity)Order).Id.ToString() : ((object)Order)?.ToString() ?? "null") + "\"";
+			return this.GetType().Name + ": Zone=\"" + Zone + "\", Order=\"" + (Order is IEntity ? Order.Id.ToString() : ((object)Order)?.ToString() ?? "null") + "\"";
 		}
 	}
 }

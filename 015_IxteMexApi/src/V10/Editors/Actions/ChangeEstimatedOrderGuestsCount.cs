@@ -83,7 +83,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 			} else {
 				// Existing stubs must resolve to a base order entity, so any order kind is
 				// accepted, not only deliveries.
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 		}
 
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 		}
 
 		public override string ToString() {
-			return String.Format("{0}: EstimatedGuestsCount=\"{1}\", Order=\"{2}\"", this.GetType().Name, EstimatedGuestsCount, Order is IEntity ? ((IEntity)Order).Id.ToString() : ((object)Order)?.ToString() ?? "null");
+			return String.Format("{0}: EstimatedGuestsCount=\"{1}\", Order=\"{2}\"", this.GetType().Name, EstimatedGuestsCount, Order is IEntity ? Order.Id.ToString() : ((object)Order)?.ToString() ?? "null");
 		}
 	}
 }

@@ -100,7 +100,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 			if (Order is INewEntityStub) {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			} else {
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 		}
 
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 		public override string ToString() {
 			// Each stub prints as its id when it exists, and otherwise through its own ToString or
 			// as "null".
-			return this.GetType().Name + ": CustomData=\"" + CustomData + "\", PaymentItem=\"" + (PaymentItem is IEntity ? ((IEntity)PaymentItem).Id.ToString() : ((object)PaymentItem)?.ToString() ?? "null") + "\", Order=\"" + (Order is IEntity ? ((IEntity)Order).Id.ToString() : ((object)Order)?.ToString() ?? "null") + "\"";
+			return this.GetType().Name + ": CustomData=\"" + CustomData + "\", PaymentItem=\"" + (PaymentItem is IEntity ? PaymentItem.Id.ToString() : ((object)PaymentItem)?.ToString() ?? "null") + "\", Order=\"" + (Order is IEntity ? Order.Id.ToString() : ((object)Order)?.ToString() ?? "null") + "\"";
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             // A new order has no id yet, so only an existing one is put forward for locking.
             if (Order is IEntity)
             {
-                yield return ((IEntity)Order).Id;
+                yield return Order.Id;
             }
         }
 
@@ -87,7 +87,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         // Gets string description of action
@@ -95,7 +95,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         {
             // Logs only the coupon count, not the numbers; for example three coupons print as
             // "within 3 items".
-            return $"{GetType().Name}: BraratroCard5Coupons within {(BraratroCard5Coupons == null ? "null" : (object)BraratroCard5Coupons.Count()) } items, Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: BraratroCard5Coupons within {(BraratroCard5Coupons == null ? "null" : BraratroCard5Coupons.Count()) } items, Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
         }
         #endregion
 

@@ -85,7 +85,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		{
 			if (CookingItem is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)CookingItem, sessionNumber, actionIndex);
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
- 			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+ 			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 		#endregion
 

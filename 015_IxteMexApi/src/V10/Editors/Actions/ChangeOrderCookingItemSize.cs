@@ -137,7 +137,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if( order is INewEntityStub orderStub )
                 EditSessionWriter.CheckNewEntityStub( ( NewEntityStub ) orderStub, sessionNumber, actionIndex );
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>( ( IEntity ) order );
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(order);
         }
 
         #endregion

@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             // session yields nothing here.
             if (Order is IEntity)
             {
-                yield return ((IEntity)Order).Id;
+                yield return Order.Id;
             }
         }
 
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             // A new-entity stub is checked against the session and action index; anything else is
             // treated as an existing order entity.
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         // Gets string description of action

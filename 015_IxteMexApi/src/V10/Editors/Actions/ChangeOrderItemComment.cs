@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         {
             if (Order is IEntity)
             {
-                yield return ((IEntity)Order).Id;
+                yield return Order.Id;
             }
         }
 
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // Only a new cooking item stub is checked here; an existing item is found later
             // through its order.

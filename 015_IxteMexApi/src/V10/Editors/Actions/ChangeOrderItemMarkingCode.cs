@@ -20,7 +20,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		/// </summary>
 		private static void Apply(string markingCode, IBaseOrderBuilder order, IProductOrderItemBuilder orderItem, SessionContext context)
 		{
-			((IDishOrderEntryBuilder) orderItem).SetMark(!string.IsNullOrEmpty(markingCode) ? new CommodityMarkInfo(BarcodeHelper.Parse(markingCode), null, null) : null);
+            orderItem.SetMark(!string.IsNullOrEmpty(markingCode) ? new CommodityMarkInfo(BarcodeHelper.Parse(markingCode), null, null) : null);
 			// The skip flag is reset on both setting and clearing, so after this action the item
 			// is never left marked as having skipped mark scanning.
 			orderItem.IsCommodityMarkScanningSkipped = false;
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 			// The cast assumes the resolved item is a dish entry. Any other product item type
 			// fails here, before Apply, so nothing is changed.
-			EditSessionWriter.CheckProductCanSetMark(((IDishOrderEntryBuilder) orderItem).Dish);
+			EditSessionWriter.CheckProductCanSetMark(orderItem.Dish);
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			{
 				// An order that is not a new-entity stub is cast to IEntity, so an order stub that
 				// is neither throws an invalid cast here.
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 			// Existing order items are not checked here. Only new stubs are validated against this
 			// session and action index.

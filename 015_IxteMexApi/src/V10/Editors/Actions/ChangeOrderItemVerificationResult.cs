@@ -131,7 +131,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is INewEntityStub orderNewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)orderNewEntityStub, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             if (OrderItem is INewEntityStub orderItemNewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)orderItemNewEntityStub, sessionNumber, actionIndex);
         }
@@ -139,7 +139,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         public override string ToString()
         {
             return string.Format("{0}: IdentifierCodeId=\"{1}\", SourceKey=\"{2}\", VerificationResult=\"{3}\", Order=\"{4}\", OrderItem=\"{5}\"", 
-                GetType().Name, IdentifierCodeId, SourceKey, VerificationResult, Order as IxteMex.Api.Data.Common.IEntity != null ? ((IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order != null ? Order.ToString() : "null"), OrderItem as IxteMex.Api.Data.Common.IEntity != null ? ((IxteMex.Api.Data.Common.IEntity)OrderItem).Id.ToString() : (OrderItem != null ? OrderItem.ToString() : "null"));
+                GetType().Name, IdentifierCodeId, SourceKey, VerificationResult, Order != null ? Order.Id.ToString() : (Order != null ? Order.ToString() : "null"), OrderItem != null ? OrderItem.Id.ToString() : (OrderItem != null ? OrderItem.ToString() : "null"));
         }
     }
 

@@ -94,7 +94,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is INewEntityStub orderNewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)orderNewEntityStub, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             // An existing item stub is not validated here; it is resolved in WriteChanges.
             if (OrderItem is INewEntityStub orderItemNewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)orderItemNewEntityStub, sessionNumber, actionIndex);
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         public override string ToString()
         {
             // The Waiter column shows the user's Id, or "null" when no waiter is given.
-            return string.Format("{0}: Order=\"{1}\", OrderItem=\"{2}\", Waiter=\"{3}\"", GetType().Name, Order as IxteMex.Api.Data.Common.IEntity != null ? ((IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order != null ? Order.ToString() : "null"), OrderItem as IxteMex.Api.Data.Common.IEntity != null ? ((IxteMex.Api.Data.Common.IEntity)OrderItem).Id.ToString() : (OrderItem != null ? OrderItem.ToString() : "null"), Waiter != null ? Waiter.Id.ToString() : (Waiter != null ? Waiter.ToString() : "null"));
+            return string.Format("{0}: Order=\"{1}\", OrderItem=\"{2}\", Waiter=\"{3}\"", GetType().Name, Order != null ? Order.Id.ToString() : (Order != null ? Order.ToString() : "null"), OrderItem != null ? OrderItem.Id.ToString() : (OrderItem != null ? OrderItem.ToString() : "null"), Waiter != null ? Waiter.Id.ToString() : (Waiter != null ? Waiter.ToString() : "null"));
         }
     }
 

@@ -111,7 +111,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 			// CookingItems is not null-checked here. It assumes PreCheckArguments has run,
 			// otherwise the loop throws.

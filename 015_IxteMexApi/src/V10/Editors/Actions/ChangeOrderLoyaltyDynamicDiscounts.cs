@@ -105,7 +105,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is INewEntityStub orderNewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)orderNewEntityStub, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
         }
 
         public override string ToString()
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             // DynamicDiscounts is formatted with its own ToString, which for a dictionary gives
             // its type name rather than its entries.
             return string.Format("{0}: DynamicDiscounts=\"{1}\", Order=\"{2}\"", 
-                GetType().Name, DynamicDiscounts, Order as IxteMex.Api.Data.Common.IEntity != null ? ((IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order != null ? Order.ToString() : "null"));
+                GetType().Name, DynamicDiscounts, Order != null ? Order.Id.ToString() : (Order != null ? Order.ToString() : "null"));
         }
     }
 

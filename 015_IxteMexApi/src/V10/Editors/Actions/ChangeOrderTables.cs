@@ -83,13 +83,13 @@ namespace IxteMex.Api.V10.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", Tables within {(Tables == null ? "null" : (object)Tables.Count)} items";
+            return $"{GetType().Name}: Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", Tables within {(Tables == null ? "null" : Tables.Count)} items";
         }
 
         private static void Apply(IBaseOrderBuilder orderBuilder, IReadOnlyList<Brarovo.CashServer.Services.Data.ITable> tables, SessionContext context)

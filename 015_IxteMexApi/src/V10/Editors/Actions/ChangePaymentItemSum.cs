@@ -183,7 +183,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         {
             if (PaymentItem is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)PaymentItem, sessionNumber, actionIndex);
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         public override string ToString()

@@ -125,7 +125,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 				// A new order stub skips the existing-entity check, which casts Order to IEntity.
 				return;
 			}
-			EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 		}
 		
 		static void Apply(string customData, IPaymentItem paymentItem, IBaseOrderBuilder order, SessionContext context)

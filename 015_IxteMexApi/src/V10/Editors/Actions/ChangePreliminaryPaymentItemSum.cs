@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 				EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 				return;
 			}
-			EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 		}
 		
 		static void Apply(decimal paymentSum, IPaymentItem paymentItem, IBaseOrderBuilder order, SessionContext context)

@@ -96,14 +96,14 @@ namespace IxteMex.Api.V10.Editors.Actions
 				EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 				return;
 			}
-			EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 		}
 		
 		static void Apply(IClientPriceCategory priceCategory, IBaseOrderBuilder order, SessionContext context)
 		{
 			// The category is applied with no discount card, auth card or optional id, so it does
 			// not depend on a card.
-			ServiceFactory.Instance.Orders.AssignPriceCategory(order, ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, (IDiscountCardInfo)null, (Brarovo.CashServer.Services.Data.CardParsers.AuthCard)null, (Guid?)null));
+			ServiceFactory.Instance.Orders.AssignPriceCategory(order, ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, null, null, null));
 		}
 		
 		

@@ -100,7 +100,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         /// </summary>
         static void Apply(IReadOnlyList<(Guid itemId, decimal sum)> itemsIdWithSum, IBaseOrderBuilder order, IBaseDiscountType discountType, SessionContext context)
         {
-            var discountItem = order.Discounts.Items.OfType<ISimpleDiscountItem>().SingleOrDefault((Func<ISimpleDiscountItem, bool>)(d => d.CardDiscountType is { } && d.CardDiscountType.Equals(discountType)));
+            var discountItem = order.Discounts.Items.OfType<ISimpleDiscountItem>().SingleOrDefault(d => d.CardDiscountType is { } && d.CardDiscountType.Equals(discountType));
             if (discountItem == null)
                 throw new ArgumentException("Order doesn't contain this discount item, add it to order first", discountType.Name);
 

@@ -186,7 +186,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         ExternalId,
         ActivityType,
         (Client as IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null",
-        Tables == null ? "null" : (object)Tables.Count);
+        Tables == null ? "null" : Tables.Count);
     }
   }
 }

@@ -164,7 +164,7 @@ namespace IxteMex.Api.V10.Editors.Actions
       if (newOrderStub != null)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)newOrderStub, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
     }
 
     public override string ToString()

@@ -146,7 +146,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         GetType().Name,
         Id,
         Name,
-        Phones == null ? "null" : (object)Phones.Count<PhoneDto>(),
+        Phones == null ? "null" : Phones.Count<PhoneDto>(),
         CardNumber,
         DateCreated);
     }

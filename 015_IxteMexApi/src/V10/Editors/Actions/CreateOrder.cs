@@ -46,7 +46,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 					routine)
 				: ServiceFactory.Instance.Orders.GetNewOrder(
 					waiter ?? context.User,
-					ServiceFactory.Instance.Orders.TryGetDefaultOrderType((Brarovo.CashServer.Services.Data.ITable)null),
+					ServiceFactory.Instance.Orders.TryGetDefaultOrderType(null),
 					routine);
 
 			// A failed lock means the order cannot be created, so nothing is returned and no lock

@@ -130,7 +130,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // A modifier item that is not a new stub is not checked here; it is resolved through
             // the order in WriteChanges.

@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
       // Unlike the other actions, a new cooking item stub is checked here as well. An existing
       // item stub is not checked, because resolving it in WriteChanges already requires it to

@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			// A new order stub is validated against the session and action index. Any other stub
 			// is cast to IEntity and must name an existing order entity.
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			if (OrderItem is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) OrderItem, sessionNumber, actionIndex);
 		}
 

@@ -111,7 +111,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			var orderItem = EditSessionWriter.GetOrderProductItem(createdEntities, OrderItem, () => EditSessionWriter.ConvertOrderProductItem(OrderItem, order));
 			// The modifier stub is cast to IOrderModifierItemStub only when conversion is needed.
 			// Another IOrderModifierItem type would throw InvalidCastException at that point.
-			var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem));
+			var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
 
 			CheckArguments(order, orderItem, modifier, context);
 			Apply(order, orderItem, modifier, context);
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		void IEditActionBase.CheckEntityStubs(Int32 sessionNumber, Int32 actionIndex)
 		{
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 			if (OrderItem is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItem, sessionNumber, actionIndex);
 		}

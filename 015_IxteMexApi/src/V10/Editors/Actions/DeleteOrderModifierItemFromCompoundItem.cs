@@ -99,7 +99,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i) {
 			var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
 			var orderItem = EditSessionWriter.GetOrderCompoundItem(createdEntities, OrderItem, () => EditSessionWriter.ConvertOrderCompoundItem(OrderItem, order));
-			var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem));
+			var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
 
 			// Checks run before Apply so a rejected action leaves the order builder untouched.
 			CheckArguments(order, orderItem, modifier, context);
@@ -115,7 +115,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 			if (Order is INewEntityStub) {
 				EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 			} else {
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 			if (OrderItem is INewEntityStub) {
 				EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)OrderItem, sessionNumber, actionIndex);

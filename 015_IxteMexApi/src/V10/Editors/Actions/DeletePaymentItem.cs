@@ -98,7 +98,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 			
 			// The payment's id is released from the session's used predefined ids only after every
 			// check passes.
-			context.UsedPredefinedId.Remove(((Brarovo.Framework.Data.IWithId<Guid>)paymentItem).Id);
+			context.UsedPredefinedId.Remove(paymentItem.Id);
 		}
 
 		/// <summary>
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 			if (Order is INewEntityStub) {
 				EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 			} else {
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 		}
 		#endregion interface IEditActionBase

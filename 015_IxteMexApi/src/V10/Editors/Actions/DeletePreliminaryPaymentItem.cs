@@ -92,7 +92,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
             if (this.Order is IxteMex.Api.Editors.Stubs.INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)(object)this.Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
         }
 
         public override string ToString() {

@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
             if (this.Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)(object)this.Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 
             // Only a new cooking item stub is checked here; an existing item is not checked as an
             // existing entity.

@@ -100,7 +100,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			// A new order stub must belong to an earlier action; an existing one must refer to a
 			// stored order.
 			if(Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			foreach(var orderItem in OrderItems)
 				if (orderItem is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)orderItem, sessionNumber, actionIndex);
 		}
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 				Comment,
 				WriteoffOptions,
 				orderEntity != null ? orderEntity.Id.ToString() : Order?.ToString() ?? "null",
-				OrderItems == null ? "null" : (object)OrderItems.Count);
+				OrderItems == null ? "null" : OrderItems.Count);
 		}
 
 		private static void Apply(string comment, IxteMex.Api.Data.Orders.WriteoffOptions writeoffOptions, IBaseOrderBuilder order, IReadOnlyList<IRootOrderItemBuilder> deletingItems, SessionContext context)
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			// when the order has none.
 			var user = order.Waiter ?? context.User;
 
-			var removalType = ServiceFactory.Instance.ServerEntities.Get<IRemovalType>(((IEntity)writeoffOptions.RemovalType).Id);
+			var removalType = ServiceFactory.Instance.ServerEntities.Get<IRemovalType>(writeoffOptions.RemovalType.Id);
 
 			// A write-off user is optional; a null user in the options is passed on as null.
 			var writeoffUser = writeoffOptions.User != null ? EditSessionWriter.GetUser(writeoffOptions.User) : null;

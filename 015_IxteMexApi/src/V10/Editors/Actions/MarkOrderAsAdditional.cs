@@ -110,11 +110,11 @@ namespace IxteMex.Api.V10.Editors.Actions
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
             if (Current is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Current, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Current);
+            else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Current);
             if (Parent != null)
             {
                 if (Parent is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Parent, sessionNumber, actionIndex);
-                else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Parent);
+                else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Parent);
             }
         }
         

@@ -109,7 +109,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)SourceOrder);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(SourceOrder);
             }
 
             if (DestinationGuest is INewEntityStub newEntityStub3)
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)DestinationOrder);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(DestinationOrder);
             }
         }
 

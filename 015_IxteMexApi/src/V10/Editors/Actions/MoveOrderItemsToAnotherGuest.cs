@@ -100,7 +100,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             foreach (var item in Products) if (item is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)item, sessionNumber, actionIndex);
             if (DestinationGuest is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)DestinationGuest, sessionNumber, actionIndex);
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
         }
         
         public override string ToString()

@@ -34,8 +34,8 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 				{
 					foreach (KeyValuePair<Brarovo.CashServer.Services.Data.IProduct, (Brarovo.CashServer.Services.Data.IRestaurantSection, IReadOnlyList<Brarovo.CashServer.Services.Data.IRestaurantSection>)> item in ServiceFactory.Instance.Orders.CollectCookingPlaces(new Brarovo.CashServer.Services.Data.Orders.IRootOrderItem[1]
 					{
-						(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem)order
-					}, restaurantSection))
+                        order
+                    }, restaurantSection))
 					{
 						// Indexing by product means the last item wins when several items share a
 						// product; each item is collected on its own so a failure can be tied to
@@ -49,10 +49,10 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 					// before any order is changed, naming the item and the target section.
 					throw new EntityUsingException(order.Id, string.Format("Cannot move the order item \"{0}\" ({1}) to another restaurant section {2}. {3}", new object[]
 					{
-						Brarovo.CashServer.Services.Extensions.RootOrderItemExtensions.GetName((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem)order),
+						Brarovo.CashServer.Services.Extensions.RootOrderItemExtensions.GetName(order),
 						order.Id,
 						restaurantSection.Name,
-						((Exception)ex).Message
+                        ex.Message
 					}));
 				}
 			}
@@ -62,13 +62,13 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 		// that remain.
 		if (sourceOrder.BillCancelledWithoutConfirmation)
 		{
-			ServiceFactory.Instance.Orders.ResetConfirmedResultSums((IEnumerable<IRootOrderItemBuilder>)orderItems);
+			ServiceFactory.Instance.Orders.ResetConfirmedResultSums(orderItems);
 		}
 		Brarovo.CashServer.Services.Data.IBaseOrderGuest[] destinationGuests = orderItems.Select((IRootOrderItemBuilder _) => destinationGuest).ToArray();
 		// Every moved item goes to the same destination guest, so the guest list is built
 		// one-to-one with the item array. The cooking-place map is null when both orders share a
 		// restaurant section.
-		ServiceFactory.Instance.Orders.MoveProductsToAnotherOrder(sourceOrder, destinationOrder, (IReadOnlyCollection<IRootOrderItemBuilder>)orderItems.ToArray(), (IReadOnlyList<Brarovo.CashServer.Services.Data.IBaseOrderGuest>)destinationGuests, (IReadOnlyDictionary<Brarovo.CashServer.Services.Data.IProduct, (Brarovo.CashServer.Services.Data.IRestaurantSection, IReadOnlyList<Brarovo.CashServer.Services.Data.IRestaurantSection>)>)readOnlyDictionary);
+		ServiceFactory.Instance.Orders.MoveProductsToAnotherOrder(sourceOrder, destinationOrder, orderItems.ToArray(), destinationGuests, (IReadOnlyDictionary<Brarovo.CashServer.Services.Data.IProduct, (Brarovo.CashServer.Services.Data.IRestaurantSection, IReadOnlyList<Brarovo.CashServer.Services.Data.IRestaurantSection>)>)readOnlyDictionary);
 		foreach (IRootOrderItemBuilder orderItem in orderItems)
 		{
 			UpdateOrderElementToOrderReferences(orderItem, destinationOrder, context);
@@ -187,11 +187,11 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 				{
 					throw new ConstraintViolationException("Order item \"{0}\" ({1}) is time pay service and cannot be moved to order marked as a tab.", new object[]
 					{
-						Brarovo.CashServer.Services.Extensions.RootOrderItemExtensions.GetName((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem)orderItem),
+						Brarovo.CashServer.Services.Extensions.RootOrderItemExtensions.GetName(orderItem),
 						orderItem.Id
 					});
 				}
-				if (Brarovo.CashServer.Services.Extensions.BaseOrderExtensions.IsFastFoodOrder((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)destinationOrder))
+				if (Brarovo.CashServer.Services.Extensions.BaseOrderExtensions.IsFastFoodOrder(destinationOrder))
 				{
 					throw new ConstraintViolationException("Order item \"{0}\" ({1}) is time pay service and cannot be moved to FastFood order.", new object[]
 					{
@@ -211,7 +211,7 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 		{
 			// Checked per item, since the bill-cancelled rule is evaluated for each item of the
 			// source order.
-			EditSessionWriter.CheckBillCancelledWithoutConfirmation(sourceOrder, context.User, Either<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry>.CreateLeft((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem)orderItem2));
+			EditSessionWriter.CheckBillCancelledWithoutConfirmation(sourceOrder, context.User, Either<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry>.CreateLeft(orderItem2));
 		}
 		// Moving any item that already has a print time needs an extra permission.
 		if (orderItems.Any((IRootOrderItemBuilder i) => i.PrintTime.HasValue))
@@ -262,7 +262,7 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 		}
 		else
 		{
-			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)SourceOrder);
+			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(SourceOrder);
 		}
 		if (DestinationGuest is INewEntityStub)
 		{
@@ -274,7 +274,7 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 		}
 		else
 		{
-			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)DestinationOrder);
+			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(DestinationOrder);
 		}
 	}
 
@@ -283,8 +283,8 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 		// Each argument prints "null" when unset, so the text stays usable before the arguments
 		// are checked.
 		object arg = OrderItems?.Count ?? ((object)"null");
-		object arg2 = ((SourceOrder is IEntity entity) ? ((object)entity.Id) : (SourceOrder?.ToString() ?? "null"));
-		object arg3 = ((DestinationGuest is IEntity entity2) ? ((object)entity2.Id) : (DestinationGuest?.ToString() ?? "null"));
+		object arg2 = ((SourceOrder is IEntity entity) ? entity.Id : (SourceOrder?.ToString() ?? "null"));
+		object arg3 = ((DestinationGuest is IEntity entity2) ? entity2.Id : (DestinationGuest?.ToString() ?? "null"));
 		return $"{GetType().Name}: OrderItems within {arg} items, SourceOrder=\"{arg2}\", DestinationGuest=\"{arg3}\", DestinationOrder=\"" + (((DestinationOrder is IEntity entity3) ? ((object)entity3.Id) : (DestinationOrder?.ToString() ?? "null"))?.ToString() + "\"");
 	}
 }

@@ -144,7 +144,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if(Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             // Only a new item stub is checked here; an existing item is resolved later in
             // WriteChanges.
             if(OrderItem is INewEntityStub)
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if(Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             if(CompoundComponent is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)CompoundComponent, sessionNumber, actionIndex);
         }
@@ -355,7 +355,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if(Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             if(OrderItem is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItem, sessionNumber, actionIndex);
         }

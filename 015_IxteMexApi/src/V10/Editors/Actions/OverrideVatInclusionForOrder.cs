@@ -69,7 +69,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is Stubs.INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
         }
 
         #endregion
@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
         public override string ToString()
         {
-            return string.Format("{0}: IsVatIncluded=\"{1}\", Order=\"{2}\"", GetType().Name, IsVatIncluded, Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null");
+            return string.Format("{0}: IsVatIncluded=\"{1}\", Order=\"{2}\"", GetType().Name, IsVatIncluded, Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null");
         }
 
         #endregion Implementation of IEditAction

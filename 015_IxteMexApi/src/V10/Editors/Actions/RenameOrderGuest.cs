@@ -88,7 +88,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is Stubs.INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
         }
 
         #endregion
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
         public override string ToString()
         {
-            return string.Format("{0}: Id=\"{1}\", NewName=\"{2}\", Order=\"{3}\"", GetType().Name,Id,NewName,Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null");
+            return string.Format("{0}: Id=\"{1}\", NewName=\"{2}\", Order=\"{3}\"", GetType().Name,Id,NewName,Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null");
         }
 
         #endregion Implementation of IEditAction

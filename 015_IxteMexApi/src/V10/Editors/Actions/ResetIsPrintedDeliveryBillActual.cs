@@ -64,7 +64,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is Stubs.INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
         }
 
         #endregion
@@ -73,7 +73,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
         public override string ToString()
         {
-            return GetType().Name + ": Order=\"" + (Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null") + "\"";
+            return GetType().Name + ": Order=\"" + (Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null") + "\"";
         }
 
         #endregion Implementation of IEditAction

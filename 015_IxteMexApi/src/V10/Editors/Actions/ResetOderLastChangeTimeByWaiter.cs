@@ -60,14 +60,14 @@ namespace IxteMex.Api.V10.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		#endregion
 
 		public override string ToString()
 		{
-			return string.Concat(GetType().Name, ": Order=\"", Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null", "\"");
+			return string.Concat(GetType().Name, ": Order=\"", Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null", "\"");
 		}
 
 		static void Apply([NotNull] IBaseOrderBuilder order, SessionContext context)

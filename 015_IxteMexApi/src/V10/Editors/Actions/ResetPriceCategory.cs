@@ -37,7 +37,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 		void IEditActionBase.PreCheckArguments(SessionContext context)
 		{
-			if ((object)Order == null)
+			if (Order == null)
 				throw new ArgumentNullException("ResetPriceCategory.Order");
 		}
 
@@ -57,14 +57,14 @@ namespace IxteMex.Api.V10.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		#endregion
 
 		public override string ToString()
 		{
-			return string.Concat(this.GetType().Name, ": Order=\"", Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null", "\"");
+			return string.Concat(this.GetType().Name, ": Order=\"", Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null", "\"");
 		}
 
 		static void Apply([NotNull] IBaseOrderBuilder order, SessionContext context)

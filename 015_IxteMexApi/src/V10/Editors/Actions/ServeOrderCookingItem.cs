@@ -69,7 +69,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		#endregion
@@ -78,8 +78,8 @@ namespace IxteMex.Api.V10.Editors.Actions
 		{
 			return
 				string.Concat(
-					GetType().Name, ": CookingItem=\"", CookingItem is IEntity ? ((IEntity)CookingItem).Id.ToString() : CookingItem?.ToString() ?? "null",
-					"\", Order=\"", Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null", "\"");
+					GetType().Name, ": CookingItem=\"", CookingItem is IEntity ? CookingItem.Id.ToString() : CookingItem?.ToString() ?? "null",
+					"\", Order=\"", Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null", "\"");
 		}
 
 		static void Apply(

@@ -40,7 +40,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 		void IEditActionBase.PreCheckArguments(SessionContext context)
 		{
-			if ((object)Order == null)
+			if (Order == null)
 				throw new ArgumentNullException("SetChequeAdditionalInfo.Order");
 		}
 
@@ -62,7 +62,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		#endregion
@@ -73,7 +73,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 				"{0}: ChequeAdditionalInfo=\"{1}\", Order=\"{2}\"",
 				GetType().Name,
 				ChequeAdditionalInfo,
-				Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null");
+				Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null");
 		}
 
 		static void Apply(

@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			if (CompoundComponent is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) CompoundComponent, sessionNumber, actionIndex);
 			if (Modifier is INewEntityStub)

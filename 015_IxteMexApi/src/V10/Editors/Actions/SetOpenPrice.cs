@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (SourceOrder is IxteMex.Api.Editors.Stubs.INewEntityStub newEntityStubSourceOrder)
                 EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)newEntityStubSourceOrder, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)SourceOrder);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(SourceOrder);
         }
 
         public override string ToString()

@@ -62,7 +62,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is IxteMex.Api.Editors.Stubs.INewEntityStub newEntityStubOrder)
                 EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)newEntityStubOrder, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
         }
 
         public override string ToString()

@@ -114,7 +114,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (Order is INewEntityStub newEntityStubOrder)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)newEntityStubOrder, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         public override string ToString()

@@ -83,7 +83,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			// Only new item and period stubs are validated here; the order is validated either
 			// way.
 			if (OrderItem is INewEntityStub)

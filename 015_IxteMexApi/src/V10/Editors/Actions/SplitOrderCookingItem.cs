@@ -174,7 +174,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			// Only a new line stub is checked here. An existing line is resolved in WriteChanges.
 			if (CookingItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) CookingItem, sessionNumber, actionIndex);

@@ -138,7 +138,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
         {
-            var reserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, (IReserveStub)Reserve);
+            var reserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, Reserve);
             var waiter = EditSessionWriter.GetUser(Waiter);
 
             // Checks run against the resolved builders, not the raw stubs, so reserves and orders

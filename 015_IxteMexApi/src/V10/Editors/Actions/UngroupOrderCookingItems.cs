@@ -118,13 +118,13 @@ namespace IxteMex.Api.V10.Editors.Actions
             {
                 // An order that is not a new-entity stub is cast to IEntity and checked as an
                 // existing order entity.
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: CookingItems within {(CookingItems == null ? "null" : (object)CookingItems.Count)} items, Order=\"{(Order is IEntity orderEntity ? orderEntity.Id.ToString() : Order?.ToString() ?? "null")}\"";
+            return $"{GetType().Name}: CookingItems within {(CookingItems == null ? "null" : CookingItems.Count)} items, Order=\"{(Order is IEntity orderEntity ? orderEntity.Id.ToString() : Order?.ToString() ?? "null")}\"";
         }
 
         private static void Apply(

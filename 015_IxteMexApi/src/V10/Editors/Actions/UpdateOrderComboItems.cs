@@ -100,7 +100,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (newOrderStub != null)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)newOrderStub, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
         
         void IEditActionBase.WriteChanges
@@ -166,7 +166,7 @@ namespace IxteMex.Api.V10.Editors.Actions
                 var item = pair.Second.Value;
                 // Each item's amount must equal the combo amount; combo.Amount is cast to decimal
                 // so the two compare as the same type.
-                if (item.GetAmount() != (decimal) combo.Amount)
+                if (item.GetAmount() != combo.Amount)
                     throw new ConstraintViolationException("Combo and order items must be with same amount (Item amount={0}, Combo amount={1}).", item.GetAmount(), combo.Amount);
 
                 if (item.GuestId != combo.GuestId)
@@ -205,7 +205,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         
         public override string ToString()
         {
-            return $"{GetType().Name}: Id=\"{Id}\", ComboItems within {(ComboItems == null ? "null" : (object)ComboItems.Count)} items, Order=\"{(Order is IEntity ? ((IEntity)Order).Id.ToString() : ((Object)Order)?.ToString() ?? "null")}\"";
+            return $"{GetType().Name}: Id=\"{Id}\", ComboItems within {(ComboItems == null ? "null" : ComboItems.Count)} items, Order=\"{(Order is IEntity ? Order.Id.ToString() : ((Object)Order)?.ToString() ?? "null")}\"";
         }
     }
 }

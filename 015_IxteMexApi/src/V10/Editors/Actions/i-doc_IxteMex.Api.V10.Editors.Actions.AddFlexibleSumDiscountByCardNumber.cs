@@ -202,7 +202,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			{
 				// A non-new stub is cast straight to IEntity. A stub implementing neither
 				// interface throws here.
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity) this.Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 		}
 

@@ -146,7 +146,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity) this.Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 
 			// An existing modifier item is not validated here, unlike the order. It is resolved
