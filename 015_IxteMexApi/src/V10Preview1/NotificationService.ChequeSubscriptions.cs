@@ -47,7 +47,7 @@ namespace IxteMex.Api.V10Preview1
             // The null-coalescing assignment creates the notification object on first read and
             // caches it in the field, so every later read returns the same instance. Reads from
             // two threads at once can each build one; the field keeps whichever write lands last.
-            get { return navigatingToPaymentScreen ?? (INotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>>)(navigatingToPaymentScreen = new SerializableNotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>>, IDisposable>(SubscribeOnNavigatingToPaymentScreen))); }
+            get { return navigatingToPaymentScreen ?? (navigatingToPaymentScreen = new SerializableNotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>>, IDisposable>(SubscribeOnNavigatingToPaymentScreen))); }
         }
         /// <summary>
         /// Public so the RemotableFunc built in the getter can bind to it. The provider receives
@@ -63,7 +63,7 @@ namespace IxteMex.Api.V10Preview1
         }
         INotification<ValueTuple<IPaymentScreenUpdatedContext, IViewManager>> INotificationService.PaymentScreenUpdated
         {
-            get { return paymentScreenUpdated ?? (INotification<ValueTuple<IPaymentScreenUpdatedContext, IViewManager>>)(paymentScreenUpdated = new SerializableNotification<ValueTuple<IPaymentScreenUpdatedContext, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IPaymentScreenUpdatedContext, IViewManager>>, IDisposable>(SubscribeOnPaymentScreenUpdated))); }
+            get { return paymentScreenUpdated ?? (paymentScreenUpdated = new SerializableNotification<ValueTuple<IPaymentScreenUpdatedContext, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IPaymentScreenUpdatedContext, IViewManager>>, IDisposable>(SubscribeOnPaymentScreenUpdated))); }
         }
         public IDisposable SubscribeOnPaymentScreenUpdated(IRemotableAction<ValueTuple<IPaymentScreenUpdatedContext, IViewManager>> handler)
         {
@@ -72,7 +72,7 @@ namespace IxteMex.Api.V10Preview1
         }
         INotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager>> INotificationService.BeforeServiceCheque
         {
-            get { return beforeServiceCheque ?? (INotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager>>)(beforeServiceCheque = new SerializableNotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager>>, IDisposable>(SubscribeOnBeforeServiceCheque))); }
+            get { return beforeServiceCheque ?? (beforeServiceCheque = new SerializableNotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager>>, IDisposable>(SubscribeOnBeforeServiceCheque))); }
         }
         public IDisposable SubscribeOnBeforeServiceCheque(IRemotableAction<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager>> handler)
         {
@@ -81,7 +81,7 @@ namespace IxteMex.Api.V10Preview1
         }
         INotification<ValueTuple<IOrder, IOperationService, IViewManager>> INotificationService.ServiceChequePrinted
         {
-            get { return serviceChequePrinted ?? (INotification<ValueTuple<IOrder, IOperationService, IViewManager>>)(serviceChequePrinted = new SerializableNotification<ValueTuple<IOrder, IOperationService, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IOperationService, IViewManager>>, IDisposable>(SubscribeOnServiceChequePrinted))); }
+            get { return serviceChequePrinted ?? (serviceChequePrinted = new SerializableNotification<ValueTuple<IOrder, IOperationService, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IOperationService, IViewManager>>, IDisposable>(SubscribeOnServiceChequePrinted))); }
         }
         public IDisposable SubscribeOnServiceChequePrinted(IRemotableAction<ValueTuple<IOrder, IOperationService, IViewManager>> handler)
         {
@@ -90,7 +90,7 @@ namespace IxteMex.Api.V10Preview1
         }
         INotification<ValueTuple<IOrder, IUser, IOperationService, IViewManager>> INotificationService.BeforeOrderBill
         {
-            get { return beforeOrderBill ?? (INotification<ValueTuple<IOrder, IUser, IOperationService, IViewManager>>)(beforeOrderBill = new SerializableNotification<ValueTuple<IOrder, IUser, IOperationService, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IUser, IOperationService, IViewManager>>, IDisposable>(SubscribeOnBeforeOrderBill))); }
+            get { return beforeOrderBill ?? (beforeOrderBill = new SerializableNotification<ValueTuple<IOrder, IUser, IOperationService, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IUser, IOperationService, IViewManager>>, IDisposable>(SubscribeOnBeforeOrderBill))); }
         }
         public IDisposable SubscribeOnBeforeOrderBill(IRemotableAction<ValueTuple<IOrder, IUser, IOperationService, IViewManager>> handler)
         {
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V10Preview1
         /// </summary>
         INotification<ValueTuple<Guid, IUser, IOperationService, IViewManager>> INotificationService.BeforeOrderBillWithOrderId
         {
-            get { return beforeOrderBillWithOrderId ?? (INotification<ValueTuple<Guid, IUser, IOperationService, IViewManager>>)(beforeOrderBillWithOrderId = new SerializableNotification<ValueTuple<Guid, IUser, IOperationService, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<Guid, IUser, IOperationService, IViewManager>>, IDisposable>(SubscribeOnBeforeOrderBillWithOrderId))); }
+            get { return beforeOrderBillWithOrderId ?? (beforeOrderBillWithOrderId = new SerializableNotification<ValueTuple<Guid, IUser, IOperationService, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<Guid, IUser, IOperationService, IViewManager>>, IDisposable>(SubscribeOnBeforeOrderBillWithOrderId))); }
         }
         public IDisposable SubscribeOnBeforeOrderBillWithOrderId(IRemotableAction<ValueTuple<Guid, IUser, IOperationService, IViewManager>> handler)
         {
@@ -114,7 +114,7 @@ namespace IxteMex.Api.V10Preview1
         {
             // Unlike the action-based events, this one takes an IRemotableFunc, so each handler
             // returns a ChequeExtensions value for the given Guid rather than only observing it.
-            get { return billChequePrinting ?? (INotification<Guid, ChequeExtensions>)(billChequePrinting = new SerializableNotification<Guid, ChequeExtensions>(new RemotableFunc<IRemotableFunc<Guid, ChequeExtensions>, IDisposable>(SubscribeOnBillChequePrinting))); }
+            get { return billChequePrinting ?? (billChequePrinting = new SerializableNotification<Guid, ChequeExtensions>(new RemotableFunc<IRemotableFunc<Guid, ChequeExtensions>, IDisposable>(SubscribeOnBillChequePrinting))); }
         }
         /// <summary>
         /// Forwards the returning handler; what happens to the values returned by several
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V10Preview1
         {
             // Same caching as the other events, but handlers here return
             // ShortenedChequeExtensions, not ChequeExtensions.
-            get { return cashChequePrinting ?? (INotification<Guid, ShortenedChequeExtensions>)(cashChequePrinting = new SerializableNotification<Guid, ShortenedChequeExtensions>(new RemotableFunc<IRemotableFunc<Guid, ShortenedChequeExtensions>, IDisposable>(SubscribeOnCashChequePrinting))); }
+            get { return cashChequePrinting ?? (cashChequePrinting = new SerializableNotification<Guid, ShortenedChequeExtensions>(new RemotableFunc<IRemotableFunc<Guid, ShortenedChequeExtensions>, IDisposable>(SubscribeOnCashChequePrinting))); }
         }
         public IDisposable SubscribeOnCashChequePrinting(IRemotableFunc<Guid, ShortenedChequeExtensions> handler)
         {
@@ -140,7 +140,7 @@ namespace IxteMex.Api.V10Preview1
         {
             // Keyed by the IDocument itself rather than a Guid; handlers return ChequeExtensions
             // for that document.
-            get { return documentInvoicePrinting ?? (INotification<IDocument, ChequeExtensions>)(documentInvoicePrinting = new SerializableNotification<IDocument, ChequeExtensions>(new RemotableFunc<IRemotableFunc<IDocument, ChequeExtensions>, IDisposable>(SubscribeOnDocumentInvoicePrinting))); }
+            get { return documentInvoicePrinting ?? (documentInvoicePrinting = new SerializableNotification<IDocument, ChequeExtensions>(new RemotableFunc<IRemotableFunc<IDocument, ChequeExtensions>, IDisposable>(SubscribeOnDocumentInvoicePrinting))); }
         }
         public IDisposable SubscribeOnDocumentInvoicePrinting(IRemotableFunc<IDocument, ChequeExtensions> handler)
         {
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V10Preview1
         }
         INotification<ValueTuple<IOrder, Guid, IUser>> INotificationService.OrderStorned
         {
-            get { return orderStorned ?? (INotification<ValueTuple<IOrder, Guid, IUser>>)(orderStorned = new SerializableNotification<ValueTuple<IOrder, Guid, IUser>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, Guid, IUser>>, IDisposable>(SubscribeOnOrderStorned))); }
+            get { return orderStorned ?? (orderStorned = new SerializableNotification<ValueTuple<IOrder, Guid, IUser>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, Guid, IUser>>, IDisposable>(SubscribeOnOrderStorned))); }
         }
         public IDisposable SubscribeOnOrderStorned(IRemotableAction<ValueTuple<IOrder, Guid, IUser>> handler)
         {
@@ -158,7 +158,7 @@ namespace IxteMex.Api.V10Preview1
         }
         INotification<ValueTuple<IReserve, Guid>> INotificationService.ReserveRestored
         {
-            get { return reserveRestored ?? (INotification<ValueTuple<IReserve, Guid>>)(reserveRestored = new SerializableNotification<ValueTuple<IReserve, Guid>>(new RemotableFunc<IRemotableAction<ValueTuple<IReserve, Guid>>, IDisposable>(SubscribeOnReserveRestored))); }
+            get { return reserveRestored ?? (reserveRestored = new SerializableNotification<ValueTuple<IReserve, Guid>>(new RemotableFunc<IRemotableAction<ValueTuple<IReserve, Guid>>, IDisposable>(SubscribeOnReserveRestored))); }
         }
         public IDisposable SubscribeOnReserveRestored(IRemotableAction<ValueTuple<IReserve, Guid>> handler)
         {
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V10Preview1
         /// </summary>
         INotification<ValueTuple<IOrder, Guid[], IUser>> INotificationService.OrderSplittedByCashRegisters
         {
-            get { return orderSplittedByCashRegisters ?? (INotification<ValueTuple<IOrder, Guid[], IUser>>)(orderSplittedByCashRegisters = new SerializableNotification<ValueTuple<IOrder, Guid[], IUser>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, Guid[], IUser>>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters))); }
+            get { return orderSplittedByCashRegisters ?? (orderSplittedByCashRegisters = new SerializableNotification<ValueTuple<IOrder, Guid[], IUser>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, Guid[], IUser>>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters))); }
         }
         public IDisposable SubscribeOnOrderSplittedByCashRegisters(IRemotableAction<ValueTuple<IOrder, Guid[], IUser>> handler)
         {
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V10Preview1
             // The widest tuple of the set: the order, the root items, compound components and
             // modifiers about to be added, the user and the view manager. Each collection is typed
             // as read-only for handlers.
-            get { return beforeAddOrderItems ?? (INotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager>>)(beforeAddOrderItems = new SerializableNotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager>>, IDisposable>(SubscribeOnBeforeAddOrderItems))); }
+            get { return beforeAddOrderItems ?? (beforeAddOrderItems = new SerializableNotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager>>, IDisposable>(SubscribeOnBeforeAddOrderItems))); }
         }
         /// <summary>
         /// Forwards the handler with this service's plugin, like every other SubscribeOn method.

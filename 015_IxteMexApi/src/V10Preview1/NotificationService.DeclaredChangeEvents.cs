@@ -39,7 +39,7 @@ namespace IxteMex.Api.V10Preview1
   			// subscriber of this chain disposes. It is not logged per subscriber.
   			return Services.ServerEntities.GetObserverableFor<Services.Data.IDonationType>()
       			.Where( e => e.Entity is Services.Data.IDonationType )
-      			.Select( e => new EntityChangedEventArgs<IDonationType>( new Projector().CreateFrom( e.Entity as Services.Data.IDonationType ), e.EventType.ToApi() ) )
+      			.Select( e => new EntityChangedEventArgs<IDonationType>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “DonationTypeChanged”" ) )
       			.Publish(
       				subscription => {
@@ -62,7 +62,7 @@ namespace IxteMex.Api.V10Preview1
   		{
   			return Services.ServerEntities.GetObserverableFor<Services.Data.ITaxCategory>()
       			.Where( e => e.Entity is Services.Data.ITaxCategory )
-      			.Select( e => new EntityChangedEventArgs<ITaxCategory>( new Projector().CreateFrom( e.Entity as Services.Data.ITaxCategory ), e.EventType.ToApi() ) )
+      			.Select( e => new EntityChangedEventArgs<ITaxCategory>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “TaxCategoryChanged”" ) )
       			.Publish(
       				subscription => {
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V10Preview1
   			// in this class.
   			return Services.FrontEntities.GetObserverableFor<Services.Data.ICafeSession>()
       			.Where( e => e.Entity is Services.Data.ICafeSession )
-      			.Select( e => new EntityChangedEventArgs<ICafeSession>( new Projector().CreateFrom( e.Entity as Services.Data.ICafeSession ), e.EventType.ToApi() ) )
+      			.Select( e => new EntityChangedEventArgs<ICafeSession>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “CafeSessionChanged”" ) )
       			.Publish(
       				subscription => {
@@ -102,7 +102,7 @@ namespace IxteMex.Api.V10Preview1
   		{
   			return Services.ServerEntities.GetObserverableFor<Services.Data.IWaiterTeam>()
       			.Where( e => e.Entity is Services.Data.IWaiterTeam )
-      			.Select( e => new EntityChangedEventArgs<IWaiterTeam>( new Projector().CreateFrom( e.Entity as Services.Data.IWaiterTeam ), e.EventType.ToApi() ) )
+      			.Select( e => new EntityChangedEventArgs<IWaiterTeam>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “WaiterTeamChanged”" ) )
       			.Publish(
       				subscription => {
@@ -221,7 +221,7 @@ namespace IxteMex.Api.V10Preview1
 	  		// The delivery settings entity itself is projected directly from the event.
 	  		return Services.ServerEntities.GetObserverableFor<Services.Data.IDeliverySettings>()
 	    			.Where( e => e.Entity is Services.Data.IDeliverySettings )
-	    			.Select( e => new EntityChangedEventArgs<IDeliverySettings>( new Projector().CreateFrom( (Services.Data.IDeliverySettings) e.Entity ), e.EventType.ToApi() ) )
+	    			.Select( e => new EntityChangedEventArgs<IDeliverySettings>( new Projector().CreateFrom(e.Entity), e.EventType.ToApi() ) )
 	        .Merge(
 	        	Services.ServerEntities.GetObserverableFor<Services.Data.IDeliverySmsSendingSettings>()
 		    			.Where( e => e.Entity is Services.Data.IDeliverySmsSendingSettings )
@@ -250,7 +250,7 @@ namespace IxteMex.Api.V10Preview1
     	{
     		return Services.ServerEntities.GetObserverableFor<Services.Data.IAutoAdditionSettings>()
       			.Where( e => e.Entity is Services.Data.IAutoAdditionSettings )
-      			.Select( e => new EntityChangedEventArgs<IAutoAdditionSettings>( new Projector().CreateFrom( (Services.Data.IAutoAdditionSettings) e.Entity ), e.EventType.ToApi() ) )
+      			.Select( e => new EntityChangedEventArgs<IAutoAdditionSettings>( new Projector().CreateFrom(e.Entity), e.EventType.ToApi() ) )
           		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “AutoAdditionSettingsChanged”" ) )
       			.Publish(
       				subscription => {
@@ -271,7 +271,7 @@ namespace IxteMex.Api.V10Preview1
 	  		// DeliverySettingsChanged also includes SMS settings and restrictions.
 	  		return Services.ServerEntities.GetObserverableFor<Services.Data.IDeliverySettings>()
 	    				.Where( e => e.Entity is Services.Data.IDeliverySettings )
-	    				.Select( e => new EntityChangedEventArgs<IDeliverySettings>( new Projector().CreateFrom( (Services.Data.IDeliverySettings) e.Entity ), e.EventType.ToApi() ) )
+	    				.Select( e => new EntityChangedEventArgs<IDeliverySettings>( new Projector().CreateFrom(e.Entity), e.EventType.ToApi() ) )
 	        		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “FrontDeliverySettingsChanged”" ) )
 	    				.Publish(
 	    					subscription => {
@@ -291,7 +291,7 @@ namespace IxteMex.Api.V10Preview1
 	  		// A direct product change is emitted immediately.
 	  		var serverProductObservable = Services.ServerEntities.GetObserverableFor<Services.Data.IProduct>()
 	  			.Where( e => e.Entity is Services.Data.IProduct )
-	  			.Select( e => (Services.Data.IProduct) e.Entity );
+	  			.Select( e => e.Entity);
 	  		// Price list item changes are gathered for 1000 ms. Empty windows are dropped, and
 	  		// each product is emitted once per window. For example, five price items touching two
 	  		// products within one second produce two notifications. A product can still arrive
@@ -462,7 +462,7 @@ namespace IxteMex.Api.V10Preview1
   		{
   			return Services.ServerEntities.GetObserverableFor<Services.Data.IGroup>()
 	    			.Where( e => e.Entity is Services.Data.IGroup )
-	    			.Select( e => new EntityChangedEventArgs<ITerminalsGroup>( new Projector().CreateFrom( e.Entity as Services.Data.IGroup ), e.EventType.ToApi() ) )
+	    			.Select( e => new EntityChangedEventArgs<ITerminalsGroup>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “TerminalsGroupChanged”" ) )
 	    			.Publish(
 	    				subscription => {
@@ -481,7 +481,7 @@ namespace IxteMex.Api.V10Preview1
   		{
   			return Services.FrontEntities.GetObserverableFor<Services.Data.IFrontCorporatedProperties>()
 	    			.Where( e => e.Entity is Services.Data.IFrontCorporatedProperties )
-	    			.Select( e => new EntityChangedEventArgs<IRestaurant>( new Projector().CreateFrom( e.Entity as Services.Data.IFrontCorporatedProperties ), e.EventType.ToApi() ) )
+	    			.Select( e => new EntityChangedEventArgs<IRestaurant>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “RestaurantChanged”" ) )
 	    			.Publish(
 	    				subscription => {

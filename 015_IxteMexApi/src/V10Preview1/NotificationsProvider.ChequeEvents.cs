@@ -58,7 +58,7 @@ namespace IxteMex.Api.V10Preview1
             // The view manager is disposed when this block ends, so handlers may use it only
             // during their own call. It may be null when no progress bar callback is available,
             // and handlers receive it as it is.
-            using (var viewManager = (PluginViewManager)GetViewManagerOrNull(changeProgressBarMessage))
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
                 var handlersCancellationMessages = CallHandlers(
                     beforeOrderBillSubscriptions, "BeforeOrderBill", ExtensionPoints.BeforeOrderBill, baseOrder.Id, token,
@@ -87,7 +87,7 @@ namespace IxteMex.Api.V10Preview1
             // one captured in moment of event triggering, but we consider it as good approximation
             var apiUser = projector.CreateFrom(user);
 
-            using (var viewManager = (PluginViewManager)GetViewManagerOrNull(changeProgressBarMessage))
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
                 var handlersCancellationMessages = CallHandlersWithoutConvert(
                     beforeOrderBillWithOrderIdSubscriptions, "BeforeOrderBillWithOrderId", ExtensionPoints.BeforeOrderBillWithOrderId, orderId, token,
@@ -255,7 +255,7 @@ namespace IxteMex.Api.V10Preview1
 
             var apiUser = projector.CreateFrom(user);
 
-            using (var viewManager = (PluginViewManager)GetViewManagerOrNull(changeProgressBarMessage))
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
                 var handlersCancellationMessages = CallHandlers(
                     beforeAddOrderItemsSubscriptions, "BeforeAddOrderItems", baseOrder,

@@ -596,7 +596,7 @@ namespace IxteMex.Api.V10Preview1
             // Any() enumerates the collection where the other overloads use Count. Both return an
             // empty result when there are no subscriptions.
             return !subscriptions.Any()
-                ? (IReadOnlyCollection<string>)Array.Empty<string>()
+                ? Array.Empty<string>()
                 : CallHandlers(
                     subscriptions,
                     eventName,

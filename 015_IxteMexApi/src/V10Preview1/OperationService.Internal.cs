@@ -387,7 +387,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 // Casting to IBaseOrder requires that the delivery order also implements it, or an
                 // InvalidCastException is thrown before the service call.
-                var displayedSum = Services.Orders.GetFullSum((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)deliveryOrder);
+                var displayedSum = Services.Orders.GetFullSum(deliveryOrder);
 
                 var result = ServiceClientFactory.SmsSendingService.SendSms(new SmsSendingRequest(
                         message,
@@ -399,7 +399,7 @@ namespace IxteMex.Api.V10Preview1
                         displayedSum,
                         delivery.Comment,
                         deliveryOrder.OrderType.Name,
-                        ((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)deliveryOrder).OriginName,
+                        deliveryOrder.OriginName,
                         false))
                     .CallSync();
                 return new IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto { IsError = result.IsError, ErrorText = result.ErrorText };

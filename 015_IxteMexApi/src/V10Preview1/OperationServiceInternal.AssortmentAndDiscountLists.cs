@@ -26,7 +26,7 @@ namespace IxteMex.Api.V10Preview1
         {
             // The trace level is read once, up front, so that the guid and both messages are built
             // only when tracing is on; a call costs no allocation for logging otherwise.
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             // The guid pairs the Start and End lines of one call, so overlapping calls from the
             // same plugin can still be told apart in the log. When tracing is off it is never
             // printed.
@@ -49,7 +49,7 @@ namespace IxteMex.Api.V10Preview1
         /// </summary>
         IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductCategory> IOperationServiceInternal.GetProductCategories()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductCategories)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -60,7 +60,7 @@ namespace IxteMex.Api.V10Preview1
 
         IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductItemCategory> IOperationServiceInternal.GetProductItemCategories()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductItemCategories)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -71,7 +71,7 @@ namespace IxteMex.Api.V10Preview1
 
         IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale> IOperationServiceInternal.GetProductScales()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductScales)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V10Preview1
 
         IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit> IOperationServiceInternal.GetMeasuringUnits()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetMeasuringUnits)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10Preview1
 
         IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize> IOperationServiceInternal.GetProductSizes()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductSizes)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V10Preview1
 
         IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag> IOperationServiceInternal.GetProductTags()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductTags)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -115,7 +115,7 @@ namespace IxteMex.Api.V10Preview1
 
         IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup> IOperationServiceInternal.GetProductTagGroups()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductTagGroups)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -130,7 +130,7 @@ namespace IxteMex.Api.V10Preview1
         /// </summary>
         IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetCompoundItemTemplates)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V10Preview1
 
         IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ICookingPlaceType> IOperationServiceInternal.GetCookingPlaceTypes()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetCookingPlaceTypes)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -159,7 +159,7 @@ namespace IxteMex.Api.V10Preview1
         /// </summary>
         IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IPriceCategory> IOperationServiceInternal.GetPriceCategories()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetPriceCategories)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -176,7 +176,7 @@ namespace IxteMex.Api.V10Preview1
         /// </summary>
         IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountType> IOperationServiceInternal.GetDiscountTypes()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetDiscountTypes)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -187,7 +187,7 @@ namespace IxteMex.Api.V10Preview1
 
         IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountCard> IOperationServiceInternal.GetDiscountCards()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetDiscountCards)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V10Preview1
         /// </summary>
         IReadOnlyList<IProductStocksList> IOperationServiceInternal.GetProductStocksLists()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductStocksLists)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V10Preview1
         /// </summary>
         IReadOnlyList<IDeliveryCancelCause> IOperationServiceInternal.GetDeliveryCancelCauses()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetDeliveryCancelCauses)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V10Preview1
         /// </summary>
         IReadOnlyList<IRegion> IOperationServiceInternal.GetRegions()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetRegions)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
@@ -248,7 +248,7 @@ namespace IxteMex.Api.V10Preview1
         /// </summary>
         IReadOnlyList<ICity> IOperationServiceInternal.GetCities()
         {
-            var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var log = Log.Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetCities)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();

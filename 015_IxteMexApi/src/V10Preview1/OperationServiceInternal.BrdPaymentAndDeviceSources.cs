@@ -47,7 +47,7 @@ namespace IxteMex.Api.V10Preview1
                 throw new ArgumentNullException(nameof(city));
             // The id is read through IEntity and looked up in ServerEntities. TryGet hands back
             // its result as is, so a missing city comes back to the caller as null.
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)city).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(city.Id);
             if (trace)
                 Log.Trace($"End method TryGetCitySource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -67,12 +67,12 @@ namespace IxteMex.Api.V10Preview1
                 throw new ArgumentNullException(nameof(street));
             // Streets are looked up in CommonEntities, not ServerEntities. Clients use the same
             // store; every other entity in this class uses ServerEntities.
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)street).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(street.Id);
             // A missing street throws EntityNotFoundException naming the plugin-side IStreet type,
             // not the server type. No end trace line is written on this path, so in the log a
             // start line with no matching end line marks a failed lookup.
             if (result == null)
-                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)street).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet));
+                throw new EntityNotFoundException(street.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet));
             if (trace)
                 Log.Trace($"End method GetStreetSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -90,7 +90,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method TryGetStreetSource from plugin “{plugin.Name}” with street=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)street)?.Id}\" ({traceId})");
             if (street == null)
                 throw new ArgumentNullException(nameof(street));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)street).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(street.Id);
             // The result is interpolated as is, so a missing record logs an empty value after
             // "with".
             if (trace)
@@ -111,11 +111,11 @@ namespace IxteMex.Api.V10Preview1
             if (client == null)
                 throw new ArgumentNullException(nameof(client));
             // Customers come from CommonEntities, the same store used for streets.
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)client).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(client.Id);
             // The exception carries the plugin's id and the IClient type, so the caller sees the
             // type it passed in.
             if (result == null)
-                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)client).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IClient));
+                throw new EntityNotFoundException(client.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IClient));
             if (trace)
                 Log.Trace($"End method GetClientSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method TryGetClientSource from plugin “{plugin.Name}” with client=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)client)?.Id}\" ({traceId})");
             if (client == null)
                 throw new ArgumentNullException(nameof(client));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)client).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(client.Id);
             if (trace)
                 Log.Trace($"End method TryGetClientSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -151,9 +151,9 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method GetMarketingSourceSource from plugin “{plugin.Name}” with marketingSource=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)marketingSource)?.Id}\" ({traceId})");
             if (marketingSource == null)
                 throw new ArgumentNullException(nameof(marketingSource));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)marketingSource).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(marketingSource.Id);
             if (result == null)
-                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)marketingSource).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IMarketingSource));
+                throw new EntityNotFoundException(marketingSource.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IMarketingSource));
             if (trace)
                 Log.Trace($"End method GetMarketingSourceSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -170,7 +170,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method TryGetMarketingSourceSource from plugin “{plugin.Name}” with marketingSource=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)marketingSource)?.Id}\" ({traceId})");
             if (marketingSource == null)
                 throw new ArgumentNullException(nameof(marketingSource));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)marketingSource).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(marketingSource.Id);
             if (trace)
                 Log.Trace($"End method TryGetMarketingSourceSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -187,9 +187,9 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method GetSurveyItemSource from plugin “{plugin.Name}” with surveyItem=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)surveyItem)?.Id}\" ({traceId})");
             if (surveyItem == null)
                 throw new ArgumentNullException(nameof(surveyItem));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)surveyItem).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
             if (result == null)
-                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)surveyItem).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ISurveyItem));
+                throw new EntityNotFoundException(surveyItem.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ISurveyItem));
             if (trace)
                 Log.Trace($"End method GetSurveyItemSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -206,7 +206,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method TryGetSurveyItemSource from plugin “{plugin.Name}” with surveyItem=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)surveyItem)?.Id}\" ({traceId})");
             if (surveyItem == null)
                 throw new ArgumentNullException(nameof(surveyItem));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)surveyItem).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
             if (trace)
                 Log.Trace($"End method TryGetSurveyItemSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -224,9 +224,9 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method GetPaymentTypeSource from plugin “{plugin.Name}” with paymentType=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)paymentType)?.Id}\" ({traceId})");
             if (paymentType == null)
                 throw new ArgumentNullException(nameof(paymentType));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)paymentType).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(paymentType.Id);
             if (result == null)
-                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)paymentType).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType));
+                throw new EntityNotFoundException(paymentType.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType));
             if (trace)
                 Log.Trace($"End method GetPaymentTypeSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -243,7 +243,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method TryGetPaymentTypeSource from plugin “{plugin.Name}” with paymentType=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)paymentType)?.Id}\" ({traceId})");
             if (paymentType == null)
                 throw new ArgumentNullException(nameof(paymentType));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)paymentType).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(paymentType.Id);
             if (trace)
                 Log.Trace($"End method TryGetPaymentTypeSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -260,9 +260,9 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method GetDonationTypeSource from plugin “{plugin.Name}” with donationType=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)donationType)?.Id}\" ({traceId})");
             if (donationType == null)
                 throw new ArgumentNullException(nameof(donationType));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)donationType).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(donationType.Id);
             if (result == null)
-                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)donationType).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IDonationType));
+                throw new EntityNotFoundException(donationType.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IDonationType));
             if (trace)
                 Log.Trace($"End method GetDonationTypeSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method TryGetDonationTypeSource from plugin “{plugin.Name}” with donationType=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)donationType)?.Id}\" ({traceId})");
             if (donationType == null)
                 throw new ArgumentNullException(nameof(donationType));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)donationType).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(donationType.Id);
             if (trace)
                 Log.Trace($"End method TryGetDonationTypeSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -296,9 +296,9 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method GetAdditionalCurrencySource from plugin “{plugin.Name}” with additionalCurrency=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)additionalCurrency)?.Id}\" ({traceId})");
             if (additionalCurrency == null)
                 throw new ArgumentNullException(nameof(additionalCurrency));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)additionalCurrency).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(additionalCurrency.Id);
             if (result == null)
-                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)additionalCurrency).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IAdditionalCurrency));
+                throw new EntityNotFoundException(additionalCurrency.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IAdditionalCurrency));
             if (trace)
                 Log.Trace($"End method GetAdditionalCurrencySource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -315,7 +315,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method TryGetAdditionalCurrencySource from plugin “{plugin.Name}” with additionalCurrency=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)additionalCurrency)?.Id}\" ({traceId})");
             if (additionalCurrency == null)
                 throw new ArgumentNullException(nameof(additionalCurrency));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)additionalCurrency).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(additionalCurrency.Id);
             if (trace)
                 Log.Trace($"End method TryGetAdditionalCurrencySource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -332,9 +332,9 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method GetTaxCategorySource from plugin “{plugin.Name}” with taxCategory=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)taxCategory)?.Id}\" ({traceId})");
             if (taxCategory == null)
                 throw new ArgumentNullException(nameof(taxCategory));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)taxCategory).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(taxCategory.Id);
             if (result == null)
-                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)taxCategory).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes.ITaxCategory));
+                throw new EntityNotFoundException(taxCategory.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes.ITaxCategory));
             if (trace)
                 Log.Trace($"End method GetTaxCategorySource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -351,7 +351,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method TryGetTaxCategorySource from plugin “{plugin.Name}” with taxCategory=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)taxCategory)?.Id}\" ({traceId})");
             if (taxCategory == null)
                 throw new ArgumentNullException(nameof(taxCategory));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)taxCategory).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(taxCategory.Id);
             if (trace)
                 Log.Trace($"End method TryGetTaxCategorySource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -369,11 +369,11 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace($"Start method GetCashRegisterInfoSource from plugin “{plugin.Name}” with cashRegisterInfo=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)cashRegisterInfo)?.Id}\" ({traceId})");
             if (cashRegisterInfo == null)
                 throw new ArgumentNullException(nameof(cashRegisterInfo));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)cashRegisterInfo).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(cashRegisterInfo.Id);
             // The exception reports ICashRegisterInfo, the type the plugin knows, rather than the
             // server's ICashRegister.
             if (result == null)
-                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)cashRegisterInfo).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICashRegisterInfo));
+                throw new EntityNotFoundException(cashRegisterInfo.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICashRegisterInfo));
             if (trace)
                 Log.Trace($"End method GetCashRegisterInfoSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;

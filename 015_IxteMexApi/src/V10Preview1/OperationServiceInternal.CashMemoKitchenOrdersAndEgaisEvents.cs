@@ -47,7 +47,7 @@ namespace IxteMex.Api.V10Preview1
                 // Only order?.Id is written, not the order itself. The null-conditional keeps the
                 // trace line from throwing before the explicit null check below raises
                 // ArgumentNullException.
-                Log.Trace(String.Format("Start method ComplexAddOrUpdateKitchenOrderAndItemsExternalData from plugin “{0}” with argument(s) order=\"{1}\" orderExternalData=\"{2}\" itemsExternalData=\"{3}\" ({4})", plugin.Name, (object)order?.Id, orderExternalData, itemsExternalData, id));
+                Log.Trace(String.Format("Start method ComplexAddOrUpdateKitchenOrderAndItemsExternalData from plugin “{0}” with argument(s) order=\"{1}\" orderExternalData=\"{2}\" itemsExternalData=\"{3}\" ({4})", plugin.Name, order?.Id, orderExternalData, itemsExternalData, id));
             }
 
             if (order == null)
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V10Preview1
             });
             if (isTraceEnabled)
             {
-                Log.Trace(String.Format("Start method ComplexDeleteKitchenOrderAndItemsExternalData from plugin “{0}” with argument(s) order=\"{1}\" orderExternalDataKeys=\"{2}\" itemsExternalDataKeys=\"{3}\" ({4})", plugin.Name, (object)order?.Id, orderExternalDataKeys, itemsExternalDataKeys, id));
+                Log.Trace(String.Format("Start method ComplexDeleteKitchenOrderAndItemsExternalData from plugin “{0}” with argument(s) order=\"{1}\" orderExternalDataKeys=\"{2}\" itemsExternalDataKeys=\"{3}\" ({4})", plugin.Name, order?.Id, orderExternalDataKeys, itemsExternalDataKeys, id));
             }
 
             if (order == null)
@@ -118,7 +118,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 // The pastOrder object itself goes into the message, so the trace text depends on
                 // its ToString. The printer is logged only by Id.
-                Log.Trace(String.Format("Start method PrintCashMemoCheque from plugin “{0}” with argument(s) pastOrder=\"{1}\" printer=\"{2}\" ({3})", plugin.Name, pastOrder, (object)printer?.Id, id));
+                Log.Trace(String.Format("Start method PrintCashMemoCheque from plugin “{0}” with argument(s) pastOrder=\"{1}\" printer=\"{2}\" ({3})", plugin.Name, pastOrder, printer?.Id, id));
             }
 
             // Credentials are checked before pastOrder, so a call with both null reports
@@ -166,7 +166,7 @@ namespace IxteMex.Api.V10Preview1
             });
             if (isTraceEnabled)
             {
-                Log.Trace(String.Format("Start method GetCashMemoMarkup from plugin “{0}” with argument(s) pastOrder=\"{1}\" printingDeviceInfo=\"{2}\" ({3})", plugin.Name, pastOrder, (object)printingDeviceInfo?.Id, id));
+                Log.Trace(String.Format("Start method GetCashMemoMarkup from plugin “{0}” with argument(s) pastOrder=\"{1}\" printingDeviceInfo=\"{2}\" ({3})", plugin.Name, pastOrder, printingDeviceInfo?.Id, id));
             }
 
             if (pastOrder == null)
@@ -287,7 +287,7 @@ namespace IxteMex.Api.V10Preview1
             });
             if (isTraceEnabled)
             {
-                Log.Trace(String.Format("Start method TryGetKitchenOrderByOrder from plugin “{0}” with argument(s) baseOrder=\"{1}\" ({2})", plugin.Name, (object)baseOrder?.Id, id));
+                Log.Trace(String.Format("Start method TryGetKitchenOrderByOrder from plugin “{0}” with argument(s) baseOrder=\"{1}\" ({2})", plugin.Name, baseOrder?.Id, id));
             }
 
             using (PreventDisposing())
@@ -377,7 +377,7 @@ namespace IxteMex.Api.V10Preview1
             });
             if (isTraceEnabled)
             {
-                Log.Trace(String.Format("Start method AddEgaisMarkEventForCocktailsVolume from plugin “{0}” with argument(s) egaisUnsealProductData=\"{1}\" fsRarId=\"{2}\" chequeDate=\"{3}\" user=\"{4}\" section=\"{5}\" ({6})", plugin.Name, egaisUnsealProductData, fsRarId, chequeDate, (object)user?.Id, (object)section?.Id, id));
+                Log.Trace(String.Format("Start method AddEgaisMarkEventForCocktailsVolume from plugin “{0}” with argument(s) egaisUnsealProductData=\"{1}\" fsRarId=\"{2}\" chequeDate=\"{3}\" user=\"{4}\" section=\"{5}\" ({6})", plugin.Name, egaisUnsealProductData, fsRarId, chequeDate, user?.Id, section?.Id, id));
             }
 
             // The user is required. The section is optional and is mapped only when it is not
@@ -423,7 +423,7 @@ namespace IxteMex.Api.V10Preview1
             });
             if (isTraceEnabled)
             {
-                Log.Trace(String.Format("Start method AddEgaisMarkEventForBeer from plugin “{0}” with argument(s) egaisUnsealProductData=\"{1}\" fsRarId=\"{2}\" openTime=\"{3}\" user=\"{4}\" section=\"{5}\" ({6})", plugin.Name, egaisUnsealProductData, fsRarId, openTime, (object)user?.Id, (object)section?.Id, id));
+                Log.Trace(String.Format("Start method AddEgaisMarkEventForBeer from plugin “{0}” with argument(s) egaisUnsealProductData=\"{1}\" fsRarId=\"{2}\" openTime=\"{3}\" user=\"{4}\" section=\"{5}\" ({6})", plugin.Name, egaisUnsealProductData, fsRarId, openTime, user?.Id, section?.Id, id));
             }
 
             if (user == null)

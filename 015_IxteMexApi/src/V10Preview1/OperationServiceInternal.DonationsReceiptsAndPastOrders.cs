@@ -328,7 +328,7 @@ namespace IxteMex.Api.V10Preview1
 			}
 
 			var cashRegister = Services.ServerEntities.Get<ICashRegister>(cashRegisterId);
-			((IPrintManagerBase)PrintManager.Instance).PrintReceiptCheque(cashRegister, document.Markup, false);
+            PrintManager.Instance.PrintReceiptCheque(cashRegister, document.Markup, false);
 		}
 
 		/// <summary>

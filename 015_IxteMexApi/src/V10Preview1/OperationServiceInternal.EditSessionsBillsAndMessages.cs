@@ -29,7 +29,7 @@ namespace IxteMex.Api.V10Preview1
         {
             // Reading the trace level once keeps the Start and End entries consistent for the
             // whole call, even if the log level changes midway.
-            var tracingEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var tracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             // The operation id exists only to pair the Start and End trace entries of one call, so
             // a GUID is made only when tracing is on. Otherwise the id stays empty and is never
             // written.
@@ -91,7 +91,7 @@ namespace IxteMex.Api.V10Preview1
 
         IReadOnlyList<IClient> IOperationServiceInternal.SearchClients(string query, ICredentials credentials, SearchType searchType, ClientFields fields)
         {
-            var tracingEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var tracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var opId = tracingEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.search_clients", new Dictionary<string, object> {
                 { "brarovo.api_version", "V10Preview1" },
@@ -138,7 +138,7 @@ namespace IxteMex.Api.V10Preview1
 
         IReadOnlyList<IProductSize> IOperationServiceInternal.GetProductScaleSizes(IProductScale productScale)
         {
-            var tracingEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var tracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var opId = tracingEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.get_product_scale_sizes", new Dictionary<string, object> {
                 { "brarovo.api_version", "V10Preview1" },
@@ -179,7 +179,7 @@ namespace IxteMex.Api.V10Preview1
 
         IReadOnlyList<IDeliveryOrder> IOperationServiceInternal.GetRelatedDeliveryOrders(IDeliveryOrder delivery)
         {
-            var tracingEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var tracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var opId = tracingEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.get_related_delivery_orders", new Dictionary<string, object> {
                 { "brarovo.api_version", "V10Preview1" },
@@ -219,7 +219,7 @@ namespace IxteMex.Api.V10Preview1
 
         ISubmittedEntities IOperationServiceInternal.SubmitChanges(IEditSession editSession, ICredentials credentials)
         {
-            var tracingEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var tracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var opId = tracingEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.submit_changes", new Dictionary<string, object> {
                 { "brarovo.api_version", "V10Preview1" },
@@ -259,7 +259,7 @@ namespace IxteMex.Api.V10Preview1
 
         IEditSession IOperationServiceInternal.CreateEditSession()
         {
-            var tracingEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var tracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var opId = tracingEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.create_edit_session", new Dictionary<string, object> {
                 { "brarovo.api_version", "V10Preview1" },
@@ -299,7 +299,7 @@ namespace IxteMex.Api.V10Preview1
 
         void IOperationServiceInternal.AddErrorMessage(string message, string sender, TimeSpan? timeout)
         {
-            var tracingEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var tracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var opId = tracingEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.add_error_message", new Dictionary<string, object> {
                 { "brarovo.api_version", "V10Preview1" },
@@ -340,7 +340,7 @@ namespace IxteMex.Api.V10Preview1
 
         void IOperationServiceInternal.AddWarningMessage(string message, string sender, TimeSpan? timeout)
         {
-            var tracingEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var tracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var opId = tracingEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.add_warning_message", new Dictionary<string, object> {
                 { "brarovo.api_version", "V10Preview1" },
@@ -379,7 +379,7 @@ namespace IxteMex.Api.V10Preview1
 
         void IOperationServiceInternal.AddNotificationMessage(string message, string sender, TimeSpan? timeout)
         {
-            var tracingEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var tracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var opId = tracingEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.add_notification_message", new Dictionary<string, object> {
                 { "brarovo.api_version", "V10Preview1" },
@@ -418,7 +418,7 @@ namespace IxteMex.Api.V10Preview1
 
         void IOperationServiceInternal.PrintOrderItems(IOrder order, IReadOnlyList<IOrderCookingItem> orderItems, ICredentials credentials)
         {
-            var tracingEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var tracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var opId = tracingEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.print_order_items", new Dictionary<string, object> {
                 { "brarovo.api_version", "V10Preview1" },
@@ -473,7 +473,7 @@ namespace IxteMex.Api.V10Preview1
 
         void IOperationServiceInternal.PrintBillCheque(IOrder order, ICredentials credentials, PrinterSelectionMode printerSelectionMode)
         {
-            var tracingEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var tracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var opId = tracingEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.print_bill_cheque", new Dictionary<string, object> {
                 { "brarovo.api_version", "V10Preview1" },
@@ -519,7 +519,7 @@ namespace IxteMex.Api.V10Preview1
 
         string IOperationServiceInternal.BillOrder(IOrder order, int tapeWidth, ICredentials credentials)
         {
-            var tracingEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var tracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var opId = tracingEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.bill_order", new Dictionary<string, object> {
                 { "brarovo.api_version", "V10Preview1" },

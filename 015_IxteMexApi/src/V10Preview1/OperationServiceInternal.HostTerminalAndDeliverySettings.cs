@@ -147,7 +147,7 @@ namespace IxteMex.Api.V10Preview1
         var projector = new Projector();
         // The points of sale are cast to IEnumerable of the entity type so that the Projector
         // overload for EntityData.IPointOfSale is the one picked in the Select.
-        var results = ((IEnumerable<EntityData.IPointOfSale>)Services.LocalDevices.PointsOfSale).AsEnumerable().Select(e => projector.CreateFrom(e)).ToList();
+        var results = Services.LocalDevices.PointsOfSale.AsEnumerable().Select(e => projector.CreateFrom(e)).ToList();
 
         Log.Trace($"End method GetHostTerminalPointsOfSale from plugin “{plugin.Name}” with {results.Count} items ({requestId})");
 
@@ -515,8 +515,8 @@ namespace IxteMex.Api.V10Preview1
         // Only removal types that are not deleted and are available for manual use in the front
         // are returned; the filter is applied by GetAllNotDeleted, not afterwards. The cast
         // selects the Projector overload for EntityData.IRemovalType.
-        var results = ((IEnumerable<EntityData.IRemovalType>)Services.ServerEntities
-                .GetAllNotDeleted<EntityData.IRemovalType>(x => x.IsAvailableForManualInFront))
+        var results = Services.ServerEntities
+                .GetAllNotDeleted<EntityData.IRemovalType>(x => x.IsAvailableForManualInFront)
                 .AsEnumerable()
                 .Select(e => projector.CreateFrom(e)).ToList();
 

@@ -55,7 +55,7 @@ namespace IxteMex.Api.V10Preview1
             if (!includeExternalData)
                 return
                     Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
-                        .Select(k => (IKitchenOrder)projector.CreateFrom(k))
+                        .Select(k => projector.CreateFrom(k))
                         .ToList();
 
             return
@@ -367,7 +367,7 @@ namespace IxteMex.Api.V10Preview1
                     SaleItemId = item.SaleProduct.Id,
                     SaleItemSizeId = item.SaleProductSize?.Id,
                     LitresInPortion = item.LitersInPortion,
-                    ExpirationDate = rawProduct.ExpirationTime == TimeSpan.Zero ? (long?)null : Convert.ToInt64(rawProduct.ExpirationTime.TotalMilliseconds),
+                    ExpirationDate = rawProduct.ExpirationTime == TimeSpan.Zero ? null : Convert.ToInt64(rawProduct.ExpirationTime.TotalMilliseconds),
                     Comment = item.RawProduct.Id == item.SaleProduct.Id ? "Sold as a product" : $"Dish: {saleProduct.Name}"
                 });
             }

@@ -112,7 +112,7 @@ namespace IxteMex.Api.V10Preview1 {
             // Zero means the service is not bound to any event handler, so every call is allowed.
             // Otherwise the handler's flags must include bit 32. With any other handler the call
             // fails before any order lookup or session work starts.
-            if ((ExtensionPoints)0 != extensionPoint && ((long)extensionPoint & (long)32) == 0)
+            if (0 != extensionPoint && ((long)extensionPoint & 32) == 0)
                 throw new InvalidOperationException($"Method “StartService” cannot be called using operation service of {extensionPoint} event handler.");
             // The order is resolved to its source outside the disposal guard. A failure to resolve
             // it throws before the guard is taken.
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException("service");
             // This is the same extension-point rule as StartService. Both methods need bit 32
             // unless the service is unbound.
-            if ((ExtensionPoints)0 != extensionPoint && ((long)extensionPoint & (long)32) == 0)
+            if (0 != extensionPoint && ((long)extensionPoint & 32) == 0)
                 throw new InvalidOperationException($"Method “StopService” cannot be called using operation service of {extensionPoint} event handler.");
             var orderSource = GetOrderSource(order);
 

@@ -264,7 +264,7 @@ namespace IxteMex.Api.V10Preview1 {
 				Log.DebugFormat("Plugin “{0}” is calling TryGetReserveByExternalId operation", plugin.Name);
 				// The core lookup and the projection into V10Preview1 data both happen inside the
 				// scope. The projection is cast to IReserve to match the interface return type.
-				var result = (IReserve) new V10PM.Projector().CreateFrom(TryGetReserveByExternalId(externalId));
+				var result = new V10PM.Projector().CreateFrom(TryGetReserveByExternalId(externalId));
 				if (isLogTraceEnabled) {
 					Log.Trace(string.Format(
 						"End method TryGetReserveByExternalId from plugin “{0}” with {1} ({2})",

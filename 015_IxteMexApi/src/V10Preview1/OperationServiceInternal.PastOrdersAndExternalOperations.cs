@@ -491,7 +491,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (isTraceEnabled) {
                 // Only the item count is traced, not the items. The cast to object lets the text
                 // "null" and the count share one expression.
-                Log.Trace($"Start method StornoPastOrderItems from plugin “{plugin.Name}” with argument(s) items within {(items == null ? "null" : (object)items.Count())} items paymentType=\"{paymentType?.Id}\" removalType=\"{removalType?.Id}\" restaurantSection=\"{restaurantSection?.Id}\" orderType=\"{orderType?.Id}\" chequeAdditionalInfo=\"{chequeAdditionalInfo}\" taxationSystem=\"{taxationSystem}\" organizationDetailsInfo=\"{organizationDetailsInfo}\" ({guid})");
+                Log.Trace($"Start method StornoPastOrderItems from plugin “{plugin.Name}” with argument(s) items within {(items == null ? "null" : items.Count())} items paymentType=\"{paymentType?.Id}\" removalType=\"{removalType?.Id}\" restaurantSection=\"{restaurantSection?.Id}\" orderType=\"{orderType?.Id}\" chequeAdditionalInfo=\"{chequeAdditionalInfo}\" taxationSystem=\"{taxationSystem}\" organizationDetailsInfo=\"{organizationDetailsInfo}\" ({guid})");
             }
             if (credentials == null) {
                 throw new ArgumentNullException(nameof(credentials));

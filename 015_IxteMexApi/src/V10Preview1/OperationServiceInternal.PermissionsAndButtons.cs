@@ -64,7 +64,7 @@ namespace IxteMex.Api.V10Preview1 {
             var userSource = GetUserSource(user);
             // A null role is passed on as null rather than rejected, so the check runs without a
             // role.
-            var roleSource = (role != null) ? GetRoleSource(role) : (CashServer.IRole) null;
+            var roleSource = (role != null) ? GetRoleSource(role) : null;
 
             // PreventDisposing is held for the whole operation, including the end trace, and is
             // released even if the check throws. If the check throws, no end trace is written, so
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10Preview1 {
             // Only the number of codes is logged, not the codes themselves. The literal "null"
             // stands in when the array is missing, so this line can't throw before validation.
             if (logIsEnabled)
-                Log.Trace(String.Format("Start method CheckPermissions from plugin “{0}” with argument(s) user=\"{1}\" permissionCodes within {2} items checkMode=\"{3}\" role=\"{4}\" ({5})", plugin.Name, (user == null) ? null : (Guid?) user.Id, (permissionCodes == null) ? "null" : (Object) permissionCodes.Count(), checkMode, (role == null) ? null : (Guid?) role.Id, guid));
+                Log.Trace(String.Format("Start method CheckPermissions from plugin “{0}” with argument(s) user=\"{1}\" permissionCodes within {2} items checkMode=\"{3}\" role=\"{4}\" ({5})", plugin.Name, (user == null) ? null : (Guid?) user.Id, (permissionCodes == null) ? "null" : permissionCodes.Count(), checkMode, (role == null) ? null : (Guid?) role.Id, guid));
 
             if (user == null) {
                 throw new ArgumentNullException("user");
@@ -109,7 +109,7 @@ namespace IxteMex.Api.V10Preview1 {
             }
 
             var userSource = GetUserSource(user);
-            var roleSource = (role != null) ? GetRoleSource(role) : (CashServer.IRole) null;
+            var roleSource = (role != null) ? GetRoleSource(role) : null;
 
             using (PreventDisposing()) {
                 Log.DebugFormat("Plugin “{0}” is calling CheckPermissions operation", plugin.Name);

@@ -146,7 +146,7 @@ namespace IxteMex.Api.V10Preview1
 
             // The item count is logged as "null" when products is null, so the trace does not
             // throw before the explicit check below.
-            Log.Trace($"Start method {methodDescription} from plugin “{plugin.Name}” with argument(s) number=\"{number}\" originName=\"{originName}\" products within {(products == null ? "null" : (object)products.Count())} items ({currentOperationGuid})");
+            Log.Trace($"Start method {methodDescription} from plugin “{plugin.Name}” with argument(s) number=\"{number}\" originName=\"{originName}\" products within {(products == null ? "null" : products.Count())} items ({currentOperationGuid})");
             // products is required, while number and originName are passed on without null checks.
             if (products == null) throw new ArgumentNullException("products");
             using (PreventDisposing())
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V10Preview1
 
             // The new product count shows as "null" when newProducts is missing, so the trace
             // still runs before the check rejects it.
-            Log.Trace($"Start method {methodDescription} from plugin “{plugin.Name}” with argument(s) order=\"{order?.Id}\" newNumber=\"{newNumber}\" newOriginName=\"{newOriginName}\" newProducts within {(newProducts == null ? "null" : (object)newProducts.Count())} items ({currentOperationGuid})");
+            Log.Trace($"Start method {methodDescription} from plugin “{plugin.Name}” with argument(s) order=\"{order?.Id}\" newNumber=\"{newNumber}\" newOriginName=\"{newOriginName}\" newProducts within {(newProducts == null ? "null" : newProducts.Count())} items ({currentOperationGuid})");
             if (order == null) throw new ArgumentNullException("order");
             // order and newProducts are required. newNumber and newOriginName may be null and are
             // passed on as given.

@@ -379,7 +379,7 @@ namespace IxteMex.Api.V10Preview1 {
 			});
 			// Only the element count of the request is logged, never its bytes. Because the null
 			// check comes after the trace, the line prints "null" when the request is missing.
-			Log.Trace($"Start method {nameof(IOperationServiceInternal.CallExternalOperation)} from plugin “{plugin.Name}” with argument(s) {nameof(pluginModuleId)}=\"{pluginModuleId}\" {nameof(serviceName)}=\"{serviceName}\" {nameof(operationName)}=\"{operationName}\" {nameof(request)} within {(request != null ? (object) request.Count() : @"null")} items {nameof(terminal)}=\"{terminal?.Id}\" ({callId})");
+			Log.Trace($"Start method {nameof(IOperationServiceInternal.CallExternalOperation)} from plugin “{plugin.Name}” with argument(s) {nameof(pluginModuleId)}=\"{pluginModuleId}\" {nameof(serviceName)}=\"{serviceName}\" {nameof(operationName)}=\"{operationName}\" {nameof(request)} within {(request != null ? request.Count() : @"null")} items {nameof(terminal)}=\"{terminal?.Id}\" ({callId})");
 			if (serviceName == null) {
 				throw new ArgumentNullException(nameof(serviceName));
 			}

@@ -126,7 +126,7 @@ namespace IxteMex.Api.V10Preview1
 			select new ByValue<PluginSettings>(s)).ToList<ByValue<PluginSettings>>();
 			try
 			{
-				((IServiceMethodCall<object>)ServiceClientFactory.FrontUpdateService.UpdatePluginSettings(settingsToSend)).CallSync();
+                ServiceClientFactory.FrontUpdateService.UpdatePluginSettings(settingsToSend).CallSync();
 			}
 			catch (BrarovoServiceException ex)
 			{

@@ -74,7 +74,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			// A zero expiration time maps to null, so plugins see "no expiration" rather than a
 			// zero-length one. For example, TimeSpan.Zero becomes null, and 00:30:00 is passed
 			// through unchanged.
-			dto.ExpirationTime = s.ExpirationTime != TimeSpan.Zero ? s.ExpirationTime : (TimeSpan?)null;
+			dto.ExpirationTime = s.ExpirationTime != TimeSpan.Zero ? s.ExpirationTime : null;
 
 			dto.Scale = CreateFrom(s.Scale);
 			dto.Template = CreateFrom(s.ModifierSchema);

@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10Preview1.Data
                     // ordering used for Addresses above, so it indexes into that list. For
                     // addresses [home, work(main), dacha] it gives 1. It is null when no address
                     // is main, since IndexOf then returns -1.
-                    m.MainAddressIndex = source.Addresses.IndexOf(a => a.IsMain) == -1 ? null : (int?)source.Addresses.IndexOf(a => a.IsMain);
+                    m.MainAddressIndex = source.Addresses.IndexOf(a => a.IsMain) == -1 ? null : source.Addresses.IndexOf(a => a.IsMain);
                     m.Phones = source.Phones.Select(CreateFrom).ToList();
                     m.Emails = source.Emails.Select(CreateFrom).ToList();
                     m.MarketingSource = CreateFrom(source.MarketingSource);

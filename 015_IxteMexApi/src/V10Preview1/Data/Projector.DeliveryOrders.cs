@@ -74,7 +74,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			// A null duration stays null rather than becoming zero; for example 45 minutes becomes
 			// a TimeSpan of 00:45:00.
 			target.Duration = entity.Delivery.DeliveryDurationInMinutes == null ?
-				(TimeSpan?)null :
+                null :
 				TimeSpan.FromMinutes((double)entity.Delivery.DeliveryDurationInMinutes);
 			target.IsPrintedBillActual = entity.Delivery.IsPrintedBillActual;
 			target.FixedRestrictions = entity.Delivery.FixedRestrictions;
@@ -96,7 +96,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			// Same rule as Duration: null stays null, otherwise the minute count becomes a
 			// TimeSpan.
 			target.ExpectedDuration = entity.Delivery.LastDefaultTerminalDeliveryDurationInMinutes == null ?
-				(TimeSpan?)null :
+                null :
 				TimeSpan.FromMinutes((double)entity.Delivery.LastDefaultTerminalDeliveryDurationInMinutes);
 			target.MovedToDeliveryId = entity.Delivery.MovedToDeliveryId;
 			target.MovedFromDeliveryId = entity.Delivery.MovedFromDeliveryId;
@@ -143,10 +143,10 @@ namespace IxteMex.Api.V10Preview1.Data
 			target.Waiter = this.CreateFrom(entity.Waiter);
 			target.Cashier = this.CreateFrom(entity.CloseInfo?.Cashier);
 			// Guid.Empty on the entity means no reserve and is exposed as null.
-			target.ReserveId = entity.ReserveId == Guid.Empty ? (Guid?)null : entity.ReserveId;
+			target.ReserveId = entity.ReserveId == Guid.Empty ? null : entity.ReserveId;
 			// Guid.Empty means no e-invoice organization and is exposed as null.
 			target.EInvoiceOrganizationId = entity.EInvoiceOrganizationId == Guid.Empty ?
-				(Guid?)null :
+                null :
 				entity.EInvoiceOrganizationId;
 			target.IsBanquetOrder = entity.IsBanquetOrder();
 			target.IsFastFoodOrder = entity.IsFastFoodOrder();

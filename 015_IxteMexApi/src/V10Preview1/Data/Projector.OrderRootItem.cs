@@ -81,7 +81,7 @@ namespace IxteMex.Api.V10Preview1.Data
 				result.Kitchen = CreateFrom(orderProductItem.CookingPlace);
 				// Single throws if the order has no guest with this GuestId or has more than one,
 				// so every item must reference exactly one guest of its order.
-				result.Guest = CreateFrom(((IBaseOrder)sourceOrder).Guests.Single(guest => guest.Id == orderProductItem.GuestId));
+				result.Guest = CreateFrom(sourceOrder.Guests.Single(guest => guest.Id == orderProductItem.GuestId));
 				result.PrintTime = orderProductItem.PrintTime;
 				result.Status = orderProductItem.CalculateOrderItemStatus();
 				result.Deleted = orderProductItem.IsDeleted();
@@ -114,7 +114,7 @@ namespace IxteMex.Api.V10Preview1.Data
 				result.Course = (OrderItemCourse)orderCompoundItem.Course;
 				result.Size = CreateFrom(orderCompoundItem.ProductSize);
 				result.Kitchen = CreateFrom(orderCompoundItem.CookingPlace);
-				result.Guest = CreateFrom(((IBaseOrder)sourceOrder).Guests.Single(guest => guest.Id == orderCompoundItem.GuestId));
+				result.Guest = CreateFrom(sourceOrder.Guests.Single(guest => guest.Id == orderCompoundItem.GuestId));
 				result.PrintTime = orderCompoundItem.PrintTime;
 				result.Status = orderCompoundItem.CalculateOrderItemStatus();
 				result.Deleted = orderCompoundItem.IsDeleted();
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V10Preview1.Data
 				// table.
 				result.Periods = orderServiceItem.RateScheduleEntries.Select(item => CreateFrom(item, orderPrices)).ToList();
 				result.Kitchen = CreateFrom(orderServiceItem.CookingPlace);
-				result.Guest = CreateFrom(((IBaseOrder)sourceOrder).Guests.Single(guest => guest.Id == orderServiceItem.GuestId));
+				result.Guest = CreateFrom(sourceOrder.Guests.Single(guest => guest.Id == orderServiceItem.GuestId));
 				result.PrintTime = orderServiceItem.PrintTime;
 				result.Status = orderServiceItem.CalculateOrderItemStatus();
 				result.Deleted = orderServiceItem.IsDeleted();

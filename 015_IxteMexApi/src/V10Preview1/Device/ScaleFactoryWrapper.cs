@@ -21,7 +21,7 @@ namespace IxteMex.Api.V10Preview1.Device {
 
 			var scale = scaleFactory.Create(deviceId, settings.ConvertToApi(deviceId));
 			// The cast picks the FactoryCode declared on IRemotableDeviceFactory for the wrapper.
-			return new ScaleWrapper(scale, deviceId, ((IRemotableDeviceFactory) scaleFactory).FactoryCode);
+			return new ScaleWrapper(scale, deviceId, scaleFactory.FactoryCode);
 		}
 	}
 }

@@ -315,7 +315,7 @@ namespace IxteMex.Api.V10Preview1.Editors
       // Example: a modifier amount of 3 on a product amount of 2.5 gives a total of 7.5. Modifiers
       // whose amount does not depend on the parent amount skip this check, so only their own
       // amount limits apply.
-      var totalModifierAmount = (decimal)amount * productAmount;
+      var totalModifierAmount = amount * productAmount;
       // The limit is inclusive: a total exactly equal to 98999.901 passes.
       if(totalModifierAmount > 98999.901m)
         throw new ConstraintViolationException(ConstraintViolationExceptionReason.InvalidFieldData, string.Format("Total modifier amount cannot be greater than {0}. ", 98999.901m) +

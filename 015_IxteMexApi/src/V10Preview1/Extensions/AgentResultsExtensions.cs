@@ -79,7 +79,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 
             return new Brarovo.CashServer.Services.Data.Device.DeviceInfo
             {
-                Settings = (Brarovo.Data.DeviceSettings)ConvertToBrarovo(result.Settings),
+                Settings = result.Settings.ConvertToBrarovo(),
                 Status = result.Comment,
                 StateCode = StateCodeExtensions.ConvertToBrarovo(result.State),
                 StateDescription = result.State.GetName(),
@@ -196,7 +196,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // NearPaperEnd goes out as null unless HaveNearPaperEnd is set, so an unset flag never
             // shows up as a false "paper not near end". The other values are passed through as
             // they are.
-            var cashRegisterResult = new CashRegisterResult(result.CashSum, result.TotalIncomeSum, result.Session, result.SerialNumber, result.DocumentNumber, result.SaleNumber, result.BillNumber, result.RtcDateTime, result.DocumentSign, result.FnSerialNumber, result.HaveNearPaperEnd ? (bool?)result.NearPaperEnd : null)
+            var cashRegisterResult = new CashRegisterResult(result.CashSum, result.TotalIncomeSum, result.Session, result.SerialNumber, result.DocumentNumber, result.SaleNumber, result.BillNumber, result.RtcDateTime, result.DocumentSign, result.FnSerialNumber, result.HaveNearPaperEnd ? result.NearPaperEnd : null)
             {
                 Success = result.Success,
                 Message = result.Message
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             {
                 HaveRegisterDateTime = result.HaveRegisterDateTime,
                 ExtendedStatus = result.ExtendedStatus,
-                OfdDocumentNumber = result.HaveOfdDocumentNumber ? (int?) result.OfdDocumentNumber : null,
+                OfdDocumentNumber = result.HaveOfdDocumentNumber ? result.OfdDocumentNumber : null,
                 OfdUrl = result.OfdUrl,
                 OfdOrgName = result.OfdOrgName,
                 OfdSalesAddress = result.OfdSalesAddress,
@@ -323,32 +323,32 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 FiscalModuleActivationDate = result.FiscalModuleActivationDate,
                 FiscalModuleExpirationDate = result.FiscalModuleExpirationDate,
                 OfdChequeDateTime = result.HaveOfdChequeDateTime ? result.OfdChequeDateTime : null,
-                ErrorCode = result.HaveErrorCode ? (int?)result.ErrorCode : null,
-                IsOfdConnected = result.HaveIsOfdConnected ? (bool?)result.IsOfdConnected : null,
-                SessionStatus = result.HaveSessionStatus ? (int?)result.SessionStatus : null,
-                RestaurantMode = result.HaveRestaurantMode ? (bool?)result.RestaurantMode : null,
-                OfflineMode = result.HaveOfflineMode ? (bool?)result.OfflineMode : null,
-                FiscalStorage = result.HaveFiscalStorage ? (bool?)result.FiscalStorage : null,
-                OfdResponseCode = result.HaveOfdResponseCode ? (int?)result.OfdResponseCode : null,
-                FnResponseCode = result.HaveFnResponseCode ? (int?)result.FnResponseCode : null,
-                OfdBufferedDocuments = result.HaveOfdBufferedDocuments ? (int?)result.OfdBufferedDocuments : null,
-                OfdChequeSum = result.HaveOfdChequeSum ? (double?)result.OfdChequeSum : null,
+                ErrorCode = result.HaveErrorCode ? result.ErrorCode : null,
+                IsOfdConnected = result.HaveIsOfdConnected ? result.IsOfdConnected : null,
+                SessionStatus = result.HaveSessionStatus ? result.SessionStatus : null,
+                RestaurantMode = result.HaveRestaurantMode ? result.RestaurantMode : null,
+                OfflineMode = result.HaveOfflineMode ? result.OfflineMode : null,
+                FiscalStorage = result.HaveFiscalStorage ? result.FiscalStorage : null,
+                OfdResponseCode = result.HaveOfdResponseCode ? result.OfdResponseCode : null,
+                FnResponseCode = result.HaveFnResponseCode ? result.FnResponseCode : null,
+                OfdBufferedDocuments = result.HaveOfdBufferedDocuments ? result.OfdBufferedDocuments : null,
+                OfdChequeSum = result.HaveOfdChequeSum ? result.OfdChequeSum : null,
                 OfdTaxpayerIdNumber = result.OfdTaxpayerIdNumber,
                 StatusBarInfo = result.StatusBarInfo,
                 RegisterDateTime = result.HaveRegisterDateTime ? result.RegisterDateTime : null,
                 SerialNumber = result.SerialNumber,
-                SessionNumber = result.HaveSessionNumber ? (int?)result.SessionNumber : null,
-                SalesSumTotal = result.HaveSalesSumTotal ? (double?)result.SalesSumTotal : null,
-                SalesSum = result.HaveSalesSum ? (double?)result.SalesSum : null,
-                RefundsCount = result.HaveRefundsCount ? (int?)result.RefundsCount : null,
-                RefundsSum = result.HaveRefundsSum ? (double?)result.RefundsSum : null,
-                CancelCount = result.HaveCancelValues ? (int?)result.CancelCount : null,
-                CancelSum = result.HaveCancelValues ? (double?)result.CancelSum : null,
-                CashPaymentSum = result.HaveCashPaymentSum ? (double?)result.CashPaymentSum : null,
-                NonCashPaymentsSum = result.HaveNonCashPaymentsSum ? (double?)result.NonCashPaymentsSum : null,
-                SalesCount = result.HaveSalesCount ? (int?)result.SalesCount : null,
-                OfdFirstUnsentDocumentNumber = result.HaveOfdFirstUnsentDocumentNumber ? (int?)result.OfdFirstUnsentDocumentNumber : null,
-                NearPaperEnd = result.HaveNearPaperEnd ? (bool?)result.NearPaperEnd : null,
+                SessionNumber = result.HaveSessionNumber ? result.SessionNumber : null,
+                SalesSumTotal = result.HaveSalesSumTotal ? result.SalesSumTotal : null,
+                SalesSum = result.HaveSalesSum ? result.SalesSum : null,
+                RefundsCount = result.HaveRefundsCount ? result.RefundsCount : null,
+                RefundsSum = result.HaveRefundsSum ? result.RefundsSum : null,
+                CancelCount = result.HaveCancelValues ? result.CancelCount : null,
+                CancelSum = result.HaveCancelValues ? result.CancelSum : null,
+                CashPaymentSum = result.HaveCashPaymentSum ? result.CashPaymentSum : null,
+                NonCashPaymentsSum = result.HaveNonCashPaymentsSum ? result.NonCashPaymentsSum : null,
+                SalesCount = result.HaveSalesCount ? result.SalesCount : null,
+                OfdFirstUnsentDocumentNumber = result.HaveOfdFirstUnsentDocumentNumber ? result.OfdFirstUnsentDocumentNumber : null,
+                NearPaperEnd = result.HaveNearPaperEnd ? result.NearPaperEnd : null,
                 FiscalModuleErrors = result.FiscalModuleErrors != null ? ConvertToApi(result.FiscalModuleErrors) : null,
                 FiscalModuleWarnings = result.FiscalModuleWarnings != null ? ConvertToApi(result.FiscalModuleWarnings) : null,
             };

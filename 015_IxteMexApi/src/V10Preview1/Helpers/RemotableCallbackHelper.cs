@@ -15,7 +15,7 @@ namespace IxteMex.Api.V10Preview1.Helpers
         internal static Action<T> InvokeRemotable<T>(this IRemotableAction<T> callback)
         {
             var remotableAction = callback as RemotableAction<T>;
-            return (remotableAction != null) ? remotableAction.Invoke : (Action<T>) callback.Invoke;
+            return (remotableAction != null) ? remotableAction.Invoke : callback.Invoke;
         }
 
         /// <summary>
@@ -25,13 +25,13 @@ namespace IxteMex.Api.V10Preview1.Helpers
         internal static Func<TResult> InvokeRemotable<TResult>(this IRemotableFunc<TResult> callback)
         {
             var remotableFunc = callback as RemotableFunc<TResult>;
-            return (remotableFunc != null) ? remotableFunc.Invoke : (Func<TResult>) callback.Invoke;
+            return (remotableFunc != null) ? remotableFunc.Invoke : callback.Invoke;
         }
         
         internal static Func<TArg, TResult> InvokeRemotable<TArg, TResult>(this IRemotableFunc<TArg, TResult> callback)
         {
             var remotableFunc = callback as RemotableFunc<TArg, TResult>;
-            return (remotableFunc != null) ? remotableFunc.Invoke : (Func<TArg, TResult>) callback.Invoke;
+            return (remotableFunc != null) ? remotableFunc.Invoke : callback.Invoke;
         }
     }
 }

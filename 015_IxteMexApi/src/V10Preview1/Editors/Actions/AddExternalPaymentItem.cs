@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
             {
                 throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.", order.Number, order.Id,
-                                                       paymentType.GetNameWithCurrency((Brarovo.CashServer.Services.Data.IAdditionalCurrency)null), paymentType.Id);
+                                                       paymentType.GetNameWithCurrency(null), paymentType.Id);
             }
 
             // The guest is optional. When one is given, it must already belong to this order.
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
             // The guest needs checking only when it is a new-entity stub.
             if (Guest is INewEntityStub)

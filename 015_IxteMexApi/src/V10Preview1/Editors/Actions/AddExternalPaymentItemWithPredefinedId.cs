@@ -217,7 +217,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             // Only a new guest stub is checked here; an existing guest needs no check at this

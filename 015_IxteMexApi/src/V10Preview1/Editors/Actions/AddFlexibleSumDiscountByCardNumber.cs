@@ -159,7 +159,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 		}
 
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 				GetType().Name,
 				CardNumber,
 				Sum,
-				Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order != null ? Order.ToString() : "null"),
+				Order is IEntity ? Order.Id.ToString() : (Order != null ? Order.ToString() : "null"),
 				DiscountCard != null ? DiscountCard.Id.ToString() : "null");
 		}
 	}

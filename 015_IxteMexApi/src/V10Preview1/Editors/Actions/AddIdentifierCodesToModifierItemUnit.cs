@@ -102,7 +102,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 			// Only a new modifier stub is checked here; an existing modifier is resolved later by
 			// GetOrderModifierItem.
@@ -118,8 +118,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			return String.Format("{0}: Codes within {1} items, Order=\"{2}\", ModifierItem=\"{3}\"",
 				GetType().Name,
 				Codes == null ? "null" : Codes.Count().ToString(),
-				Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order != null ? Order.ToString() : "null"),
-				ModifierItem is IEntity ? ((IEntity)ModifierItem).Id.ToString() : (ModifierItem != null ? ModifierItem.ToString() : "null"));
+				Order is IEntity ? Order.Id.ToString() : (Order != null ? Order.ToString() : "null"),
+				ModifierItem is IEntity ? ModifierItem.Id.ToString() : (ModifierItem != null ? ModifierItem.ToString() : "null"));
 		}
 	}
 }

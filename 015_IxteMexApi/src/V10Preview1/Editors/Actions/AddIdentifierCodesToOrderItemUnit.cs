@@ -103,7 +103,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 
 			// A stub for an existing item is not validated here, unlike the order.

@@ -371,7 +371,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             if (Guest is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Guest, sessionNumber, actionIndex);
@@ -485,7 +485,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                             }).ToList());
 
             ServiceFactory.Instance.Combo.AddCombo(order, combo);
-            return ActionResult.FromEntity(combo, p => p.CreateFrom((Brarovo.CashServer.Services.Data.Orders.IOrderCombo)combo));
+            return ActionResult.FromEntity(combo, p => p.CreateFrom(combo));
         }
 
         /// <summary>

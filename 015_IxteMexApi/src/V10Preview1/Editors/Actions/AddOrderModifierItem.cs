@@ -114,7 +114,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			// The product item is cast to ICookingOrderItemBuilder, so an item that isn't one
 			// throws InvalidCastException here. The resolved modifier and the Modifier property
 			// are both passed along.
-			AddOrderModifierItemWithPredefinedId.CheckArguments(amount, order, modifier, (ICookingOrderItemBuilder) productItem, context, Modifier);
+			AddOrderModifierItemWithPredefinedId.CheckArguments(amount, order, modifier, productItem, context, Modifier);
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities,
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			if (ProductItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) ProductItem, sessionNumber, actionIndex);
 		}

@@ -126,7 +126,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 			// The combo is cast to ICookingOrderItemBuilder for the shared check, so a combo
 			// builder that isn't one throws InvalidCastException.
-			AddOrderModifierItemWithPredefinedId.CheckArguments(amount, order, modifier, (ICookingOrderItemBuilder) compoundItem, context, Modifier);
+			AddOrderModifierItemWithPredefinedId.CheckArguments(amount, order, modifier, compoundItem, context, Modifier);
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities,
@@ -161,7 +161,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			if (CompoundItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) CompoundItem, sessionNumber, actionIndex);
 		}

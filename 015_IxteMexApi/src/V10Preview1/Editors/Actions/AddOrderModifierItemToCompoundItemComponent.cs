@@ -138,7 +138,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (Order is IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewEntityStub)
         EditSessionWriter.CheckNewEntityStub(Order as IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
       // An existing component needs no check here; it is resolved through the order when changes
       // are written.

@@ -170,7 +170,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
             // Only a new compound item stub is checked here; an existing one is not checked
             // against the order at this stage.

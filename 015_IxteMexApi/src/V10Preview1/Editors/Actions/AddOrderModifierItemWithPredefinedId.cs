@@ -134,7 +134,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (Order is IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewEntityStub)
         EditSessionWriter.CheckNewEntityStub(Order as IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
       if (ProductItem is IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewEntityStub)
         EditSessionWriter.CheckNewEntityStub(ProductItem as IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub, sessionNumber, actionIndex);

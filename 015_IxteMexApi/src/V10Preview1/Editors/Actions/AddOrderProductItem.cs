@@ -151,7 +151,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       // Only orders that already exist are locked. A new order stub yields no id, so the sequence
       // is empty.
       if (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)
-        yield return ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order).Id;
+        yield return Order.Id;
     }
 
     IEnumerable<R.Permission> IEditActionBase.GetRequiredPermissions()
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<ServerData.Orders.IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<ServerData.Orders.IBaseOrderEntity>(Order);
       if (Guest is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Guest, sessionNumber, actionIndex);
     }
@@ -223,10 +223,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         Amount,
         Course,
         PredefinedPrice,
-        ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Product) != null ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Product).Id.ToString() : ((object)Product) != null ? ((object)Product).ToString() : "null",
-        ((object)Order) as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : ((object)Order) != null ? ((object)Order).ToString() : "null",
-        ((object)Guest) as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Guest).Id.ToString() : ((object)Guest) != null ? ((object)Guest).ToString() : "null",
-        ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Size) != null ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Size).Id.ToString() : ((object)Size) != null ? ((object)Size).ToString() : "null" 
+        Product != null ? Product.Id.ToString() : Product != null ? Product.ToString() : "null",
+        ((object)Order) as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null ? Order.Id.ToString() : Order != null ? Order.ToString() : "null",
+        ((object)Guest) as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null ? Guest.Id.ToString() : Guest != null ? Guest.ToString() : "null",
+        Size != null ? Size.Id.ToString() : Size != null ? Size.ToString() : "null" 
       );
     }
   }

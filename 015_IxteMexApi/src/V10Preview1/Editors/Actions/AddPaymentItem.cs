@@ -149,7 +149,7 @@ void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, objec
     var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, this.Order);
     // The guest is resolved within this order. The factory converts the stub when the guest was
     // not created earlier in the session.
-    var guest = this.Guest == null ? (IBaseOrderGuest) null : EditSessionWriter.GetOrderGuestItem(createdEntities, this.Guest, () => EditSessionWriter.ConvertOrderGuestItem(this.Guest, order));
+    var guest = this.Guest == null ? null : EditSessionWriter.GetOrderGuestItem(createdEntities, this.Guest, () => EditSessionWriter.ConvertOrderGuestItem(this.Guest, order));
 
     // Checks run on the resolved order, so state changed by earlier actions in the session is
     // taken into account.
@@ -167,7 +167,7 @@ void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
     if (this.Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.Order, sessionNumber, actionIndex);
     else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) this.Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
     if (this.Guest is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.Guest, sessionNumber, actionIndex);
@@ -180,9 +180,9 @@ public override string ToString() {
         PaymentSum,
         AdditionalData,
         Currency?.Id,
-        PaymentType is IEntity ? ((IEntity) PaymentType).Id.ToString() : PaymentType?.ToString() ?? "null",
-        Order is IEntity ? ((IEntity) Order).Id.ToString() : Order?.ToString() ?? "null",
-        Guest is IEntity ? ((IEntity) Guest).Id.ToString() : Guest?.ToString() ?? "null");
+        PaymentType is IEntity ? PaymentType.Id.ToString() : PaymentType?.ToString() ?? "null",
+        Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null",
+        Guest is IEntity ? Guest.Id.ToString() : Guest?.ToString() ?? "null");
 }
 }
 }

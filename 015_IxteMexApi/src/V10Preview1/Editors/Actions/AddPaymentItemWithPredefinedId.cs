@@ -203,7 +203,7 @@ void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, objec
     var currency = this.Currency;
     var paymentType = EditSessionWriter.GetPaymentType(this.PaymentType);
     var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, this.Order);
-    var guest = this.Guest == null ? (IBaseOrderGuest) null : EditSessionWriter.GetOrderGuestItem(createdEntities, this.Guest, () => EditSessionWriter.ConvertOrderGuestItem(this.Guest, order));
+    var guest = this.Guest == null ? null : EditSessionWriter.GetOrderGuestItem(createdEntities, this.Guest, () => EditSessionWriter.ConvertOrderGuestItem(this.Guest, order));
 
     CheckArguments(id, paymentSum, additionalData, currency, paymentType, order, guest, context);
     ActionResult<IPaymentItem> result = Apply(id, paymentSum, additionalData, currency, paymentType, order, guest, context);
@@ -220,7 +220,7 @@ void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
     if (this.Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.Order, sessionNumber, actionIndex);
     else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) this.Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
     if (this.Guest is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.Guest, sessionNumber, actionIndex);
@@ -234,9 +234,9 @@ public override string ToString() {
         PaymentSum,
         AdditionalData,
         Currency?.Id,
-        PaymentType is IEntity ? ((IEntity) PaymentType).Id.ToString() : PaymentType?.ToString() ?? "null",
-        Order is IEntity ? ((IEntity) Order).Id.ToString() : Order?.ToString() ?? "null",
-        Guest is IEntity ? ((IEntity) Guest).Id.ToString() : Guest?.ToString() ?? "null");
+        PaymentType is IEntity ? PaymentType.Id.ToString() : PaymentType?.ToString() ?? "null",
+        Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null",
+        Guest is IEntity ? Guest.Id.ToString() : Guest?.ToString() ?? "null");
 }
 }
 }

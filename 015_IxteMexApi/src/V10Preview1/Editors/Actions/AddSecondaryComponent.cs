@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // IEntity or the cast throws.
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // An existing compound item is not checked here.
             if (CompoundItem is INewEntityStub)

@@ -105,7 +105,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
             // The secondary component inherits the compound item's size, so that size must not be
             // disabled for the new product.
-            var productSize = ((ICookingOrderItemBuilder)compoundItem).ProductSize;
+            var productSize = compoundItem.ProductSize;
             if (productSize != null && product.DisabledSizes.Contains(productSize))
                 throw new Exceptions.ConstraintViolationException("Size “{0}” ({1}) is disabled for product “{2}” ({3}).",
                     productSize.Name, productSize.Id, product.Name, product.Id);
@@ -253,7 +253,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // An existing compound item stub is not checked here; only a new-entity stub has its
             // session and action numbers validated.

@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             {
                 // An existing order must resolve as an IBaseOrderEntity. This check is applied to
                 // the order only, not to an existing reservation.
-                CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
         #endregion IEditActionBase Members

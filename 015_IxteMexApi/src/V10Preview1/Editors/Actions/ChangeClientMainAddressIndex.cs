@@ -28,7 +28,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // Passes the client's current addresses back unchanged, so only the main index
             // changes.
-            client.SetAddresses(((ICustomer)client).Addresses, mainAddressIndex);
+            client.SetAddresses(client.Addresses, mainAddressIndex);
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // Checks the index against the resolved client's address count, which can include
             // changes made by earlier actions.
-            EditSessionWriter.CheckMainAddressIndexIsInAddressesRange(mainAddressIndex, ((ICustomer)client).Addresses.Count);
+            EditSessionWriter.CheckMainAddressIndexIsInAddressesRange(mainAddressIndex, client.Addresses.Count);
         }
 
         /// <summary>

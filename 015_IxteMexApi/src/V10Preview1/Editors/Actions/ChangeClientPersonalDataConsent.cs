@@ -60,7 +60,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             client.PersonalDataConsent = consent;
             // The event is created after the assignment, so it sees the new consent value on the
             // client.
-            context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateConsentChanged((ICustomer)client));
+            context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateConsentChanged(client));
         }
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)

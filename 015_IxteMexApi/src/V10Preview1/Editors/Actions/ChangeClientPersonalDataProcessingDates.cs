@@ -67,7 +67,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             client.ProcessingDateTo = processingTo;
             // The client passed here already holds the new dates, and the old ones travel as
             // separate arguments.
-            context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateProcessingDatesChanged((ICustomer)client, wasSpecifiedProcessingFrom, wasSpecifiedProcessingTo));
+            context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateProcessingDatesChanged(client, wasSpecifiedProcessingFrom, wasSpecifiedProcessingTo));
         }
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)

@@ -60,7 +60,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             client.ReceivesLoyaltySystemNotifications = receivesLoyaltySystemNotifications;
             // The event is created after the flag is set, so it reflects the new value.
-            context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateLoyaltySystemNotificationChanged((ICustomer)client));
+            context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateLoyaltySystemNotificationChanged(client));
         }
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)

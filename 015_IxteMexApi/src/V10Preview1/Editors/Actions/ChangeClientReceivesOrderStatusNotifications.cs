@@ -60,7 +60,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             client.ReceivesOrderStatusNotifications = receivesOrderStatusNotifications;
             // The event is created after the assignment and so carries the new setting.
-            context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateOrderStatusNotificationChanged((ICustomer)client));
+            context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateOrderStatusNotificationChanged(client));
         }
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)

@@ -60,7 +60,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             client.ReceivesPromotionalNotifications = receivesPromotionalNotifications;
             // The event is built after the assignment and so reports the new setting.
-            context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreatePromotionalNotificationChanged((ICustomer)client));
+            context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreatePromotionalNotificationChanged(client));
         }
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)

@@ -129,7 +129,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             {
                 // An order that is not a new-entity stub is cast to IEntity here, so it has to
                 // implement IEntity.
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
@@ -139,8 +139,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                 "{0}: Price=\"{1}\", Combo=\"{2}\", Order=\"{3}\"",
                 this.GetType().Name,
                 this.Price,
-                this.Combo is IEntity ? ((IEntity)this.Combo).Id.ToString() : this.Combo?.ToString() ?? "null",
-                this.Order is IEntity ? ((IEntity)this.Order).Id.ToString() : this.Order?.ToString() ?? "null"
+                this.Combo is IEntity ? Combo.Id.ToString() : this.Combo?.ToString() ?? "null",
+                this.Order is IEntity ? Order.Id.ToString() : this.Order?.ToString() ?? "null"
             );
         }
     }

@@ -52,7 +52,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity orderEntity = Order as IEntity;
+            IEntity orderEntity = Order;
             if (orderEntity != null)
                 yield return orderEntity.Id;
         }
@@ -147,7 +147,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 

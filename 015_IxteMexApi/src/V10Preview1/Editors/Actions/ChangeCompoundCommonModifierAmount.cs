@@ -166,7 +166,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             {
                 // Only the order is checked when it is an existing entity. Existing item and
                 // modifier stubs get no such check here.
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
             if (OrderItem is INewEntityStub)
             {

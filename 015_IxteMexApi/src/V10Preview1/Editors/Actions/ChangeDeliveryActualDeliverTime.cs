@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity orderEntity = Order as IEntity;
+            IEntity orderEntity = Order;
             if (orderEntity != null)
                 yield return orderEntity.Id;
         }
@@ -117,7 +117,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
             }
         }
         

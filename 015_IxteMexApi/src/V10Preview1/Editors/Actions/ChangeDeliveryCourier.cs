@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
             }
         }
 

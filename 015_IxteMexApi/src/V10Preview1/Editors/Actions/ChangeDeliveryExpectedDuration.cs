@@ -76,7 +76,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			IDelivery delivery = order.Delivery;
 			// TotalMinutes is exact here because PreCheckArguments allows only whole minutes. For
 			// example, 1:30:00 gives 90.0, which becomes 90.
-			double? duration = expectedDeliveryDuration.HasValue ? (double?)expectedDeliveryDuration.Value.TotalMinutes : (double?)null;
+			double? duration = expectedDeliveryDuration.HasValue ? expectedDeliveryDuration.Value.TotalMinutes : null;
 			long? expecteDeliveryDurationInMinutes = (long?)duration;
 
 			// Only this field is written, with no status check, unlike the other delivery edits.

@@ -73,7 +73,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 				return;
 			}
-			EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IEntity) Order);
+			EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
 	}
 
 		public override string ToString()

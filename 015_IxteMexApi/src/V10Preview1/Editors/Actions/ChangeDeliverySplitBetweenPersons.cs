@@ -37,7 +37,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // A stub that is not an IEntity, such as a new entity created earlier in the same
             // session, yields no id, so nothing is locked for it.
-            IEntity lockableEntity = Order as IEntity;
+            IEntity lockableEntity = Order;
             if (lockableEntity != null)
             {
                 yield return lockableEntity.Id;
@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // New stubs are checked against the session and action index. Any other stub is cast
             // to IEntity and must resolve to an existing delivery order.
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
         }
 
         #endregion

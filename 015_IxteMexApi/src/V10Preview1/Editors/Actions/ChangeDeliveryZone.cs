@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity lockableEntity = Order as IEntity;
+            IEntity lockableEntity = Order;
             if (lockableEntity != null)
             {
                 yield return lockableEntity.Id;
@@ -73,7 +73,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // A stub that is not a new entity stub is cast to IEntity and must refer to an
             // existing delivery order.
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
         }
 
         #endregion

@@ -36,7 +36,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity lockableEntity = Order as IEntity;
+            IEntity lockableEntity = Order;
             if (lockableEntity != null)
             {
                 yield return lockableEntity.Id;
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         #endregion

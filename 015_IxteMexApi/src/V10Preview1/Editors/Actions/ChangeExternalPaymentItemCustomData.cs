@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity lockableEntity = Order as IEntity;
+            IEntity lockableEntity = Order;
             if (lockableEntity != null)
             {
                 yield return lockableEntity.Id;
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // resolved in WriteChanges.
             if (PaymentItem is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)PaymentItem, sessionNumber, actionIndex);
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         #endregion

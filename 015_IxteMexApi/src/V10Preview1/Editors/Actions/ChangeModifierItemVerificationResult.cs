@@ -141,7 +141,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			}
 			else {
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 			
 			// Only a new modifier item stub is validated here. An existing one is checked later
@@ -167,8 +167,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 				IdentifierCodeId,
 				SourceKey,
 				VerificationResult,
-				(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null")),
-				(ModifierItem is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)ModifierItem).Id.ToString() : (ModifierItem?.ToString() ?? "null"))
+				(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null")),
+				(ModifierItem is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity ? ModifierItem.Id.ToString() : (ModifierItem?.ToString() ?? "null"))
 			};
 			
 			return string.Format(template, parameters);

@@ -91,7 +91,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			}
 			else {
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 			
 		}
@@ -106,8 +106,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 			string template = "{0}: AppliedManualConditions within {1} items, Order=\"{2}\"";
 			object[] parameters = {
 				GetType().Name,
-				AppliedManualConditions == null ? "null" : (object)AppliedManualConditions.Count(),
-				(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null"))
+				AppliedManualConditions == null ? "null" : AppliedManualConditions.Count(),
+				(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null"))
 			};
 
 			return string.Format(template, parameters);

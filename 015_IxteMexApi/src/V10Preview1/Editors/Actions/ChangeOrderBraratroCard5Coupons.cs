@@ -60,8 +60,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if ( (Order as IEntity) != null )
-				yield return ((IEntity)Order).Id;
+			if ( Order != null )
+				yield return Order.Id;
 		}
 
 
@@ -112,7 +112,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 		}
 
@@ -124,7 +124,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			return "{0}: BraratroCard5Coupons within {1} items, Order=\"{2}\"".FormatWith(
 					GetType().Name,
 					BraratroCard5Coupons == null ? "null" : BraratroCard5Coupons.Count().ToString(),
-					((Order as IEntity) != null ? ((IEntity)Order).Id.ToString() : ((Object)Order ?? "null").ToString()));
+					(Order != null ? Order.Id.ToString() : ((Object)Order ?? "null").ToString()));
 		}
 		// </editing_to_string>
 	}

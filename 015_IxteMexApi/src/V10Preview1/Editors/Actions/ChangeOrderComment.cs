@@ -98,7 +98,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			}
 			else {
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 			
 		}
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 		public override string ToString() {
 			// The comment is written unescaped, so quotes inside it will appear inside the quoted
 			// value.
-			return GetType().Name + ": Comment=\"" + Comment + "\", Order=\"" + (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null")) + "\"";
+			return GetType().Name + ": Comment=\"" + Comment + "\", Order=\"" + (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null")) + "\"";
 		}
 
 		#endregion

@@ -54,8 +54,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 			// Only an existing entity has an id to lock; a new-entity stub yields nothing, so an
 			// order created in the same session is never locked here.
-			if ( (Order as IEntity) != null )
-				yield return ((IEntity)Order).Id;
+			if ( Order != null )
+				yield return Order.Id;
 		}
 
 
@@ -126,7 +126,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 		}
 
@@ -136,7 +136,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 			return GetType().Name + ": " +
 					"ExternalNumber=\"" + ExternalNumber +
-					"\", Order=\"" + ((Order as IEntity) != null ? ((IEntity)Order).Id.ToString() : ((Object)Order ?? "null").ToString()) + "\"" +
+					"\", Order=\"" + (Order != null ? Order.Id.ToString() : ((Object)Order ?? "null").ToString()) + "\"" +
 					"";
 		}
 		// </editing_to_string>

@@ -53,8 +53,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if ( (Order as IEntity) != null )
-				yield return ((IEntity)Order).Id;
+			if ( Order != null )
+				yield return Order.Id;
 		}
 
 
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			// After the item has a PrintTime, the user needs CAN_CHANGE_COMMENT_PRINTED.
 			// NonEmptyBitMask means the check passes when the user's permission mask has that bit
 			// set. Unprinted items skip this check.
-			if ( ((IRootOrderItemBuilder)cookingItem).PrintTime.HasValue )
+			if (cookingItem.PrintTime.HasValue )
 					EditSessionWriter.CheckPermission(context.User, Brarovo.CashServer.Services.PermissionsCheckMode.All, "change comment of printed item", new Permission[] { Permission.CAN_CHANGE_COMMENT_PRINTED });
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 			// Only a new cooking-item stub is checked here; an existing one is not validated at
 			// this point.
@@ -134,8 +134,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 			return GetType().Name + ": " +
 					"Comment=\"" + Comment +
-					"\", Order=\"" + ((Order as IEntity) != null ? ((IEntity)Order).Id.ToString() : ((Object)Order ?? "null").ToString()) + "\"" +
-					", CookingItem=\"" + ((CookingItem as IEntity) != null ? ((IEntity)CookingItem).Id.ToString() : ((Object)CookingItem ?? "null").ToString()) + "\"" +
+					"\", Order=\"" + (Order != null ? Order.Id.ToString() : ((Object)Order ?? "null").ToString()) + "\"" +
+					", CookingItem=\"" + (CookingItem != null ? CookingItem.Id.ToString() : ((Object)CookingItem ?? "null").ToString()) + "\"" +
 					"";
 		}
 		// </editing_to_string>

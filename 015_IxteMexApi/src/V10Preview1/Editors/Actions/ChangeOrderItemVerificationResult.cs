@@ -117,7 +117,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
         /// </summary>
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             if (OrderItem is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) OrderItem, sessionNumber, actionIndex);
         }

@@ -166,9 +166,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 		}
-		public override string ToString() => $"{GetType().Name}: Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", Tables within {(Tables == null ? "null" : (object)Tables.Count)} items";
+		public override string ToString() => $"{GetType().Name}: Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", Tables within {(Tables == null ? "null" : Tables.Count)} items";
 	}
 }

@@ -117,13 +117,13 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			}
 			else 
 			{
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 		}
 		
 		public override string ToString()
 		{
-			return (GetType().Name + ": CustomData=\"" + CustomData + "\", PaymentItem=\"" + (PaymentItem is IEntity ? ((IEntity)PaymentItem).Id.ToString() : (PaymentItem != null ? PaymentItem.ToString() : "null")) + "\", Order=\"" + (Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order != null ? Order.ToString() : "null")) + "\"");
+			return (GetType().Name + ": CustomData=\"" + CustomData + "\", PaymentItem=\"" + (PaymentItem is IEntity ? PaymentItem.Id.ToString() : (PaymentItem != null ? PaymentItem.ToString() : "null")) + "\", Order=\"" + (Order is IEntity ? Order.Id.ToString() : (Order != null ? Order.ToString() : "null")) + "\"");
 		}
 	}
 }

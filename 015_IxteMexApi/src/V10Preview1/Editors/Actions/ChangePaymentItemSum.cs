@@ -211,7 +211,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			}
 			else 
 			{
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 		}
 		
@@ -222,8 +222,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 				, PaymentSum
 				, MinPaymentSum
 				, MaxPaymentSum
-				, PaymentItem is IEntity ? ((IEntity)PaymentItem).Id.ToString() : (PaymentItem != null ? PaymentItem.ToString() : "null")
-				, Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order != null ? Order.ToString() : "null"));
+				, PaymentItem is IEntity ? PaymentItem.Id.ToString() : (PaymentItem != null ? PaymentItem.ToString() : "null")
+				, Order is IEntity ? Order.Id.ToString() : (Order != null ? Order.ToString() : "null"));
 		}
 	}
 }

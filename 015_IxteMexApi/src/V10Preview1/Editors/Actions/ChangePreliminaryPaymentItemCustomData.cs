@@ -129,7 +129,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			{
 				// A non-new stub is cast to IEntity, so any order stub that is not a new stub must
 				// also be an entity.
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 		}
 

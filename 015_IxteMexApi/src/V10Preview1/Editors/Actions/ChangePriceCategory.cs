@@ -85,7 +85,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // The client category is converted to its applied form before it is assigned to the
             // order.
-            var appliedPriceCategory = ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, (Brarovo.CashServer.Services.Data.IDiscountCardInfo)null, (Brarovo.CashServer.Services.Data.CardParsers.AuthCard)null, (Guid?)null);
+            var appliedPriceCategory = ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, null, null, null);
             ServiceFactory.Instance.Orders.AssignPriceCategory(order, appliedPriceCategory);
         }
 
@@ -109,7 +109,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			else
 			{
 				// Any order stub that is not new is cast to IEntity, so it must be an entity.
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 		}
 

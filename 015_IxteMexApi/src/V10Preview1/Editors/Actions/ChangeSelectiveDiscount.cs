@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             if (Order is IEntity)
-                yield return ((IEntity)Order).Id;
+                yield return Order.Id;
         }
 
         IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
@@ -230,7 +230,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             if (Products != null)
                 foreach (var orderItem in Products)
                     if (orderItem is INewEntityStub)
@@ -252,8 +252,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         public override string ToString() => $"{GetType().Name}: " +
                                              $"Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", " +
                                              $"DiscountType=\"{(DiscountType as IEntity)?.Id.ToString() ?? DiscountType?.ToString() ?? "null"}\", " +
-                                             $"Products within {(Products == null ? "null" : (object)Products.Count)} items, " +
-                                             $"Modifiers within {(Modifiers == null ? "null" : (object)Modifiers.Count)} items, " +
-                                             $"Components within {(Components == null ? "null" : (object)Components.Count)} items";
+                                             $"Products within {(Products == null ? "null" : Products.Count)} items, " +
+                                             $"Modifiers within {(Modifiers == null ? "null" : Modifiers.Count)} items, " +
+                                             $"Components within {(Components == null ? "null" : Components.Count)} items";
     }
 }

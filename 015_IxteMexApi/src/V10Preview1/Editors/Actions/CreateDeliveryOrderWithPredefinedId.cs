@@ -42,11 +42,11 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 			Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder createdDeliveryBuilder = createdDelivery.Target.CreateBuilder();
 			// A missing client leaves CustomerId null rather than Guid.Empty.
-			createdDeliveryBuilder.Delivery.CustomerId = (client == null ? ((System.Nullable<System.Guid>)null) : client.Id);
+			createdDeliveryBuilder.Delivery.CustomerId = (client == null ? null : client.Id);
 			// The email is copied only when the client has at least one email. If GetMainEmail
 			// yields null, the email becomes null.
-			if (((client != null) && System.Linq.Enumerable.Any(((Brarovo.CashServer.Services.Data.ICustomer)client).Emails)))
-				createdDeliveryBuilder.Delivery.Email = Brarovo.CashServer.Services.Extensions.CustomerExtensions.GetMainEmail((Brarovo.CashServer.Services.Data.ICustomer)client)?.Value;
+			if (((client != null) && System.Linq.Enumerable.Any(client.Emails)))
+				createdDeliveryBuilder.Delivery.Email = Brarovo.CashServer.Services.Extensions.CustomerExtensions.GetMainEmail(client)?.Value;
 
 			createdDeliveryBuilder.Delivery.Phone = phone;
 			createdDeliveryBuilder.Delivery.PhoneExtension = phoneExtension;
@@ -71,7 +71,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 			// The locked entity is wrapped with its builder. The projector builds the API entity
 			// with an empty Maybe for the customer.
-			return ((LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder>)(ActionResult.FromLockedEntity(Brarovo.CashServer.Services.Extensions.LockableExtensions.WrapWith(createdDelivery, createdDeliveryBuilder), ((IxteMex.Api.V10Preview1.Data.Projector p, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity e) => ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)(p.CreateFrom(e, default(Brarovo.Framework.Common.Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>))))))));
+			return ActionResult.FromLockedEntity(Brarovo.CashServer.Services.Extensions.LockableExtensions.WrapWith(createdDelivery, createdDeliveryBuilder), ((IxteMex.Api.V10Preview1.Data.Projector p, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity e) => p.CreateFrom(e, default(Brarovo.Framework.Common.Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>))));
 		}
 
 		public System.Guid Id
@@ -244,13 +244,13 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			Brarovo.CashServer.Services.Data.IOrderType __type = EditSessionWriter.GetOrderType(Type);
 			// The client is resolved through createdEntities, so it can refer to a client created
 			// by an earlier action in the same session.
-			Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder __client = ((Client == null) ? ((Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder)null) : EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client));
-			Brarovo.CashServer.Services.Data.IUser __deliveryOperator = ((DeliveryOperator == null) ? ((Brarovo.CashServer.Services.Data.IUser)null) : EditSessionWriter.GetUser(DeliveryOperator));
+			Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder __client = ((Client == null) ? null : EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client));
+			Brarovo.CashServer.Services.Data.IUser __deliveryOperator = ((DeliveryOperator == null) ? null : EditSessionWriter.GetUser(DeliveryOperator));
 			CheckArguments(__id, __deliveryId, __number, __creationTime, __phone, __address, __duration, __zone, __fixedRestrictions, __expectedDeliverTime, __hasFixedBraratroCardDiscounts, __phoneExtension, __type, __client, __deliveryOperator, context);
 			LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder> __actionResult = Apply(__id, __deliveryId, __number, __creationTime, __phone, __address, __duration, __zone, __fixedRestrictions, __expectedDeliverTime, __hasFixedBraratroCardDiscounts, __phoneExtension, __type, __client, __deliveryOperator, context);
 			// The lock is handed to the session context, which then owns its release.
 			context.LocksOnEntities.Add(__actionResult.LockHolder);
-			createdEntities[i] = ((object)__actionResult.Entity);
+			createdEntities[i] = __actionResult.Entity;
 			// Caching by entity id lets later actions in the session find this order.
 			context.CachedEntities.DeliveryOrders[__actionResult.Entity.Id] = __actionResult.Entity;
 			actionNumbersToCreatedApiEntities[i] = __actionResult;
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		public override string ToString()
 		{
 			// Reference properties are printed by id, or as "null", instead of in full.
-			return (string.Format("{0}: Id=\"{1}\", DeliveryId=\"{2}\", Number=\"{3}\", CreationTime=\"{4}\", Phone=\"{5}\", Address=\"{6}\", Duration=\"{7}\", Zone=\"{8}\", FixedRestrictions=\"{9}\", ExpectedDeliverTime=\"{10}\", HasFixedBraratroCardDiscounts=\"{11}\", PhoneExtension=\"{12}\", Type=\"{13}\", Client=\"{14}\", DeliveryOperator=\"{15}\"", GetType().Name, Id, DeliveryId, Number, CreationTime, Phone, Address, Duration, Zone, FixedRestrictions, ExpectedDeliverTime, HasFixedBraratroCardDiscounts, PhoneExtension, ((Type == null) ? "null" : ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)(Type)).Id.ToString()), ((Client is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)((object)Client)).Id.ToString() : (((object)Client)?.ToString() ?? "null")), ((DeliveryOperator == null) ? "null" : ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)(DeliveryOperator)).Id.ToString())));
+			return (string.Format("{0}: Id=\"{1}\", DeliveryId=\"{2}\", Number=\"{3}\", CreationTime=\"{4}\", Phone=\"{5}\", Address=\"{6}\", Duration=\"{7}\", Zone=\"{8}\", FixedRestrictions=\"{9}\", ExpectedDeliverTime=\"{10}\", HasFixedBraratroCardDiscounts=\"{11}\", PhoneExtension=\"{12}\", Type=\"{13}\", Client=\"{14}\", DeliveryOperator=\"{15}\"", GetType().Name, Id, DeliveryId, Number, CreationTime, Phone, Address, Duration, Zone, FixedRestrictions, ExpectedDeliverTime, HasFixedBraratroCardDiscounts, PhoneExtension, ((Type == null) ? "null" : Type.Id.ToString()), ((Client is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)((object)Client)).Id.ToString() : (((object)Client)?.ToString() ?? "null")), ((DeliveryOperator == null) ? "null" : DeliveryOperator.Id.ToString())));
 		}
 	}
 }

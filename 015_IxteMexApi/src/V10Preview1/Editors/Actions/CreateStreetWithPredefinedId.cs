@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // A city that is an entity prints its id. Otherwise the city prints its ToString, or
             // "null" when it is missing.
-            return string.Format("{0}: Id=\"{1}\", Name=\"{2}\", City=\"{3}\"", GetType().Name, (object)Id, (object)Name, (object)((object)City as IEntity)?.Id.ToString() ?? ((object)City)?.ToString() ?? "null");
+            return string.Format("{0}: Id=\"{1}\", Name=\"{2}\", City=\"{3}\"", GetType().Name, Id, Name, (object)((object)City as IEntity)?.Id.ToString() ?? ((object)City)?.ToString() ?? "null");
         }
     }
 }

@@ -126,7 +126,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             IEntity entity;
             // Only an order that is an existing entity is locked. A new-entity stub yields no id,
             // so nothing is locked for it.
-            if ((entity = Order as IEntity) != null)
+            if ((entity = Order) != null)
             {
                 yield return entity.Id;
             }
@@ -191,7 +191,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
             // Items that are still in process are rejected, because only printed combos may be
             // lowered.
-            if (comboItems.Any(i => (OrderItemStatus) i.CalculateOrderItemStatus() == OrderItemStatus.Added))
+            if (comboItems.Any(i => i.CalculateOrderItemStatus() == OrderItemStatus.Added))
             {
                 throw new ConstraintViolationException("Combo ″{0}″ ({1}) is in ″{2}″ status. Combo`s amount can be decreased only for printed combo.",
                     combo.Name, combo.Id, OrderItemStatus.Added);
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             else
             {
                 // An order that is not a new stub must refer to an existing order entity.
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 

@@ -22,7 +22,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 	{
 		private static void Apply(List<Guid> identifierCodeIds, IBaseOrderBuilder order, IChoiceBindingEntryBuilder modifierItem, SessionContext context)
 		{
-			((IDishOrderEntryBuilder)modifierItem).DeleteIdentifierCodes(identifierCodeIds);
+            modifierItem.DeleteIdentifierCodes(identifierCodeIds);
 		}
 
 		public List<Guid> IdentifierCodeIds { get; set; }
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 			// Only a new modifier item stub is checked; an existing one gets no stub check here.
 			if (ModifierItem is INewEntityStub)
@@ -105,7 +105,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 			return string.Format("{0}: IdentifierCodeIds within {1} items, Order=\"{2}\", ModifierItem=\"{3}\"",
 				GetType().Name,
-				IdentifierCodeIds == null ? "null" : (object)IdentifierCodeIds.Count(),
+				IdentifierCodeIds == null ? "null" : IdentifierCodeIds.Count(),
 				Order is IEntity orderEntity ? orderEntity.Id.ToString() : Order?.ToString() ?? "null",
 				ModifierItem is IEntity modifierItemEntity ? modifierItemEntity.Id.ToString() : ModifierItem?.ToString() ?? "null");
 		}

@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // modifier must be resolved in this order; a modifier that is neither created in this
             // session nor a stub fails the cast.
             var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => 
-                EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem) );
+                EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem) );
 
             // Checks run before Apply so a refused status or permission leaves the order untouched
             // and not marked as changed.
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // The modifier stub is not checked here; it is resolved while writing changes.
             if (OrderItem is INewEntityStub)

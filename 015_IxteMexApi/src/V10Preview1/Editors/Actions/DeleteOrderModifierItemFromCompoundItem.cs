@@ -90,7 +90,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         EditSessionWriter.GetOrderModifierItem(
           createdEntities,
           Modifier,
-          () => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem));
+          () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
       // Checks run on the resolved builders before the change, so a rejected step leaves the order
       // unmarked as changed.
       CheckArguments(order, orderItem, modifier, context);
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
       if (OrderItem is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItem, sessionNumber, actionIndex);
     }

@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         EditSessionWriter.GetOrderModifierItem(
           createdEntities,
           Modifier,
-          () => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem));
+          () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
       // Checks run before the change, so a rejected step neither removes the modifier nor marks
       // the order changed.
       CheckArguments(order, orderItem, modifier, context);
@@ -102,7 +102,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
       // Only a part created in this session is checked; an existing part is not checked here.
       if (OrderItem is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItem, sessionNumber, actionIndex);

@@ -95,7 +95,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
     }
 
     public override string ToString() => $"{GetType().Name}: PaymentItem=\"{(PaymentItem?.Id.ToString() ?? PaymentItem?.ToString() ?? "null")}\", Order=\"{((Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null")}\"";

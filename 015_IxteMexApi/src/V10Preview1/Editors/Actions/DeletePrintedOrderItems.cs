@@ -188,7 +188,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // Falls back to the stub's own text, or "null", when the order is not an IEntity.
             return String.Format("{0}: Comment=\"{1}\", WriteoffOptions=\"{2}\", Order=\"{3}\", OrderItems within {4} items",
-                GetType().Name, Comment, WriteoffOptions, (Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null", OrderItems == null ? "null" : (Object)OrderItems.Count);
+                GetType().Name, Comment, WriteoffOptions, (Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null", OrderItems == null ? "null" : OrderItems.Count);
         }
 
         #endregion

@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             if (Order is IEntity)
-                yield return ((IEntity) Order).Id;
+                yield return Order.Id;
         }
 
         IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
@@ -187,7 +187,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
             if (OrderItemProduct is INewEntityStub)
             {

@@ -138,7 +138,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             if (Order is INewEntityStub) {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             } else {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
@@ -189,7 +189,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         public override string ToString()
         {
-            return $"{GetType().Name}: CookingItems within {(CookingItems == null ? "null" : (object)CookingItems.Count)} items, Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: CookingItems within {(CookingItems == null ? "null" : CookingItems.Count)} items, Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -83,7 +83,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			// A new stub must belong to an earlier action of this session; any other stub must
 			// refer to an existing order entity.
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		public override string ToString()

@@ -53,7 +53,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			// A new stub must come from an earlier action of this session; otherwise it must refer
 			// to an existing delivery order entity.
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 		}
 
 		public override string ToString()

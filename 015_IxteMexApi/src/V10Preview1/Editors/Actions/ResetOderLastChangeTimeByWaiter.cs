@@ -39,7 +39,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // Only an existing order has an id to lock; a new-order stub from earlier in the same
             // session yields nothing.
             if (Order is IEntity)
-                yield return ((IEntity)Order).Id;
+                yield return Order.Id;
         }
 
         IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
@@ -98,7 +98,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         public override string ToString()
         {
             return GetType().Name +
-                   ": Order=\"" + (Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null")) + "\"";
+                   ": Order=\"" + (Order is IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null")) + "\"";
         }
     }
 }

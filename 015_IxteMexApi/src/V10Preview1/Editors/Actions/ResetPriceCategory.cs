@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             if (Order is IEntity)
-                yield return ((IEntity)Order).Id;
+                yield return Order.Id;
         }
 
         IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         public override string ToString()
         {
             return GetType().Name +
-                ": Order=\"" + (Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null")) + "\"";
+                ": Order=\"" + (Order is IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null")) + "\"";
         }
     }
 }

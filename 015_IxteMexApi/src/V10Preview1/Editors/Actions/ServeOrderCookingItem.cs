@@ -38,7 +38,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // Only the order is locked; the cooking item is edited under the order's lock.
             if (this.Order is IEntity)
-                yield return ((IEntity)this.Order).Id;
+                yield return Order.Id;
         }
 
         IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
@@ -105,8 +105,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         public override string ToString()
         {
             return GetType().Name +
-                   ": CookingItem=\"" + (CookingItem is IEntity ? ((IEntity)CookingItem).Id.ToString() : (CookingItem?.ToString() ?? "null")) + "\"" +
-                   ", Order=\"" + (Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null")) + "\"";
+                   ": CookingItem=\"" + (CookingItem is IEntity ? CookingItem.Id.ToString() : (CookingItem?.ToString() ?? "null")) + "\"" +
+                   ", Order=\"" + (Order is IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null")) + "\"";
         }
     }
 }

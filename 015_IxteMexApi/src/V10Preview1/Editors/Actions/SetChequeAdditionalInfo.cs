@@ -38,7 +38,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             if (Order is IEntity)
-                yield return ((IEntity)Order).Id;
+                yield return Order.Id;
         }
 
         IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
@@ -96,7 +96,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             return string.Format(format,
                                  GetType().Name,
                                  ChequeAdditionalInfo,
-                                 Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null"));
+                                 Order is IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null"));
         }
     }
 }

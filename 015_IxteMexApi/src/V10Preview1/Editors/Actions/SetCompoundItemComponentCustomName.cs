@@ -27,8 +27,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       ICompoundItemComponentBuilder compoundComponent,
       SessionContext context)
     {
-      ((IDishOrderEntryBuilder) compoundComponent).DishCustomName = customName;
-      ((IRootOrderItemBuilder) EditSessionWriter.GetOrderCompoundItemByComponent(compoundComponent, order)).Waiter = context.User;
+            compoundComponent.DishCustomName = customName;
+            EditSessionWriter.GetOrderCompoundItemByComponent(compoundComponent, order).Waiter = context.User;
     }
 
     public string CustomName { get; set; }
@@ -37,7 +37,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
     public IOrderCompoundItemComponentStub CompoundComponent { get; set; }
 
-    string IEditActionBase.Description => ((object) this).GetType().Name;
+    string IEditActionBase.Description => this.GetType().Name;
 
     /// <summary>
     /// Only an existing order yields a lock id. Neither a new order nor the component adds one.
@@ -45,9 +45,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
       Guid guid;
-      if ((object) (this.Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) != null)
+      if (this.Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null)
       {
-        guid = ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) this.Order).Id;
+        guid = Order.Id;
         yield return guid;
       }
     }
@@ -90,7 +90,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     {
       // Compares the component's stored name with the requested one. If they are equal, the status
       // and permission checks are skipped.
-      SetProductItemCustomName.CheckArgumentsCore(((IDishOrderEntryBuilder) compoundComponent).DishCustomName, customName, order, context);
+      SetProductItemCustomName.CheckArgumentsCore(compoundComponent.DishCustomName, customName, order, context);
     }
 
     void IEditActionBase.WriteChanges(
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       IBaseOrderBuilder order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, this.Order);
       // The component is converted from its stub only if this session did not create it. The
       // conversion uses the order resolved above.
-      ICompoundItemComponentBuilder compoundComponent = EditSessionWriter.GetOrderCompoundItemComponent(createdEntities, this.CompoundComponent, (Func<ICompoundItemComponentBuilder>) (() => EditSessionWriter.ConvertOrderCompoundItemComponent(this.CompoundComponent, order)));
+      ICompoundItemComponentBuilder compoundComponent = EditSessionWriter.GetOrderCompoundItemComponent(createdEntities, this.CompoundComponent, () => EditSessionWriter.ConvertOrderCompoundItemComponent(this.CompoundComponent, order));
       // Checks run before Apply, so a rejected edit assigns neither the name nor the waiter.
       this.CheckArguments(oldCustomName, order, compoundComponent, context);
       SetCompoundItemComponentCustomName.Apply(oldCustomName, order, compoundComponent, context);
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (this.Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) this.Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
       if (!(this.CompoundComponent is INewEntityStub))
         return;
       EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.CompoundComponent, sessionNumber, actionIndex);

@@ -131,7 +131,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                     EditSessionWriter.CheckNewEntityStub((NewEntityStub)SourceOrder, sessionNumber, actionIndex);
                     break;
                 default:
-                    EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)SourceOrder);
+                    EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(SourceOrder);
                     break;
             }
         }

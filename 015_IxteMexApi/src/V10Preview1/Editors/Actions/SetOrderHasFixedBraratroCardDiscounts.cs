@@ -65,7 +65,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
                     EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
                     break;
                 default:
-                    EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                    EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
                     break;
             }
         }

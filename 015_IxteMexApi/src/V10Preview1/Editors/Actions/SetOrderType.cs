@@ -149,7 +149,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                 default:
                     // Anything that is not a new-entity stub is cast to IEntity, so a stub of
                     // another kind throws InvalidCastException.
-                    EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                    EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
                     break;
             }
         }

@@ -55,10 +55,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       SessionContext context)
     {
       // An unchanged name writes nothing, since its checks were skipped.
-      if (((IDishOrderEntryBuilder) orderItem).DishCustomName == customName)
+      if (orderItem.DishCustomName == customName)
         return;
-      ((IDishOrderEntryBuilder) orderItem).DishCustomName = customName;
-      ((IRootOrderItemBuilder) orderItem).Waiter = context.User;
+            orderItem.DishCustomName = customName;
+            orderItem.Waiter = context.User;
     }
 
     public string CustomName { get; set; }
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
     public IOrderProductItemStub OrderItem { get; set; }
 
-    string IEditActionBase.Description => ((object) this).GetType().Name;
+    string IEditActionBase.Description => this.GetType().Name;
 
     /// <summary>
     /// Only an order that is an existing IEntity yields an id to lock. A new order stub yields
@@ -76,9 +76,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
       Guid guid;
-      if ((object) (this.Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) != null)
+      if (this.Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null)
       {
-        guid = ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) this.Order).Id;
+        guid = Order.Id;
         yield return guid;
       }
     }
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     {
       // Passes the item's current name as the old value and the requested name as the new one, so
       // the equality shortcut compares stored against requested.
-      SetProductItemCustomName.CheckArgumentsCore(((IDishOrderEntryBuilder) orderItem).DishCustomName, customName, order, context);
+      SetProductItemCustomName.CheckArgumentsCore(orderItem.DishCustomName, customName, order, context);
     }
 
     void IEditActionBase.WriteChanges(
@@ -134,7 +134,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       IBaseOrderBuilder order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, this.Order);
       // The lambda converts the stub only when the item was not created earlier in this session.
       // It captures the order resolved on the line above, so the order must be fetched first.
-      IProductOrderItemBuilder orderItem = EditSessionWriter.GetOrderProductItem(createdEntities, this.OrderItem, (Func<IProductOrderItemBuilder>) (() => EditSessionWriter.ConvertOrderProductItem(this.OrderItem, order)));
+      IProductOrderItemBuilder orderItem = EditSessionWriter.GetOrderProductItem(createdEntities, this.OrderItem, () => EditSessionWriter.ConvertOrderProductItem(this.OrderItem, order));
       // Validation runs on resolved builders before anything is assigned, so a failed check leaves
       // the item unchanged.
       this.CheckArguments(oldCustomName, order, orderItem, context);
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (this.Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) this.Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
       if (!(this.OrderItem is INewEntityStub))
         return;
       EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.OrderItem, sessionNumber, actionIndex);

@@ -26,8 +26,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       ITimePayServiceOrderItemBuilder orderItem,
       SessionContext context)
     {
-      ((IDishOrderEntryBuilder) orderItem).DishCustomName = customName;
-      ((IRootOrderItemBuilder) orderItem).Waiter = context.User;
+            orderItem.DishCustomName = customName;
+            orderItem.Waiter = context.User;
     }
 
     public string CustomName { get; set; }
@@ -36,7 +36,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
     public IOrderServiceItemStub OrderItem { get; set; }
 
-    string IEditActionBase.Description => ((object) this).GetType().Name;
+    string IEditActionBase.Description => this.GetType().Name;
 
     /// <summary>
     /// Yields the order id only for an existing order. A new order stub or the service line
@@ -45,9 +45,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
       Guid guid;
-      if ((object) (this.Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) != null)
+      if (this.Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null)
       {
-        guid = ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) this.Order).Id;
+        guid = Order.Id;
         yield return guid;
       }
     }
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     {
       // The service line's stored name is the old value. An unchanged name bypasses the new-order
       // and access checks.
-      SetProductItemCustomName.CheckArgumentsCore(((IDishOrderEntryBuilder) orderItem).DishCustomName, customName, order, context);
+      SetProductItemCustomName.CheckArgumentsCore(orderItem.DishCustomName, customName, order, context);
     }
 
     void IEditActionBase.WriteChanges(
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       IBaseOrderBuilder order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, this.Order);
       // The service line is converted from its stub only when this session did not create it, and
       // it uses the order resolved first.
-      ITimePayServiceOrderItemBuilder orderItem = EditSessionWriter.GetOrderServiceItem(createdEntities, this.OrderItem, (Func<ITimePayServiceOrderItemBuilder>) (() => EditSessionWriter.ConvertOrderServiceItem(this.OrderItem, order)));
+      ITimePayServiceOrderItemBuilder orderItem = EditSessionWriter.GetOrderServiceItem(createdEntities, this.OrderItem, () => EditSessionWriter.ConvertOrderServiceItem(this.OrderItem, order));
       this.CheckArguments(oldCustomName, order, orderItem, context);
       SetServiceItemCustomName.Apply(oldCustomName, order, orderItem, context);
       // Marks the order changed so the rename is persisted.
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (this.Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) this.Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
       if (!(this.OrderItem is INewEntityStub))
         return;
       EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.OrderItem, sessionNumber, actionIndex);

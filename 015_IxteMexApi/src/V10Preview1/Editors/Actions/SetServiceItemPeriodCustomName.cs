@@ -145,7 +145,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // Only service item and period stubs that are new in this session are checked against
             // the session number and action index; existing ones pass without a check here.

@@ -99,7 +99,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			// The stub is resolved first so that a reserve created earlier in the same session can
 			// be started. The checks and changes below work on the resolved builder, not on the
 			// API object.
-			var actualReserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IReserveStub)this.Reserve);
+			var actualReserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, Reserve);
 			var actualWaiter = EditSessionWriter.GetUser(this.Waiter);
 			CheckArguments(actualReserve, actualWaiter, context);
 			Apply(actualReserve, actualWaiter, context);
@@ -118,7 +118,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// </summary>
 		public override string ToString()
 		{
-			return string.Concat(GetType().Name, ": Reserve=\"", (object)Reserve as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Reserve).Id.ToString() : Reserve?.ToString() ?? "null", "\", Waiter=\"", (object)Waiter as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Waiter).Id.ToString() : Waiter?.ToString() ?? "null", "\"");
+			return string.Concat(GetType().Name, ": Reserve=\"", (object)Reserve as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null ? Reserve.Id.ToString() : Reserve?.ToString() ?? "null", "\", Waiter=\"", (object)Waiter as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null ? Waiter.Id.ToString() : Waiter?.ToString() ?? "null", "\"");
 		}
 
 		/// <summary>

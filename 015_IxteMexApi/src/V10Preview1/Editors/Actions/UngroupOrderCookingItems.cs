@@ -44,7 +44,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			// Only the order is locked. The cooking items are not listed, so they are covered only
 			// through the lock on their order.
 			if(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)
-				yield return ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order).Id;
+				yield return Order.Id;
 		}
 		/// <summary>
 		/// Список необходимых операции привилегий (пустой, если ни одной не требуется).
@@ -79,7 +79,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			// Printed portions are refused, and both the message and the check apply to ungrouping
 			// as well as grouping. Each element is cast to IRootOrderItemBuilder, so every cooking
 			// item must also implement that interface.
-			if (cookingItems.Any(orderItem => ((Brarovo.CashServer.Services.EntityBuilders.Orders.IRootOrderItemBuilder)orderItem).PrintTime.HasValue))
+			if (cookingItems.Any(orderItem => orderItem.PrintTime.HasValue))
 			{
 				throw new System.ArgumentException("Order item products list contains printed element. Products cannot be grouped after printing.", "cookingItems");
 			}
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			if(this.Order is IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub)this.Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)this.Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 		}
 		/// <summary>
 		/// Возвращает строку, представляющую текущий объект.
@@ -125,7 +125,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 			// The list is summarised by count, not by ids, to keep the string short. Null
 			// CookingItems prints "null".
-			return String.Format("{0}: CookingItems within {1} items, Order=\"{2}\"", GetType().Name, this.CookingItems == null ? "null" : this.CookingItems.Count.ToString() as object, this.Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)this.Order).Id.ToString() : this.Order?.ToString() ?? "null");
+			return String.Format("{0}: CookingItems within {1} items, Order=\"{2}\"", GetType().Name, this.CookingItems == null ? "null" : this.CookingItems.Count.ToString() as object, Order != null ? Order.Id.ToString() : this.Order?.ToString() ?? "null");
 		}
 
 		/// <summary>
@@ -138,10 +138,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			// Indexing at 0 relies on CheckArguments having already rejected an empty list. The
 			// first element serves as the reference for the guest and for the group lookup.
 			var groupMember = cookingItems[0];
-			var guestId = ((Brarovo.CashServer.Services.EntityBuilders.Orders.IRootOrderItemBuilder)groupMember).GuestId;
+			var guestId = groupMember.GuestId;
 			// Grouping is only worked out among one guest's items, so a list that spans guests can
 			// never match a single group. It is rejected here, before any item is changed.
-			if (cookingItems.Any(orderItem => ((Brarovo.CashServer.Services.EntityBuilders.Orders.IRootOrderItemBuilder)orderItem).GuestId != guestId))
+			if (cookingItems.Any(orderItem => orderItem.GuestId != guestId))
 				throw new System.ArgumentException("Order item products belong to different guests.", "cookingItems");
 			// Only this guest's items are passed to GetMixGroups, and the group that holds the
 			// first element is chosen. SingleOrDefault throws if more than one returned group

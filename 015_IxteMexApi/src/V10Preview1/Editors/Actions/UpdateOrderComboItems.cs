@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // group type.
             combo.OrderRootItemsByGroups.Set(comboItemsIds);
             ServiceFactory.Instance.Combo.UpdateCombo(order, combo);
-            return ActionResult.FromEntity(combo, p => p.CreateFrom((IOrderCombo) combo));
+            return ActionResult.FromEntity(combo, p => p.CreateFrom(combo));
         }
 
         public Guid Id { get; set; }
@@ -174,7 +174,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         public override string ToString()
         {
-            return $"{GetType().Name}: Id=\"{Id}\", ComboItems within {(ComboItems == null ? "null" : (object) ComboItems.Count)} items, Order=\"{((Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null")}\"";
+            return $"{GetType().Name}: Id=\"{Id}\", ComboItems within {(ComboItems == null ? "null" : ComboItems.Count)} items, Order=\"{((Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null")}\"";
         }
     }
 }
