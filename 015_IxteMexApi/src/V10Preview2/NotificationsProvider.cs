@@ -291,7 +291,7 @@ namespace IxteMex.Api.V10Preview2 {
 			// be shorter than orderItemsId, or empty.
 			var rootItems = baseOrder.Items
 				.Where(i => orderItemsId.Contains(i.Id))
-				.Select(i => projector.CreateFrom((IRootOrderItem)i, baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder]))
+				.Select(i => projector.CreateFrom(i, baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder]))
 				.OfType<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem>()
 				.ToArray();
 			using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))

@@ -355,7 +355,7 @@ namespace IxteMex.Api.V10Preview2 {
             ExceptionDispatchInfo? exceptionFromCallback = null;
             var task = IxteMex.Api.Common.ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentPaymentScreenEdit(
                 (order, context, lockedObjectsToken, changeMessage) => {
-                    var castedContext = (Brarovo.CashServer.Services.Api.PaymentScreenUpdatedContext)context;
+                    var castedContext = context;
                     using var viewManager = new PluginViewManager(changeMessage);
                     using var operationService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken));
                     try {

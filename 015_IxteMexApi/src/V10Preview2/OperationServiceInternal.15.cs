@@ -73,12 +73,12 @@ namespace IxteMex.Api.V10Preview2
       // Removing duplicates is what makes the count comparison below valid. For example, {"A","A"}
       // with one known permission A would give a count of 1 against 2 and be wrongly reported as
       // not found.
-      permissionCodes = ((IEnumerable<string>) permissionCodes).Distinct<string>().ToArray<string>();
-      Permission[] source = ((IEnumerable<Permission>) Permission.VALUES).Where<Permission>((Func<Permission, bool>) (p => ((IEnumerable<string>) permissionCodes).Contains<string>(p.Code))).ToArray<Permission>();
+      permissionCodes = permissionCodes.Distinct<string>().ToArray<string>();
+      Permission[] source = Permission.VALUES.Where<Permission>(p => permissionCodes.Contains<string>(p.Code)).ToArray<Permission>();
       // Fewer matches than distinct codes means at least one code is unknown. The message lists
       // only those codes, taken as the requested set minus the matched codes.
       if (source.Length < permissionCodes.Length)
-        throw new ArgumentException(string.Format("Permissions not found: {0}", (object) StringExtensions.Join(((IEnumerable<string>) permissionCodes).Except<string>(((IEnumerable<Permission>) source).Select<Permission, string>((Func<Permission, string>) (p => p.Code))), ", ")), nameof (permissionCodes));
+        throw new ArgumentException(string.Format("Permissions not found: {0}", permissionCodes.Except<string>(source.Select<Permission, string>(p => p.Code)).Join(", ")), nameof (permissionCodes));
       return user.Allowed(role, checkMode.ToBrarovoType(), source);
     }
 
@@ -88,19 +88,19 @@ namespace IxteMex.Api.V10Preview2
     /// </summary>
     private IDisposable AddButtonToPluginsMenu(string caption, Action<(IViewManager, IReceiptPrinter)> callback)
     {
-      return ServiceProviderFactory.Integrations.PluginsMenuButtons.AddLegacy(this.plugin.Name, caption, (Func<Unit, Action<string>, IScreenToNavigate>) ((_, changeMessage) =>
+      return ServiceProviderFactory.Integrations.PluginsMenuButtons.AddLegacy(this.plugin.Name, caption, (_, changeMessage) =>
       {
-        using (PluginPrinter pluginPrinter = new PluginPrinter(null))
-        {
-          using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, true))
+          using (PluginPrinter pluginPrinter = new PluginPrinter(null))
           {
-            callback((pluginViewManager, (IReceiptPrinter) pluginPrinter));
-            if (pluginViewManager.ScreenToNavigateAfterOperation != null)
-              Log.Debug((object) ("Trying to navigate to " + pluginViewManager.ScreenToNavigateAfterOperation.ToLogString()));
-            return pluginViewManager.ScreenToNavigateAfterOperation;
+              using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, true))
+              {
+                  callback((pluginViewManager, pluginPrinter));
+                  if (pluginViewManager.ScreenToNavigateAfterOperation != null)
+                      Log.Debug("Trying to navigate to " + pluginViewManager.ScreenToNavigateAfterOperation.ToLogString());
+                  return pluginViewManager.ScreenToNavigateAfterOperation;
+              }
           }
-        }
-      }));
+      });
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V10Preview2
         {
           callback((pluginViewManager, projector.CreateFrom(x.Item1), projector.CreateFrom(x.Item2)));
           if (pluginViewManager.ScreenToNavigateAfterOperation != null)
-            Log.Debug((object) ("Trying to navigate to " + pluginViewManager.ScreenToNavigateAfterOperation.ToLogString()));
+            Log.Debug("Trying to navigate to " + pluginViewManager.ScreenToNavigateAfterOperation.ToLogString());
           return pluginViewManager.ScreenToNavigateAfterOperation;
         }
       }), iconGeometry);
@@ -136,7 +136,7 @@ namespace IxteMex.Api.V10Preview2
         {
           callback((pluginViewManager, x.Item1.ToApiPastOrder(), x.Item2.ConvertToApi()));
           if (pluginViewManager.ScreenToNavigateAfterOperation != null)
-            Log.Debug((object) ("Trying to navigate to " + pluginViewManager.ScreenToNavigateAfterOperation.ToLogString()));
+            Log.Debug("Trying to navigate to " + pluginViewManager.ScreenToNavigateAfterOperation.ToLogString());
           return pluginViewManager.ScreenToNavigateAfterOperation;
         }
       }), iconGeometry);
@@ -150,9 +150,9 @@ namespace IxteMex.Api.V10Preview2
       {
         using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, true))
         {
-          callback((pluginViewManager, x.paymentTypeId, (ICashRegisterInfo) new V10Preview2.Data.Projector().CreateFrom(x.cashRegister)));
+          callback((pluginViewManager, x.paymentTypeId, new V10Preview2.Data.Projector().CreateFrom(x.cashRegister)));
           if (pluginViewManager.ScreenToNavigateAfterOperation != null)
-            Log.Debug((object) ("Trying to navigate to " + pluginViewManager.ScreenToNavigateAfterOperation.ToLogString()));
+            Log.Debug("Trying to navigate to " + pluginViewManager.ScreenToNavigateAfterOperation.ToLogString());
           return pluginViewManager.ScreenToNavigateAfterOperation;
         }
       }));
@@ -175,9 +175,9 @@ namespace IxteMex.Api.V10Preview2
           {
             // The order is projected as V10's button does (the preview's per-plugin order and
             // cancellation tokens stand in no folder).
-            callback((new V10Preview2.Data.Projector().CreateFrom(x.Item1), (IOperationService) operationServiceFacade, (IViewManager) pluginViewManager));
+            callback((new V10Preview2.Data.Projector().CreateFrom(x.Item1), operationServiceFacade, pluginViewManager));
             if (pluginViewManager.ScreenToNavigateAfterOperation != null)
-              Log.Debug((object) ("Trying to navigate to " + pluginViewManager.ScreenToNavigateAfterOperation.ToLogString()));
+              Log.Debug("Trying to navigate to " + pluginViewManager.ScreenToNavigateAfterOperation.ToLogString());
             return pluginViewManager.ScreenToNavigateAfterOperation;
           }
         }
@@ -192,14 +192,14 @@ namespace IxteMex.Api.V10Preview2
       Action<(IDocument, IViewManager)> callback,
       string iconGeometry)
     {
-      return ServiceProviderFactory.Integrations.DocumentsScreenButtons.AddLegacy(this.plugin.Name, caption, (Func<IDocumentEntity, Action<string>, Unit>) ((x, changeMessage) =>
+      return ServiceProviderFactory.Integrations.DocumentsScreenButtons.AddLegacy(this.plugin.Name, caption, (x, changeMessage) =>
       {
-        using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
-        {
-          callback(((IDocument) new V10Preview2.Data.Projector().CreateFrom(x), (IViewManager) pluginViewManager));
-          return Unit.Default;
-        }
-      }), iconGeometry);
+          using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
+          {
+              callback((new V10Preview2.Data.Projector().CreateFrom(x), pluginViewManager));
+              return Unit.Default;
+          }
+      }, iconGeometry);
     }
 
     /// <summary>
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V10Preview2
         using (OperationService operationServiceFacade = new OperationService(new OperationServiceInternal(this.plugin, this.extensionPoint, x.Item2)))
         {
           using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
-            callback((new V10Preview2.Data.Projector().CreateFrom(x.Item1), (IOperationService) operationServiceFacade, (IViewManager) pluginViewManager, state));
+            callback((new V10Preview2.Data.Projector().CreateFrom(x.Item1), operationServiceFacade, pluginViewManager, state));
         }
         return Unit.Default;
       }), iconGeometry);
@@ -232,12 +232,12 @@ namespace IxteMex.Api.V10Preview2
     /// </summary>
     private IDisposable AddButtonToWindowsServiceMenu(string caption, Action<IViewManager> callback)
     {
-      return ServiceProviderFactory.Integrations.PluginsWindowsServiceMenuButtons.AddLegacy(this.plugin.Name, caption, (Func<Unit, Action<string>, Unit>) ((_, __) =>
+      return ServiceProviderFactory.Integrations.PluginsWindowsServiceMenuButtons.AddLegacy(this.plugin.Name, caption, (_, __) =>
       {
-        using (WindowsServiceViewManager serviceViewManager = new WindowsServiceViewManager())
-          callback((IViewManager) serviceViewManager);
-        return Unit.Default;
-      }));
+          using (WindowsServiceViewManager serviceViewManager = new WindowsServiceViewManager())
+              callback(serviceViewManager);
+          return Unit.Default;
+      });
     }
 
     private (Guid buttonId, IDisposable resource) AddButtonToDeliveriesScreen(
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V10Preview2
       {
         using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
         {
-          callback(((IViewManager) pluginViewManager, state));
+          callback((pluginViewManager, state));
           return Unit.Default;
         }
       }), iconGeometry);
@@ -285,7 +285,7 @@ namespace IxteMex.Api.V10Preview2
         using (OperationService operationServiceFacade = new OperationService(new OperationServiceInternal(this.plugin, this.extensionPoint, x.Item2)))
         {
           using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
-            callback((new V10Preview2.Data.Projector().CreateFrom(x.Item1), (IOperationService) operationServiceFacade, (IViewManager) pluginViewManager, state));
+            callback((new V10Preview2.Data.Projector().CreateFrom(x.Item1), operationServiceFacade, pluginViewManager, state));
         }
         return Unit.Default;
       }), iconGeometry);
@@ -317,12 +317,12 @@ namespace IxteMex.Api.V10Preview2
     /// </summary>
     private IDisposable AddStatusBarInfo(string text, bool isError, byte rank, double widthRate)
     {
-      if (text.Length > (int) byte.MaxValue)
-        text = text.Substring(0, (int) byte.MaxValue);
+      if (text.Length > byte.MaxValue)
+        text = text.Substring(0, byte.MaxValue);
       IStatusBarItem statusBarItem = Services.StatusBar.RegisterStatusBar(rank, widthRate);
       statusBarItem.ChangeStatus(text, isError);
       // Disposing the returned item removes the status bar entry, so the caller owns its lifetime.
-      return (IDisposable) statusBarItem;
+      return statusBarItem;
     }
 
     /// <summary>
@@ -338,7 +338,7 @@ namespace IxteMex.Api.V10Preview2
         // The order can arrive either as an entity or as a builder. A builder is first turned into
         // a base order so the projector always gets an entity.
         IBaseOrderEntity orderEntity = x.Item1 as IBaseOrderEntity ?? ((IBaseOrderBuilder) x.Item1).ToBaseOrder();
-        IOrder order = (IOrder) projector.CreateFrom(orderEntity, x.Item2, x.Item3, x.Item4, x.Item5);
+        IOrder order = projector.CreateFrom(orderEntity, x.Item2, x.Item3, x.Item4, x.Item5);
         try
         {
           // If the plugin handler throws, the exception is logged and an empty Maybe is returned,
@@ -347,7 +347,7 @@ namespace IxteMex.Api.V10Preview2
         }
         catch (Exception ex)
         {
-          Log.Warn((object) string.Format("Custom rounding handler provided by plugin “{0}” thrown an exception for order #{1} ({2}): {3}", (object) this.plugin.Name, (object) orderEntity.Number, (object) orderEntity.Id, (object) ex));
+          Log.Warn(string.Format("Custom rounding handler provided by plugin “{0}” thrown an exception for order #{1} ({2}): {3}", plugin.Name, orderEntity.Number, orderEntity.Id, ex));
           return Maybe<Decimal>.Empty;
         }
       }), this.plugin.Name);
@@ -362,21 +362,21 @@ namespace IxteMex.Api.V10Preview2
     private IDisposable RegisterBeforeFormatDocumentHandler(
       Func<(Guid, Document), Document> handler)
     {
-      return ServiceProviderFactory.DevicesIntegrations.RegisterBeforeFormatDocumentHandler((Func<Guid, XElement, XElement>) ((id, xDocument) =>
+      return ServiceProviderFactory.DevicesIntegrations.RegisterBeforeFormatDocumentHandler((id, xDocument) =>
       {
-        Document document3 = (Document) null;
-        try
-        {
-          document3 = handler((id, xDocument));
-        }
-        catch (Exception ex)
-        {
-          Log.Warn((object) string.Format("BeforeFormatDocument handler provided by plugin “{0}” thrown an exception for required format document with TeminalConfigurationType.{1}: {2}", (object) this.plugin.Name, (object) id, (object) ex));
-        }
-        // A null result, or an exception from the handler, yields null (the document stays as it
-        // was formatted); otherwise its markup, as V10's.
-        return document3?.Markup;
-      }));
+          Document document3 = null;
+          try
+          {
+              document3 = handler((id, xDocument));
+          }
+          catch (Exception ex)
+          {
+              Log.Warn(string.Format("BeforeFormatDocument handler provided by plugin “{0}” thrown an exception for required format document with TeminalConfigurationType.{1}: {2}", plugin.Name, id, ex));
+          }
+          // A null result, or an exception from the handler, yields null (the document stays as it
+          // was formatted); otherwise its markup, as V10's.
+          return document3?.Markup;
+      });
     }
 
     /// <summary>
@@ -386,19 +386,19 @@ namespace IxteMex.Api.V10Preview2
     private IDisposable RegisterAfterFormatDocumentHandler(
       Func<(Guid, Document), Document> handler)
     {
-      return ServiceProviderFactory.DevicesIntegrations.RegisterAfterFormatDocumentHandler((Func<Guid, XElement, XElement>) ((id, xDocument) =>
+      return ServiceProviderFactory.DevicesIntegrations.RegisterAfterFormatDocumentHandler((id, xDocument) =>
       {
-        Document document3 = (Document) null;
-        try
-        {
-          document3 = handler((id, xDocument));
-        }
-        catch (Exception ex)
-        {
-          Log.Warn((object) string.Format("AfterFormatDocument handler provided by plugin “{0}” thrown an exception for required format document with id={1}: {2}", (object) this.plugin.Name, (object) id, (object) ex));
-        }
-        return document3?.Markup;
-      }));
+          Document document3 = null;
+          try
+          {
+              document3 = handler((id, xDocument));
+          }
+          catch (Exception ex)
+          {
+              Log.Warn(string.Format("AfterFormatDocument handler provided by plugin “{0}” thrown an exception for required format document with id={1}: {2}", plugin.Name, id, ex));
+          }
+          return document3?.Markup;
+      });
     }
 
     /// <summary>
@@ -411,19 +411,19 @@ namespace IxteMex.Api.V10Preview2
       IDisposable registration = ServiceProviderFactory.Integrations.TryRegisterBuildEInvoiceOrderItemsHandler((Func<(IBaseOrderEntity, Guid?, Brarovo.CashServer.Services.Data.PaymentSplitMode, IReadOnlyCollection<(Guid?, Decimal, bool)>, IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>), IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>>) (x =>
       {
         V10Preview2.Data.Projector projector = new V10Preview2.Data.Projector();
-        IOrder order = (IOrder) projector.CreateFrom(x.Item1);
+        IOrder order = projector.CreateFrom(x.Item1);
         // The order's guest ids are collected before the handler runs. Items coming back from the
         // plugin are converted using a membership test against this set.
-        HashSet<Guid> orderGuests = x.Item1.Guests.Select<IBaseOrderGuest, Guid>((Func<IBaseOrderGuest, Guid>) (g => g.Id)).ToHashSetImplicit<Guid>(GuidComparer.Default);
+        HashSet<Guid> orderGuests = x.Item1.Guests.Select<IBaseOrderGuest, Guid>(g => g.Id).ToHashSetImplicit<Guid>(GuidComparer.Default);
         try
         {
-          IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem> orderItems = handler((order, x.Item2, x.Item3.ToApiPaymentSplitMode(), x.Item4, (IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>) x.Item5.Select<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem, IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>((Func<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem, IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>) (y => y.ConvertToApi())).ToList<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>()));
-          return orderItems == null ? (IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>) null : (IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>) orderItems.Select<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem, Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>((Func<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem, Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>) (i => i.ConvertFromApi(new Func<Guid, bool>(((ISet<Guid>) orderGuests).Contains)))).ToList<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>();
+          IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem> orderItems = handler((order, x.Item2, x.Item3.ToApiPaymentSplitMode(), x.Item4, x.Item5.Select<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem, IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>(y => y.ConvertToApi()).ToList<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>()));
+          return orderItems == null ? null : (IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>) orderItems.Select<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem, Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>(i => i.ConvertFromApi(new Func<Guid, bool>(((ISet<Guid>)orderGuests).Contains))).ToList<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>();
         }
         catch (Exception ex)
         {
-          Log.Warn((object) string.Format("BuildEInvoiceOrderItemsHandler provided by plugin “{0}” thrown an exception for order #{1} ({2}): {3}", (object) this.plugin.Name, (object) x.Item1.Number, (object) x.Item1.Id, (object) ex));
-          return (IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>) null;
+          Log.Warn(string.Format("BuildEInvoiceOrderItemsHandler provided by plugin “{0}” thrown an exception for order #{1} ({2}): {3}", plugin.Name, x.Item1.Number, x.Item1.Id, ex));
+          return null;
         }
       }), this.plugin.Name);
       if (registration == null)
@@ -438,8 +438,8 @@ namespace IxteMex.Api.V10Preview2
     {
       if (handler == null)
         throw new ArgumentNullException(nameof (handler));
-      Log.Info((object) ("Registered IdentifierCodeHandler with key=" + handler.SourceKey + ", description=" + handler.Description));
-      return ServiceProviderFactory.DevicesIntegrations.RegisterIdentifierCodeHandler((IIdentifierCodeHandlerWrapper) new IxteMex.Api.V10Preview2.Device.IdentifierCodeHandlerWrapper(handler, Log, this.plugin));
+      Log.Info("Registered IdentifierCodeHandler with key=" + handler.SourceKey + ", description=" + handler.Description);
+      return ServiceProviderFactory.DevicesIntegrations.RegisterIdentifierCodeHandler(new IxteMex.Api.V10Preview2.Device.IdentifierCodeHandlerWrapper(handler, Log, this.plugin));
     }
 
     /// <summary>
@@ -448,7 +448,7 @@ namespace IxteMex.Api.V10Preview2
     /// </summary>
     private static IProduct GetProductByBarcode(string barcode, bool includeDeleted)
     {
-      return includeDeleted ? ((IEnumerable<IProduct>) Services.ServerEntities.GetAll<IProduct>((Func<IProduct, bool>) (p => ((IEnumerable<string>) p.Barcodes).Any<string>((Func<string, bool>) (b => string.Equals(b, barcode, StringComparison.OrdinalIgnoreCase)))))).FirstOrDefault<IProduct>() : ((IEnumerable<IProduct>) Services.ServerEntities.GetAllNotDeleted<IProduct>((Func<IProduct, bool>) (p => ((IEnumerable<string>) p.Barcodes).Any<string>((Func<string, bool>) (b => string.Equals(b, barcode, StringComparison.OrdinalIgnoreCase)))))).FirstOrDefault<IProduct>();
+      return includeDeleted ? Services.ServerEntities.GetAll<IProduct>(p => ((IEnumerable<string>)p.Barcodes).Any<string>(b => string.Equals(b, barcode, StringComparison.OrdinalIgnoreCase))).FirstOrDefault<IProduct>() : Services.ServerEntities.GetAllNotDeleted<IProduct>(p => ((IEnumerable<string>)p.Barcodes).Any<string>(b => string.Equals(b, barcode, StringComparison.OrdinalIgnoreCase))).FirstOrDefault<IProduct>();
     }
 
     /// <summary>
@@ -470,7 +470,7 @@ namespace IxteMex.Api.V10Preview2
       EditSessionWriter.PrecheckStringPropertyConstraints(courierName, nameof (courierName), false, 180);
       EditSessionWriter.PrecheckStringPropertyConstraints(courierPhone, nameof (courierPhone), false, 40);
       EditSessionWriter.PrecheckStringPropertyConstraints(courierComment, nameof (courierComment), false, 1000);
-      using (ILockHolder lockSilent = this.GetLockSilent((ILockable) deliveryByRideId))
+      using (ILockHolder lockSilent = this.GetLockSilent(deliveryByRideId))
       {
         CheckLock(lockSilent);
         IDeliveryOrderBuilder entityBuilder = deliveryByRideId.CreateBuilder();
@@ -503,7 +503,7 @@ namespace IxteMex.Api.V10Preview2
       if (currentRide.Status == toCashServerRideStatus && currentRide.StatusDetails == newStatusDetails)
         return;
       EditSessionWriter.PrecheckStringPropertyConstraints(newStatusDetails, nameof (newStatusDetails), false, 1000);
-      using (ILockHolder lockSilent = this.GetLockSilent((ILockable) deliveryByRideId))
+      using (ILockHolder lockSilent = this.GetLockSilent(deliveryByRideId))
       {
         CheckLock(lockSilent);
         IDeliveryOrderBuilder entityBuilder = deliveryByRideId.CreateBuilder();
@@ -513,18 +513,18 @@ namespace IxteMex.Api.V10Preview2
         // Entering CourierHasLeft or TaxiHasLeft clears the external courier data, so stale
         // courier details do not stay on a ride taken by another courier.
         if (newStatus == IxteMexApiV10::IxteMex.Api.Data.Brd.RideStatus.TaxiHasLeft || newStatus == IxteMexApiV10::IxteMex.Api.Data.Brd.RideStatus.CourierHasLeft)
-          this.SetExternalCourierServiceData(entityBuilder, (ExternalCourier) null, authUser);
+          this.SetExternalCourierServiceData(entityBuilder, null, authUser);
         // A completed ride first marks the delivery as delivered, then fires the ride-finished
         // event, and both happen before the save. Firing the event later would let listeners see a
         // delivery that was not yet marked.
         if (newStatus == IxteMexApiV10::IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
           Services.Deliveries.TrySetDeliveryDelivered(entityBuilder);
         if (newStatus == IxteMexApiV10::IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
-          ServiceFactory.Instance.FrontEvents.FireDeliveryRideFinished((Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder) entityBuilder, authUser, (ICustomer) entityBuilder.Delivery.GetCustomer());
+          ServiceFactory.Instance.FrontEvents.FireDeliveryRideFinished(entityBuilder, authUser, entityBuilder.Delivery.GetCustomer());
         // The save reuses the locked objects held by this call's lock. The lock is released only
         // after the save and the log line.
         entityBuilder.ToBaseOrder().Save(lockSilent.LockedObjects);
-        Log.Debug((object) string.Format("Status of a ride with id = '{0}' of a delivery order #'{1} {2}' changed by plugin '{3}'", (object) rideId, (object) deliveryByRideId.Number, (object) deliveryByRideId.Id, (object) this.plugin.Name) + string.Format(" from '{0}' to '{1}'. New status details are: '{2}'", (object) currentRide.Status, (object) newStatus, (object) newStatusDetails));
+        Log.Debug((object) string.Format("Status of a ride with id = '{0}' of a delivery order #'{1} {2}' changed by plugin '{3}'", rideId, deliveryByRideId.Number, deliveryByRideId.Id, plugin.Name) + string.Format(" from '{0}' to '{1}'. New status details are: '{2}'", currentRide.Status, newStatus, newStatusDetails));
       }
     }
   }

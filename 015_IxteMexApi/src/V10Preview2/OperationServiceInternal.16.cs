@@ -72,7 +72,7 @@ namespace IxteMex.Api.V10Preview2
             // the courier part changes.
             var service = orderBuilder.Delivery.ExternalCourierServiceData.Service;
             var newDeliveryEcsData = new ExternalCourierServiceData(
-                new ExternalCourierService(service.Id, service.Name) as IExternalCourierService, newCourier);
+                new ExternalCourierService(service.Id, service.Name), newCourier);
             ServiceFactory.Instance.Deliveries.SetExternalCourierServiceData(orderBuilder, newDeliveryEcsData, authUser);
             Log.Debug($"ECS courier data of a ride with id = '{ride.Id}' of a delivery order #'{orderBuilder.Number} {orderBuilder.Id}' " +
                       $"changed by plugin '{plugin.Name}'. Name: from '{currCourier?.Name}' to '{newCourier?.Name}', phone: from '{currCourier?.Phone}' " +

@@ -352,7 +352,7 @@ namespace IxteMex.Api.V10Preview2
                     SaleItemId = data.SaleProduct.Id,
                     SaleItemSizeId = data.SaleProductSize?.Id,
                     LitresInPortion = data.LitersInPortion,
-                    ExpirationDate = rawProduct.ExpirationTime == TimeSpan.Zero ? null : (long?) Convert.ToInt64(rawProduct.ExpirationTime.TotalMilliseconds),
+                    ExpirationDate = rawProduct.ExpirationTime == TimeSpan.Zero ? null : Convert.ToInt64(rawProduct.ExpirationTime.TotalMilliseconds),
                     Comment = data.RawProduct.Id == data.SaleProduct.Id ? "Sold as a product" : $"Dish: {saleProduct.Name}"
                 });
             }

@@ -53,7 +53,7 @@ namespace IxteMex.Api.V10Preview2
 			// the end trace can report its Count without enumerating the source a second time.
 			var result =
 				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CSIRegion>()
-					.Select(e => (IRegion)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			// The end trace is skipped when the call throws, so a start line with no matching end
@@ -74,7 +74,7 @@ namespace IxteMex.Api.V10Preview2
 			var projector = new Projector();
 			var result =
 				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CSICity>()
-					.Select(e => (ICity)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10Preview2
 			var projector = new Projector();
 			var result =
 				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CSIMarketingSource>()
-					.Select(e => (IMarketingSource)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)
@@ -112,7 +112,7 @@ namespace IxteMex.Api.V10Preview2
 			var projector = new Projector();
 			var result =
 				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CSISurveyItem>()
-					.Select(e => (ISurveyItem)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V10Preview2
 			var projector = new Projector();
 			var result =
 				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CSIPaymentType>()
-					.Select(e => (IPaymentType)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)
@@ -150,7 +150,7 @@ namespace IxteMex.Api.V10Preview2
 			var projector = new Projector();
 			var result =
 				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CSITaxCategory>()
-					.Select(e => (ITaxCategory)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V10Preview2
 			var projector = new Projector();
 			var result =
 				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CSICashRegister>()
-					.Select(e => (ICashRegisterInfo)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V10Preview2
 			// entities before projection.
 			var result =
 				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CSIPrintingDevice>()
-					.Select(e => (IPrintingDeviceInfo)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)
@@ -213,7 +213,7 @@ namespace IxteMex.Api.V10Preview2
 			// No deleted-entity filter is applied in this method.
 			var result =
 				ServiceFactory.Instance.FrontEntities.GetAll<CSICafeSession>()
-					.Select(e => (ICafeSession)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)
@@ -232,7 +232,7 @@ namespace IxteMex.Api.V10Preview2
 			var projector = new Projector();
 			var result =
 				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CSIWaiterTeams>()
-					.Select(e => (IWaiterTeam)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)
@@ -253,7 +253,7 @@ namespace IxteMex.Api.V10Preview2
 			// filter is applied here.
 			var result =
 				ServiceFactory.Instance.FrontEntities.GetAll<CSADocuments>()
-					.Select(e => (IDocument)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)
@@ -293,7 +293,7 @@ namespace IxteMex.Api.V10Preview2
 
 			// The result is written to the trace through its ToString, so the log shows whatever
 			// that projection prints for itself.
-			var result = (ISectionSchema)new Projector().CreateFrom(serviceEntity.SectionSchema);
+			var result = new Projector().CreateFrom(serviceEntity.SectionSchema);
 			if (trace)
 				Log.Trace($"End method TryGetSectionSchemaByRestaurantSection from plugin “{plugin.Name}” with {result} ({operationId})");
 
@@ -321,7 +321,7 @@ namespace IxteMex.Api.V10Preview2
 				return null;
 			}
 
-			var result = (IProductGroup)new Projector().CreateFrom(serviceEntity.Parent);
+			var result = new Projector().CreateFrom(serviceEntity.Parent);
 			if (trace)
 				Log.Trace($"End method TryGetParentByProduct from plugin “{plugin.Name}” with {result} ({operationId})");
 
@@ -344,7 +344,7 @@ namespace IxteMex.Api.V10Preview2
 			var projector = new Projector();
 			var result =
 				entity.GetIncludedInMenuSections()
-					.Select(e => (IRestaurantSection)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)
@@ -382,7 +382,7 @@ namespace IxteMex.Api.V10Preview2
 			var projector = new Projector();
 			var result =
 				entity.GetIncludedInMenuSections()
-					.Select(e => (IRestaurantSection)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)
@@ -407,7 +407,7 @@ namespace IxteMex.Api.V10Preview2
 			var projector = new Projector();
 			var result =
 				entity.GetDisabledSizes()
-					.Select(e => (IProductSize)projector.CreateFrom(e))
+					.Select(e => projector.CreateFrom(e))
 					.ToList();
 
 			if (trace)

@@ -422,7 +422,7 @@ namespace IxteMex.Api.V10Preview2 {
                 // runs the projection while the disposal guard is still held, so nothing is
                 // evaluated lazily after it is released.
                 var result = GetActivePaymentTypes(paymentSystemKey).Select((Brarovo.CashServer.Services.Data.IPaymentType e) => {
-                    return (IPaymentType)projector.CreateFrom(e);
+                    return projector.CreateFrom(e);
                 }).ToList();
                 if (areTraceLogsEnabled) {
                     // Only the item count is traced, not the items themselves. An empty list is

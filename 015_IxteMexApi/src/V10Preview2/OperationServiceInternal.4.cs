@@ -105,7 +105,7 @@ namespace IxteMex.Api.V10Preview2 {
                 // Any tree entity that is not a product is cast to a product group. Any other
                 // entity type would throw InvalidCastException here.
                 grid[label.RowIndex, label.ColumnIndex] = entity is IProduct product
-                    ? (IQuickMenuItem) new QuickMenuProductItem {Product = projector.CreateFrom(product)}
+                    ? new QuickMenuProductItem { Product = projector.CreateFrom(product) }
                     : new QuickMenuProductGroupItem {ProductGroup = projector.CreateFrom((IProductGroup) entity)};
             }
 

@@ -187,7 +187,7 @@ namespace IxteMex.Api.V10Preview2
             {
                 // Trace logging runs before validation, so this line must tolerate a null list.
                 // Count() is guarded here, and the other arguments use ?. for the same reason.
-                Log.Trace($"Start method {nameof(IOperationServiceInternal.StornoPastOrderItems)} from plugin “{plugin.Name}” with argument(s) items within {(items == null ? "null" : (object)items.Count())} items paymentType=\"{paymentType?.Id}\" removalType=\"{removalType?.Id}\" restaurantSection=\"{restaurantSection?.Id}\" orderType=\"{orderType?.Id}\" chequeAdditionalInfo=\"{chequeAdditionalInfo}\" taxationSystem=\"{taxationSystem}\" organizationDetailsInfo=\"{organizationDetailsInfo}\" ({methodCallId})");
+                Log.Trace($"Start method {nameof(IOperationServiceInternal.StornoPastOrderItems)} from plugin “{plugin.Name}” with argument(s) items within {(items == null ? "null" : items.Count())} items paymentType=\"{paymentType?.Id}\" removalType=\"{removalType?.Id}\" restaurantSection=\"{restaurantSection?.Id}\" orderType=\"{orderType?.Id}\" chequeAdditionalInfo=\"{chequeAdditionalInfo}\" taxationSystem=\"{taxationSystem}\" organizationDetailsInfo=\"{organizationDetailsInfo}\" ({methodCallId})");
             }
 
             if (credentials == null) throw new ArgumentNullException(nameof(credentials));

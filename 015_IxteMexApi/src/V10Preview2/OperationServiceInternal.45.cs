@@ -106,7 +106,7 @@ namespace IxteMex.Api.V10Preview2
             // Only the item count is logged, not the ids, and the null case is spelled out because
             // logging happens before validation; the object cast lets both branches of the
             // conditional share one type.
-            if (isTraceEnabled) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetAllergenGroupsByProductIds)} from plugin “{plugin.Name}” with argument(s) {nameof(productIds)} within {(productIds == null ? "null" : (object)productIds.Count())} items ({callId})");
+            if (isTraceEnabled) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetAllergenGroupsByProductIds)} from plugin “{plugin.Name}” with argument(s) {nameof(productIds)} within {(productIds == null ? "null" : productIds.Count())} items ({callId})");
 
             if (productIds == null)
             {
@@ -556,7 +556,7 @@ namespace IxteMex.Api.V10Preview2
 
             // The code list is logged by count only, and null is printed explicitly because the
             // check comes afterwards.
-            if (isTraceEnabled) Log.Trace($"Start method {nameof(IOperationServiceInternal.CheckPermissions)} from plugin “{plugin.Name}” with argument(s) {nameof(user)}=\"{user?.Id}\" {nameof(permissionCodes)} within {(permissionCodes == null ? "null" : (object)permissionCodes.Count())} items {nameof(checkMode)}=\"{checkMode}\" {nameof(role)}=\"{role?.Id}\" ({callId})");
+            if (isTraceEnabled) Log.Trace($"Start method {nameof(IOperationServiceInternal.CheckPermissions)} from plugin “{plugin.Name}” with argument(s) {nameof(user)}=\"{user?.Id}\" {nameof(permissionCodes)} within {(permissionCodes == null ? "null" : permissionCodes.Count())} items {nameof(checkMode)}=\"{checkMode}\" {nameof(role)}=\"{role?.Id}\" ({callId})");
 
             if (user == null)
             {

@@ -85,7 +85,7 @@ namespace IxteMex.Api.V10Preview2
 				return true;
 			}
 			Log.Debug(string.Format("{0} call {1} for order #{2} ({3}).", new object[] { "ProceedBeforeOrderPayment", "OnBeforeProceedOrderPaymentHasErrors", order.Number, order.Id }));
-			return !Services.ApiExtensions.Notifications.OnBeforeProceedOrderPaymentHasErrors(order.Id, token, (Action<string>)null);
+			return !Services.ApiExtensions.Notifications.OnBeforeProceedOrderPaymentHasErrors(order.Id, token, null);
 		}
 
 		private void PayOrderAndPayOutOnUser(IUser user, IBaseOrderEntity order, bool isPaymentLocal, IPaymentType paymentType, decimal sum, ChequeAdditionalInfo apiChequeAdditionalInfo)

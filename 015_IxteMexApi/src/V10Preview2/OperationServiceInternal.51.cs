@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10Preview2
         {
             // The Log wrapper is cast to reach the underlying logger's level check, so that the
             // trace-only work below is skipped when trace logging is off.
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             // An empty id is enough when tracing is off, because it then appears in no log line.
             var traceId = logTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             // Every call is counted with the API version and the plugin's name and version, before
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10Preview2
 
         void IOperationServiceInternal.PrintCashMemoCheque(PastOrder pastOrder, IPrintingDeviceInfo printer, ICredentials credentials)
         {
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var traceId = logTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.print_cash_memo_cheque", new Dictionary<string, object>
                                                                           {
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         Document IOperationServiceInternal.GetCashMemoMarkup(PastOrder pastOrder, IPrintingDeviceInfo printingDeviceInfo)
         {
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var traceId = logTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.get_cash_memo_markup", new Dictionary<string, object>
                                                                           {
@@ -193,7 +193,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         void IOperationServiceInternal.ResetOrderCounter()
         {
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var traceId = logTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.reset_order_counter", new Dictionary<string, object>
                                                                           {
@@ -232,7 +232,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         IReadOnlyList<CardLoyaltyDiscount> IOperationServiceInternal.GetCardLoyaltyDiscounts(Guid orderId)
         {
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var traceId = logTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.get_card_loyalty_discounts", new Dictionary<string, object>
                                                                           {
@@ -265,7 +265,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         IReadOnlyCollection<IKitchenOrder> IOperationServiceInternal.GetKitchenOrders(bool includeExternalData)
         {
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var traceId = logTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.get_kitchen_orders", new Dictionary<string, object>
                                                                           {
@@ -299,7 +299,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         IKitchenOrder IOperationServiceInternal.TryGetKitchenOrderByOrder(IOrder baseOrder)
         {
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var traceId = logTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.try_get_kitchen_order_by_order", new Dictionary<string, object>
                                                                           {
@@ -334,7 +334,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         IObservable<string> IOperationServiceInternal.GetExternalNotificationSubscription(string subscriptionName)
         {
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var traceId = logTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.get_external_notification_subscription", new Dictionary<string, object>
                                                                           {
@@ -368,7 +368,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         void IOperationServiceInternal.InvokeExternalNotification(string subscriptionName, string notificationData)
         {
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             // The trace id is generated even when trace logging is off, because it is also passed
             // into InvokeExternalNotification below and so travels with the notification, not only
             // into this method's own log lines.
@@ -407,7 +407,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         void IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume(IReadOnlyCollection<(string, int?)> egaisUnsealProductData, string fsRarId, DateTime chequeDate, IUser user, IRestaurantSection section)
         {
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var traceId = logTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.add_egais_mark_event_for_cocktails_volume", new Dictionary<string, object>
                                                                           {
@@ -459,7 +459,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         void IOperationServiceInternal.AddEgaisMarkEventForBeer(IReadOnlyCollection<(Guid, decimal?)> egaisUnsealProductData, string fsRarId, DateTime openTime, IUser user, IRestaurantSection section)
         {
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var traceId = logTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.add_egais_mark_event_for_beer", new Dictionary<string, object>
                                                                           {
@@ -507,7 +507,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         IReadOnlyCollection<AlcoholMarkingProduct> IOperationServiceInternal.GetAlcoholMarkingPluginNomenclature()
         {
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var traceId = logTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.get_alcohol_marking_plugin_nomenclature", new Dictionary<string, object>
                                                                           {
@@ -547,7 +547,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         void IOperationServiceInternal.AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid, int?, string, string, decimal)> productDatas, string fsRarId, DateTime date, IUser user, string cashRegisterNumber, string shift, string chequeNumber)
         {
-            var logTraceEnabled = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+            var logTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var traceId = logTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             BrarovoMetrics.RecordWithTags("brarovo.api.add_event_to_process_product_datas_into_closed", new Dictionary<string, object>
                                                                           {
@@ -561,7 +561,7 @@ namespace IxteMex.Api.V10Preview2
                 // Only the item count of productDatas is traced, as "null" when the list is
                 // missing, rather than the full list. This trace runs before the null checks, so
                 // it must tolerate nulls.
-                Log.Trace(string.Format("Start method {0} from plugin “{1}” with argument(s) {2} within {3} items {4}=\"{5}\" {6}=\"{7}\" {8}=\"{9}\" {10}=\"{11}\" {12}=\"{13}\" {14}=\"{15}\" ({16})", "AddEventToProcessProductDatasIntoClosed", plugin.Name, "productDatas", productDatas == null ? "null" : (object)productDatas.Count, "fsRarId", fsRarId, "date", date, "user", user?.Id, "cashRegisterNumber", cashRegisterNumber, "shift", shift, "chequeNumber", chequeNumber, traceId));
+                Log.Trace(string.Format("Start method {0} from plugin “{1}” with argument(s) {2} within {3} items {4}=\"{5}\" {6}=\"{7}\" {8}=\"{9}\" {10}=\"{11}\" {12}=\"{13}\" {14}=\"{15}\" ({16})", "AddEventToProcessProductDatasIntoClosed", plugin.Name, "productDatas", productDatas == null ? "null" : productDatas.Count, "fsRarId", fsRarId, "date", date, "user", user?.Id, "cashRegisterNumber", cashRegisterNumber, "shift", shift, "chequeNumber", chequeNumber, traceId));
             }
 
             if (productDatas is null)

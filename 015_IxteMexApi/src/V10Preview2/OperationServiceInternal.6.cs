@@ -79,7 +79,7 @@ namespace IxteMex.Api.V10Preview2
 				CheckLock(lockHolder);
 				lockedObjectsToken = lockedObjectsToken.Concat(lockHolder.LockedObjects);
 
-				if (!((IBaseOrder)order).Status.IsClosedStatus())
+				if (!order.Status.IsClosedStatus())
 				{
 					throw CreateStornoException(order, RemotePaymentState.OrderStatusIsNotClosed);
 				}
@@ -91,7 +91,7 @@ namespace IxteMex.Api.V10Preview2
 					throw CreateStornoException(order, RemotePaymentState.DeliveryOrderStatusIsCanceled);
 				}
 
-				var cafeSession = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(((IBaseOrder)order).SessionId);
+				var cafeSession = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(order.SessionId);
 				if (cafeSession == null)
 				{
 					throw CreateStornoException(order, RemotePaymentState.CafeSessionNotFound);
@@ -109,7 +109,7 @@ namespace IxteMex.Api.V10Preview2
 					throw CreateStornoException(order, RemotePaymentState.SubsidiaryDeliveryOnDistributedHall);
 				}
 
-				var orderItems = ((IBaseOrder)order).Items.OfType<IDishOrderEntry>();
+				var orderItems = order.Items.OfType<IDishOrderEntry>();
 				foreach (var dishOrderEntry in orderItems)
 				{
 					// A non-empty set of storned sale events for any dish means that item was
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V10Preview2
 					// Only payments processed here and already in PROCESSED state matter; if any
 					// of them cannot be paid silently, storno would need user interaction, which a
 					// plugin call cannot provide.
-					conditionedPayment = ((IBaseOrder)order).Payments.FirstOrDefault(i => !i.IsProcessedExternally && i.Status == Brarovo.Data.PaymentItemStatus.Processed && !i.CanPaySilently(order));
+					conditionedPayment = order.Payments.FirstOrDefault(i => !i.IsProcessedExternally && i.Status == Brarovo.Data.PaymentItemStatus.Processed && !i.CanPaySilently(order));
 				}
 				catch (BrarovoException ex)
 				{
@@ -212,9 +212,9 @@ namespace IxteMex.Api.V10Preview2
 					// A non-empty CashRegisterIdPaymentFailed marks an order whose closing was
 					// interrupted; such orders, like those flagged IsShutdownOnClosing, skip the
 					// repayment balance check.
-					var isShutdownOnClosing = ((IBaseOrder)order).CashRegisterIdPaymentFailed != Guid.Empty;
+					var isShutdownOnClosing = order.CashRegisterIdPaymentFailed != Guid.Empty;
 					
-					if (!((IBaseOrder)order).IsShutdownOnClosing && !isShutdownOnClosing)
+					if (!order.IsShutdownOnClosing && !isShutdownOnClosing)
 					{
 						var failReason = Services.Orders.CheckAvailableRepaymentSum(cafeSession, frontCashDrawer, transactions);
 
@@ -231,7 +231,7 @@ namespace IxteMex.Api.V10Preview2
 						// Delivery orders keep their own number for the storno clone; other orders
 						// take the next number from the main cash, which needs a live front
 						// connection.
-						number = order is IDeliveryOrderEntity ? ((IBaseOrder)order).Number : Services.MainCashInfo.GetNextOrderNumber();
+						number = order is IDeliveryOrderEntity ? order.Number : Services.MainCashInfo.GetNextOrderNumber();
 					}
 					catch (Brarovo.CashServer.Services.Exceptions.FrontConnectionException)
 					{
@@ -415,7 +415,7 @@ namespace IxteMex.Api.V10Preview2
 			var deactivationCallback = ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
 				providerId,
 				() => getServicesCallback().Select(x => (x.Id, x.Name, false, (byte[]) null, (string) null)).ToArray(),
-				(a, b, c) => new Brarovo.CashServer.Services.Data.Deliveries.DeliveryOfferChooserDialogResult(default(Brarovo.CashServer.Services.Data.Deliveries.ChooserDialogResult), (string) null),
+				(a, b, c) => new Brarovo.CashServer.Services.Data.Deliveries.DeliveryOfferChooserDialogResult(default(Brarovo.CashServer.Services.Data.Deliveries.ChooserDialogResult), null),
 				() => new PluginRegistrationException("The courier service provider '{0}' has already been registered.", providerId));
 			return deactivationCallback;
 		}

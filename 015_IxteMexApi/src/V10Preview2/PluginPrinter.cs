@@ -62,7 +62,7 @@ namespace IxteMex.Api.V10Preview2 {
 
             // The receipt task is not awaited. Its outcome is handled by the standard
             // continuation, so the log entry is written before printing ends.
-            var task = ((IPrintManagerBase)PrintManager.Instance).PrintReceiptCheque(cashRegister, slip.Doc, false);
+            var task = PrintManager.Instance.PrintReceiptCheque(cashRegister, slip.Doc, false);
             PrinterHelper.ContinueWithStandardPrintContinuation(task);
             Log.Info($"Print receipt cheque: {curDocument}");
         }

@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10Preview2.Data
             // IsMain, or null when none is flagged. For addresses [work, home(IsMain), other] the
             // index is 1, and it matches the position in the converted Addresses list because
             // Select keeps the order.
-            client.MainAddressIndex = internalClient.Addresses.IndexOf(a => a.IsMain) == -1 ? (int?)null : internalClient.Addresses.IndexOf(a => a.IsMain);
+            client.MainAddressIndex = internalClient.Addresses.IndexOf(a => a.IsMain) == -1 ? null : internalClient.Addresses.IndexOf(a => a.IsMain);
             client.Phones = internalClient.Phones.Select(this.CreateFrom).ToList();
             client.Emails = internalClient.Emails.Select(this.CreateFrom).ToList();
             client.MarketingSource = this.CreateFrom(internalClient.MarketingSource);

@@ -95,8 +95,8 @@ namespace IxteMex.Api.V10Preview2.Data
             cache.Add(entity.Id, entity);
 
             // The source must also implement the services IDocument, or this cast throws.
-            entity.Type = ((Brarovo.CashServer.Services.Data.Documents.IDocument)sourceDocument).Type.DocumentType.ToApiDocumentType();
-            entity.Number = ((Brarovo.CashServer.Services.Data.Documents.IDocument)sourceDocument).Number;
+            entity.Type = sourceDocument.Type.DocumentType.ToApiDocumentType();
+            entity.Number = sourceDocument.Number;
 
             return entity;
         }

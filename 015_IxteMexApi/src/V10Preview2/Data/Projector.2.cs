@@ -117,7 +117,7 @@ namespace IxteMex.Api.V10Preview2.Data
             apiProduct.Number = product.Num;
             // A zero expiration time means no expiration and is exposed as null. For example,
             // 00:00:00 gives null and 02:30:00 gives 02:30:00.
-            apiProduct.ExpirationTime = product.ExpirationTime == TimeSpan.Zero ? null : (TimeSpan?) product.ExpirationTime;
+            apiProduct.ExpirationTime = product.ExpirationTime == TimeSpan.Zero ? null : product.ExpirationTime;
             apiProduct.Scale = CreateFrom(product.Scale);
             apiProduct.Template = CreateFrom(product.ModifierSchema);
             apiProduct.MeasuringUnit = CreateFrom(product.MeasuringUnit);
@@ -492,7 +492,7 @@ namespace IxteMex.Api.V10Preview2.Data
             apiAssemblyChart.HasImage = assemblyChart.Picture != null && assemblyChart.Picture.ImageId != Guid.Empty;
             // This uses the same condition as HasImage, so ImageId is non-null exactly when
             // HasImage is true. Change both together.
-            apiAssemblyChart.ImageId = (assemblyChart.Picture != null && assemblyChart.Picture.ImageId != Guid.Empty) ? assemblyChart.Picture.ImageId : (Guid?) null;
+            apiAssemblyChart.ImageId = (assemblyChart.Picture != null && assemblyChart.Picture.ImageId != Guid.Empty) ? assemblyChart.Picture.ImageId : null;
             apiAssemblyChart.ProductSizeAssemblyStrategy = assemblyChart.ProductSizeAssemblyStrategy.ToApiProductSizeAssemblyStrategy();
             apiAssemblyChart.Items = assemblyChart.Items.Select(CreateFrom).ToList();
 

@@ -105,7 +105,7 @@ namespace IxteMex.Api.V10Preview2.Data
                 // The duration is stored as whole minutes, so it is converted to a TimeSpan; 45
                 // becomes 00:45:00. A missing value stays null instead of becoming zero.
                 destination.Duration = deliveryOrder.Delivery.DeliveryDurationInMinutes.HasValue
-                    ? TimeSpan.FromMinutes(deliveryOrder.Delivery.DeliveryDurationInMinutes.Value) : (TimeSpan?) null;
+                    ? TimeSpan.FromMinutes(deliveryOrder.Delivery.DeliveryDurationInMinutes.Value) : null;
                 destination.FixedRestrictions = deliveryOrder.Delivery.FixedRestrictions;
                 // The cafe address comes from the terminal's corporate settings, not from the
                 // order, so every delivery projected here gets the same address.
@@ -124,7 +124,7 @@ namespace IxteMex.Api.V10Preview2.Data
                 // This is the same minutes-to-TimeSpan conversion as Duration, applied to the last
                 // default terminal duration. Null stays null.
                 destination.ExpectedDuration = deliveryOrder.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.HasValue
-                    ? TimeSpan.FromMinutes(deliveryOrder.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value) : (TimeSpan?) null;
+                    ? TimeSpan.FromMinutes(deliveryOrder.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value) : null;
                 destination.MovedToDeliveryId = deliveryOrder.Delivery.MovedToDeliveryId;
                 destination.MovedFromDeliveryId = deliveryOrder.Delivery.MovedFromDeliveryId;
                 destination.MovedToTerminalGroupId = deliveryOrder.Delivery.MovedToTerminalGroupId;
@@ -169,8 +169,8 @@ namespace IxteMex.Api.V10Preview2.Data
                 destination.Cashier = CreateFrom(deliveryOrder.CloseInfo?.Cashier);
                 // An empty Guid marks an order with no reserve or e-invoice organization. It is
                 // turned into null so plugins never see Guid.Empty.
-                destination.ReserveId = deliveryOrder.ReserveId != Guid.Empty ? deliveryOrder.ReserveId : (Guid?) null;
-                destination.EInvoiceOrganizationId = deliveryOrder.EInvoiceOrganizationId != Guid.Empty ? deliveryOrder.EInvoiceOrganizationId : (Guid?) null;
+                destination.ReserveId = deliveryOrder.ReserveId != Guid.Empty ? deliveryOrder.ReserveId : null;
+                destination.EInvoiceOrganizationId = deliveryOrder.EInvoiceOrganizationId != Guid.Empty ? deliveryOrder.EInvoiceOrganizationId : null;
                 destination.IsBanquetOrder = deliveryOrder.IsBanquetOrder();
                 destination.IsFastFoodOrder = deliveryOrder.IsFastFoodOrder();
                 destination.ProcessedPaymentsSum = deliveryOrder.ProcessedPaymentsSum();
@@ -235,8 +235,8 @@ namespace IxteMex.Api.V10Preview2.Data
             ret.Cashier = CreateFrom(source.CloseInfo?.Cashier);
             // An empty Guid is turned into null here for the same reason as in the delivery
             // branch.
-            ret.ReserveId = source.ReserveId != Guid.Empty ? source.ReserveId : (Guid?) null;
-            ret.EInvoiceOrganizationId = source.EInvoiceOrganizationId != Guid.Empty ? source.EInvoiceOrganizationId : (Guid?) null;
+            ret.ReserveId = source.ReserveId != Guid.Empty ? source.ReserveId : null;
+            ret.EInvoiceOrganizationId = source.EInvoiceOrganizationId != Guid.Empty ? source.EInvoiceOrganizationId : null;
             ret.IsBanquetOrder = source.IsBanquetOrder();
             ret.IsFastFoodOrder = source.IsFastFoodOrder();
             ret.ProcessedPaymentsSum = source.ProcessedPaymentsSum();

@@ -27,7 +27,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 			if (cache.TryGetValue(source.Id, out apiObject)) {
 				return (IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountType)apiObject;
 			}
-			var data = source as Brarovo.CashServer.Services.Data.IBaseDiscountType;
+			var data = source;
 			var personalData = new IxteMex.Api.V10Preview2.Data.Orders.DiscountType(data.Id);
 			// The object is registered before its fields are filled. A nested CreateFrom that
 			// comes back to this record then gets this same instance instead of recursing again.
@@ -61,7 +61,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 			if (cache.TryGetValue(source.Id, out apiObject)) {
 				return (IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountCard)apiObject;
 			}
-			var data = source as Brarovo.CashServer.Services.Data.IDiscountCard;
+			var data = source;
 			var personalData = new IxteMex.Api.V10Preview2.Data.Orders.DiscountCard(data.Id);
 			// The card is cached before its discount type and price category are converted, so a
 			// cycle back to this card resolves to this instance.
@@ -108,7 +108,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 			if (cache.TryGetValue(source.Id, out apiObject)) {
 				return (apiV13.Kitchen.IKitchenOrder)apiObject;
 			}
-			var data = source as Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
+			var data = source;
 			var personalData = new IxteMex.Api.V10Preview2.Data.Kitchen.KitchenOrder(data.Id);
 			// The order is cached before its items are projected, so an item that leads back to
 			// this order reuses this instance.
@@ -243,7 +243,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 				return (apiV13.Kitchen.IKitchenOrderProductItem)apiObject;
 			}
 
-			var data = source as IKitchenOrderProductItem;
+			var data = source;
 			var personalData = new IxteMex.Api.V10Preview2.Data.Kitchen.KitchenOrderProductItem(data.Id);
 			cache.Add(personalData.Id, personalData);
 
@@ -289,7 +289,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 				return (apiV13.Kitchen.IKitchenOrderCompoundItem)apiObject;
 			}
 
-			var data = source as IKitchenOrderCompoundItem;
+			var data = source;
 			var personalData = new IxteMex.Api.V10Preview2.Data.Kitchen.KitchenOrderCompoundItem(data.Id);
 			cache.Add(personalData.Id, personalData);
 

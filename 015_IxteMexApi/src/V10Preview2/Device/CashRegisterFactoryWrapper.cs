@@ -31,7 +31,7 @@ namespace IxteMex.Api.V10Preview2.Device
 			settings.AssertArgumentNotNull("settings");
 			// Settings are converted with the device id and cast to CashRegisterSettings; settings
 			// that convert to another type make the cast throw InvalidCastException.
-			return new CashRegisterWrapper(cashRegisterFactory.Create(deviceId, (CashRegisterSettings)settings.ConvertToApi(deviceId)), deviceId, ((IRemotableDeviceFactory)cashRegisterFactory).FactoryCode, plugin);
+			return new CashRegisterWrapper(cashRegisterFactory.Create(deviceId, (CashRegisterSettings)settings.ConvertToApi(deviceId)), deviceId, cashRegisterFactory.FactoryCode, plugin);
 		}
 	}
 }

@@ -132,7 +132,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             if (orderStatus.NotIn(OrderStatus.BILL, OrderStatus.NEW))
             {
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}” or “{2}”.",
-                    orderStatus.ToApiOrderStatus(), (object) IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.New, (object) IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Bill);
+                    orderStatus.ToApiOrderStatus(), IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.New, IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Bill);
             }
         }
 
@@ -147,7 +147,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”, “{2}”or “{3}”.",
-                    orderStatus.ToApiOrderStatus(), (object)IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.New, (object)IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Bill, (object)IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Closed);
+                    orderStatus.ToApiOrderStatus(), IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.New, IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Bill, IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Closed);
             }
         }
 

@@ -47,7 +47,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         {
             // Looks only at the order's payments. It returns null when none matches and throws on
             // a duplicate id.
-            var item = order.Payments.SingleOrDefault(c => c.Id == ((IEntity)entityStub).Id);
+            var item = order.Payments.SingleOrDefault(c => c.Id == entityStub.Id);
             return item;
         }
 

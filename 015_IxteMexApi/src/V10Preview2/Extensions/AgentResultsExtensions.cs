@@ -38,7 +38,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 
 			return new DeviceInfo
 			{
-				Settings = (Brarovo.Data.DeviceSettings)result.Settings.ConvertToBrarovo(),
+				Settings = result.Settings.ConvertToBrarovo(),
 				Status = result.Comment,
 				StateCode = result.State.ConvertToBrarovo(),
 				StateDescription = result.State.GetName()
@@ -190,7 +190,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				result.RtcDateTime,
 				result.DocumentSign,
 				result.FnSerialNumber,
-				result.HaveNearPaperEnd ? (bool?) result.NearPaperEnd : null)
+				result.HaveNearPaperEnd ? result.NearPaperEnd : null)
 			{
 				Success = result.Success,
 				Message = result.Message
@@ -306,22 +306,22 @@ namespace IxteMex.Api.V10Preview2.Extensions
 
 			return new IxteMexApiV10::IxteMex.Api.Data.Device.Results.CashRegisterStatus
 			{
-				ErrorCode = result.HaveErrorCode ? (int?)result.ErrorCode : null,
+				ErrorCode = result.HaveErrorCode ? result.ErrorCode : null,
 				HaveRegisterDateTime = result.HaveRegisterDateTime,
 				RegisterDateTime = result.HaveRegisterDateTime ? result.RegisterDateTime : null,
-				IsOfdConnected = result.HaveIsOfdConnected ? (bool?)result.IsOfdConnected : null,
-				SessionStatus = result.HaveSessionStatus ? (int?)result.SessionStatus : null,
-				RestaurantMode = result.HaveRestaurantMode ? (bool?)result.RestaurantMode : null,
-				OfflineMode = result.HaveOfflineMode ? (bool?)result.OfflineMode : null,
-				FiscalStorage = result.HaveFiscalStorage ? (bool?)result.FiscalStorage : null,
+				IsOfdConnected = result.HaveIsOfdConnected ? result.IsOfdConnected : null,
+				SessionStatus = result.HaveSessionStatus ? result.SessionStatus : null,
+				RestaurantMode = result.HaveRestaurantMode ? result.RestaurantMode : null,
+				OfflineMode = result.HaveOfflineMode ? result.OfflineMode : null,
+				FiscalStorage = result.HaveFiscalStorage ? result.FiscalStorage : null,
 				ExtendedStatus = result.ExtendedStatus,
-				OfdResponseCode = result.HaveOfdResponseCode ? (int?)result.OfdResponseCode : null,
-				FnResponseCode = result.HaveFnResponseCode ? (int?)result.FnResponseCode : null,
-				OfdBufferedDocuments = result.HaveOfdBufferedDocuments ? (int?)result.OfdBufferedDocuments : null,
-				OfdDocumentNumber = result.HaveOfdDocumentNumber ? (int?)result.OfdDocumentNumber : null,
+				OfdResponseCode = result.HaveOfdResponseCode ? result.OfdResponseCode : null,
+				FnResponseCode = result.HaveFnResponseCode ? result.FnResponseCode : null,
+				OfdBufferedDocuments = result.HaveOfdBufferedDocuments ? result.OfdBufferedDocuments : null,
+				OfdDocumentNumber = result.HaveOfdDocumentNumber ? result.OfdDocumentNumber : null,
 				OfdFirstUnsentDocumentNumber = result.HaveOfdFirstUnsentDocumentNumber
-												  ? (int?)result.OfdFirstUnsentDocumentNumber
-												  : null,
+												  ? result.OfdFirstUnsentDocumentNumber
+                                                  : null,
 				OfdUrl = result.OfdUrl,
 				OfdOrgName = result.OfdOrgName,
 				OfdSalesAddress = result.OfdSalesAddress,
@@ -330,21 +330,21 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				FiscalModuleActivationDate = result.FiscalModuleActivationDate,
 				FiscalModuleExpirationDate = result.FiscalModuleExpirationDate,
 				OfdChequeDateTime = result.HaveOfdChequeDateTime ? result.OfdChequeDateTime : null,
-				OfdChequeSum = result.HaveOfdChequeSum ? (double?)result.OfdChequeSum : null,
+				OfdChequeSum = result.HaveOfdChequeSum ? result.OfdChequeSum : null,
 				OfdTaxpayerIdNumber = result.OfdTaxpayerIdNumber,
 				StatusBarInfo = result.StatusBarInfo,
 				SerialNumber = result.SerialNumber,
-				SessionNumber = result.HaveSessionNumber ? (int?)result.SessionNumber : null,
-				SalesSumTotal = result.HaveSalesSumTotal ? (double?)result.SalesSumTotal : null,
-				SalesSum = result.HaveSalesSum ? (double?)result.SalesSum : null,
-				RefundsCount = result.HaveRefundsCount ? (int?)result.RefundsCount : null,
-				RefundsSum = result.HaveRefundsSum ? (double?)result.RefundsSum : null,
-				CancelCount = result.HaveCancelValues ? (int?)result.CancelCount : null,
-				CancelSum = result.HaveCancelValues ? (double?)result.CancelSum : null,
-				CashPaymentSum = result.HaveCashPaymentSum ? (double?)result.CashPaymentSum : null,
-				NonCashPaymentsSum = result.HaveNonCashPaymentsSum ? (double?)result.NonCashPaymentsSum : null,
-				SalesCount = result.HaveSalesCount ? (int?)result.SalesCount : null,
-				NearPaperEnd = result.HaveNearPaperEnd ? (bool?)result.NearPaperEnd : null,
+				SessionNumber = result.HaveSessionNumber ? result.SessionNumber : null,
+				SalesSumTotal = result.HaveSalesSumTotal ? result.SalesSumTotal : null,
+				SalesSum = result.HaveSalesSum ? result.SalesSum : null,
+				RefundsCount = result.HaveRefundsCount ? result.RefundsCount : null,
+				RefundsSum = result.HaveRefundsSum ? result.RefundsSum : null,
+				CancelCount = result.HaveCancelValues ? result.CancelCount : null,
+				CancelSum = result.HaveCancelValues ? result.CancelSum : null,
+				CashPaymentSum = result.HaveCashPaymentSum ? result.CashPaymentSum : null,
+				NonCashPaymentsSum = result.HaveNonCashPaymentsSum ? result.NonCashPaymentsSum : null,
+				SalesCount = result.HaveSalesCount ? result.SalesCount : null,
+				NearPaperEnd = result.HaveNearPaperEnd ? result.NearPaperEnd : null,
 
 				FiscalModuleWarnings = result.FiscalModuleWarnings == null ? null : result.FiscalModuleWarnings.ConvertToApi(),
 				FiscalModuleErrors = result.FiscalModuleErrors == null ? null : result.FiscalModuleErrors.ConvertToApi()

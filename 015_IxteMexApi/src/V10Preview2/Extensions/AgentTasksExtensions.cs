@@ -50,7 +50,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         // Common fields are filled first. The register-specific fields set below would be
         // untouched by it anyway, but keeping this order means the shared filler never needs to
         // know about the subtype.
-        FillApiExternalDeviceSettings((DeviceSettings) apiSettings, (Brarovo.Data.DeviceSettings) registerSettings, deviceId);
+        FillApiExternalDeviceSettings(apiSettings, registerSettings, deviceId);
         // The font width and OFD protocol settings may be absent, and then they stay null. The
         // casts assume the element conversion returns the matching subtype for these settings.
         apiSettings.Font0Width = (DeviceNumberSetting) registerSettings.Font0Width?.ConvertToApi();
@@ -66,7 +66,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
           };
         }).ToList<FiscalRegisterPaymentType>();
         apiSettings.FiscalRegisterTaxItems = registerSettings.FiscalRegisterTaxItems.Select((taxItem => new FiscalRegisterTaxItem(taxItem.TaxId, taxItem.IsTaxable, taxItem.IsCalculated, taxItem.TaxPercent, taxItem.TaxName))).ToList<FiscalRegisterTaxItem>();
-        return (DeviceSettings) apiSettings;
+        return apiSettings;
       }
       DeviceSettings apiDeviceSettings = new DeviceSettings();
       FillApiExternalDeviceSettings(apiDeviceSettings, settings, deviceId);
@@ -107,38 +107,38 @@ namespace IxteMex.Api.V10Preview2.Extensions
       if (setting == null)
         throw new ArgumentNullException(nameof (setting));
       if (setting is Brarovo.Data.ExternalDeviceBooleanSetting deviceBooleanSetting)
-        return (DeviceSetting) new DeviceBooleanSetting()
+        return new DeviceBooleanSetting()
         {
-          Name = deviceBooleanSetting.Name,
-          Value = deviceBooleanSetting.Value,
-          Label = deviceBooleanSetting.Label
+            Name = deviceBooleanSetting.Name,
+            Value = deviceBooleanSetting.Value,
+            Label = deviceBooleanSetting.Label
         };
       if (setting is Brarovo.Data.ExternalDeviceCustomEnumSetting customEnumSetting)
-        return (DeviceSetting) new DeviceCustomEnumSetting()
+        return new DeviceCustomEnumSetting()
         {
-          Name = customEnumSetting.Name,
-          Label = customEnumSetting.Label,
-          IsList = customEnumSetting.IsList,
-          Values = customEnumSetting.Values.Select<Brarovo.Data.ExternalDeviceCustomEnumSettingValue, DeviceCustomEnumSettingValue>((Func<Brarovo.Data.ExternalDeviceCustomEnumSettingValue, DeviceCustomEnumSettingValue>) (s => new DeviceCustomEnumSettingValue()
-          {
-            Name = s.Name,
-            Label = s.Label,
-            IsDefault = s.IsDefault
-          })).ToList<DeviceCustomEnumSettingValue>()
+            Name = customEnumSetting.Name,
+            Label = customEnumSetting.Label,
+            IsList = customEnumSetting.IsList,
+            Values = customEnumSetting.Values.Select<Brarovo.Data.ExternalDeviceCustomEnumSettingValue, DeviceCustomEnumSettingValue>(s => new DeviceCustomEnumSettingValue()
+            {
+                Name = s.Name,
+                Label = s.Label,
+                IsDefault = s.IsDefault
+            }).ToList<DeviceCustomEnumSettingValue>()
         };
       if (setting is Brarovo.Data.ExternalDeviceNumberSetting deviceNumberSetting)
-        return (DeviceSetting) new DeviceNumberSetting()
+        return new DeviceNumberSetting()
         {
-          Name = deviceNumberSetting.Name,
-          Label = deviceNumberSetting.Label,
-          Value = deviceNumberSetting.Value,
-          MaxValue = deviceNumberSetting.MaxValue,
-          MinValue = deviceNumberSetting.MinValue,
-          SettingKind = deviceNumberSetting.SettingKind.ConvertToApi()
+            Name = deviceNumberSetting.Name,
+            Label = deviceNumberSetting.Label,
+            Value = deviceNumberSetting.Value,
+            MaxValue = deviceNumberSetting.MaxValue,
+            MinValue = deviceNumberSetting.MinValue,
+            SettingKind = deviceNumberSetting.SettingKind.ConvertToApi()
         };
       // String settings always go out with an empty AllowedValues list. The server setting
       // supplies no allowed values here.
-      return !(setting is Brarovo.Data.ExternalDeviceStringSetting deviceStringSetting) ? (DeviceSetting) null : (DeviceSetting) new DeviceStringSetting()
+      return !(setting is Brarovo.Data.ExternalDeviceStringSetting deviceStringSetting) ? null : (DeviceSetting) new DeviceStringSetting()
       {
         Name = deviceStringSetting.Name,
         Label = deviceStringSetting.Label,
@@ -207,7 +207,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     {
       // Only the markup of each document is carried over. The document lists themselves must not
       // be null.
-      return new Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions(chequeExtensions.BeforeCheque.Select<ApiDocument, XElement>((Func<ApiDocument, XElement>) (d => d.Markup)), chequeExtensions.AfterCheque.Select<ApiDocument, XElement>((Func<ApiDocument, XElement>) (d => d.Markup)), chequeExtensions.PastOrderId, chequeExtensions.PastOrderNumber);
+      return new Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions(chequeExtensions.BeforeCheque.Select<ApiDocument, XElement>(d => d.Markup), chequeExtensions.AfterCheque.Select<ApiDocument, XElement>(d => d.Markup), chequeExtensions.PastOrderId, chequeExtensions.PastOrderNumber);
     }
 
     /// <summary>
@@ -399,7 +399,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     public static ChequeSale ConvertToApi(this Brarovo.Data.ChequeSale sale)
     {
       if (sale == null || sale.IsComment)
-        return (ChequeSale) null;
+        return null;
       ChequeSale chequeSale = new ChequeSale(sale.Name, sale.Code, sale.Price, sale.Amount, sale.GuestName, sale.Section, sale.Nds, sale.DiscountSum, sale.IncreaseSum, sale.Sum, sale.TaxId, sale.TransferType.ConvertToApi());
       chequeSale.IsTaxable = sale.IsTaxable;
       chequeSale.Comment = sale.Comment;
@@ -432,7 +432,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       // The Where step removes the nulls produced for comment lines and null entries, so the
       // result can be shorter than the input. Example: three sales with one comment give a list of
       // two.
-      return sales.Select<Brarovo.Data.ChequeSale, ChequeSale>(ConvertToApi).Where<ChequeSale>((Func<ChequeSale, bool>) (sale => sale != null)).ToList<ChequeSale>();
+      return sales.Select<Brarovo.Data.ChequeSale, ChequeSale>(ConvertToApi).Where<ChequeSale>(sale => sale != null).ToList<ChequeSale>();
     }
 
     public static List<Brarovo.Data.ChequeSale> ConvertToBrarovo(this List<ChequeSale> sales)
@@ -449,7 +449,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     /// </summary>
     public static List<FiscalTag> ConvertToApi(this List<Brarovo.Data.FiscalTag> fiscalTags)
     {
-      return fiscalTags == null ? (List<FiscalTag>) null : (fiscalTags.Select<Brarovo.Data.FiscalTag, FiscalTag>(new Func<Brarovo.Data.FiscalTag, FiscalTag>(AgentTasksExtensions.ConvertToApi))).ToList<FiscalTag>();
+      return fiscalTags == null ? null : (fiscalTags.Select<Brarovo.Data.FiscalTag, FiscalTag>(new Func<Brarovo.Data.FiscalTag, FiscalTag>(AgentTasksExtensions.ConvertToApi))).ToList<FiscalTag>();
     }
 
     /// <summary>
@@ -457,7 +457,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     /// </summary>
     public static List<Brarovo.Data.FiscalTag> ConvertToBrarovo(this List<FiscalTag> fiscalTags)
     {
-      return fiscalTags == null ? (List<Brarovo.Data.FiscalTag>) null : (fiscalTags.Select<FiscalTag, Brarovo.Data.FiscalTag>(new Func<FiscalTag, Brarovo.Data.FiscalTag>(AgentTasksExtensions.ConvertToBrarovo))).ToList<Brarovo.Data.FiscalTag>();
+      return fiscalTags == null ? null : (fiscalTags.Select<FiscalTag, Brarovo.Data.FiscalTag>(new Func<FiscalTag, Brarovo.Data.FiscalTag>(AgentTasksExtensions.ConvertToBrarovo))).ToList<Brarovo.Data.FiscalTag>();
     }
 
     public static Brarovo.Data.ChequeTask ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
@@ -486,7 +486,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       // The constructor already receives IsRefund, IsCancellation and CashPayment, and the
       // initializer sets them again. Initializer values are applied after the constructor, so they
       // are the ones that remain.
-      Brarovo.Data.ChequeTask chequeTask = new Brarovo.Data.ChequeTask(task.Id ?? Guid.NewGuid(), deviceId, (Brarovo.CashServer.Services.Data.IUser) null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
+      Brarovo.Data.ChequeTask chequeTask = new Brarovo.Data.ChequeTask(task.Id ?? Guid.NewGuid(), deviceId, null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
       {
         CashPayment = task.CashPayment,
         SettlementAddress = task.SettlementAddress,
@@ -524,10 +524,10 @@ namespace IxteMex.Api.V10Preview2.Extensions
       };
       // Collections are appended after construction because the server task exposes them as
       // ready-made lists. Payments and sales keep their input order.
-      chequeTask.Sales.AddRange((IEnumerable<Brarovo.Data.ChequeSale>) brarovoData1);
-      chequeTask.CashPayments.AddRange((IEnumerable<Brarovo.Data.ChequeCardPayment>) cashPayments);
-      chequeTask.CardPayments.AddRange((IEnumerable<Brarovo.Data.ChequeCardPayment>) cardPayments);
-      chequeTask.PrepaymentIds.AddRange((IEnumerable<Guid>) task.PrepaymentIds);
+      chequeTask.Sales.AddRange(brarovoData1);
+      chequeTask.CashPayments.AddRange(cashPayments);
+      chequeTask.CardPayments.AddRange(cardPayments);
+      chequeTask.PrepaymentIds.AddRange(task.PrepaymentIds);
       return chequeTask;
     }
 
@@ -601,7 +601,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         throw new ArgumentNullException(nameof (task));
       return new ConfigureDeviceSettingsTask(task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId)
       {
-        Settings = task.Settings.Select<Brarovo.Data.ExternalDeviceSetting, DeviceSetting>((Func<Brarovo.Data.ExternalDeviceSetting, DeviceSetting>) (s => s.ConvertToApi())).ToList<DeviceSetting>()
+        Settings = task.Settings.Select<Brarovo.Data.ExternalDeviceSetting, DeviceSetting>(s => s.ConvertToApi()).ToList<DeviceSetting>()
       };
     }
 
@@ -624,7 +624,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         throw new ArgumentNullException(nameof (task));
       // The server task gets no user object. Only the cashier fields identify who ran it. The
       // command carries the code and its parameters as name/value pairs.
-      return new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(deviceId, (Brarovo.CashServer.Services.Data.IUser) null,
+      return new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(deviceId, null,
         new Brarovo.Data.CommandExecute(task.CommandCode) { Parameters = task.Parameters?.Select(item => new Brarovo.Data.ParameterExecute(item.Key, item.Value)).ToList() })
       {
         CashierName = task.CashierName,
@@ -640,7 +640,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       if (task == null)
         throw new ArgumentNullException(nameof (task));
       // The sale must be present, because ConvertToBrarovo for a sale throws on null.
-      return new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(deviceId, (Brarovo.CashServer.Services.Data.IUser) null, task.ChequeSale.ConvertToBrarovo())
+      return new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(deviceId, null, task.ChequeSale.ConvertToBrarovo())
       {
         CashierName = task.CashierName,
         CashierId = task.CashierId ?? Guid.Empty,
@@ -663,19 +663,19 @@ namespace IxteMex.Api.V10Preview2.Extensions
       }
       else
       {
-        printerDriverParameters = (PrinterDriverParameters) new CashRegisterDriverParameters()
+        printerDriverParameters = new CashRegisterDriverParameters()
         {
-          CanPrintText = registerDriverParameters.CanPrintText,
-          ZeroCashOnClose = registerDriverParameters.ZeroCashOnClose,
-          IsCancellationSupported = registerDriverParameters.IsCancellationSupported,
-          IsBillTaskSupported = registerDriverParameters.IsBillTaskSupported,
-          NeedToCheckBillNumber = registerDriverParameters.NeedToCheckBillNumber,
-          IsRegisterStatusSupported = registerDriverParameters.IsRegisterStatusSupported,
-          PrintNonFiscalPrepayCheque = registerDriverParameters.PrintNonFiscalPrepayCheque,
-          PrintDetailedChequeWithPrepay = registerDriverParameters.PrintDetailedChequeWithPrepay,
-          IsCustomDuplicateCheckSupported = registerDriverParameters.IsCustomDuplicateCheckSupported,
-          IsBuyChequeSupported = registerDriverParameters.IsBuyChequeSupported,
-          IsMultipleMarkingCodesPerUnitSupported = registerDriverParameters.IsMultipleMarkingCodesPerUnitSupported
+            CanPrintText = registerDriverParameters.CanPrintText,
+            ZeroCashOnClose = registerDriverParameters.ZeroCashOnClose,
+            IsCancellationSupported = registerDriverParameters.IsCancellationSupported,
+            IsBillTaskSupported = registerDriverParameters.IsBillTaskSupported,
+            NeedToCheckBillNumber = registerDriverParameters.NeedToCheckBillNumber,
+            IsRegisterStatusSupported = registerDriverParameters.IsRegisterStatusSupported,
+            PrintNonFiscalPrepayCheque = registerDriverParameters.PrintNonFiscalPrepayCheque,
+            PrintDetailedChequeWithPrepay = registerDriverParameters.PrintDetailedChequeWithPrepay,
+            IsCustomDuplicateCheckSupported = registerDriverParameters.IsCustomDuplicateCheckSupported,
+            IsBuyChequeSupported = registerDriverParameters.IsBuyChequeSupported,
+            IsMultipleMarkingCodesPerUnitSupported = registerDriverParameters.IsMultipleMarkingCodesPerUnitSupported
         };
       }
       printerDriverParameters.Font0Width = parameters.Font0Width;
@@ -1023,7 +1023,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Warrant:
           return CorrectionReason.Instructed;
         default:
-          throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (type), type, null);
       }
     }
 
@@ -1036,7 +1036,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case CorrectionReason.Instructed:
           return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Warrant;
         default:
-          throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (type), type, null);
       }
     }
 
@@ -1063,7 +1063,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case Brarovo.Data.ChequeSale.ChequeTransferType.HealthService:
           return ChequeTransferType.HealthService;
         default:
-          throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (type), type, null);
       }
     }
 
@@ -1089,7 +1089,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case ChequeTransferType.HealthService:
           return Brarovo.Data.ChequeSale.ChequeTransferType.HealthService;
         default:
-          throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (type), type, null);
       }
     }
 
@@ -1355,7 +1355,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case CashRegisterStatusField.FiscalModuleHealth:
           return Brarovo.Data.CashRegisterStatusField.FiscalModuleHealth;
         default:
-          throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (type), type, null);
       }
     }
 
@@ -1373,7 +1373,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case Brarovo.CashServer.Services.Data.EInvoiceType.Cash:
           return EInvoiceType.Cash;
         default:
-          throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (type), type, null);
       }
     }
 
@@ -1388,7 +1388,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case EInvoiceType.Cash:
           return Brarovo.CashServer.Services.Data.EInvoiceType.Cash;
         default:
-          throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (type), type, null);
       }
     }
 
@@ -1408,7 +1408,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case Brarovo.Data.FiscalModuleWarningCode.MemoryOverflow:
           return FiscalModuleWarningCode.MemoryOverflow;
         default:
-          throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (type), type, null);
       }
     }
 
@@ -1425,7 +1425,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case FiscalModuleWarningCode.MemoryOverflow:
           return Brarovo.Data.FiscalModuleWarningCode.MemoryOverflow;
         default:
-          throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (type), type, null);
       }
     }
 
@@ -1443,7 +1443,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case Brarovo.Data.FiscalModuleErrorCode.FnDecommissioned:
           return FiscalModuleErrorCode.FnDecommissioned;
         default:
-          throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (type), type, null);
       }
     }
 
@@ -1458,7 +1458,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case FiscalModuleErrorCode.FnDecommissioned:
           return Brarovo.Data.FiscalModuleErrorCode.FnDecommissioned;
         default:
-          throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (type), type, null);
       }
     }
   }

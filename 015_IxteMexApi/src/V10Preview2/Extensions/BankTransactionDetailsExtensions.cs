@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       this Brarovo.CashServer.Services.Data.Payment.IBankTransactionDetails details)
     {
       if (details == null)
-        return (IxteMexApiV10::IxteMex.Api.Data.Payments.BankTransactionDetails) null;
+        return null;
       // The parse result is ignored: an unparsable or missing InitiatedAt leaves dateTime at
       // default(DateTime) rather than failing the conversion.
       DateTimeExtensions.TryParseDateTime(details.InitiatedAt, out DateTime dateTime);
@@ -49,11 +49,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
       this IxteMexApiV10::IxteMex.Api.Data.Payments.BankTransactionDetails details)
     {
       if (details == null)
-        return (IBankTransactionDetails) null;
+        return null;
       string str = details.InitiatedAt.ToIso8601();
       // Extensions is copied into a new dictionary so the internal record does not share the
       // plugin's instance; null stays null.
-      return ServiceFactory.Instance.DataFactory.CreateBankTransactionDetails(details.Amount, details.CurrencyCode, str, details.OperationKind, details.ProviderTransactionId, details.Rrn, details.AuthCode, details.TerminalId, details.AcquirerId, details.MerchantId, details.PaymentChannel, details.PaymentMethod, details.PaymentSystem, details.PaymentInitiationMethod, details.Extensions != null ? new System.Collections.Generic.Dictionary<string, string>((System.Collections.Generic.IDictionary<string, string>) details.Extensions) : (System.Collections.Generic.Dictionary<string, string>) null);
+      return ServiceFactory.Instance.DataFactory.CreateBankTransactionDetails(details.Amount, details.CurrencyCode, str, details.OperationKind, details.ProviderTransactionId, details.Rrn, details.AuthCode, details.TerminalId, details.AcquirerId, details.MerchantId, details.PaymentChannel, details.PaymentMethod, details.PaymentSystem, details.PaymentInitiationMethod, details.Extensions != null ? new System.Collections.Generic.Dictionary<string, string>(details.Extensions) : null);
     }
   }
 }

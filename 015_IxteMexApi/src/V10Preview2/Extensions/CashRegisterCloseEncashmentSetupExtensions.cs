@@ -14,11 +14,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
     public static CashRegisterCloseEncashmentSetup ConvertToApi(
       this Brarovo.Data.CashRegisterCloseEncashmentSetup сloseEncashmentSetup)
     {
-      if (ReferenceEquals((object) сloseEncashmentSetup, (object) Brarovo.Data.CashRegisterCloseEncashmentSetup.AUTOANDPAYIN))
+      if (ReferenceEquals(сloseEncashmentSetup, Brarovo.Data.CashRegisterCloseEncashmentSetup.AUTOANDPAYIN))
         return CashRegisterCloseEncashmentSetup.AutoAndPayIn;
-      if (ReferenceEquals((object) сloseEncashmentSetup, (object) Brarovo.Data.CashRegisterCloseEncashmentSetup.FULLANDPAYIN))
+      if (ReferenceEquals(сloseEncashmentSetup, Brarovo.Data.CashRegisterCloseEncashmentSetup.FULLANDPAYIN))
         return CashRegisterCloseEncashmentSetup.FullAndPayIn;
-      if (ReferenceEquals((object) сloseEncashmentSetup, (object) Brarovo.Data.CashRegisterCloseEncashmentSetup.PARTIAL))
+      if (ReferenceEquals(сloseEncashmentSetup, Brarovo.Data.CashRegisterCloseEncashmentSetup.PARTIAL))
         return CashRegisterCloseEncashmentSetup.Partial;
       throw new NotSupportedException();
     }

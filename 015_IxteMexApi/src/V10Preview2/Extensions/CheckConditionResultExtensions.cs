@@ -22,7 +22,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       bool isAllow = checkConditionResult.Allow;
       var error = checkConditionResult.Error;
       var attention = checkConditionResult.Attention;
-      var deliveryDurationInMinutes = (long?) checkConditionResult.DeliveryDurationInMinutes;
+      var deliveryDurationInMinutes = checkConditionResult.DeliveryDurationInMinutes;
       var zone = checkConditionResult.Zone;
       var coordinates = checkConditionResult.Coordinates;
       // Missing coordinates leave the order location null instead of reaching the throwing

@@ -18,7 +18,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     {
       if (info != null)
         return new IxteMexApiV10::IxteMex.Api.Data.Payments.ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, info.RetailAddress, info.SettlementPlace, info.IsInternetPayment);
-      return (IxteMexApiV10::IxteMex.Api.Data.Payments.ChequeAdditionalInfo) null;
+      return null;
     }
 
     [CanBeNull]
@@ -27,7 +27,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     {
       if (info != null)
         return new Brarovo.CashServer.Services.Data.ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, info.RetailAddress, info.SettlementPlace, info.IsInternetPayment);
-      return (Brarovo.CashServer.Services.Data.ChequeAdditionalInfo) null;
+      return null;
     }
   }
 }

@@ -29,15 +29,15 @@ namespace IxteMex.Api.V10Preview2.Extensions
       if (task.CashPayments == null)
         cashPayments = new List<ChequePayment>();
       else
-        cashPayments = task.CashPayments.Select((Func<ChequeCardPayment, ChequePayment>) (p => new ChequePayment(p.Name, p.Sum, p.PaymentRegisterId, p.IsDefaultNonCash, p.Comment))).ToList();
+        cashPayments = task.CashPayments.Select(p => new ChequePayment(p.Name, p.Sum, p.PaymentRegisterId, p.IsDefaultNonCash, p.Comment)).ToList();
       List<ChequePayment> cardPayments;
       if (task.CardPayments == null)
         cardPayments = new List<ChequePayment>();
       else
-        cardPayments = task.CardPayments.Select<ChequeCardPayment, ChequePayment>((Func<ChequeCardPayment, ChequePayment>) (p => new ChequePayment(p.Name, p.Sum, p.PaymentRegisterId, p.IsDefaultNonCash, p.Comment)
+        cardPayments = task.CardPayments.Select<ChequeCardPayment, ChequePayment>(p => new ChequePayment(p.Name, p.Sum, p.PaymentRegisterId, p.IsDefaultNonCash, p.Comment)
         {
-          FiscalTags = AgentTasksExtensions.ConvertToApi(p.FiscalTags)
-        })).ToList();
+            FiscalTags = AgentTasksExtensions.ConvertToApi(p.FiscalTags)
+        }).ToList();
       return new IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.ChequeTask(task.CashPayment, task.SettlementAddress, task.SettlementPlace, OrganizationDetailsInfoExtensions.ConvertToApi(task.CustomerDetailsInfo), task.Storno, task.IsCancellation, AgentTasksExtensions.ConvertToApi(task.Sales), task.CancellingSaleNumber, task.Discount, task.Increase, task.ResultSum, task.DiscountSum, task.IncreaseSum, task.PrepaymentSum, task.TableNumber, task.OrderId, task.OrderNum, task.TableNum, task.PrintNds, task.PrintArticle, task.TextAfterCheque, task.TextBeforeCheque, task.IsBuy, task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId)
       {
         CreditSum = task.CreditSum,

@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case KitchenProductCookingStatus.Closed:
           return KitchenOrderItemProcessingStatus.Closed;
         default:
-          throw new ArgumentOutOfRangeException(nameof (status), (object) status, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (status), status, null);
       }
     }
   }

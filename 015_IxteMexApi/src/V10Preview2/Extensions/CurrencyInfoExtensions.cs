@@ -15,7 +15,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       V10Preview2.Data.Projector projector = new V10Preview2.Data.Projector();
       if (info != null)
         return new IxteMexApiV10::IxteMex.Api.Data.Payments.CurrencyInfo(info.Rate, info.Sum, projector.CreateFrom(info.Currency));
-      return (IxteMexApiV10::IxteMex.Api.Data.Payments.CurrencyInfo) null;
+      return null;
     }
   }
 }

@@ -19,7 +19,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
           MinValue = settings.MinDecimalValue,
           DefaultValue = settings.DefaultDecimalValue
         };
-      return (DecimalInputDialogSettings) null;
+      return null;
     }
   }
 }

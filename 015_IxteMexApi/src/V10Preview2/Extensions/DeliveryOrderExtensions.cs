@@ -23,7 +23,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     {
       // Deleted items are skipped, and item states are computed for every call even when the
       // delivery status does not use them.
-      var productStates = deliveryOrder.Items.WhereNotDeleted().Select<IRootOrderItem, OrderProductState>((Func<IRootOrderItem, OrderProductState>) (item => item.CalculateItemState(deliveryOrder.Status))).ToList();
+      var productStates = deliveryOrder.Items.WhereNotDeleted().Select<IRootOrderItem, OrderProductState>(item => item.CalculateItemState(deliveryOrder.Status)).ToList();
       switch (deliveryOrder.Delivery.Status)
       {
         case Brarovo.CashServer.Services.Data.DeliveryStatus.New:

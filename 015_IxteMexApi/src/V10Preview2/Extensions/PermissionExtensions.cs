@@ -21,7 +21,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				case PermissionsCheckMode.Any:
 					return Brarovo.CashServer.Services.PermissionsCheckMode.Any;
 				default:
-					throw new ArgumentOutOfRangeException(nameof(checkMode), (object) checkMode, null);
+					throw new ArgumentOutOfRangeException(nameof(checkMode), checkMode, null);
 			}
 		}
 	}

@@ -157,7 +157,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 return;
             }
 
-            EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         public override string ToString()
@@ -250,7 +250,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // Only a new modifier item is checked here; an existing one is not checked in this
             // method.
@@ -262,7 +262,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             return string.Format("{0}: Codes within {1} items, Order=\"{2}\", ModifierItem=\"{3}\"",
                 GetType().Name,
-                Codes == null ? "null" : (object)Codes.Count,
+                Codes == null ? "null" : Codes.Count,
                 (Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null",
                 (ModifierItem as IEntity)?.Id.ToString() ?? ModifierItem?.ToString() ?? "null");
         }
@@ -333,7 +333,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             if (OrderItem is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItem, sessionNumber, actionIndex);
         }
@@ -409,7 +409,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             if (ModifierItem is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)ModifierItem, sessionNumber, actionIndex);
         }

@@ -118,7 +118,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             {
                 // A stub that is not a new-entity stub must reference an existing delivery order;
                 // the cast assumes every such stub is an IEntity.
-                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
             }
         }
 

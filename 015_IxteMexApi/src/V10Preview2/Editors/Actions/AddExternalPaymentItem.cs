@@ -202,7 +202,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity) Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
       if (!(Guest is INewEntityStub))
         return;
       EditSessionWriter.CheckNewEntityStub((NewEntityStub) Guest, sessionNumber, actionIndex);

@@ -222,7 +222,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             if (Order is INewEntityStub)
                 CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                CheckExistingEntityStub<IBaseOrderEntity>(Order);
             // Only a new guest stub is validated here; an existing guest is resolved later in
             // WriteChanges.
             if (Guest is INewEntityStub)

@@ -104,7 +104,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             // Only an order that is an existing entity is locked; a new-entity stub has no id to
             // lock yet.
-            if (Order is IEntity) yield return ((IEntity) Order).Id;
+            if (Order is IEntity) yield return Order.Id;
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             // the session even when validation then fails.
             context.UsedPredefinedId.Add(id);
 
-            if (order.Combos.Any(i => ((IWithId<Guid>) i).Id.Equals(id)))
+            if (order.Combos.Any(i => i.Id.Equals(id)))
                 throw new ConstraintViolationException("Combo with same id already exists. OrderId = {0}, comboId = {1}",
                     order.Id, id);
 
@@ -201,13 +201,13 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 if (cookingOrderItemBuilder.IsComboItem(order))
                     throw new ConstraintViolationException(
                         "CookingOrderItem with id={0} contains in another combo.",
-                        ((IWithId<Guid>)cookingOrderItemBuilder).Id);
+                        cookingOrderItemBuilder.Id);
                 // The same cooking item cannot fill two groups of this combo; HashSet.Add returns
                 // false on the second use.
-                if (!ids.Add(((IWithId<Guid>)cookingOrderItemBuilder).Id))
+                if (!ids.Add(cookingOrderItemBuilder.Id))
                     throw new ConstraintViolationException(
                         "CookingOrderItem with id={0} already exists in another group",
-                        ((IWithId<Guid>)cookingOrderItemBuilder).Id);
+                        cookingOrderItemBuilder.Id);
             }
 
             // Validate RMS combo items locally against the RMS combo specification, when it exists.
@@ -289,7 +289,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             if (Guest is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Guest, sessionNumber, actionIndex);
         }
@@ -314,10 +314,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 Price,
                 SourceActionId,
                 ProgramId,
-                ComboItems == null ? "null" : (object)ComboItems.Count,
-                Order is IEntity ? ((IEntity)Order).Id.ToString() : ((object)Order)?.ToString() ?? "null",
-                Guest is IEntity ? ((IEntity)Guest).Id.ToString() : ((object)Guest)?.ToString() ?? "null",
-                Size is IEntity ? ((IEntity)Size).Id.ToString() : ((object)Size)?.ToString() ?? "null"
+                ComboItems == null ? "null" : ComboItems.Count,
+                Order is IEntity ? Order.Id.ToString() : ((object)Order)?.ToString() ?? "null",
+                Guest is IEntity ? Guest.Id.ToString() : ((object)Guest)?.ToString() ?? "null",
+                Size is IEntity ? Size.Id.ToString() : ((object)Size)?.ToString() ?? "null"
                 );
         }
 
@@ -401,7 +401,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             ServiceFactory.Instance.Combo.AddCombo(order, combo);
             
             return ActionResult.FromEntity(combo,
-                p => p.CreateFrom((Brarovo.CashServer.Services.Data.Orders.IOrderCombo) combo));
+                p => p.CreateFrom(combo));
         }
 
         /// <summary>

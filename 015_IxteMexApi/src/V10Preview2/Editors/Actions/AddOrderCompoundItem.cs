@@ -131,8 +131,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			return string.Format("{0}: Course=\"{1}\", Product=\"{2}\", Order=\"{3}\", Guest=\"{4}\", Size=\"{5}\"", GetType().Name, 
 				Course, 
 				Product == null ? (Product == null ? "null" : Product.ToString()) : Product.Id.ToString(), 
-				Order as IEntity == null ? (Order == null ? "null" : Order.ToString()) : ((IEntity)Order).Id.ToString(), 
-				Guest as IEntity == null ? (Guest == null ? "null" : Guest.ToString()) : ((IEntity)Guest).Id.ToString(), 
+				Order == null ? (Order == null ? "null" : Order.ToString()) : Order.Id.ToString(), 
+				Guest == null ? (Guest == null ? "null" : Guest.ToString()) : Guest.Id.ToString(), 
 				Size == null ? (Size == null ? "null" : Size.ToString()) : Size.Id.ToString());
 		}
 

@@ -119,8 +119,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 				Id, 
 				Course, 
 				Product == null ? (Product == null ? "null" : Product.ToString()) : Product.Id.ToString(), 
-				Order as IEntity == null ? (Order == null ? "null" : Order.ToString()) : ((IEntity)Order).Id.ToString(), 
-				Guest as IEntity == null ? (Guest == null ? "null" : Guest.ToString()) : ((IEntity)Guest).Id.ToString(), 
+				Order == null ? (Order == null ? "null" : Order.ToString()) : Order.Id.ToString(), 
+				Guest == null ? (Guest == null ? "null" : Guest.ToString()) : Guest.Id.ToString(), 
 				Size == null ? (Size == null ? "null" : Size.ToString()) : Size.Id.ToString());
 		}
 

@@ -158,7 +158,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 , GetType().Name
                 , Key
                 , ExternalDataItem
-                , Order as IEntity == null ? Order?.ToString() ?? "null" : ((IEntity) Order).Id.ToString());
+                , Order == null ? Order?.ToString() ?? "null" : Order.Id.ToString());
         }
     }
 }

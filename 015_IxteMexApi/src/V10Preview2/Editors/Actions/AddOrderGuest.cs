@@ -165,7 +165,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             // An existing order is printed by id, a stub by its own text, and null as "null".
             return GetType().Name + ": Name=\"" + Name + "\", Order=\"" +
-                   (Order as IEntity == null ? Order?.ToString() ?? "null" : ((IEntity)Order).Id.ToString()) +
+                   (Order == null ? Order?.ToString() ?? "null" : Order.Id.ToString()) +
                    "\"";
         }
 

@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         public override string ToString()
         {
             return string.Format("{0}: Id=\"{1}\", Name=\"{2}\", Order=\"{3}\"", GetType().Name, Id, Name
-                , Order as IEntity == null ? Order?.ToString() ?? "null" : ((IEntity) Order).Id.ToString());
+                , Order == null ? Order?.ToString() ?? "null" : Order.Id.ToString());
         }
 
         #endregion

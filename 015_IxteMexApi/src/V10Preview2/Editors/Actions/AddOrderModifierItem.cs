@@ -191,7 +191,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<DataEntities.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<DataEntities.Orders.IBaseOrderEntity>(Order);
             }
             if (ProductItem is INewEntityStub)
             {
@@ -205,7 +205,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         /// </summary>
         public override string ToString()
         {
-            return string.Format("{0}: Amount=\"{1}\", PayableAmount=\"{2}\", PredefinedPrice=\"{3}\", Modifier=\"{4}\", ParentGroup=\"{5}\", Order=\"{6}\", ProductItem=\"{7}\"", GetType().Name, Amount, PayableAmount, PredefinedPrice, (Modifier == null) ? (Modifier?.ToString() ?? "null") : Modifier.Id.ToString(), (ParentGroup == null) ? (ParentGroup?.ToString() ?? "null") : ParentGroup.Id.ToString(), (Order as IEntity == null) ? (Order?.ToString() ?? "null") : ((IEntity)Order).Id.ToString(), (ProductItem as IEntity == null) ? (ProductItem?.ToString() ?? "null") : ((IEntity)ProductItem).Id.ToString());
+            return string.Format("{0}: Amount=\"{1}\", PayableAmount=\"{2}\", PredefinedPrice=\"{3}\", Modifier=\"{4}\", ParentGroup=\"{5}\", Order=\"{6}\", ProductItem=\"{7}\"", GetType().Name, Amount, PayableAmount, PredefinedPrice, (Modifier == null) ? (Modifier?.ToString() ?? "null") : Modifier.Id.ToString(), (ParentGroup == null) ? (ParentGroup?.ToString() ?? "null") : ParentGroup.Id.ToString(), (Order == null) ? (Order?.ToString() ?? "null") : Order.Id.ToString(), (ProductItem == null) ? (ProductItem?.ToString() ?? "null") : ProductItem.Id.ToString());
         }
     }
 }

@@ -179,7 +179,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<DataEntities.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<DataEntities.Orders.IBaseOrderEntity>(Order);
             }
             if (CompoundItem is INewEntityStub)
             {
@@ -193,7 +193,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         /// </summary>
         public override string ToString()
         {
-            return string.Format("{0}: Amount=\"{1}\", PayableAmount=\"{2}\", PredefinedPrice=\"{3}\", Modifier=\"{4}\", ParentGroup=\"{5}\", Order=\"{6}\", CompoundItem=\"{7}\"", GetType().Name, Amount, PayableAmount, PredefinedPrice, (Modifier == null) ? (Modifier?.ToString() ?? "null") : Modifier.Id.ToString(), (ParentGroup == null) ? (ParentGroup?.ToString() ?? "null") : ParentGroup.Id.ToString(), (Order as IEntity == null) ? (Order?.ToString() ?? "null") : ((IEntity)Order).Id.ToString(), (CompoundItem as IEntity == null) ? (CompoundItem?.ToString() ?? "null") : ((IEntity)CompoundItem).Id.ToString());
+            return string.Format("{0}: Amount=\"{1}\", PayableAmount=\"{2}\", PredefinedPrice=\"{3}\", Modifier=\"{4}\", ParentGroup=\"{5}\", Order=\"{6}\", CompoundItem=\"{7}\"", GetType().Name, Amount, PayableAmount, PredefinedPrice, (Modifier == null) ? (Modifier?.ToString() ?? "null") : Modifier.Id.ToString(), (ParentGroup == null) ? (ParentGroup?.ToString() ?? "null") : ParentGroup.Id.ToString(), (Order == null) ? (Order?.ToString() ?? "null") : Order.Id.ToString(), (CompoundItem == null) ? (CompoundItem?.ToString() ?? "null") : CompoundItem.Id.ToString());
         }
     }
 }

@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 
       // Only a new component stub is checked. An existing component is checked when it is resolved
       // in WriteChanges.
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
     public override string ToString()
     {
-      return string.Format("{0}: Amount=\"{1}\", PayableAmount=\"{2}\", PredefinedPrice=\"{3}\", Modifier=\"{4}\", ParentGroup=\"{5}\", Order=\"{6}\", Component=\"{7}\"", GetType().Name, Amount, PayableAmount, PredefinedPrice, (Modifier != null ? Modifier.Id.ToString() : Modifier?.ToString() ?? "null"), (ParentGroup != null ? ParentGroup.Id.ToString() : ParentGroup?.ToString() ?? "null"), ((Order as IEntity) != null ? (Order as IEntity).Id.ToString() : Order?.ToString() ?? "null"), ((Component as IEntity) != null ? (Component as IEntity).Id.ToString() : Component?.ToString() ?? "null"));
+      return string.Format("{0}: Amount=\"{1}\", PayableAmount=\"{2}\", PredefinedPrice=\"{3}\", Modifier=\"{4}\", ParentGroup=\"{5}\", Order=\"{6}\", Component=\"{7}\"", GetType().Name, Amount, PayableAmount, PredefinedPrice, (Modifier != null ? Modifier.Id.ToString() : Modifier?.ToString() ?? "null"), (ParentGroup != null ? ParentGroup.Id.ToString() : ParentGroup?.ToString() ?? "null"), (Order != null ? Order.Id.ToString() : Order?.ToString() ?? "null"), (Component != null ? Component.Id.ToString() : Component?.ToString() ?? "null"));
     }
   }
 }

@@ -141,7 +141,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 
       // An existing product item stub is not checked here; it is resolved during WriteChanges.
       if (ProductItem is INewEntityStub)
@@ -150,7 +150,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
     public override string ToString()
     {
-      return string.Format("{0}: Id=\"{1}\", Amount=\"{2}\", PayableAmount=\"{3}\", PredefinedPrice=\"{4}\", Modifier=\"{5}\", ParentGroup=\"{6}\", Order=\"{7}\", ProductItem=\"{8}\"", GetType().Name, Id, Amount, PayableAmount, PredefinedPrice, (Modifier != null ? Modifier.Id.ToString() : Modifier?.ToString() ?? "null"), (ParentGroup != null ? ParentGroup.Id.ToString() : ParentGroup?.ToString() ?? "null"), ((Order as IEntity) != null ? (Order as IEntity).Id.ToString() : Order?.ToString() ?? "null"), ((ProductItem as IEntity) != null ? (ProductItem as IEntity).Id.ToString() : ProductItem?.ToString() ?? "null"));
+      return string.Format("{0}: Id=\"{1}\", Amount=\"{2}\", PayableAmount=\"{3}\", PredefinedPrice=\"{4}\", Modifier=\"{5}\", ParentGroup=\"{6}\", Order=\"{7}\", ProductItem=\"{8}\"", GetType().Name, Id, Amount, PayableAmount, PredefinedPrice, (Modifier != null ? Modifier.Id.ToString() : Modifier?.ToString() ?? "null"), (ParentGroup != null ? ParentGroup.Id.ToString() : ParentGroup?.ToString() ?? "null"), (Order != null ? Order.Id.ToString() : Order?.ToString() ?? "null"), (ProductItem != null ? ProductItem.Id.ToString() : ProductItem?.ToString() ?? "null"));
     }
   }
 }

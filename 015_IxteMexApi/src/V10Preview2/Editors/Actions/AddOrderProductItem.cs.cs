@@ -241,7 +241,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 			// Only a new guest stub is checked here; an existing guest is not validated at this
 			// point.

@@ -139,7 +139,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             else
             {
                 // This cast throws if Order implements neither INewEntityStub nor IEntity.
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             }
             // An existing composite item stub gets no check here.
             if (CompoundItem is INewEntityStub)

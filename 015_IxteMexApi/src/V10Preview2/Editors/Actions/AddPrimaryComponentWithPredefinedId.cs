@@ -203,9 +203,9 @@ internal sealed class AddPrimaryComponentWithPredefinedId : IEditActionBase
 		obj[2] = PredefinedPrice;
 		IEntity product = Product;
 		obj[3] = (product != null) ? product.Id.ToString() : (Product?.ToString() ?? "null");
-		IEntity order = Order as IEntity;
+		IEntity order = Order;
 		obj[4] = (order != null) ? order.Id.ToString() : (Order?.ToString() ?? "null");
-		IEntity compoundItem = CompoundItem as IEntity;
+		IEntity compoundItem = CompoundItem;
 		obj[5] = (compoundItem != null) ? compoundItem.Id.ToString() : (CompoundItem?.ToString() ?? "null");
 		return string.Format("{0}: Id=\"{1}\", PredefinedPrice=\"{2}\", Product=\"{3}\", Order=\"{4}\", CompoundItem=\"{5}\"", obj);
 	}
@@ -244,7 +244,7 @@ internal sealed class AddPrimaryComponentWithPredefinedId : IEditActionBase
 		}
 		else
 		{
-			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 		if (CompoundItem is INewEntityStub)
 		{

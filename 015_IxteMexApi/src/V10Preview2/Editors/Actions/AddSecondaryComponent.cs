@@ -43,8 +43,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             // An order stub that does not implement IEntity yields no id, so no order is reported
             // for locking.
-            if (Order as IEntity != null)
-                yield return ((IEntity)(Order)).Id;
+            if (Order != null)
+                yield return Order.Id;
         }
 
         /// <inheritdoc />
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             // new component through createdEntities. The same index in
             // actionNumbersToCreatedApiEntities returns it to the caller as this action's result.
             createdEntities[i] = entityBuilder.Entity;
-            actionNumbersToCreatedApiEntities[i] = (IActionResult)entityBuilder;
+            actionNumbersToCreatedApiEntities[i] = entityBuilder;
 
             // The order is registered as changed only after Apply succeeds. If CheckArguments or
             // Apply throws, the order is not marked and nothing is stored under i.
@@ -170,7 +170,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                     sessionNumber,
                     actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 
             // CompoundItem
             if (CompoundItem is IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewEntityStub)

@@ -189,7 +189,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			// The compound item's size is applied to the new component. A size that is disabled
 			// for the product is rejected here, and the menu and stop-list checks below use the
 			// same size.
-			var productSize = ((ICookingOrderItemBuilder)compoundItem).ProductSize;
+			var productSize = compoundItem.ProductSize;
 			if (productSize != null && product.DisabledSizes.Contains(productSize))
 				throw new ConstraintViolationException("Size “{0}” ({1}) is disabled for product “{2}” ({3}).", productSize.Name, productSize.Id, product.Name, product.Id);
 			// The first table of the order is used only to name a table in the menu-exclusion

@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
             // A non-new Order is cast to an entity here, so an order stub that is neither new nor
             // an entity throws an InvalidCastException.
-            EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
+            EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
         }
 
         public override string ToString()

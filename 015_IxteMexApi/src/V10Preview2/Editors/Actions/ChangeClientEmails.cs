@@ -114,7 +114,7 @@ internal sealed class ChangeClientEmails : IEditActionBase
         return string.Format(
             "{0}: Emails within {1} items, Client=\"{2}\"",
             GetType().Name,
-            Emails == null ? "null" : (object)Emails.Count,
+            Emails == null ? "null" : Emails.Count,
             (Client as IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null");
     }
 }

@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			client.PersonalDataConsent = consent;
 			// The event is created after the assignment, so it sees the new consent. The builder
 			// is cast to ICustomer, so it must implement that interface.
-			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateConsentChanged((ICustomer)client));
+			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateConsentChanged(client));
 		}
 
 		public bool? Consent { get; set; }

@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			client.ProcessingDateTo = processingTo;
 
 			// The event receives the updated client along with the old dates captured above.
-			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateProcessingDatesChanged((ICustomer)client, oldProcessingFrom, oldProcessingTo));
+			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateProcessingDatesChanged(client, oldProcessingFrom, oldProcessingTo));
 		}
 
 		public DateTime? ProcessingFrom { get; set; }

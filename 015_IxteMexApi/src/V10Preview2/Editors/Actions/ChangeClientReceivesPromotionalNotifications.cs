@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			client.ReceivesPromotionalNotifications = receivesPromotionalNotifications;
 			// The event is created from the client after the assignment, so it carries the new
 			// value. The builder must also be an ICustomer.
-			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreatePromotionalNotificationChanged((ICustomer)client));
+			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreatePromotionalNotificationChanged(client));
 		}
 
 		/// <summary>

@@ -89,11 +89,11 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		{
 			// Null checks go through object so that any operator overloads on the stub types are
 			// bypassed.
-			if ((object)Order == null)
+			if (Order == null)
 				throw new ArgumentNullException(nameof(ChangeOrderModifierItemAmount) + "." + nameof(Order));
-			if ((object)CompoundComponent == null)
+			if (CompoundComponent == null)
 				throw new ArgumentNullException(nameof(ChangeOrderModifierItemAmount) + "." + nameof(CompoundComponent));
-			if ((object)Modifier == null)
+			if (Modifier == null)
 				throw new ArgumentNullException(nameof(ChangeOrderModifierItemAmount) + "." + nameof(Modifier));
 
 			PreCheckArguments(Amount, PayableAmount, Order, CompoundComponent, Modifier);
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 			if (CompoundComponent is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)CompoundComponent, sessionNumber, actionIndex);

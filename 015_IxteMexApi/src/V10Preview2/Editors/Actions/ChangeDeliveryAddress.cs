@@ -61,13 +61,13 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             // The address rule depends on the service type, so an order without a type is rejected
             // rather than treated as either kind.
             if ( order.OrderType == null )
-                throw new ConstraintViolationException( "Can not change address on delivery without type, id = {0}.", ((IWithId<Guid>)order).Id );
+                throw new ConstraintViolationException( "Can not change address on delivery without type, id = {0}.", order.Id );
             // A DeliveryAmongstOurselves order must have a null address, while a Delivery order
             // must have one. Other service types accept either.
             if ( order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup && address != null )
-                throw new ConstraintViolationException( "Can not change address on delivery {0}. Self-service delivery should not have address.", ((IWithId<Guid>)order).Id );
+                throw new ConstraintViolationException( "Can not change address on delivery {0}. Self-service delivery should not have address.", order.Id );
             if ( order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier && address == null )
-                throw new ConstraintViolationException( "Can not change address on delivery {0}. Delivery by courier should have address.", ((IWithId<Guid>)order).Id );
+                throw new ConstraintViolationException( "Can not change address on delivery {0}. Delivery by courier should have address.", order.Id );
             if ( address != null )
             {
                 // The street is looked up only when an address is given, because clearing the
@@ -111,12 +111,12 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>( (IEntity)Order );
+                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
             }
         }
 
         public override string ToString() =>
-            $@"{GetType().Name}: Address=""{Address}"", Order=""{(Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null")}""";
+            $@"{GetType().Name}: Address=""{Address}"", Order=""{(Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null")}""";
     }
     #endregion
 }

@@ -94,12 +94,12 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>( (IEntity)Order );
+                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
             }
         }
 
         public override string ToString() =>
-            $@"{GetType().Name}: ConfirmTime=""{ConfirmTime}"", Order=""{(Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null")}""";
+            $@"{GetType().Name}: ConfirmTime=""{ConfirmTime}"", Order=""{(Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null")}""";
     }
     #endregion
 }

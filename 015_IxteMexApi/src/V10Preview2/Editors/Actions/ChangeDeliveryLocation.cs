@@ -32,7 +32,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     {
       IEntity id;
       // A new-entity stub has no id to lock and yields nothing.
-      if( ( id = Order as IEntity ) != null )
+      if( ( id = Order ) != null )
         yield return id.Id;
     }
 
@@ -70,7 +70,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if( Order is INewEntityStub )
         EditSessionWriter.CheckNewEntityStub( (NewEntityStub)Order, sessionNumber, actionIndex );
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>( (IEntity)Order );
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
     }
 
     public override string ToString()

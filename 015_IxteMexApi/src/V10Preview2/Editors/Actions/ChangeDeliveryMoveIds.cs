@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     {
       IEntity id;
       // A new-entity stub has no id and yields nothing to lock.
-      if( ( id = Order as IEntity ) != null )
+      if( ( id = Order ) != null )
         yield return id.Id;
     }
 
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if( Order is INewEntityStub )
         EditSessionWriter.CheckNewEntityStub( (NewEntityStub)Order, sessionNumber, actionIndex );
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>( (IEntity)Order );
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
     }
 
     public override string ToString()

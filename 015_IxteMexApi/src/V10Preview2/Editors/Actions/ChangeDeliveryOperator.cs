@@ -29,7 +29,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     {
       IEntity id;
       // Only an existing order is locked; the user is not.
-      if( ( id = Order as IEntity ) != null )
+      if( ( id = Order ) != null )
         yield return id.Id;
     }
 
@@ -71,7 +71,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if( Order is INewEntityStub )
         EditSessionWriter.CheckNewEntityStub( (NewEntityStub)Order, sessionNumber, actionIndex );
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>( (IEntity)Order );
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
     }
 
     public override string ToString()

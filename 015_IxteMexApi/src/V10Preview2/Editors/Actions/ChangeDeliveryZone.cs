@@ -72,7 +72,7 @@ internal sealed class ChangeDeliveryZone : IEditActionBase {
 			EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)Order, sessionNumber, actionIndex);
 			return;
 		}
-		EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IEntity)Order);
+		EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
 	}
 
 	public override string ToString()

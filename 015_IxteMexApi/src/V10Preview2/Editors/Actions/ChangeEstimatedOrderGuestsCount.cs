@@ -94,7 +94,7 @@ internal sealed class ChangeEstimatedOrderGuestsCount : IEditActionBase {
 			return;
 		}
 		// An existing stub may be any base order entity, not only a delivery order.
-		EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+		EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 	}
 
 	public override string ToString()

@@ -116,7 +116,7 @@ internal sealed class ChangeExternalPaymentItemCustomData : IEditActionBase {
 			EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)Order, sessionNumber, actionIndex);
 			return;
 		}
-		EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+		EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 	}
 
 	public override string ToString()

@@ -27,7 +27,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 	{
 		private static void Apply(Guid identifierCodeId, string sourceKey, CodeVerificationResult verificationResult, IBaseOrderBuilder order, IChoiceBindingEntryBuilder modifierItem, SessionContext context)
 		{
-			((IDishOrderEntryBuilder)modifierItem).ChangeIdentifierCodeVerificationResult(identifierCodeId, sourceKey, verificationResult?.ConvertToBrarovo());
+            modifierItem.ChangeIdentifierCodeVerificationResult(identifierCodeId, sourceKey, verificationResult?.ConvertToBrarovo());
 			// Setting a verification result clears any earlier decision to skip commodity mark
 			// scanning for this modifier item.
 			modifierItem.IsCommodityMarkScanningSkipped = false;
@@ -117,7 +117,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 
 			if (ModifierItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)ModifierItem, sessionNumber, actionIndex);

@@ -86,7 +86,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 		}
 
 		public override string ToString() =>

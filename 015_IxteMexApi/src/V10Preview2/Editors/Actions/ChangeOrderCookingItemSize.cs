@@ -73,7 +73,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             // Size can only change before the item is sent, so the check uses the computed status
             // rather than the print time alone.
-            var status = ((IRootOrderItem)cookingItem).CalculateOrderItemStatus();
+            var status = cookingItem.CalculateOrderItemStatus();
             if (status != OrderItemStatus.Added)
             {
                 throw new ConstraintViolationException(

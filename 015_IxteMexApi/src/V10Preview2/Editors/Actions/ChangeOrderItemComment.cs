@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             if (this.Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             if (this.CookingItem is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.CookingItem, sessionNumber, actionIndex);

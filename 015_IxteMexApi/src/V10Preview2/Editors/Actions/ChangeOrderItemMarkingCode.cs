@@ -90,7 +90,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             if (this.Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // Only a new-entity stub for the item is checked here; an existing item is checked
             // when it is resolved.

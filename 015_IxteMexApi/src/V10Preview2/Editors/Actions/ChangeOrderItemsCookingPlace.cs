@@ -103,7 +103,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 			// Only new item stubs are checked here; existing items are not verified against the
 			// order.
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 				GetType().Name,
 				NewCookingPlace?.Id.ToString() ?? "null",
 				(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null",
-				CookingItems == null ? "null" : (object)CookingItems.Count);
+				CookingItems == null ? "null" : CookingItems.Count);
 		}
 	}
 }

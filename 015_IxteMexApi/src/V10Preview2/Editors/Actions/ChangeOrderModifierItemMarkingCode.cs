@@ -77,9 +77,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		/// </summary>
 		void IEditActionBase.PreCheckArguments(SessionContext context)
 		{
-			if ((object)Order == null)
+			if (Order == null)
 				throw new ArgumentNullException(nameof(ChangeOrderModifierItemMarkingCode) + "." + nameof(Order));
-			if ((object)ModifierItem == null)
+			if (ModifierItem == null)
 				throw new ArgumentNullException(nameof(ChangeOrderModifierItemMarkingCode) + "." + nameof(ModifierItem));
 		}
 
@@ -115,7 +115,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 			if (ModifierItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)ModifierItem, sessionNumber, actionIndex);

@@ -64,7 +64,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			// Null is rejected here before the call that reads Length on the string.
 			if (OriginName == null)
 				throw new ArgumentNullException(nameof(ChangeOrderOriginName) + "." + nameof(OriginName));
-			if ((object)Order == null)
+			if (Order == null)
 				throw new ArgumentNullException(nameof(ChangeOrderOriginName) + "." + nameof(Order));
 
 			PreCheckArguments(OriginName, Order);
@@ -114,7 +114,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		/// <inheritdoc/>

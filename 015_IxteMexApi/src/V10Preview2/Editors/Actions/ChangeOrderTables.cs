@@ -161,14 +161,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
         }
 
         public override string ToString()
         {
             // Возможна ручная реализация метода ToString класса
             // Implementation of class ToString method is possible to do manually
-            return $"{GetType().Name}: {nameof(Order)}=\"{(Order is IEntity orderEntity ? orderEntity.Id.ToString() : Order?.ToString() ?? "null")}\", {nameof(Tables)} within {(Tables == null ? "null" : (object)Tables.Count)} items";
+            return $"{GetType().Name}: {nameof(Order)}=\"{(Order is IEntity orderEntity ? orderEntity.Id.ToString() : Order?.ToString() ?? "null")}\", {nameof(Tables)} within {(Tables == null ? "null" : Tables.Count)} items";
         }
     }
 }

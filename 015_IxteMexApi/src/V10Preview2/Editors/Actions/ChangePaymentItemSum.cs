@@ -30,7 +30,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 // rates. If nothing matches, FirstOrDefault returns a default pair with a null
                 // Key, so the amounts set above are kept unconverted.
                 var additionalCurrencyInfo = ServiceFactory.Instance.CurrencyRates
-                    .GetCurrentOrFixedCurrencyRates((IBaseOrder)order)
+                    .GetCurrentOrFixedCurrencyRates(order)
                     .FirstOrDefault(x => x.Key.Id == paymentItem.CurrencyInfo.Currency.Id);
                 // A zero rate is skipped the same way as a missing currency, so the conversion is
                 // never attempted with a zero rate.
@@ -233,7 +233,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 

@@ -55,7 +55,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
                 throw new ArgumentException(nameof(ChangeReserveTables) + "." + nameof(Tables) + " contains null items.");
             // Duplicates are found by entity id, so two references to the same table count as one
             // item repeated.
-            if(tables.Count > 1 && tables.Select(table => ((IEntity)table).Id).HasDuplicates())
+            if(tables.Count > 1 && tables.Select(table => table.Id).HasDuplicates())
                 throw new ArgumentException(nameof(ChangeReserveTables) + "." + nameof(Tables) + " contains duplicate items.");
         }
 

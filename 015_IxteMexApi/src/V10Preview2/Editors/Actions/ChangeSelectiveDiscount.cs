@@ -208,7 +208,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<Dto.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Dto.Orders.IBaseOrderEntity>(Order);
             }
             
             // Only lines created in this session are checked here. Existing lines are resolved
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
             // and the lists are shown by their item counts.
             return $"{GetType().Name}: Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", " +
                    $"DiscountType=\"{DiscountType?.Id.ToString() ?? DiscountType?.ToString() ?? "null"}\", " +
-                   $"Products within {(Products != null ? (object)Products.Count : "null")} items, Modifiers within {(Modifiers != null ? (object)Modifiers.Count : "null")} items, Components within {(Components != null ? (object)Components.Count : "null")} items";
+                   $"Products within {(Products != null ? Products.Count : "null")} items, Modifiers within {(Modifiers != null ? Modifiers.Count : "null")} items, Components within {(Components != null ? Components.Count : "null")} items";
         }
     }
 }

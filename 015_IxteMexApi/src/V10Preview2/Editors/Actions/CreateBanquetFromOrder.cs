@@ -146,7 +146,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             {
                 // Order cannot be null here, so the cast to IEntity only fails for a stub that is
                 // neither kind.
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 

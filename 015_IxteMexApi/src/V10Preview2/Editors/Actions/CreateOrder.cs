@@ -73,12 +73,12 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		{
 			// Maps the three-state flag to a routine; null stays null rather than defaulting to
 			// either mode.
-			CashServerRoutine? routine = isFastFoodOrder.HasValue ? (isFastFoodOrder.Value ? CashServerRoutine.FastFood : CashServerRoutine.TableService) : (CashServerRoutine?)null;
+			CashServerRoutine? routine = isFastFoodOrder.HasValue ? (isFastFoodOrder.Value ? CashServerRoutine.FastFood : CashServerRoutine.TableService) : null;
 			// With tables, the default order type comes from the first table only; without tables
 			// it is asked for with a null table. A missing waiter falls back to the session user.
 			ILockHolder<IBaseOrderBuilder> val = !tables.IsNullOrEmpty()
 				? ServiceFactory.Instance.Orders.GetNewOrder(waiter ?? context.User, new TablesList(tables), ServiceFactory.Instance.Orders.TryGetDefaultOrderType(tables.First()), routine, null)
-				: ServiceFactory.Instance.Orders.GetNewOrder(waiter ?? context.User, ServiceFactory.Instance.Orders.TryGetDefaultOrderType((ITable)null), routine, null);
+				: ServiceFactory.Instance.Orders.GetNewOrder(waiter ?? context.User, ServiceFactory.Instance.Orders.TryGetDefaultOrderType(null), routine, null);
 			// A failed lock means no order was created, so nothing is returned or cached.
 			if (!val.IsSuccessLock)
 			{
@@ -134,7 +134,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 				}
 				// A single table cannot duplicate itself, so the id scan runs only for two or
 				// more.
-				if (tables.Count > 1 && tables.Select((ApiTable table) => ((IEntity)table).Id).HasDuplicates())
+				if (tables.Count > 1 && tables.Select((ApiTable table) => table.Id).HasDuplicates())
 				{
 					throw new ArgumentException("CreateOrder.Tables contains duplicate items.");
 				}
@@ -162,8 +162,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			context.LocksOnEntities.Add(val.LockHolder);
 			createdEntities[i] = val.Entity;
 			// Cached by id so later actions in the same session can find the new order.
-			context.CachedEntities.Orders[((IWithId<Guid>)val.Entity).Id] = val.Entity;
-			actionNumbersToCreatedApiEntities[i] = (IActionResult)val;
+			context.CachedEntities.Orders[val.Entity.Id] = val.Entity;
+			actionNumbersToCreatedApiEntities[i] = val;
 			context.CachedEntities.AddChangedOrder(val.Entity);
 		}
 

@@ -69,7 +69,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		{
 			// The client builder is cast to ICustomer; only the client and start time go to the
 			// service, the rest is set afterwards.
-			ILockHolder<IReserveBuilder> val = ServiceFactory.Instance.Reserves.CreateReserve((ICustomer)client, estimatedStartTime);
+			ILockHolder<IReserveBuilder> val = ServiceFactory.Instance.Reserves.CreateReserve(client, estimatedStartTime);
 			if (!val.IsSuccessLock)
 			{
 				throw new CannotCreateEntityException();
@@ -85,7 +85,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			EditSessionWriter.UpdateReserveModificationInfo(target, context.User, now);
 			// The lock is rewrapped around the configured builder so the result carries the set
 			// fields.
-			return ActionResult.FromLockedEntity<IReserveBuilder, IReserveEntity>(((ILockHolder)val).WrapWith<IReserveBuilder>(target), (Projector p, IReserveEntity e) => p.CreateFrom(e));
+			return ActionResult.FromLockedEntity<IReserveBuilder, IReserveEntity>(val.WrapWith<IReserveBuilder>(target), (Projector p, IReserveEntity e) => p.CreateFrom(e));
 		}
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
@@ -137,7 +137,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			{
 				throw new ArgumentException("CreateReserve.Tables contains null items.");
 			}
-			if (tables.Count > 1 && tables.Select((ApiTable table) => ((IEntity)table).Id).HasDuplicates())
+			if (tables.Count > 1 && tables.Select((ApiTable table) => table.Id).HasDuplicates())
 			{
 				throw new ArgumentException("CreateReserve.Tables contains duplicate items.");
 			}
@@ -175,8 +175,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			LockedActionResult<IReserveBuilder> val = Apply(estimatedStartTime, externalId, activityType, client, tables, context);
 			context.LocksOnEntities.Add(val.LockHolder);
 			createdEntities[i] = val.Entity;
-			context.CachedEntities.Reserves[((IWithId<Guid>)val.Entity).Id] = val.Entity;
-			actionNumbersToCreatedApiEntities[i] = (IActionResult)val;
+			context.CachedEntities.Reserves[val.Entity.Id] = val.Entity;
+			actionNumbersToCreatedApiEntities[i] = val;
 			context.CachedEntities.AddChangedReserve(val.Entity);
 		}
 

@@ -70,8 +70,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			ActionResult<IStreetBuilder> val = Apply(Name, context);
 			createdEntities[i] = val.Entity;
 			// Cached by id so later actions in the session can reference the new street.
-			context.CachedEntities.Streets[((IWithId<Guid>)val.Entity).Id] = val.Entity;
-			actionNumbersToCreatedApiEntities[i] = (IActionResult)val;
+			context.CachedEntities.Streets[val.Entity.Id] = val.Entity;
+			actionNumbersToCreatedApiEntities[i] = val;
 			context.CachedEntities.AddChangedStreet(val.Entity);
 		}
 

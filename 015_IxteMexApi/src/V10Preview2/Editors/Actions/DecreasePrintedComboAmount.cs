@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 // Splits off the surplus from each root item and queues the split-off part for
                 // deletion. Example: an item amount of 3 with newAmount 1 splits off 2, and the
                 // original keeps 1.
-                orderCookingItemsToDelete.Add(CS.ServiceFactory.Instance.Orders.SplitCookingItem(order, item, (decimal)item.GetAmount() - newAmount));
+                orderCookingItemsToDelete.Add(CS.ServiceFactory.Instance.Orders.SplitCookingItem(order, item, item.GetAmount() - newAmount));
             }
 
             // When the order has no waiter, the current session user is used for the deletion
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             else
             {
                 // An existing order must resolve to a server order entity.
-                EditSessionWriter.CheckExistingEntityStub<OrdersI.IBaseOrderEntity>((F.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<OrdersI.IBaseOrderEntity>(Order);
             }
         }
 

@@ -118,7 +118,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 				return;
 			}
-			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 

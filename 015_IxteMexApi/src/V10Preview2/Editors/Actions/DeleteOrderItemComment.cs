@@ -99,7 +99,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                     EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
                     break;
                 default:
-                    EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                    EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
                     break;
             }
 

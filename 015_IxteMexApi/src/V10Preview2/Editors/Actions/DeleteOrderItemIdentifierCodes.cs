@@ -102,7 +102,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if( Order is INewEntityStub )
         EditSessionWriter.CheckNewEntityStub( (NewEntityStub)Order, sessionNumber, actionIndex );
       else
-        EditSessionWriter.CheckExistingEntityStub< IBaseOrderEntity >( (IEntity)Order );
+        EditSessionWriter.CheckExistingEntityStub< IBaseOrderEntity >(Order);
 
 
       // Only a new line stub is checked here; an existing line is not validated as an entity.

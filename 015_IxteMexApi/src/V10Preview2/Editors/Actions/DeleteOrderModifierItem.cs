@@ -90,7 +90,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       var orderItem    = EditSessionWriter.GetOrderProductItem( createdEntities, OrderItem, () => EditSessionWriter.ConvertOrderProductItem( OrderItem, order ) );
       // The modifier is cast to a stub only when it was not created earlier in this session; a
       // non-stub value there would fail the cast.
-      var modifierItem = EditSessionWriter.GetOrderModifierItem( createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem( (IOrderModifierItemStub)Modifier, orderItem ) );
+      var modifierItem = EditSessionWriter.GetOrderModifierItem( createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem ) );
 
       CheckArguments( order, orderItem, modifierItem, context );
 
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if( Order is INewEntityStub )
         EditSessionWriter.CheckNewEntityStub( (NewEntityStub)Order, sessionNumber, actionIndex );
       else
-        EditSessionWriter.CheckExistingEntityStub< IBaseOrderEntity >( (IEntity)Order );
+        EditSessionWriter.CheckExistingEntityStub< IBaseOrderEntity >(Order);
 
 
       if( OrderItem is INewEntityStub )

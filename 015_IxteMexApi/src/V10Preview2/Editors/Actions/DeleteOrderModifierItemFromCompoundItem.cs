@@ -66,7 +66,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       // parent.
       IBaseOrderBuilder order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
       ICompoundOrderItemBuilder orderItem = EditSessionWriter.GetOrderCompoundItem(createdEntities, OrderItem, delegate { return EditSessionWriter.ConvertOrderCompoundItem(OrderItem, order); });
-      IChoiceBindingEntryBuilder modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, delegate { return EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem); });
+      IChoiceBindingEntryBuilder modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, delegate { return EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem); });
 
       // Checks run on the resolved builders, before anything is removed, so a failed check leaves
       // the order untouched.
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 
       // Only a new item stub is checked here; an existing item is resolved through the order in
       // WriteChanges.

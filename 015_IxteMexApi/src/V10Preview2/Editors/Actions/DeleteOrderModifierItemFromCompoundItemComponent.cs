@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       ICompoundItemComponentBuilder orderItem = EditSessionWriter.GetOrderCompoundItemComponent(createdEntities, OrderItem, delegate { return EditSessionWriter.ConvertOrderCompoundItemComponent(OrderItem, order); });
       // The modifier converter receives the component, so a modifier stub resolves against that
       // component's modifiers.
-      IChoiceBindingEntryBuilder modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, delegate { return EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem); });
+      IChoiceBindingEntryBuilder modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, delegate { return EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem); });
 
       // Validation runs against the parent compound item, while the removal below touches only the
       // component.
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 
       if (OrderItem is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItem, sessionNumber, actionIndex);

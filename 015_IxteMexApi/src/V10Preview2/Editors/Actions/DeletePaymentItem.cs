@@ -65,7 +65,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
       // Releases the payment's predefined id once the checks have passed, so later in the session
       // it is no longer held as in use.
-      context.UsedPredefinedId.Remove(((Brarovo.Framework.Data.IWithId<System.Guid>)paymentItem).Id);
+      context.UsedPredefinedId.Remove(paymentItem.Id);
     }
 
     void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
     }
 
     private static void Apply(Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, IBaseOrderBuilder order, SessionContext context)

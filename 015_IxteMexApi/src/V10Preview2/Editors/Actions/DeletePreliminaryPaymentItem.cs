@@ -58,7 +58,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             if (Order is IEntity) {
-                yield return ((IEntity)Order).Id;
+                yield return Order.Id;
             }
         }
 
@@ -137,7 +137,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         public override string ToString()
         {
             // A null PaymentItem prints "null"; otherwise only its Id is printed.
-            return string.Concat(GetType().Name, ": PaymentItem=\"", PaymentItem == null ? (PaymentItem == null ? "null" : PaymentItem.ToString()) : PaymentItem.Id.ToString(), "\", Order=\"", Order is IEntity ? ((IEntity) Order).Id.ToString() : (Order == null ? "null" : Order.ToString()), "\"");
+            return string.Concat(GetType().Name, ": PaymentItem=\"", PaymentItem == null ? (PaymentItem == null ? "null" : PaymentItem.ToString()) : PaymentItem.Id.ToString(), "\", Order=\"", Order is IEntity ? Order.Id.ToString() : (Order == null ? "null" : Order.ToString()), "\"");
         }
     }
 }

@@ -52,7 +52,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             if (Order is IEntity) {
-                yield return ((IEntity)Order).Id;
+                yield return Order.Id;
             }
         }
 
@@ -134,7 +134,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         public override string ToString()
         {
-            return string.Concat(GetType().Name, ": Order=\"", Order is IEntity ? ((IEntity) Order).Id.ToString() : (Order == null ? "null" : Order.ToString()), "\", CookingItem=\"", CookingItem is IEntity ? ((IEntity) CookingItem).Id.ToString() : (CookingItem == null ? "null" : CookingItem.ToString()), "\"");
+            return string.Concat(GetType().Name, ": Order=\"", Order is IEntity ? Order.Id.ToString() : (Order == null ? "null" : Order.ToString()), "\", CookingItem=\"", CookingItem is IEntity ? CookingItem.Id.ToString() : (CookingItem == null ? "null" : CookingItem.ToString()), "\"");
         }
     }
 }

@@ -151,7 +151,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 			foreach (IOrderRootItemStub orderItem in OrderItems)
 			{
@@ -167,7 +167,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			// The deletion is recorded against the order's waiter when one is set, otherwise
 			// against the session user.
 			IUser user = order.Waiter ?? context.User;
-			IRemovalType removalType = ServiceFactory.Instance.ServerEntities.Get<IRemovalType>(((IEntity)writeoffOptions.RemovalType).Id);
+			IRemovalType removalType = ServiceFactory.Instance.ServerEntities.Get<IRemovalType>(writeoffOptions.RemovalType.Id);
 			// A writeoff user is optional; null is passed on to the option check and the deletion
 			// method.
 			IUser deletingUser = ((writeoffOptions.User != null) ? EditSessionWriter.GetUser(writeoffOptions.User) : null);
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
 		public override string ToString()
 		{
-			IEntity orderEntity = Order as IEntity;
+			IEntity orderEntity = Order;
 			string orderText;
 			if (orderEntity == null)
 			{
@@ -214,7 +214,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 				orderText = orderEntity.Id.ToString();
 			}
 			// The item count, not the items, is logged; a null list prints "null".
-			return string.Format("{0}: Comment=\"{1}\", WriteoffOptions=\"{2}\", Order=\"{3}\", OrderItems within {4} items", GetType().Name, Comment, WriteoffOptions, orderText, (OrderItems == null) ? "null" : ((object)OrderItems.Count));
+			return string.Format("{0}: Comment=\"{1}\", WriteoffOptions=\"{2}\", Order=\"{3}\", OrderItems within {4} items", GetType().Name, Comment, WriteoffOptions, orderText, (OrderItems == null) ? "null" : OrderItems.Count);
 		}
 	}
 }

@@ -153,7 +153,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             if (Order is Stubs.INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         public override string ToString() => $"{GetType().Name}: CookingItems within {CookingItems?.Count ?? (object)"null"} items, Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";

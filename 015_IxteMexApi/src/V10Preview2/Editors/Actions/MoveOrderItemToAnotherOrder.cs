@@ -197,13 +197,13 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (SourceOrder is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)SourceOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)SourceOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(SourceOrder);
 			if (DestinationGuest is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)DestinationGuest, sessionNumber, actionIndex);
 			if (DestinationOrder is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)DestinationOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)DestinationOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(DestinationOrder);
 		}
 
 		#endregion

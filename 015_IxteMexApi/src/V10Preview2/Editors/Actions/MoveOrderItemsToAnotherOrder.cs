@@ -223,14 +223,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (SourceOrder is Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub) SourceOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity) SourceOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(SourceOrder);
 			if (DestinationGuest is Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub) DestinationGuest, sessionNumber, actionIndex);
 
 			if (DestinationOrder is Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub) DestinationOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity) DestinationOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(DestinationOrder);
 		}
 	}
 }

@@ -104,7 +104,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             {
                 // Anything that is not a new-entity stub is cast to IEntity, so it must be an
                 // existing order entity.
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 

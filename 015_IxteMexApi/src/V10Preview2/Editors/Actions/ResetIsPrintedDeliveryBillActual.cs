@@ -75,7 +75,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             else
             {
                 // Existing stubs must be delivery order entities, not plain orders.
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
             }
         }
 

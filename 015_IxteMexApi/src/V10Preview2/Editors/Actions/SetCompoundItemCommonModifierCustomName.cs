@@ -109,7 +109,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             }
 
             if (OrderItem is INewEntityStub)

@@ -115,7 +115,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // Only a new component stub is checked against the session. An existing one is
             // resolved through the order.

@@ -160,7 +160,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 			}
 		}
 		#endregion
@@ -170,7 +170,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
 		public override string ToString()
 		{
-			return string.Format("{0}: CloseTime=\"{1}\", Order=\"{2}\"", GetType().Name, CloseTime, Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order == null ? "null" : Order.ToString()));
+			return string.Format("{0}: CloseTime=\"{1}\", Order=\"{2}\"", GetType().Name, CloseTime, Order is IEntity ? Order.Id.ToString() : (Order == null ? "null" : Order.ToString()));
 		}
 		#endregion
 	}

@@ -88,7 +88,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 			}
 		}
 		#endregion
@@ -98,7 +98,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
 		public override string ToString()
 		{
-			return GetType().Name + ": Order=\"" + (Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order == null ? "null" : Order.ToString())) + "\"";
+			return GetType().Name + ": Order=\"" + (Order is IEntity ? Order.Id.ToString() : (Order == null ? "null" : Order.ToString())) + "\"";
 		}
 		#endregion
 	}

@@ -106,7 +106,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 			}
 		}
 		#endregion
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
 		public override string ToString()
 		{
-			return GetType().Name + ": Order=\"" + (Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order == null ? "null" : Order.ToString())) + "\"";
+			return GetType().Name + ": Order=\"" + (Order is IEntity ? Order.Id.ToString() : (Order == null ? "null" : Order.ToString())) + "\"";
 		}
 		#endregion
 	}

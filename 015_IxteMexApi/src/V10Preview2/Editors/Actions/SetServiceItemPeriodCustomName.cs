@@ -106,7 +106,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 			if (OrderItem is INewEntityStub)
 			{

@@ -128,14 +128,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             if (!waiter.Allowed(Permission.CAN_HAVE_ORDERS))
             {
                 throw new ArgumentException(
-                    $"Waiter must have {((LocalizableName<Permission>) Permission.CAN_HAVE_ORDERS).LocalName} permission.", nameof(waiter));
+                    $"Waiter must have {Permission.CAN_HAVE_ORDERS.LocalName} permission.", nameof(waiter));
             }
 
         }
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
         {
-            IReserveBuilder reserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, (IReserveStub) Reserve);
+            IReserveBuilder reserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, Reserve);
             var waiter = EditSessionWriter.GetUser(Waiter);
             // All checks run before Apply, so a rejected start leaves the reserve, the order and
             // its items unchanged.

@@ -45,7 +45,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             combo.OrderRootItemsByGroups.Set(comboItemComboIdPairs);
             ServiceFactory.Instance.Combo.UpdateCombo(order, combo);
 
-            return ActionResult.FromEntity(combo, p => p.CreateFrom((Brarovo.CashServer.Services.Data.Orders.IOrderCombo)combo));
+            return ActionResult.FromEntity(combo, p => p.CreateFrom(combo));
         }
 
         public Guid Id { get; set; }
@@ -111,16 +111,16 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 // Comparison is exact after casting the combo amount to decimal, so every dish
                 // must carry exactly the combo's amount; a dish with 2 when the combo has 1 is
                 // rejected.
-                if (item.GetAmount() != (decimal)combo.Amount)
+                if (item.GetAmount() != combo.Amount)
                     throw new ConstraintViolationException(
                         "Combo and order items must be with same amount (Item amount={0}, Combo amount={1}).", item.GetAmount(), combo.Amount);
-                if (((IRootOrderItemBuilder)item).GuestId != combo.GuestId)
+                if (item.GuestId != combo.GuestId)
                     throw new ConstraintViolationException(
-                        "Combo and order items must have the same guest (Item guest Id={0}, Combo guest Id={1}).", ((IRootOrderItemBuilder)item).GuestId,
+                        "Combo and order items must have the same guest (Item guest Id={0}, Combo guest Id={1}).", item.GuestId,
                         combo.GuestId);
                 // A dish already in this same combo is allowed, so reassigning dishes between
                 // groups of one combo passes this check.
-                var itemCombo = ((IRootOrderItem)item).TryGetCombo(order);
+                var itemCombo = item.TryGetCombo(order);
                 if (itemCombo != null && itemCombo.Id != combo.Id)
                     throw new ConstraintViolationException("CookingOrderItem with id={0} contains in another combo.", item.Id);
                 // A dish may appear under only one group key; the second occurrence of the same id
@@ -169,12 +169,12 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)orderNewStub, sessionNumber, actionIndex);
             }
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: Id=\"{Id}\", ComboItems within {(ComboItems == null ? "null" : (object)ComboItems.Count)} items, Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: Id=\"{Id}\", ComboItems within {(ComboItems == null ? "null" : ComboItems.Count)} items, Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
         }
     }
 }
