@@ -66,7 +66,7 @@ namespace IxteMex.Api.V4
                 // entity of another kind throws InvalidCastException. Two labels at the same cell
                 // keep only the last one.
                 items[label.RowIndex, label.ColumnIndex] = productTreeEntity is IProduct
-                    ? (IQuickMenuItem)new QuickMenuProductItem { Product = Projector.CreateFrom((IProduct)productTreeEntity) }
+                    ? new QuickMenuProductItem { Product = Projector.CreateFrom((IProduct)productTreeEntity) }
                     : new QuickMenuProductGroupItem { ProductGroup = Projector.CreateFrom((IProductGroup)productTreeEntity) };
             }
 

@@ -242,8 +242,8 @@ namespace IxteMex.Api.V4.Data
 			// GetSection() is called twice. Both calls must return the same section for the null
 			// check to guard the Id read.
 			terminalsGroup.ClientPriceCategoryId = source.DefaultTable.GetSection().DefaultPriceCategory == null
-				? (Guid?)null
-				: source.DefaultTable.GetSection().DefaultPriceCategory.Id;
+				? null
+                : source.DefaultTable.GetSection().DefaultPriceCategory.Id;
 			terminalsGroup.MaxCourseNumber = source.MaxCourseNumber;
 
 			return terminalsGroup;
@@ -482,7 +482,7 @@ namespace IxteMex.Api.V4.Data
 
 			// A zero expiration time means none, so it maps to null. For example, TimeSpan.Zero
 			// becomes null and 00:30 stays 00:30.
-			product.ExpirationTime = source.ExpirationTime != TimeSpan.Zero ? source.ExpirationTime : (TimeSpan?)null;
+			product.ExpirationTime = source.ExpirationTime != TimeSpan.Zero ? source.ExpirationTime : null;
 
 			return product;
 		}
@@ -1010,7 +1010,7 @@ namespace IxteMex.Api.V4.Data
 				order.OpenTime = source.OpenTime;
 				order.BillTime = source.PrechequeTime;
 				// An open order has no CloseInfo, so its close time and cashier are null.
-				order.CloseTime = source.CloseInfo == null ? (DateTime?)null : source.CloseInfo.CloseTime;
+				order.CloseTime = source.CloseInfo == null ? null : source.CloseInfo.CloseTime;
 				order.FiscalChequeNumber = source.FiscalChequeNumbers.Cast<int?>().LastOrDefault();
 				order.Number = source.Number;
 				foreach (var table in source.Tables)
@@ -1051,7 +1051,7 @@ namespace IxteMex.Api.V4.Data
 				order.Status = source.Status.ToApiOrderStatus();
 				order.OpenTime = source.OpenTime;
 				order.BillTime = source.PrechequeTime;
-				order.CloseTime = source.CloseInfo == null ? (DateTime?)null : source.CloseInfo.CloseTime;
+				order.CloseTime = source.CloseInfo == null ? null : source.CloseInfo.CloseTime;
 				order.FiscalChequeNumber = source.FiscalChequeNumbers.Cast<int?>().LastOrDefault();
 				order.Number = source.Number;
 				foreach (var table in source.Tables)
@@ -1116,7 +1116,7 @@ namespace IxteMex.Api.V4.Data
 			order.Status = source.Status.ToApiOrderStatus();
 			order.OpenTime = source.OpenTime;
 			order.BillTime = source.PrechequeTime;
-			order.CloseTime = source.CloseInfo == null ? (DateTime?)null : source.CloseInfo.CloseTime;
+			order.CloseTime = source.CloseInfo == null ? null : source.CloseInfo.CloseTime;
 			order.FiscalChequeNumber = source.FiscalChequeNumbers.Cast<int?>().LastOrDefault();
 			order.Number = source.Number;
 			foreach (var table in source.Tables)
@@ -1673,7 +1673,7 @@ namespace IxteMex.Api.V4.Data
 			delivery.IsPrintedBillActual = source.IsPrintedBillActual;
 			// The duration in minutes becomes a TimeSpan. For example, 45 gives 00:45:00, and null
 			// gives null.
-			delivery.Duration = source.DeliveryDurationInMinutes.HasValue ? TimeSpan.FromMinutes((double)source.DeliveryDurationInMinutes.Value) : (TimeSpan?)null;
+			delivery.Duration = source.DeliveryDurationInMinutes.HasValue ? TimeSpan.FromMinutes(source.DeliveryDurationInMinutes.Value) : null;
 			delivery.HasProblem = source.HasProblem;
 			delivery.ProblemComment = source.ProblemComment;
 			delivery.SourceKey = source.GetOrder().OriginName;
@@ -1968,8 +1968,8 @@ namespace IxteMex.Api.V4.Data
 			// example, with main flags [false, true, true] the index is 1. The search runs twice
 			// when a match is found.
 			client.MainAddressIndex = source.Addresses.IndexOf(a => a.IsMain) != -1
-				? (int?)source.Addresses.IndexOf(a => a.IsMain)
-				: null;
+				? source.Addresses.IndexOf(a => a.IsMain)
+                : null;
 			foreach (var phone in source.Phones)
 			{
 				client.Phones.Add(CreateFrom(phone, cache));

@@ -782,7 +782,7 @@ namespace IxteMex.Api.V4.Editors
 
             // The lock holder is kept until Dispose. Submit passes the objects it locked to the
             // save call as the token.
-            context.LocksOnEntities.Add((IDisposable)detailedLock.LockHolder);
+            context.LocksOnEntities.Add(detailedLock.LockHolder);
         }
 
         public ISubmittedEntities Submit()

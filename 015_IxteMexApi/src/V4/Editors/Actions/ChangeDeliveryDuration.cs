@@ -72,7 +72,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 		static void Apply(TimeSpan? duration, [NotNull] IDelivery delivery, [NotNull] IDeliveryOrderBuilder order, [NotNull] SessionContext context)
 		{
 			// For example, 1 hour 30 minutes becomes 90.
-			delivery.DeliveryDurationInMinutes = duration == null ? (long?)null : (long)duration.Value.TotalMinutes;
+			delivery.DeliveryDurationInMinutes = duration == null ? null : (long)duration.Value.TotalMinutes;
 		}
 	}
 }

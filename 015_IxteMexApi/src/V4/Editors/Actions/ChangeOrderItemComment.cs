@@ -31,7 +31,7 @@ namespace IxteMex.Api.V4.Editors.Actions {
                 // passed.
                 throw new ConstraintViolationException("Comments are not allowed at section (Id = {0}, Name = {1})", section.Id, section.Name);
             }
-            ((ICookingOrderItemBuilder)(IProductOrderItemBuilder)orderItem).Comment = ServiceFactory.Instance.Orders.GetNewProductOrderItemComment(comment, false);
+            ((IProductOrderItemBuilder)orderItem).Comment = ServiceFactory.Instance.Orders.GetNewProductOrderItemComment(comment, false);
         }
 
         public string Comment { get; set; }

@@ -106,7 +106,7 @@ namespace IxteMex.Api.V4.Editors.Actions {
 			createdEntities[i] = newClient;
 			// The client is cached under its own id so later actions in the same session can refer
 			// to it before it is saved.
-			context.CachedEntities.Clients[((IWithId<Guid>)newClient).Id] = newClient;
+			context.CachedEntities.Clients[newClient.Id] = newClient;
 			actionNumbersToCreatedApiEntities[i] = EditSessionWriter.ConvertCreatedEntityToApiEntity(newClient);
 			context.CachedEntities.AddChangedClient(newClient);
 		}
@@ -130,7 +130,7 @@ namespace IxteMex.Api.V4.Editors.Actions {
 				if(newClient.CardNumber != cardNumber) {
 					// The new client's own id is passed so it is not counted as a conflicting
 					// holder of the card.
-					var foundCustomer = ServiceFactory.Instance.Search.SearchCustomerByCardEqual(cardNumber, null, ((IWithId<Guid>)newClient).Id);
+					var foundCustomer = ServiceFactory.Instance.Search.SearchCustomerByCardEqual(cardNumber, null, newClient.Id);
 					if(foundCustomer != null)
 						throw new InvalidOperationException("The card's number is binded to other client.");
 				}

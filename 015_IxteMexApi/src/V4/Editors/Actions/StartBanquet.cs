@@ -48,7 +48,7 @@ namespace IxteMex.Api.V4.Editors.Actions
             IDictionary<int, ICreatedCashServerEntityToApiEntityConverter> actionNumbersToCreatedApiEntities,
             int i)
         {
-            var reserveBuilder = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, (IReserveStub)Reserve);
+            var reserveBuilder = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, Reserve);
             var waiterBase = EditSessionWriter.GetUser(Waiter);
 
             CheckArguments(reserveBuilder, waiterBase, context);
