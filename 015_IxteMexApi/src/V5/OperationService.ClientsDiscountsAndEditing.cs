@@ -262,7 +262,7 @@ namespace IxteMex.Api.V5
             // category instead of setting one.
             var appliedPriceCategory = priceCategory != null
                 ? Services.DataFactory.GetAppliedPriceCategory(priceCategory, discountCard, authCard, clientId)
-                : (IAppliedPriceCategory) null;
+                : null;
             Services.Orders.AssignPriceCategory(orderBuilder, appliedPriceCategory);
         }
 

@@ -288,10 +288,10 @@ namespace IxteMex.Api.V5
 						{
 							Product = projector.CreateFrom((IProduct)item)
 						} :
-						(IQuickMenuItem)new QuickMenuProductGroupItem
-						{
-							ProductGroup = projector.CreateFrom((IProductGroup)item)
-						};
+                        new QuickMenuProductGroupItem
+                        {
+                            ProductGroup = projector.CreateFrom((IProductGroup)item)
+                        };
 				}
 			}
 

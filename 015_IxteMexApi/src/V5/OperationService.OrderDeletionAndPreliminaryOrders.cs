@@ -85,7 +85,7 @@ namespace IxteMex.Api.V5 {
                 // A DeleteOperationException from the service is rethrown as EntityUsingException
                 // for the deleted order's id, keeping the service message after the "Can't delete
                 // order." prefix.
-                throw new EntityUsingException(((IWithId<Guid>)orderBuilder).Id, "Can't delete order. " + e.Message);
+                throw new EntityUsingException(orderBuilder.Id, "Can't delete order. " + e.Message);
             }
         }
 
@@ -101,11 +101,11 @@ namespace IxteMex.Api.V5 {
                 //В связи с тем что при отмене бронирования его заказ удаляется в случае,
                 // когда бронь можно редактировать, заказ тоже должен быть доступен для редактирования. 
                 EditSessionWriter.CheckReserveEditPermission(user);
-                EditSessionWriter.CheckReserveStatusIsNew(((IReserve) reserve).Status);
+                EditSessionWriter.CheckReserveStatusIsNew(reserve.Status);
 
                 // A reserve whose OrderId is Guid.Empty has no order. In that case only the
                 // reserve status changes and nothing is deleted.
-                var order = ((IReserve) reserve).OrderId != Guid.Empty ? Services.FrontEntities.Get<IBaseOrderEntity>(((IReserve) reserve).OrderId) : null;
+                var order = reserve.OrderId != Guid.Empty ? Services.FrontEntities.Get<IBaseOrderEntity>(reserve.OrderId) : null;
                 if (order != null)
                 {
                     // The linked order is checked before the reserve is saved as cancelled. If the
@@ -398,7 +398,7 @@ namespace IxteMex.Api.V5 {
             }
             catch (OrderWasDeletedException)
             {
-                throw new EntityNotFoundException(((IWithId<Guid>) order).Id, typeof (IApiPreliminaryOrder));
+                throw new EntityNotFoundException(order.Id, typeof (IApiPreliminaryOrder));
             }
             catch (ProductNotFoundException e)
             {

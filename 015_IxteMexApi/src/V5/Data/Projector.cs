@@ -378,7 +378,7 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.Number = source.Num;
             // TimeSpan.Zero in the source means no expiration, and is exposed as null. For
             // example, a value of zero gives null, while a value of 2 hours gives 02:00:00.
-            projectedEntity.ExpirationTime = source.ExpirationTime == TimeSpan.Zero ? null : (TimeSpan?)source.ExpirationTime;
+            projectedEntity.ExpirationTime = source.ExpirationTime == TimeSpan.Zero ? null : source.ExpirationTime;
             projectedEntity.Scale = CreateFrom(source.Scale);
             // ModifierSchema is exposed under the name Template. A product without a schema gets a
             // null Template.
@@ -1142,7 +1142,7 @@ namespace IxteMex.Api.V5.Data
                 projectedEntity.IsPrintedBillActual = deliveryOrder.Delivery.IsPrintedBillActual;
                 // Whole minutes become a TimeSpan, and a missing value stays null. For example, 45
                 // gives 00:45:00.
-                projectedEntity.Duration = deliveryOrder.Delivery.DeliveryDurationInMinutes == null ? (TimeSpan?)null : TimeSpan.FromMinutes(deliveryOrder.Delivery.DeliveryDurationInMinutes.Value);
+                projectedEntity.Duration = deliveryOrder.Delivery.DeliveryDurationInMinutes == null ? null : TimeSpan.FromMinutes(deliveryOrder.Delivery.DeliveryDurationInMinutes.Value);
                 projectedEntity.HasProblem = deliveryOrder.Delivery.HasProblem;
                 projectedEntity.ProblemComment = deliveryOrder.Delivery.ProblemComment;
                 projectedEntity.SplitBetweenPersons = deliveryOrder.Delivery.SplitBetweenPersons;
@@ -1202,7 +1202,7 @@ namespace IxteMex.Api.V5.Data
                 projectedEntity.Status = source.Status.ToApiOrderStatus();
                 projectedEntity.OpenTime = source.OpenTime;
                 projectedEntity.BillTime = source.PrechequeTime;
-                projectedEntity.CloseTime = source.CloseInfo == null ? (DateTime?)null : source.CloseInfo.CloseTime;
+                projectedEntity.CloseTime = source.CloseInfo == null ? null : source.CloseInfo.CloseTime;
                 projectedEntity.FiscalChequeNumber = source.FiscalChequeNumbers.Cast<int?>().LastOrDefault();
                 projectedEntity.Number = source.Number;
                 projectedEntity.Tables = source.Tables.Select(item => CreateFrom(item)).ToList();
@@ -1262,7 +1262,7 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.PredictedCookingCompleteTime = source.Delivery.PredictedCookingCompleteTime;
             projectedEntity.PredictedDeliveryTime = source.Delivery.PredictedDeliveryTime;
             projectedEntity.IsPrintedBillActual = source.Delivery.IsPrintedBillActual;
-            projectedEntity.Duration = source.Delivery.DeliveryDurationInMinutes == null ? (TimeSpan?)null : TimeSpan.FromMinutes(source.Delivery.DeliveryDurationInMinutes.Value);
+            projectedEntity.Duration = source.Delivery.DeliveryDurationInMinutes == null ? null : TimeSpan.FromMinutes(source.Delivery.DeliveryDurationInMinutes.Value);
             projectedEntity.HasProblem = source.Delivery.HasProblem;
             projectedEntity.ProblemComment = source.Delivery.ProblemComment;
             projectedEntity.SplitBetweenPersons = source.Delivery.SplitBetweenPersons;
@@ -1666,7 +1666,7 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.ProcessingStatus = source.ProcessingStatus.ToApiProcessingStatus();
             // Cooking time is reported only for modifiers cooked separately. Otherwise it is null,
             // and the time belongs to the parent item.
-            projectedEntity.CookingTime = source.IsSeparate ? source.GetCookingTime() : (TimeSpan?)null;
+            projectedEntity.CookingTime = source.IsSeparate ? source.GetCookingTime() : null;
             projectedEntity.IsSeparate = source.IsSeparate;
 
             return projectedEntity;
@@ -1922,7 +1922,7 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.Addresses = source.Addresses.Select(item => CreateFrom(item)).ToList();
             // The index is that of the first main address, or null if none is marked main. For
             // example, addresses [home, work*] give 1.
-            projectedEntity.MainAddressIndex = source.Addresses.IndexOf(a => a.IsMain) == -1 ? (int?)null : source.Addresses.IndexOf(a => a.IsMain);
+            projectedEntity.MainAddressIndex = source.Addresses.IndexOf(a => a.IsMain) == -1 ? null : source.Addresses.IndexOf(a => a.IsMain);
             projectedEntity.Phones = source.Phones.Select(item => CreateFrom(item)).ToList();
             projectedEntity.Emails = source.Emails.Select(item => CreateFrom(item)).ToList();
             projectedEntity.MarketingSource = CreateFrom(source.MarketingSource);

@@ -267,7 +267,7 @@ namespace IxteMex.Api.V5.Editors
             if (!lockHolder.LockHolder.IsSuccessLock)
             {
                 var lockedUser = lockHolder.LockedUser != null
-                                     ? (IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser)new Projector().CreateFrom(lockHolder.LockedUser)
+                                     ? new Projector().CreateFrom(lockHolder.LockedUser)
                                      : null;
                 throw new EntityAlreadyInUseException("One or more objects used in edit session are already in use.",
                                                       lockHolder.LockedTerminalName, lockedUser);

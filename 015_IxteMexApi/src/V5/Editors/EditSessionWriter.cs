@@ -628,7 +628,7 @@ namespace IxteMex.Api.V5.Editors
 			// The print manager is resolved from the factory container on every read and is not
 			// stored.
 			[NotNull]
-			get { return ((IUnityContainer)UnityHelper.GetFactoryContainer()).Resolve<IPrintManager>(); }
+			get { return UnityHelper.GetFactoryContainer().Resolve<IPrintManager>(); }
 		}
 
 		internal static void SetClientPhones(

@@ -113,18 +113,18 @@ namespace IxteMex.Api.V5.Data.Orders
 			info.AddValue("Amount", Amount);
 			// Boxing to object picks the object overload of AddValue so a null nullable is stored
 			// as null.
-			info.AddValue("CookingStartTime", (object)CookingStartTime);
-			info.AddValue("CookingFinishTime", (object)CookingFinishTime);
-			info.AddValue("CookingTime", (object)CookingTime);
-			info.AddValue("ServeTime", (object)ServeTime);
+			info.AddValue("CookingStartTime", CookingStartTime);
+			info.AddValue("CookingFinishTime", CookingFinishTime);
+			info.AddValue("CookingTime", CookingTime);
+			info.AddValue("ServeTime", ServeTime);
 			info.AddValue("Comment", Comment);
 			// Enums are boxed so they go through the object overload and keep their enum type.
-			info.AddValue("Course", (object)Course);
+			info.AddValue("Course", Course);
 			info.AddValue("Size", Size);
 			info.AddValue("Kitchen", Kitchen);
 			info.AddValue("Guest", Guest);
-			info.AddValue("PrintTime", (object)PrintTime);
-			info.AddValue("Status", (object)Status);
+			info.AddValue("PrintTime", PrintTime);
+			info.AddValue("Status", Status);
 			info.AddValue("Deleted", Deleted);
 			info.AddValue("DeletionMethod", DeletionMethod);
 			info.AddValue("Waiter", Waiter);

@@ -59,7 +59,7 @@ namespace IxteMex.Api.V5.Data.Orders
 			info.AddValue("PricePredefined", PricePredefined);
 			info.AddValue("Cost", Cost);
 			// Boxed so the object overload is used and a null value is stored as null.
-			info.AddValue("TaxPercent", (object)TaxPercent);
+			info.AddValue("TaxPercent", TaxPercent);
 			info.AddValue("Modifiers", Modifiers);
 		}
 	}

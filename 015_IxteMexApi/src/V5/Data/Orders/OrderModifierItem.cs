@@ -77,7 +77,7 @@ namespace IxteMex.Api.V5.Data.Orders
 			// either side of the round trip.
 			info.AddValue("ResultSum", ResultSum);
 			// Boxed so the object overload stores a null tax rate as null.
-			info.AddValue("TaxPercent", (object)TaxPercent);
+			info.AddValue("TaxPercent", TaxPercent);
 			info.AddValue("Deleted", Deleted);
 			info.AddValue("DeletionMethod", DeletionMethod);
 			info.AddValue("AmountIndependentOfParentAmount", AmountIndependentOfParentAmount);

@@ -139,7 +139,7 @@ namespace IxteMex.Api.V5.Editors.Actions
                 EditSessionWriter.DeleteCustomersWithDiscountsIfRequired(order, context.AuthData);
                 ServiceFactory.Instance.CustomerToOrderBinding.AddCustomerToOrder(order, customer, false).Wait();
             }
-            Guid? customerId = customer == null ? (Guid?)null : customer.Id;
+            Guid? customerId = customer == null ? null : customer.Id;
             EditSessionWriter.AddDiscountItem(order, discountCard.CreateDiscountItem(DiscountSource.Card, context.AuthData, customerId));
             if (order.BillCancelledWithoutConfirmation)
             {

@@ -181,7 +181,7 @@ namespace IxteMex.Api.V5.Editors.Actions
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             if (Guest is INewEntityStub)
@@ -213,7 +213,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             DictionaryHelper.Set(combo.OrderRootItemsByGroups, comboItemPairs);
             ServiceFactory.Instance.Combo.AddCombo(order, combo);
 
-            return ActionResult.FromEntity(combo, p => p.CreateFrom((IOrderCombo) combo));
+            return ActionResult.FromEntity(combo, p => p.CreateFrom(combo));
         }
 
         #endregion

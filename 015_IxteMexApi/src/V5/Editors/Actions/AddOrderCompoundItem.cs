@@ -46,7 +46,7 @@ namespace IxteMex.Api.V5.Editors.Actions
         {
             IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity order;
 
-            if ((order = Order as IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity) != null)
+            if ((order = Order) != null)
             {
                 yield return order.Id;
             }
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 
             if (Guest is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Guest, sessionNumber, actionIndex);

@@ -128,7 +128,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			if (ProductItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)ProductItem, sessionNumber, actionIndex);
 		}

@@ -129,7 +129,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		/// </summary>
 		private static ActionResult<IChoiceBindingEntryBuilder> Apply(Guid id, int amount, decimal? predefinedPrice, Brarovo.CashServer.Services.Data.IProduct modifier, Brarovo.CashServer.Services.Data.IProductGroup parentGroup, IBaseOrderBuilder order, ICompoundOrderItemBuilder compoundItem, SessionContext context)
 		{
-			var result = AddOrderModifierItemWithPredefinedId.CreateModifier(id, amount, (decimal)compoundItem.GetAmount(), predefinedPrice, modifier, parentGroup, order, compoundItem.FixedCommonSimpleModifiers, compoundItem.FixedCommonGroupModifiers, compoundItem, true, context);
+			var result = AddOrderModifierItemWithPredefinedId.CreateModifier(id, amount, compoundItem.GetAmount(), predefinedPrice, modifier, parentGroup, order, compoundItem.FixedCommonSimpleModifiers, compoundItem.FixedCommonGroupModifiers, compoundItem, true, context);
 			compoundItem.CommonModifiers.Add(result.Entity);
 			return result;
 		}
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 
 			// An existing compound item is not checked here.
 			if (CompoundItem is INewEntityStub)

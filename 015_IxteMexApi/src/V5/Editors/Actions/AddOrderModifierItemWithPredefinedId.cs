@@ -254,7 +254,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 			// An existing product item is not checked here; it is resolved later in WriteChanges.
 			if (ProductItem is INewEntityStub)

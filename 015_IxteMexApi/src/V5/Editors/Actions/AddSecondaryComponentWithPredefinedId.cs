@@ -164,7 +164,7 @@ namespace IxteMex.Api.V5.Editors.Actions {
 			if(Order is IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs.NewEntityStub)(object)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			if(CompoundItem is IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs.NewEntityStub)(object)CompoundItem, sessionNumber, actionIndex);
 		}

@@ -26,7 +26,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			SessionContext context)
 		{
 
-			modifier.Amount = modifier.IsAmountIndependentOfParentAmount() ? (decimal) amount : (decimal) amount * compoundComponent.Amount;
+			modifier.Amount = modifier.IsAmountIndependentOfParentAmount() ? amount : amount * compoundComponent.Amount;
 			EditSessionWriter.GetOrderCompoundItemByComponent(compoundComponent, order).Waiter = context.User;
 		}
 
@@ -99,7 +99,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			if (CompoundComponent is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) CompoundComponent, sessionNumber, actionIndex);
 			if (Modifier is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Modifier, sessionNumber, actionIndex);
 		}

@@ -101,7 +101,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			EditSessionWriter.CheckReserveEditPermission(context.User);
 			EditSessionWriter.CheckReserveStatusIsNew(reserve.Status);
 			if (reserve.OrderId != Guid.Empty)
-				throw new ConstraintViolationException("Reserve {0} ({1}) is bound to order ({2}), changing order's table isn't supported.", reserve.Number, ((IWithId<Guid>)reserve).Id, reserve.OrderId);
+				throw new ConstraintViolationException("Reserve {0} ({1}) is bound to order ({2}), changing order's table isn't supported.", reserve.Number, reserve.Id, reserve.OrderId);
 			if (tables.Select(table => table.TryGetSection()).Distinct().AtLeast(2))
 				throw new ConstraintViolationException("ChangeReserveTables.Tables contains tables from different sections.");
 		}

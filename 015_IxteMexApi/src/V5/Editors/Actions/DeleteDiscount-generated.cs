@@ -39,7 +39,7 @@ internal sealed partial class DeleteDiscount : global::IxteMex.Api.V5.Editors.IE
 
     System.Collections.Generic.IEnumerable<global::System.Guid> IEditActionBase.GetLockableEntitiesIds() {
         IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity orderEntity;
-        if ((orderEntity = Order as IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity) != null) {
+        if ((orderEntity = Order) != null) {
             yield return orderEntity.Id;
         }
     }

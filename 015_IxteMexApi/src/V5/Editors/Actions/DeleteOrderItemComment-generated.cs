@@ -34,7 +34,7 @@ internal sealed partial class DeleteOrderItemComment : global::IxteMex.Api.V5.Ed
 
     System.Collections.Generic.IEnumerable<global::System.Guid> IEditActionBase.GetLockableEntitiesIds() {
         IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity orderEntity;
-        if ((orderEntity = Order as IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity) != null) {
+        if ((orderEntity = Order) != null) {
             yield return orderEntity.Id;
         }
     }

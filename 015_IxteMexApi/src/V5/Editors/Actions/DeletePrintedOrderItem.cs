@@ -135,7 +135,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 				context.AuthData,
 				deletionMethod.RemovalType.Name,
 				0m,
-				(Action<string>)null,
+                null,
 				deletionMethod.Comment,
 				EditSessionWriter.GetLockedObjectsToken(context)
 			);

@@ -391,7 +391,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity entityStub = Order as IEntity;
+            IEntity entityStub = Order;
             if (entityStub != null)
                 yield return entityStub.Id;
         }
@@ -456,7 +456,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity entityStub = Order as IEntity;
+            IEntity entityStub = Order;
             if (entityStub != null)
                 yield return entityStub.Id;
         }
@@ -511,7 +511,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity entityStub = Order as IEntity;
+            IEntity entityStub = Order;
             if (entityStub != null)
                 yield return entityStub.Id;
         }
@@ -563,7 +563,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity entityStub = Order as IEntity;
+            IEntity entityStub = Order;
             if (entityStub != null)
                 yield return entityStub.Id;
         }

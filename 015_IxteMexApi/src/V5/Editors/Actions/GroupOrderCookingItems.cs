@@ -153,7 +153,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
 			// ReSharper disable once PatternAlwaysOfType because for future-proofing
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 	}
 }

@@ -159,14 +159,14 @@ namespace IxteMex.Api.V5.Editors.Actions
 		{
 			// ReSharper disable once PatternAlwaysOfType because for future-proofing
 			if (SourceOrder is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) SourceOrder, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) SourceOrder);
+			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(SourceOrder);
 
 			// ReSharper disable once PatternAlwaysOfType because for future-proofing
 			if (DestinationGuest is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) DestinationGuest, sessionNumber, actionIndex);
 
 			// ReSharper disable once PatternAlwaysOfType because for future-proofing
 			if (DestinationOrder is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) DestinationOrder, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) DestinationOrder);
+			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(DestinationOrder);
 		}
 	}
 }

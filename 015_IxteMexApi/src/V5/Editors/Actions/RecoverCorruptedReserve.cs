@@ -52,7 +52,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity reserveStub = Reserve as IEntity;
+            IEntity reserveStub = Reserve;
             if (reserveStub != null)
             {
                 yield return reserveStub.Id;

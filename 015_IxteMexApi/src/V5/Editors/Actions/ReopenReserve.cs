@@ -49,7 +49,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity reserveStub = Reserve as IEntity;
+            IEntity reserveStub = Reserve;
             if (reserveStub != null)
             {
                 yield return reserveStub.Id;

@@ -52,7 +52,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity orderStub = Order as IEntity;
+            IEntity orderStub = Order;
             if (orderStub != null)
             {
                 yield return orderStub.Id;
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 

@@ -46,7 +46,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity orderStub = Order as IEntity;
+            IEntity orderStub = Order;
             if (orderStub != null)
             {
                 yield return orderStub.Id;

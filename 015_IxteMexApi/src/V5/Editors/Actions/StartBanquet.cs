@@ -109,7 +109,7 @@ namespace IxteMex.Api.V5.Editors.Actions
                                           IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
         {
 
-            var reserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, (IReserveStub)Reserve);
+            var reserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, Reserve);
             Brarovo.CashServer.Services.Data.IUser user = EditSessionWriter.GetUser(Waiter);
 
             CheckArguments(reserve, user, context);
