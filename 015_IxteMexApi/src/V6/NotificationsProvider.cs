@@ -104,7 +104,7 @@ namespace IxteMex.Api.V6
             {
                 // The cast to IBaseOrderEntity throws InvalidCastException if the order is some
                 // other ICommonOrderEntity.
-                screenChanged.OnNext(new IxteMexApiV6::IxteMex.Api.Data.Screens.OrderEditScreen { Order = new Projector().CreateFrom((IBaseOrderEntity)order) });
+                screenChanged.OnNext(new IxteMexApiV6::IxteMex.Api.Data.Screens.OrderEditScreen { Order = new Projector().CreateFrom(order) });
             }
         }
 

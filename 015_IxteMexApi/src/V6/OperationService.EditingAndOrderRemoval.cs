@@ -180,7 +180,7 @@ namespace IxteMex.Api.V6
             // Delivery orders must go through the cancellation path so a cancel cause is recorded.
             if (order is IDeliveryOrder)
             {
-                throw new EntityUsingException(((IWithId<Guid>) order).Id, $"Delivery orders cannot be removed. Use “{nameof(CancelNewDeliveryAndHideItemsFromOlap)}” method to remove them.");
+                throw new EntityUsingException(order.Id, $"Delivery orders cannot be removed. Use “{nameof(CancelNewDeliveryAndHideItemsFromOlap)}” method to remove them.");
             }
             using (var orderLock = GetLockSilent(order))
             {
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V6
                 }
                 catch (DeleteOperationException e)
                 {
-                    throw new EntityUsingException(((IWithId<Guid>) order).Id, $"Can't delete order. {e.Message}");
+                    throw new EntityUsingException(order.Id, $"Can't delete order. {e.Message}");
                 }
             }
         }
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V6
                 }
                 catch (DeleteOperationException e)
                 {
-                    throw new EntityUsingException(((IWithId<Guid>) order).Id, $"Can't delete order. {e.Message}");
+                    throw new EntityUsingException(order.Id, $"Can't delete order. {e.Message}");
                 }
             }
         }

@@ -677,7 +677,7 @@ namespace IxteMex.Api.V6
 								// product group, and the cast throws if the entity is some other
 								// type.
 								if (productTreeEntity != null && !productTreeEntity.Deleted)
-										i[l.RowIndex, l.ColumnIndex] = productTreeEntity is IProduct ? (IQuickMenuItem)new QuickMenuProductItem { Product = projector.CreateFrom((IProduct)productTreeEntity) } : new QuickMenuProductGroupItem { ProductGroup = projector.CreateFrom((IProductGroup)productTreeEntity) };
+										i[l.RowIndex, l.ColumnIndex] = productTreeEntity is IProduct ? new QuickMenuProductItem { Product = projector.CreateFrom((IProduct)productTreeEntity) } : new QuickMenuProductGroupItem { ProductGroup = projector.CreateFrom((IProductGroup)productTreeEntity) };
 						}
 
 						return new QuickMenuPage { Name = pageName, Items = i };

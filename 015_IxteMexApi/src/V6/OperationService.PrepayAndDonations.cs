@@ -205,7 +205,7 @@ namespace IxteMex.Api.V6
 						// prints no fiscal cheque, when the driver is virtual, or when the register
 						// is set to print non-fiscal prepay cheques.
 						Services.Orders.AddPrepays(orderBuilder, cafeSession, new[] { paymentItem }, authData,
-							lockHolder.LockedObjects, (ICashDrawer)null, ServiceBackgroundRunner.SilentAction,
+							lockHolder.LockedObjects, null, ServiceBackgroundRunner.SilentAction,
 							additionalInfo, paymentItem.TaxationSystem, null, null, false, discounts, orderPrices,
 							Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, orderPrices, discounts),
 							PluginCallerDeterminator.Instance, true);

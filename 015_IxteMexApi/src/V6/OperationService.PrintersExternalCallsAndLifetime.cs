@@ -69,8 +69,8 @@ namespace IxteMex.Api.V6
                 throw new InvalidOperationException(String.Format("Method “CreateOrUpdateDiscountCard” cannot be called using operation service of notification event handler, use default operation service."));
             
             // unwrap operation service entities to cash entities
-            var priceCategorySource = (priceCategory == null) ? (CashData.IClientPriceCategory)null : GetPriceCategorySource(priceCategory);
-            var cardDiscountTypeSource = (cardDiscountType == null) ? (CashData.IBaseDiscountType)null : GetDiscountTypeSource(cardDiscountType);
+            var priceCategorySource = (priceCategory == null) ? null : GetPriceCategorySource(priceCategory);
+            var cardDiscountTypeSource = (cardDiscountType == null) ? null : GetDiscountTypeSource(cardDiscountType);
 
             // Unwrapping happens before the guard is taken. The cash operation and the result
             // projection both run inside it.

@@ -240,7 +240,7 @@ namespace IxteMex.Api.V6
 			// A positive result means the required quantity is more than the balance. For example,
 			// requiring 5 with a balance of 3 gives 2, and a negative value means stock is left
 			// over. Null means the stop list has no balance for the product.
-			return (product, availableBalance == null ? (decimal?)null : requiredQuantity - availableBalance.Value);
+			return (product, availableBalance == null ? null : requiredQuantity - availableBalance.Value);
 		}
 	}
 }

@@ -86,7 +86,7 @@ namespace IxteMex.Api.V6.Data
 				orderDst.IsPrintedBillActual = orderSrc.Delivery.IsPrintedBillActual;
 				// Minutes are widened to a TimeSpan, so 45 becomes 00:45:00. A missing duration
 				// stays null, not zero.
-				orderDst.Duration = orderSrc.Delivery.DeliveryDurationInMinutes != null ? (TimeSpan?)TimeSpan.FromMinutes((double)orderSrc.Delivery.DeliveryDurationInMinutes) : null;
+				orderDst.Duration = orderSrc.Delivery.DeliveryDurationInMinutes != null ? TimeSpan.FromMinutes((double)orderSrc.Delivery.DeliveryDurationInMinutes) : null;
 				orderDst.HasProblem = orderSrc.Delivery.HasProblem;
 				orderDst.ProblemComment = orderSrc.Delivery.ProblemComment;
 				orderDst.SplitBetweenPersons = orderSrc.Delivery.SplitBetweenPersons;
@@ -162,7 +162,7 @@ namespace IxteMex.Api.V6.Data
 				orderDst.BillTime = source.PrechequeTime;
 				// In this branch CloseTime comes from CloseInfo and is null while the order is
 				// open. The delivery branch takes its CloseTime from the delivery instead.
-				orderDst.CloseTime = source.CloseInfo != null ? (DateTime?)source.CloseInfo.CloseTime : null;
+				orderDst.CloseTime = source.CloseInfo != null ? source.CloseInfo.CloseTime : null;
 				orderDst.FiscalChequeNumber = source.FiscalChequeNumbers.Cast<int?>().LastOrDefault();
 				orderDst.Number = source.Number;
 				orderDst.Tables = source.Tables.Select(item => CreateFrom(item)).ToList();

@@ -165,7 +165,7 @@ namespace IxteMex.Api.V6.Data
 			result.Addresses = customer.Addresses.Select(item => CreateFrom(item)).ToList();
 			// The first main address gives the index; with no main address it is null.
 			var mainAddressIndex = customer.Addresses.IndexOf(a => a.IsMain);
-			result.MainAddressIndex = mainAddressIndex == -1 ? (int?)null : mainAddressIndex;
+			result.MainAddressIndex = mainAddressIndex == -1 ? null : mainAddressIndex;
 			result.Phones = customer.Phones.Select(item => CreateFrom(item)).ToList();
 			result.Emails = customer.Emails.Select(item => CreateFrom(item)).ToList();
 			result.MarketingSource = CreateFrom(customer.MarketingSource);
@@ -175,7 +175,7 @@ namespace IxteMex.Api.V6.Data
 			result.BraratroBizId = customer.BraratroBizId;
 			result.DateCreated = customer.DateCreated;
 			result.LinkedCounteragent = CreateFrom(customer.LinkedCounteragent);
-			result.Revision = ((Brarovo.CashServer.Services.Data.ICommonEntityData)source).LocalRevision;
+			result.Revision = source.LocalRevision;
 			result.ReceivesNotifications = customer.ReceivesOrderStatusNotifications;
 			result.BirthDate = customer.BirthDate;
 			result.LastOrderDate = customer.LastOrderDate;
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V6.Data
 			result.IsEnabled = Services.Payment.IsEnabled(source, false);
 			result.IsHidden = source.HideInFront;
 			result.CanDisplayChange = source.CanDisplayChange;
-			result.DiscountType = CreateFrom((Brarovo.CashServer.Services.Data.IBaseDiscountType)source.Discount);
+			result.DiscountType = CreateFrom(source.Discount);
 			result.CanBeExternalProcessed = source.CanBeExternalProcessed();
 			return result;
 		}
@@ -261,9 +261,9 @@ namespace IxteMex.Api.V6.Data
 			var result = new CashRegisterInfo(source.Id);
 			cache.Add(result.Id, result);
 			result.Name = source.Name;
-			result.FriendlyName = ((Brarovo.CashServer.Services.Data.IAgentDevice)source).FriendlyName;
+			result.FriendlyName = source.FriendlyName;
 			result.Number = source.Number;
-			result.HasDriver = ((Brarovo.CashServer.Services.Data.IAgentDevice)source).Driver != null;
+			result.HasDriver = source.Driver != null;
 			result.IsVirtual = source.IsVirtual();
 			result.FullCheque = source.FullCheque;
 			result.SerialNumber = source.SerialNumber;

@@ -110,8 +110,8 @@ namespace IxteMex.Api.V6.Data
 			// Minutes stay null when the delivery has no duration, so "unknown" is not shown as
 			// zero.
 			target.Duration = source.Delivery.DeliveryDurationInMinutes == null
-				? (TimeSpan?) null
-				: TimeSpan.FromMinutes((double) source.Delivery.DeliveryDurationInMinutes.Value);
+				? null
+                : TimeSpan.FromMinutes(source.Delivery.DeliveryDurationInMinutes.Value);
 			target.HasProblem = source.Delivery.HasProblem;
 			target.ProblemComment = source.Delivery.ProblemComment;
 			target.SplitBetweenPersons = source.Delivery.SplitBetweenPersons;
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V6.Data
 
 			target.Number = source.Number;
 			target.Tables = source.Tables
-				.Select(item => (ITable) this.CreateFrom(item)).ToList();
+				.Select(item => this.CreateFrom(item)).ToList();
 
 			target.Waiter = CreateFrom(source.Waiter);
 			// Orders without close info have no cashier, so this yields null until the order is
@@ -227,9 +227,9 @@ namespace IxteMex.Api.V6.Data
 			return new DeliveryTerminalWorkload
 			{
 				KitchenWorkload = source.KitchenWorkload
-					.Select(item => (IKitchenWorkload) CreateFrom(item)).ToList(),
+					.Select(item => CreateFrom(item)).ToList(),
 				CourierWorkload = source.CourierWorkload
-					.Select(item => (ICourierWorkload) CreateFrom(item)).ToList(),
+					.Select(item => CreateFrom(item)).ToList(),
 				IsTimePeak = source.IsTimePeak
 			};
 		}
@@ -319,7 +319,7 @@ namespace IxteMex.Api.V6.Data
 			target.OwnerName = source.OwnerName;
 			// The card's type is passed as the base discount type so the cached discount type
 			// conversion is used and shared by id.
-			target.DiscountType = CreateFrom((IBaseDiscountType) source.Type);
+			target.DiscountType = CreateFrom(source.Type);
 			target.PriceCategory = CreateFrom(source.PriceCategory);
 			target.CardNumber = source.Card;
 			return target;
@@ -343,7 +343,7 @@ namespace IxteMex.Api.V6.Data
 			target.Table = CreateFrom(source.Table);
 			target.Waiter = CreateFrom(source.Waiter);
 			target.Items = source.Items
-				.Select(item => (IKitchenOrderCookingItem) CreateFrom(item)).ToList();
+				.Select(item => CreateFrom(item)).ToList();
 			target.BaseOrderId = source.BaseOrderId;
 			target.OrderType = CreateFrom(source.OrderType);
 			target.IsTopCookingPriority = source.IsTopCookingPriority;

@@ -554,7 +554,7 @@ namespace IxteMex.Api.V6.Data
 			result.Number = source.Num;
 			// Zero is treated as "no expiration time". For example, TimeSpan.Zero becomes null,
 			// while 30 minutes stays 30 minutes.
-			result.ExpirationTime = source.ExpirationTime != TimeSpan.Zero ? (TimeSpan?) source.ExpirationTime : null;
+			result.ExpirationTime = source.ExpirationTime != TimeSpan.Zero ? source.ExpirationTime : null;
 			result.Scale = this.CreateFrom(source.Scale);
 			result.Template = this.CreateFrom(source.ModifierSchema);
 			// Null when the product has no tax category.

@@ -55,7 +55,7 @@ namespace IxteMex.Api.V6.Extensions
 			// Only a plain signed integer becomes the document number; any other text gives null.
 			int? documentNumber = int.TryParse(result.DocumentNumber, NumberStyles.Integer, CultureInfo.InvariantCulture, out int documentNumberValue)
 				? documentNumberValue
-				: (int?)null;
+				: null;
 
 			return new ApiCashRegisterResult(
 				result.CashSum,

@@ -80,7 +80,7 @@ namespace IxteMex.Api.V6.Editors.Actions
 
             // The cast to IBaseOrderBuilder reaches the Status member that the open-order check
             // reads.
-            EditSessionWriter.CheckOrderStatusIsOpen(((IBaseOrderBuilder)order).Status);
+            EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
 
             EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
         }
