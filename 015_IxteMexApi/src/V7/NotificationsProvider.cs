@@ -215,7 +215,7 @@ namespace IxteMex.Api.V7
         /// <param name="order">Edited order</param>
         public void NotifyOnOrderEditScreenChanged(ICommonOrderEntity order)
         {
-            NotifyScreenChanged(new OrderEditScreen { Order = new Projector().CreateFrom((IBaseOrderEntity)order) });
+            NotifyScreenChanged(new OrderEditScreen { Order = new Projector().CreateFrom(order) });
         }
 
         /// <summary>
@@ -224,7 +224,7 @@ namespace IxteMex.Api.V7
         /// <param name="order">Edited order</param>
         public void NotifyOnClosedOrderScreenChanged(ICommonOrderEntity order)
         {
-            NotifyScreenChanged(new ClosedOrderScreen { Order = new Projector().CreateFrom((IBaseOrderEntity)order) });
+            NotifyScreenChanged(new ClosedOrderScreen { Order = new Projector().CreateFrom(order) });
         }
 
         /// <summary>

@@ -499,7 +499,7 @@ namespace IxteMex.Api.V7 {
             // Get throws the exceptions listed above when the register is missing or removed, so
             // printing is never reached in those cases.
             var cashRegister = Services.ServerEntities.Get<ICashRegister>(cashRegisterId);
-            ((IPrintManagerBase)IxteMex.Api.PrintManager.Instance).PrintReceiptCheque(cashRegister, document.Markup, false);
+            PrintManager.Instance.PrintReceiptCheque(cashRegister, document.Markup, false);
         }
 
         /// <summary>

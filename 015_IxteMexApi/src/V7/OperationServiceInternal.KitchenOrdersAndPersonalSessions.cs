@@ -303,7 +303,7 @@ namespace IxteMex.Api.V7
 				throw new ArgumentException("The restaurant uses roles (UsePersonalRoles is true), therefore the role must be specified", nameof(role));
 
 			if (!user.GetAvailableRoles(now).Contains(role))
-				throw new ArgumentException($"The role {role.Name} ({((Brarovo.Framework.Data.IWithId<Guid>) role).Id}) isn't available for the user {user.Name} ({((Brarovo.Framework.Data.IWithId<Guid>) user).Id}).", nameof(role));
+				throw new ArgumentException($"The role {role.Name} ({role.Id}) isn't available for the user {user.Name} ({user.Id}).", nameof(role));
 		}
 
 		private static void CheckPersonalSessionManagementPermission(IUser user, bool isOpeningSession, IUser authorizedUser)

@@ -126,7 +126,7 @@ namespace IxteMex.Api.V7
         {
             // The terminal id comes through IWithId<Guid>, which is why the local terminal is cast
             // here.
-            return new HostTerminalSettings(((IWithId<Guid>)Services.LocalDevices.LocalTerminal).Id)
+            return new HostTerminalSettings(Services.LocalDevices.LocalTerminal.Id)
             {
                 // Culture and UICulture are both taken from the same localizer culture.
                 IsMainTerminal = Services.MainCash.IsMainCash,

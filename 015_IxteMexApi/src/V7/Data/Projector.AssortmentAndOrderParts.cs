@@ -63,7 +63,7 @@ namespace IxteMex.Api.V7.Data
 			// set.
 			dest.ExpirationTime = source.ExpirationTime != TimeSpan.Zero
 				? source.ExpirationTime
-				: (TimeSpan?)null;
+				: null;
 			dest.Scale = CreateFrom(source.Scale);
 			dest.Template = CreateFrom(source.ModifierSchema);
 			dest.TaxPercent = Services.PriceList.GetTaxCategory(source, null, null, null)?.VatPercent;

@@ -98,7 +98,7 @@ namespace IxteMex.Api.V7.Data
             // elsewhere reuse their cached objects. ToList takes a snapshot of the stocks at this
             // moment; later changes to the source list are not reflected.
             result.Stocks = source.ProductStocks.Stocks.Select(
-                item => (IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStock)this.CreateFrom(item)).ToList();
+                item => this.CreateFrom(item)).ToList();
             return result;
         }
 
@@ -142,25 +142,25 @@ namespace IxteMex.Api.V7.Data
             // The reservation fields come from the IReserve view of the same source object, so the
             // source has to implement IReserve as well as IReserveEntity, or the cast throws
             // InvalidCastException.
-            result.GuestsComingTime = ((Brarovo.CashServer.Services.Data.IReserve)source).GuestComing;
-            result.EstimatedStartTime = ((Brarovo.CashServer.Services.Data.IReserve)source).DateTime;
-            result.Comment = ((Brarovo.CashServer.Services.Data.IReserve)source).Comment;
+            result.GuestsComingTime = source.GuestComing;
+            result.EstimatedStartTime = source.DateTime;
+            result.Comment = source.Comment;
             result.Status = source.Status.ToApiReserveStatus();
 
-            result.CancelReason = ((Brarovo.CashServer.Services.Data.IReserve)source).CancelCause.ConvertCancelCause();
+            result.CancelReason = source.CancelCause.ConvertCancelCause();
             // A null ReservedTables gives an empty Tables list rather than null. Plugins can
             // always enumerate Tables.
-            result.Tables = (((Brarovo.CashServer.Services.Data.IReserve)source).ReservedTables?.ToArray<Brarovo.CashServer.Services.Data.ITable>() ?? Array.Empty<Brarovo.CashServer.Services.Data.ITable>())
-                .Select(item => (IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable)this.CreateFrom(item)).ToList();
+            result.Tables = (source.ReservedTables?.ToArray<Brarovo.CashServer.Services.Data.ITable>() ?? Array.Empty<Brarovo.CashServer.Services.Data.ITable>())
+                .Select(item => this.CreateFrom(item)).ToList();
 
-            result.GuestsCount = ((Brarovo.CashServer.Services.Data.IReserve)source).GuestsCount;
-            result.Duration = ((Brarovo.CashServer.Services.Data.IReserve)source).Duration;
-            result.ShouldRemind = ((Brarovo.CashServer.Services.Data.IReserve)source).ShouldRemind;
-            result.ExternalId = ((Brarovo.CashServer.Services.Data.IReserve)source).ExternalId;
+            result.GuestsCount = source.GuestsCount;
+            result.Duration = source.Duration;
+            result.ShouldRemind = source.ShouldRemind;
+            result.ExternalId = source.ExternalId;
             // The revision fields come from the ISynchronizedFrontEntity view, which the source
             // must also implement.
-            result.LastChangedTerminalId = ((Brarovo.CashServer.Services.Data.ISynchronizedFrontEntity)source).LastChangedTerminalId;
-            result.Revision = ((Brarovo.CashServer.Services.Data.ISynchronizedFrontEntity)source).SyncRevision;
+            result.LastChangedTerminalId = source.LastChangedTerminalId;
+            result.Revision = source.SyncRevision;
 
             return result;
         }
@@ -398,36 +398,36 @@ namespace IxteMex.Api.V7.Data
             result.Comment = source.Comment;
             result.CardNumber = source.CardNumber;
             result.InBlacklist = source.InBlackList;
-            result.BlacklistReason = ((Brarovo.CashServer.Services.Data.ICustomer)source).BlackListReason;
-            result.Addresses = ((Brarovo.CashServer.Services.Data.ICustomer)source).Addresses.Select(
-                item => (IxteMexApiV7::IxteMex.Api.Data.Brd.IAddress)this.CreateFrom(item)).ToList();
+            result.BlacklistReason = source.BlackListReason;
+            result.Addresses = source.Addresses.Select(
+                item => this.CreateFrom(item)).ToList();
             // MainAddressIndex points into the Addresses list just built, which keeps the source
             // order, so the index matches. With no main address, -1 becomes null. With several,
             // the first one wins, e.g. main flags at positions 1 and 3 give index 1.
-            var mainAddressIndex = ((Brarovo.CashServer.Services.Data.ICustomer)source).Addresses.IndexOf(a => a.IsMain);
-            result.MainAddressIndex = mainAddressIndex == -1 ? (int?)null : mainAddressIndex;
-            result.Phones = ((Brarovo.CashServer.Services.Data.ICustomer)source).Phones.Select(
-                item => (IxteMexApiV7::IxteMex.Api.Data.Brd.IPhone)this.CreateFrom(item)).ToList();
-            result.Emails = ((Brarovo.CashServer.Services.Data.ICustomer)source).Emails.Select(
-                item => (IxteMexApiV7::IxteMex.Api.Data.Brd.IEmail)this.CreateFrom(item)).ToList();
-            result.MarketingSource = this.CreateFrom(((Brarovo.CashServer.Services.Data.ICustomer)source).MarketingSource);
-            result.BraratroBizId = ((Brarovo.CashServer.Services.Data.ICustomer)source).BraratroBizId;
-            result.DateCreated = ((Brarovo.CashServer.Services.Data.ICustomer)source).DateCreated;
-            result.LinkedCounteragent = this.CreateFrom(((Brarovo.CashServer.Services.Data.ICustomer)source).LinkedCounteragent);
+            var mainAddressIndex = source.Addresses.IndexOf(a => a.IsMain);
+            result.MainAddressIndex = mainAddressIndex == -1 ? null : mainAddressIndex;
+            result.Phones = source.Phones.Select(
+                item => this.CreateFrom(item)).ToList();
+            result.Emails = source.Emails.Select(
+                item => this.CreateFrom(item)).ToList();
+            result.MarketingSource = this.CreateFrom(source.MarketingSource);
+            result.BraratroBizId = source.BraratroBizId;
+            result.DateCreated = source.DateCreated;
+            result.LinkedCounteragent = this.CreateFrom(source.LinkedCounteragent);
             // The client's revision is its local revision.
-            result.Revision = ((Brarovo.CashServer.Services.Data.ICommonEntityData)source).LocalRevision;
-            result.BirthDate = ((Brarovo.CashServer.Services.Data.ICustomer)source).BirthDate;
-            result.LastOrderDate = ((Brarovo.CashServer.Services.Data.ICustomer)source).LastOrderDate;
-            result.Gender = ((Brarovo.CashServer.Services.Data.ICustomer)source).Gender.ToApiGender();
-            result.PersonalDataConsent = ((Brarovo.CashServer.Services.Data.ICustomer)source).PersonalDataConsent;
-            result.ReceivesOrderStatusNotifications = ((Brarovo.CashServer.Services.Data.ICustomer)source).ReceivesOrderStatusNotifications;
-            result.ReceivesLoyaltySystemNotifications = ((Brarovo.CashServer.Services.Data.ICustomer)source).ReceivesLoyaltySystemNotifications;
-            result.ReceivesPromotionalNotifications = ((Brarovo.CashServer.Services.Data.ICustomer)source).ReceivesPromotionalNotifications;
-            result.ConsentDateTo = ((Brarovo.CashServer.Services.Data.ICustomer)source).ConsentDateTo;
-            result.ConsentDateFrom = ((Brarovo.CashServer.Services.Data.ICustomer)source).ConsentDateFrom;
-            result.ProcessingDateFrom = ((Brarovo.CashServer.Services.Data.ICustomer)source).ProcessingDateFrom;
-            result.ProcessingDateTo = ((Brarovo.CashServer.Services.Data.ICustomer)source).ProcessingDateTo;
-            result.Counteragent = this.CreateFrom(((Brarovo.CashServer.Services.Data.ICustomer)source).Counteragent);
+            result.Revision = source.LocalRevision;
+            result.BirthDate = source.BirthDate;
+            result.LastOrderDate = source.LastOrderDate;
+            result.Gender = source.Gender.ToApiGender();
+            result.PersonalDataConsent = source.PersonalDataConsent;
+            result.ReceivesOrderStatusNotifications = source.ReceivesOrderStatusNotifications;
+            result.ReceivesLoyaltySystemNotifications = source.ReceivesLoyaltySystemNotifications;
+            result.ReceivesPromotionalNotifications = source.ReceivesPromotionalNotifications;
+            result.ConsentDateTo = source.ConsentDateTo;
+            result.ConsentDateFrom = source.ConsentDateFrom;
+            result.ProcessingDateFrom = source.ProcessingDateFrom;
+            result.ProcessingDateTo = source.ProcessingDateTo;
+            result.Counteragent = this.CreateFrom(source.Counteragent);
             return result;
         }
         #endregion
@@ -497,7 +497,7 @@ namespace IxteMex.Api.V7.Data
             // The discount is cast to IBaseDiscountType before projection so the overload for that
             // interface is chosen. A discount that does not implement it throws
             // InvalidCastException.
-            result.DiscountType = this.CreateFrom((Brarovo.CashServer.Services.Data.IBaseDiscountType)source.Discount);
+            result.DiscountType = this.CreateFrom(source.Discount);
 
             result.CanBeExternalProcessed = source.CanBeExternalProcessed();
             result.OpenCashDrawerOnPay = source.BaseType.OpenCashDrawerOnPay;
@@ -570,7 +570,7 @@ namespace IxteMex.Api.V7.Data
             // through to GetAssociatedPaymentTypes unchanged. With no such type the list is empty,
             // never null.
             result.PaymentTypes = source.GetAssociatedPaymentTypes(true).Where(paymentType => paymentType.IsDonationAllowed).Select(
-                item => (IPaymentType)this.CreateFrom(item)).ToList();
+                item => this.CreateFrom(item)).ToList();
 
             return result;
         }
@@ -635,10 +635,10 @@ namespace IxteMex.Api.V7.Data
             result.Name = source.Name;
             // FriendlyName and the driver check come from the IAgentDevice view, which the
             // register must also implement, or the cast throws.
-            result.FriendlyName = ((Brarovo.CashServer.Services.Data.IAgentDevice)source).FriendlyName;
+            result.FriendlyName = source.FriendlyName;
             result.Number = source.Number;
             // Only the presence of a driver is exposed, never the driver itself.
-            result.HasDriver = ((Brarovo.CashServer.Services.Data.IAgentDevice)source).Driver != null;
+            result.HasDriver = source.Driver != null;
             result.IsVirtual = source.IsVirtual();
             result.FullCheque = source.FullCheque;
             result.SerialNumber = source.SerialNumber;

@@ -101,7 +101,7 @@ namespace IxteMex.Api.V7.Data
                 item.IsPrintedBillActual = source.Delivery.IsPrintedBillActual;
                 // Minutes are stored as a nullable number; null stays null instead of becoming a
                 // zero span. For example 45 gives a TimeSpan of 0:45:00.
-                item.Duration = source.Delivery.DeliveryDurationInMinutes.HasValue ? TimeSpan.FromMinutes(source.Delivery.DeliveryDurationInMinutes.Value) : (TimeSpan?)null;
+                item.Duration = source.Delivery.DeliveryDurationInMinutes.HasValue ? TimeSpan.FromMinutes(source.Delivery.DeliveryDurationInMinutes.Value) : null;
                 // Taken from the venue configuration, not from the delivery, so every delivery
                 // order shows the same cafe address.
                 item.CafeAddress = Services.Config.CorporatedProps.Address;
@@ -117,7 +117,7 @@ namespace IxteMex.Api.V7.Data
                 item.CustomApiData = source.Delivery.CustomApiData;
                 // Same conversion as the duration above, taken from the last default terminal
                 // delivery duration.
-                item.ExpectedDuration = source.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.HasValue ? TimeSpan.FromMinutes(source.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value) : (TimeSpan?)null;
+                item.ExpectedDuration = source.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.HasValue ? TimeSpan.FromMinutes(source.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value) : null;
                 item.MovedDeliveryId = source.Delivery.MovedToDeliveryId;
                 // Sums are computed by the orders service from the passed prices, discounts and
                 // taxes rather than read from the record.
@@ -139,7 +139,7 @@ namespace IxteMex.Api.V7.Data
                 item.BillTime = source.PrechequeTime;
                 // An order that has not been closed has no close info, so close time and cashier
                 // are null for it.
-                item.CloseTime = source.CloseInfo != null ? (DateTime?)source.CloseInfo.CloseTime : null;
+                item.CloseTime = source.CloseInfo != null ? source.CloseInfo.CloseTime : null;
                 item.RepeatBillNumber = source.RepeatBillNumber;
                 // Only the last fiscal cheque number is exposed; with no numbers recorded the cast
                 // to int? lets LastOrDefault give null rather than 0.

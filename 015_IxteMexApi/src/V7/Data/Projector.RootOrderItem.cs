@@ -65,13 +65,13 @@ namespace IxteMex.Api.V7.Data
                 apiObject.AvailableGroupModifiers = orderProductItem.FixedGroupModifiers.Select(item => this.CreateFrom(item)).ToList();
 
                 apiObject.Amount = orderProductItem.GetAmount();
-                apiObject.CookingStartTime = ((ICookingOrderItem)orderProductItem).CookingStartTime;
-                apiObject.CookingFinishTime = ((ICookingOrderItem)orderProductItem).CookingFinishTime;
-                apiObject.CookingTime = ((ICookingOrderItem)orderProductItem).CookingRequiredTime;
-                apiObject.ServeTime = ((ICookingOrderItem)orderProductItem).ServeTime;
-                apiObject.Comment = this.CreateFrom(((ICookingOrderItem)orderProductItem).Comment);
+                apiObject.CookingStartTime = orderProductItem.CookingStartTime;
+                apiObject.CookingFinishTime = orderProductItem.CookingFinishTime;
+                apiObject.CookingTime = orderProductItem.CookingRequiredTime;
+                apiObject.ServeTime = orderProductItem.ServeTime;
+                apiObject.Comment = this.CreateFrom(orderProductItem.Comment);
                 apiObject.Course = orderProductItem.GetCourse();
-                apiObject.Size = this.CreateFrom(((ICookingOrderItem)orderProductItem).ProductSize);
+                apiObject.Size = this.CreateFrom(orderProductItem.ProductSize);
                 apiObject.Kitchen = this.CreateFrom(orderProductItem.CookingPlace);
                 // Single throws unless exactly one guest in the order has this item's guest id, so
                 // an item whose guest is missing from the order, or is listed twice, fails the
@@ -106,13 +106,13 @@ namespace IxteMex.Api.V7.Data
                 // Called through the extension class explicitly, keeping the compound item's
                 // amount calculation apart from the GetAmount used for product items.
                 apiObject.Amount = CompoundOrderItemExtensions.GetAmount(orderCompoundItem);
-                apiObject.CookingStartTime = ((ICookingOrderItem)orderCompoundItem).CookingStartTime;
-                apiObject.CookingFinishTime = ((ICookingOrderItem)orderCompoundItem).CookingFinishTime;
-                apiObject.CookingTime = ((ICookingOrderItem)orderCompoundItem).CookingRequiredTime;
-                apiObject.ServeTime = ((ICookingOrderItem)orderCompoundItem).ServeTime;
-                apiObject.Comment = this.CreateFrom(((ICookingOrderItem)orderCompoundItem).Comment);
+                apiObject.CookingStartTime = orderCompoundItem.CookingStartTime;
+                apiObject.CookingFinishTime = orderCompoundItem.CookingFinishTime;
+                apiObject.CookingTime = orderCompoundItem.CookingRequiredTime;
+                apiObject.ServeTime = orderCompoundItem.ServeTime;
+                apiObject.Comment = this.CreateFrom(orderCompoundItem.Comment);
                 apiObject.Course = orderCompoundItem.GetCourse();
-                apiObject.Size = this.CreateFrom(((ICookingOrderItem)orderCompoundItem).ProductSize);
+                apiObject.Size = this.CreateFrom(orderCompoundItem.ProductSize);
                 apiObject.Kitchen = this.CreateFrom(orderCompoundItem.CookingPlace);
                 apiObject.Guest = this.CreateFrom(sourceOrder.Guests.Single(guest => guest.Id == orderCompoundItem.GuestId));
                 apiObject.PrintTime = orderCompoundItem.PrintTime;

@@ -243,7 +243,7 @@ namespace IxteMex.Api.V7.Editors
 				// The cast throws InvalidCastException if ToBaseOrder returns something that is
 				// not an IDeliveryOrderEntity.
 				deliveryOrders.Where(builder => changedEntityIds.Contains(builder.Key))
-					.Select(builder => (IDeliveryOrderEntity)builder.Value.ToBaseOrder())
+					.Select(builder => builder.Value.ToBaseOrder())
 					.ForEach(changedEntity =>
 					{
 						changedEntities.Add(changedEntity);

@@ -45,7 +45,7 @@ namespace IxteMex.Api.V7.Editors
         // The result is true as soon as one action is queued, even if that action would change
         // nothing when applied. Nothing is ever removed from the list, so once true it stays true
         // for the life of the session.
-        return Enumerable.Any<IEditActionBase>((IEnumerable<IEditActionBase>) this.Actions);
+        return Enumerable.Any<IEditActionBase>(Actions);
       }
     }
 
@@ -65,7 +65,7 @@ namespace IxteMex.Api.V7.Editors
       setJournalEventAttribute.JournalEvent = journalEvent;
       // Repeated calls with the same arguments queue separate actions; nothing here merges or
       // removes duplicates.
-      this.editActions.Add((IEditActionBase) setJournalEventAttribute);
+      this.editActions.Add(setJournalEventAttribute);
     }
 
     /// <inheritdoc/>
@@ -78,7 +78,7 @@ namespace IxteMex.Api.V7.Editors
       AttachOrderToJournalEvent orderToJournalEvent = new AttachOrderToJournalEvent();
       orderToJournalEvent.Order = order;
       orderToJournalEvent.JournalEvent = journalEvent;
-      this.editActions.Add((IEditActionBase) orderToJournalEvent);
+      this.editActions.Add(orderToJournalEvent);
     }
 
     /// <summary>
@@ -126,7 +126,7 @@ namespace IxteMex.Api.V7.Editors
         // held but can no longer be read through this property, so they can no longer be applied.
         if (this.disposed)
           throw new ObjectDisposedException("Edit session");
-        return (IReadOnlyList<IEditActionBase>) this.editActions;
+        return editActions;
       }
     }
 
@@ -138,7 +138,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryLastVerifiedRestrictionsHash restrictionsHash = new ChangeDeliveryLastVerifiedRestrictionsHash();
       restrictionsHash.LastVerifiedDeliveryRestrictionsHash = lastVerifiedDeliveryRestrictionsHash;
       restrictionsHash.Order = order;
-      this.editActions.Add((IEditActionBase) restrictionsHash);
+      this.editActions.Add(restrictionsHash);
     }
 
     public void ChangeDeliveryExpectedDuration(TimeSpan? expectedDeliveryDuration, IDeliveryOrderStub order)
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryExpectedDuration deliveryExpectedDuration = new ChangeDeliveryExpectedDuration();
       deliveryExpectedDuration.ExpectedDeliveryDuration = expectedDeliveryDuration;
       deliveryExpectedDuration.Order = order;
-      this.editActions.Add((IEditActionBase) deliveryExpectedDuration);
+      this.editActions.Add(deliveryExpectedDuration);
     }
 
     /// <inheritdoc/>
@@ -160,7 +160,7 @@ namespace IxteMex.Api.V7.Editors
       SetOrderType setOrderType = new SetOrderType();
       setOrderType.Type = type;
       setOrderType.Order = order;
-      this.editActions.Add((IEditActionBase) setOrderType);
+      this.editActions.Add(setOrderType);
     }
 
     /// <inheritdoc/>
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeOrderPricingTime changeOrderPricingTime = new ChangeOrderPricingTime();
       changeOrderPricingTime.PricingTime = pricingTime;
       changeOrderPricingTime.Order = order;
-      this.editActions.Add((IEditActionBase) changeOrderPricingTime);
+      this.editActions.Add(changeOrderPricingTime);
     }
 
     /// <inheritdoc/>
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeOrderBraratroCard5Coupon orderBraratroCard5Coupon = new ChangeOrderBraratroCard5Coupon();
       orderBraratroCard5Coupon.BraratroCard5Coupon = braratroCard5Coupon;
       orderBraratroCard5Coupon.Order = order;
-      this.editActions.Add((IEditActionBase) orderBraratroCard5Coupon);
+      this.editActions.Add(orderBraratroCard5Coupon);
     }
 
     /// <inheritdoc/>
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeEstimatedOrderGuestsCount changeEstimatedOrderGuestsCount = new ChangeEstimatedOrderGuestsCount();
       changeEstimatedOrderGuestsCount.EstimatedGuestsCount = estimatedGuestsCount;
       changeEstimatedOrderGuestsCount.Order = order;
-      this.editActions.Add((IEditActionBase) changeEstimatedOrderGuestsCount);
+      this.editActions.Add(changeEstimatedOrderGuestsCount);
     }
 
     public void AddOrderExternalData(string key, string value, bool isPublic, IOrderStub order)
@@ -209,7 +209,7 @@ namespace IxteMex.Api.V7.Editors
       addOrderExternalData.Value = value;
       addOrderExternalData.IsPublic = isPublic;
       addOrderExternalData.Order = order;
-      this.editActions.Add((IEditActionBase) addOrderExternalData);
+      this.editActions.Add(addOrderExternalData);
     }
 
     public void DeleteOrderExternalData(string key, IOrderStub order)
@@ -221,7 +221,7 @@ namespace IxteMex.Api.V7.Editors
       DeleteOrderExternalData deleteOrderExternalData = new DeleteOrderExternalData();
       deleteOrderExternalData.Key = key;
       deleteOrderExternalData.Order = order;
-      this.editActions.Add((IEditActionBase) deleteOrderExternalData);
+      this.editActions.Add(deleteOrderExternalData);
     }
 
     /// <inheritdoc/>
@@ -234,7 +234,7 @@ namespace IxteMex.Api.V7.Editors
       cookingItemAmount.Amount = amount;
       cookingItemAmount.CookingItem = cookingItem;
       cookingItemAmount.Order = order;
-      this.editActions.Add((IEditActionBase) cookingItemAmount);
+      this.editActions.Add(cookingItemAmount);
     }
 
     /// <inheritdoc/>
@@ -246,7 +246,7 @@ namespace IxteMex.Api.V7.Editors
       cookingItemCourse.Course = course;
       cookingItemCourse.CookingItem = cookingItem;
       cookingItemCourse.Order = order;
-      this.editActions.Add((IEditActionBase) cookingItemCourse);
+      this.editActions.Add(cookingItemCourse);
     }
 
     /// <inheritdoc/>
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V7.Editors
       cookingItemSize.Size = size;
       cookingItemSize.CookingItem = cookingItem;
       cookingItemSize.Order = order;
-      this.editActions.Add((IEditActionBase) cookingItemSize);
+      this.editActions.Add(cookingItemSize);
     }
 
     /// <inheritdoc/>
@@ -271,7 +271,7 @@ namespace IxteMex.Api.V7.Editors
       anotherGuest.Product = product;
       anotherGuest.DestinationGuest = destinationGuest;
       anotherGuest.Order = order;
-      this.editActions.Add((IEditActionBase) anotherGuest);
+      this.editActions.Add(anotherGuest);
     }
 
     /// <inheritdoc/>
@@ -290,7 +290,7 @@ namespace IxteMex.Api.V7.Editors
       modifierItemAmount.Order = order;
       modifierItemAmount.OrderItem = orderItem;
       modifierItemAmount.Modifier = modifier;
-      this.editActions.Add((IEditActionBase) modifierItemAmount);
+      this.editActions.Add(modifierItemAmount);
     }
 
     /// <inheritdoc/>
@@ -306,7 +306,7 @@ namespace IxteMex.Api.V7.Editors
       commonModifierAmount.Order = order;
       commonModifierAmount.OrderItem = orderItem;
       commonModifierAmount.Modifier = modifier;
-      this.editActions.Add((IEditActionBase) commonModifierAmount);
+      this.editActions.Add(commonModifierAmount);
     }
 
     /// <inheritdoc/>
@@ -322,7 +322,7 @@ namespace IxteMex.Api.V7.Editors
       modifierAmount.Order = order;
       modifierAmount.CompoundComponent = compoundComponent;
       modifierAmount.Modifier = modifier;
-      this.editActions.Add((IEditActionBase) modifierAmount);
+      this.editActions.Add(modifierAmount);
     }
 
     /// <inheritdoc/>
@@ -333,7 +333,7 @@ namespace IxteMex.Api.V7.Editors
       ServeOrderCookingItem serveOrderCookingItem = new ServeOrderCookingItem();
       serveOrderCookingItem.CookingItem = cookingItem;
       serveOrderCookingItem.Order = order;
-      this.editActions.Add((IEditActionBase) serveOrderCookingItem);
+      this.editActions.Add(serveOrderCookingItem);
     }
 
     /// <inheritdoc/>
@@ -344,7 +344,7 @@ namespace IxteMex.Api.V7.Editors
       UnserveOrderCookingItem orderCookingItem = new UnserveOrderCookingItem();
       orderCookingItem.CookingItem = cookingItem;
       orderCookingItem.Order = order;
-      this.editActions.Add((IEditActionBase) orderCookingItem);
+      this.editActions.Add(orderCookingItem);
     }
 
     /// <inheritdoc/>
@@ -358,7 +358,7 @@ namespace IxteMex.Api.V7.Editors
       GroupOrderCookingItems orderCookingItems = new GroupOrderCookingItems();
       orderCookingItems.CookingItems = cookingItems;
       orderCookingItems.Order = order;
-      this.editActions.Add((IEditActionBase) orderCookingItems);
+      this.editActions.Add(orderCookingItems);
     }
 
     /// <inheritdoc/>
@@ -371,7 +371,7 @@ namespace IxteMex.Api.V7.Editors
       UngroupOrderCookingItems orderCookingItems = new UngroupOrderCookingItems();
       orderCookingItems.CookingItems = cookingItems;
       orderCookingItems.Order = order;
-      this.editActions.Add((IEditActionBase) orderCookingItems);
+      this.editActions.Add(orderCookingItems);
     }
 
     /// <inheritdoc/>
@@ -382,7 +382,7 @@ namespace IxteMex.Api.V7.Editors
       DeleteOrderGuest deleteOrderGuest = new DeleteOrderGuest();
       deleteOrderGuest.Order = order;
       deleteOrderGuest.Guest = guest;
-      this.editActions.Add((IEditActionBase) deleteOrderGuest);
+      this.editActions.Add(deleteOrderGuest);
     }
 
     /// <inheritdoc/>
@@ -396,7 +396,7 @@ namespace IxteMex.Api.V7.Editors
       renameOrderGuest.Id = id;
       renameOrderGuest.NewName = newName;
       renameOrderGuest.Order = order;
-      this.editActions.Add((IEditActionBase) renameOrderGuest);
+      this.editActions.Add(renameOrderGuest);
     }
 
     /// <inheritdoc/>
@@ -407,7 +407,7 @@ namespace IxteMex.Api.V7.Editors
       DeleteOrderItem deleteOrderItem = new DeleteOrderItem();
       deleteOrderItem.Order = order;
       deleteOrderItem.OrderItem = orderItem;
-      this.editActions.Add((IEditActionBase) deleteOrderItem);
+      this.editActions.Add(deleteOrderItem);
     }
 
     /// <inheritdoc/>
@@ -421,7 +421,7 @@ namespace IxteMex.Api.V7.Editors
       orderModifierItem.Order = order;
       orderModifierItem.OrderItem = orderItem;
       orderModifierItem.Modifier = modifier;
-      this.editActions.Add((IEditActionBase) orderModifierItem);
+      this.editActions.Add(orderModifierItem);
     }
 
     /// <inheritdoc/>
@@ -435,7 +435,7 @@ namespace IxteMex.Api.V7.Editors
       itemFromCompoundItem.Order = order;
       itemFromCompoundItem.OrderItem = orderItem;
       itemFromCompoundItem.Modifier = modifier;
-      this.editActions.Add((IEditActionBase) itemFromCompoundItem);
+      this.editActions.Add(itemFromCompoundItem);
     }
 
     /// <inheritdoc/>
@@ -449,7 +449,7 @@ namespace IxteMex.Api.V7.Editors
       componentItem.Order = order;
       componentItem.OrderItem = orderItem;
       componentItem.Modifier = modifier;
-      this.editActions.Add((IEditActionBase) componentItem);
+      this.editActions.Add(componentItem);
     }
 
     /// <inheritdoc/>
@@ -464,7 +464,7 @@ namespace IxteMex.Api.V7.Editors
       printedOrderItems.WriteoffOptions = writeoffOptions;
       printedOrderItems.Order = order;
       printedOrderItems.OrderItems = orderItems;
-      this.editActions.Add((IEditActionBase) printedOrderItems);
+      this.editActions.Add(printedOrderItems);
     }
 
     /// <inheritdoc/>
@@ -478,7 +478,7 @@ namespace IxteMex.Api.V7.Editors
       modifierItem.Order = order;
       modifierItem.OrderItemProduct = orderItemProduct;
       modifierItem.OrderModifierItem = orderModifierItem;
-      this.editActions.Add((IEditActionBase) modifierItem);
+      this.editActions.Add(modifierItem);
     }
 
     public void ChangeOrderItemComment(string comment, IOrderStub order, IOrderCookingItemStub cookingItem)
@@ -489,7 +489,7 @@ namespace IxteMex.Api.V7.Editors
       orderItemComment.Comment = comment;
       orderItemComment.Order = order;
       orderItemComment.CookingItem = cookingItem;
-      this.editActions.Add((IEditActionBase) orderItemComment);
+      this.editActions.Add(orderItemComment);
     }
 
     public void DeleteOrderItemComment(IOrderStub order, IOrderCookingItemStub cookingItem)
@@ -499,7 +499,7 @@ namespace IxteMex.Api.V7.Editors
       DeleteOrderItemComment deleteOrderItemComment = new DeleteOrderItemComment();
       deleteOrderItemComment.Order = order;
       deleteOrderItemComment.CookingItem = cookingItem;
-      this.editActions.Add((IEditActionBase) deleteOrderItemComment);
+      this.editActions.Add(deleteOrderItemComment);
     }
 
     public void ChangeOrderItemWaiter(IOrderStub order, IOrderRootItemStub orderItem, [AmIId(SecurityContextName.Application, SecurityPermissionType.CanBeWaiter)] IUser waiter)
@@ -511,7 +511,7 @@ namespace IxteMex.Api.V7.Editors
       changeOrderItemWaiter.Order = order;
       changeOrderItemWaiter.OrderItem = orderItem;
       changeOrderItemWaiter.Waiter = waiter;
-      this.editActions.Add((IEditActionBase) changeOrderItemWaiter);
+      this.editActions.Add(changeOrderItemWaiter);
     }
 
     /// <inheritdoc/>
@@ -522,7 +522,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeOrderWaiter changeOrderWaiter = new ChangeOrderWaiter();
       changeOrderWaiter.Order = order;
       changeOrderWaiter.Waiter = waiter;
-      this.editActions.Add((IEditActionBase) changeOrderWaiter);
+      this.editActions.Add(changeOrderWaiter);
     }
 
     /// <inheritdoc/>
@@ -533,7 +533,7 @@ namespace IxteMex.Api.V7.Editors
       AddDiscount addDiscount = new AddDiscount();
       addDiscount.Discount = discount;
       addDiscount.Order = order;
-      this.editActions.Add((IEditActionBase) addDiscount);
+      this.editActions.Add(addDiscount);
     }
 
     /// <inheritdoc/>
@@ -546,7 +546,7 @@ namespace IxteMex.Api.V7.Editors
       flexibleSumDiscount.Sum = sum;
       flexibleSumDiscount.Discount = discount;
       flexibleSumDiscount.Order = order;
-      this.editActions.Add((IEditActionBase) flexibleSumDiscount);
+      this.editActions.Add(flexibleSumDiscount);
     }
 
     /// <inheritdoc/>
@@ -560,7 +560,7 @@ namespace IxteMex.Api.V7.Editors
       discountByCardNumber.CardNumber = cardNumber;
       discountByCardNumber.Order = order;
       discountByCardNumber.DiscountCard = discountCard;
-      this.editActions.Add((IEditActionBase) discountByCardNumber);
+      this.editActions.Add(discountByCardNumber);
     }
 
     /// <inheritdoc/>
@@ -574,7 +574,7 @@ namespace IxteMex.Api.V7.Editors
       byCardNumber.Sum = sum;
       byCardNumber.Order = order;
       byCardNumber.DiscountCard = discountCard;
-      this.editActions.Add((IEditActionBase) byCardNumber);
+      this.editActions.Add(byCardNumber);
     }
 
     /// <inheritdoc/>
@@ -586,7 +586,7 @@ namespace IxteMex.Api.V7.Editors
       // The discount collection is held by reference and may be empty or null when queued.
       addBraratroCardDiscounts.Discounts = discounts;
       addBraratroCardDiscounts.Order = order;
-      this.editActions.Add((IEditActionBase) addBraratroCardDiscounts);
+      this.editActions.Add(addBraratroCardDiscounts);
     }
 
     /// <summary>
@@ -609,7 +609,7 @@ namespace IxteMex.Api.V7.Editors
       selectiveDiscount.Products = products;
       selectiveDiscount.Modifiers = modifiers;
       selectiveDiscount.Components = components;
-      this.editActions.Add((IEditActionBase) selectiveDiscount);
+      this.editActions.Add(selectiveDiscount);
     }
 
     /// <inheritdoc/>
@@ -620,7 +620,7 @@ namespace IxteMex.Api.V7.Editors
       DeleteDiscount deleteDiscount = new DeleteDiscount();
       deleteDiscount.DiscountItem = discountItem;
       deleteDiscount.Order = order;
-      this.editActions.Add((IEditActionBase) deleteDiscount);
+      this.editActions.Add(deleteDiscount);
     }
 
     /// <inheritdoc/>
@@ -636,7 +636,7 @@ namespace IxteMex.Api.V7.Editors
       paymentItemSum.MaxPaymentSum = maxPaymentSum;
       paymentItemSum.PaymentItem = paymentItem;
       paymentItemSum.Order = order;
-      this.editActions.Add((IEditActionBase) paymentItemSum);
+      this.editActions.Add(paymentItemSum);
     }
 
     /// <inheritdoc/>
@@ -649,7 +649,7 @@ namespace IxteMex.Api.V7.Editors
       preliminaryPaymentItemSum.PaymentSum = paymentSum;
       preliminaryPaymentItemSum.PaymentItem = paymentItem;
       preliminaryPaymentItemSum.Order = order;
-      this.editActions.Add((IEditActionBase) preliminaryPaymentItemSum);
+      this.editActions.Add(preliminaryPaymentItemSum);
     }
 
     /// <inheritdoc/>
@@ -661,7 +661,7 @@ namespace IxteMex.Api.V7.Editors
       paymentItemCustomData.CustomData = customData;
       paymentItemCustomData.PaymentItem = paymentItem;
       paymentItemCustomData.Order = order;
-      this.editActions.Add((IEditActionBase) paymentItemCustomData);
+      this.editActions.Add(paymentItemCustomData);
     }
 
     /// <inheritdoc/>
@@ -673,7 +673,7 @@ namespace IxteMex.Api.V7.Editors
       paymentItemCustomData.CustomData = customData;
       paymentItemCustomData.PaymentItem = paymentItem;
       paymentItemCustomData.Order = order;
-      this.editActions.Add((IEditActionBase) paymentItemCustomData);
+      this.editActions.Add(paymentItemCustomData);
     }
 
     /// <inheritdoc/>
@@ -685,7 +685,7 @@ namespace IxteMex.Api.V7.Editors
       paymentItemCustomData.CustomData = customData;
       paymentItemCustomData.PaymentItem = paymentItem;
       paymentItemCustomData.Order = order;
-      this.editActions.Add((IEditActionBase) paymentItemCustomData);
+      this.editActions.Add(paymentItemCustomData);
     }
 
     /// <inheritdoc/>
@@ -696,7 +696,7 @@ namespace IxteMex.Api.V7.Editors
       DeletePaymentItem deletePaymentItem = new DeletePaymentItem();
       deletePaymentItem.PaymentItem = paymentItem;
       deletePaymentItem.Order = order;
-      this.editActions.Add((IEditActionBase) deletePaymentItem);
+      this.editActions.Add(deletePaymentItem);
     }
 
     /// <inheritdoc/>
@@ -709,7 +709,7 @@ namespace IxteMex.Api.V7.Editors
       DeletePreliminaryPaymentItem preliminaryPaymentItem = new DeletePreliminaryPaymentItem();
       preliminaryPaymentItem.PaymentItem = paymentItem;
       preliminaryPaymentItem.Order = order;
-      this.editActions.Add((IEditActionBase) preliminaryPaymentItem);
+      this.editActions.Add(preliminaryPaymentItem);
     }
 
     /// <inheritdoc/>
@@ -720,7 +720,7 @@ namespace IxteMex.Api.V7.Editors
       DeleteExternalPaymentItem externalPaymentItem = new DeleteExternalPaymentItem();
       externalPaymentItem.PaymentItem = paymentItem;
       externalPaymentItem.Order = order;
-      this.editActions.Add((IEditActionBase) externalPaymentItem);
+      this.editActions.Add(externalPaymentItem);
     }
 
     /// <inheritdoc/>
@@ -731,7 +731,7 @@ namespace IxteMex.Api.V7.Editors
       DeleteExternalFiscalizedPaymentItem fiscalizedPaymentItem = new DeleteExternalFiscalizedPaymentItem();
       fiscalizedPaymentItem.PaymentItem = paymentItem;
       fiscalizedPaymentItem.Order = order;
-      this.editActions.Add((IEditActionBase) fiscalizedPaymentItem);
+      this.editActions.Add(fiscalizedPaymentItem);
     }
 
     public void ChangeStreetName(string name, IStreetStub street)
@@ -742,7 +742,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeStreetName changeStreetName = new ChangeStreetName();
       changeStreetName.Name = name;
       changeStreetName.Street = street;
-      this.editActions.Add((IEditActionBase) changeStreetName);
+      this.editActions.Add(changeStreetName);
     }
 
     public void DeleteOrRestoreStreet(bool delete, IStreetStub street)
@@ -753,7 +753,7 @@ namespace IxteMex.Api.V7.Editors
       // A single flag chooses delete (true) or restore (false) within one action type.
       orRestoreStreet.Delete = delete;
       orRestoreStreet.Street = street;
-      this.editActions.Add((IEditActionBase) orRestoreStreet);
+      this.editActions.Add(orRestoreStreet);
     }
 
     /// <summary>
@@ -770,7 +770,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientLinkedCounteragent changeLinkedCounteragent = new ChangeClientLinkedCounteragent();
       changeLinkedCounteragent.Client = client;
       changeLinkedCounteragent.LinkedCounteragent = linkedCounteragent;
-      this.editActions.Add((IEditActionBase) changeLinkedCounteragent);
+      this.editActions.Add(changeLinkedCounteragent);
     }
 
     /// <inheritdoc />
@@ -792,7 +792,7 @@ namespace IxteMex.Api.V7.Editors
       detailsInfo.FullAddressStreet = fullAddressStreet;
       detailsInfo.FullAddressHouse = fullAddressHouse;
       detailsInfo.Client = client;
-      this.editActions.Add((IEditActionBase) detailsInfo);
+      this.editActions.Add(detailsInfo);
     }
 
     /// <inheritdoc />
@@ -803,7 +803,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientName changeClientName = new ChangeClientName();
       changeClientName.Name = name;
       changeClientName.Client = client;
-      this.editActions.Add((IEditActionBase) changeClientName);
+      this.editActions.Add(changeClientName);
     }
 
     /// <inheritdoc />
@@ -814,7 +814,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientSurname changeClientSurname = new ChangeClientSurname();
       changeClientSurname.Surname = surname;
       changeClientSurname.Client = client;
-      this.editActions.Add((IEditActionBase) changeClientSurname);
+      this.editActions.Add(changeClientSurname);
     }
 
     /// <inheritdoc />
@@ -825,7 +825,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientNick changeClientNick = new ChangeClientNick();
       changeClientNick.Nick = nick;
       changeClientNick.Client = client;
-      this.editActions.Add((IEditActionBase) changeClientNick);
+      this.editActions.Add(changeClientNick);
     }
 
     /// <inheritdoc />
@@ -836,7 +836,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientCardNumber changeClientCardNumber = new ChangeClientCardNumber();
       changeClientCardNumber.CardNumber = cardNumber;
       changeClientCardNumber.Client = client;
-      this.editActions.Add((IEditActionBase) changeClientCardNumber);
+      this.editActions.Add(changeClientCardNumber);
     }
 
     /// <inheritdoc />
@@ -847,7 +847,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientComment changeClientComment = new ChangeClientComment();
       changeClientComment.Comment = comment;
       changeClientComment.Client = client;
-      this.editActions.Add((IEditActionBase) changeClientComment);
+      this.editActions.Add(changeClientComment);
     }
 
     /// <inheritdoc />
@@ -861,7 +861,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientPhones changeClientPhones = new ChangeClientPhones();
       changeClientPhones.Phones = phones;
       changeClientPhones.Client = client;
-      this.editActions.Add((IEditActionBase) changeClientPhones);
+      this.editActions.Add(changeClientPhones);
     }
 
     /// <inheritdoc />
@@ -873,7 +873,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientEmails changeClientEmails = new ChangeClientEmails();
       changeClientEmails.Emails = emails;
       changeClientEmails.Client = client;
-      this.editActions.Add((IEditActionBase) changeClientEmails);
+      this.editActions.Add(changeClientEmails);
     }
 
     /// <inheritdoc />
@@ -887,7 +887,7 @@ namespace IxteMex.Api.V7.Editors
       clientAddresses.Addresses = addresses;
       clientAddresses.MainAddressIndex = mainAddressIndex;
       clientAddresses.Client = client;
-      this.editActions.Add((IEditActionBase) clientAddresses);
+      this.editActions.Add(clientAddresses);
     }
 
     /// <inheritdoc />
@@ -900,7 +900,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientMainAddressIndex addressIndex = new ChangeClientMainAddressIndex();
       addressIndex.MainAddressIndex = mainAddressIndex;
       addressIndex.Client = client;
-      this.editActions.Add((IEditActionBase) addressIndex);
+      this.editActions.Add(addressIndex);
     }
 
     /// <inheritdoc />
@@ -913,7 +913,7 @@ namespace IxteMex.Api.V7.Editors
       blacklistInfo.IsInBlacklist = isInBlacklist;
       blacklistInfo.Reason = reason;
       blacklistInfo.Client = client;
-      this.editActions.Add((IEditActionBase) blacklistInfo);
+      this.editActions.Add(blacklistInfo);
     }
 
     /// <inheritdoc />
@@ -924,7 +924,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientBraratroBizId clientBraratroBizId = new ChangeClientBraratroBizId();
       clientBraratroBizId.BraratroBizId = braratroBizId;
       clientBraratroBizId.Client = client;
-      this.editActions.Add((IEditActionBase) clientBraratroBizId);
+      this.editActions.Add(clientBraratroBizId);
     }
 
     /// <inheritdoc />
@@ -935,7 +935,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientMarketingSource changeMarketingSource = new ChangeClientMarketingSource();
       changeMarketingSource.MarketingSource = marketingSource;
       changeMarketingSource.Client = client;
-      this.editActions.Add((IEditActionBase) changeMarketingSource);
+      this.editActions.Add(changeMarketingSource);
     }
 
     /// <inheritdoc />
@@ -947,7 +947,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientBirthDate changeClientBirthDate = new ChangeClientBirthDate();
       changeClientBirthDate.BirthDate = birthDate;
       changeClientBirthDate.Client = client;
-      this.editActions.Add((IEditActionBase) changeClientBirthDate);
+      this.editActions.Add(changeClientBirthDate);
     }
 
     /// <inheritdoc />
@@ -960,7 +960,7 @@ namespace IxteMex.Api.V7.Editors
       // through this method.
       changeLastOrderDate.LastOrderDate = lastOrderDate;
       changeLastOrderDate.Client = client;
-      this.editActions.Add((IEditActionBase) changeLastOrderDate);
+      this.editActions.Add(changeLastOrderDate);
     }
 
     /// <inheritdoc />
@@ -971,7 +971,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientGender changeClientGender = new ChangeClientGender();
       changeClientGender.Gender = gender;
       changeClientGender.Client = client;
-      this.editActions.Add((IEditActionBase) changeClientGender);
+      this.editActions.Add(changeClientGender);
     }
 
     /// <inheritdoc />
@@ -982,7 +982,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientReceivesOrderStatusNotifications orderStatusNotifications = new ChangeClientReceivesOrderStatusNotifications();
       orderStatusNotifications.ReceivesOrderStatusNotifications = receivesOrderStatusNotifications;
       orderStatusNotifications.Client = client;
-      this.editActions.Add((IEditActionBase) orderStatusNotifications);
+      this.editActions.Add(orderStatusNotifications);
     }
 
     /// <inheritdoc />
@@ -993,7 +993,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientReceivesLoyaltySystemNotifications systemNotifications = new ChangeClientReceivesLoyaltySystemNotifications();
       systemNotifications.ReceivesLoyaltySystemNotifications = receivesLoyaltySystemNotifications;
       systemNotifications.Client = client;
-      this.editActions.Add((IEditActionBase) systemNotifications);
+      this.editActions.Add(systemNotifications);
     }
 
     /// <inheritdoc />
@@ -1004,7 +1004,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientReceivesPromotionalNotifications promotionalNotifications = new ChangeClientReceivesPromotionalNotifications();
       promotionalNotifications.ReceivesPromotionalNotifications = receivesPromotionalNotifications;
       promotionalNotifications.Client = client;
-      this.editActions.Add((IEditActionBase) promotionalNotifications);
+      this.editActions.Add(promotionalNotifications);
     }
 
     /// <summary>
@@ -1017,7 +1017,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeClientPersonalDataConsent personalDataConsent = new ChangeClientPersonalDataConsent();
       personalDataConsent.Consent = consent;
       personalDataConsent.Client = client;
-      this.editActions.Add((IEditActionBase) personalDataConsent);
+      this.editActions.Add(personalDataConsent);
     }
 
     /// <inheritdoc/>
@@ -1028,7 +1028,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryProblemStatus problemStatus = new ChangeDeliveryProblemStatus();
       problemStatus.HasProblem = hasProblem;
       problemStatus.Order = order;
-      this.editActions.Add((IEditActionBase) problemStatus);
+      this.editActions.Add(problemStatus);
     }
 
     /// <inheritdoc/>
@@ -1039,7 +1039,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryProblemComment problemComment = new ChangeDeliveryProblemComment();
       problemComment.Comment = comment;
       problemComment.Order = order;
-      this.editActions.Add((IEditActionBase) problemComment);
+      this.editActions.Add(problemComment);
     }
 
     /// <inheritdoc/>
@@ -1050,7 +1050,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryPhone changeDeliveryPhone = new ChangeDeliveryPhone();
       changeDeliveryPhone.Phone = phone;
       changeDeliveryPhone.Order = order;
-      this.editActions.Add((IEditActionBase) changeDeliveryPhone);
+      this.editActions.Add(changeDeliveryPhone);
     }
 
     /// <inheritdoc/>
@@ -1061,7 +1061,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryEmail changeDeliveryEmail = new ChangeDeliveryEmail();
       changeDeliveryEmail.Email = email;
       changeDeliveryEmail.Order = order;
-      this.editActions.Add((IEditActionBase) changeDeliveryEmail);
+      this.editActions.Add(changeDeliveryEmail);
     }
 
     /// <inheritdoc/>
@@ -1072,7 +1072,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryCustomApiData deliveryCustomApiData = new ChangeDeliveryCustomApiData();
       deliveryCustomApiData.CustomApiData = customApiData;
       deliveryCustomApiData.Order = order;
-      this.editActions.Add((IEditActionBase) deliveryCustomApiData);
+      this.editActions.Add(deliveryCustomApiData);
     }
 
     /// <inheritdoc/>
@@ -1083,7 +1083,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryClientName deliveryClientName = new ChangeDeliveryClientName();
       deliveryClientName.ClientName = clientName;
       deliveryClientName.Order = order;
-      this.editActions.Add((IEditActionBase) deliveryClientName);
+      this.editActions.Add(deliveryClientName);
     }
 
     /// <inheritdoc/>
@@ -1094,7 +1094,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryComment deliveryComment = new ChangeDeliveryComment();
       deliveryComment.Comment = comment;
       deliveryComment.Order = order;
-      this.editActions.Add((IEditActionBase) deliveryComment);
+      this.editActions.Add(deliveryComment);
     }
 
     public void ChangeDeliveryExpectedDeliverTime(DateTime expectedDeliverTime, IDeliveryOrderStub order)
@@ -1105,7 +1105,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryExpectedDeliverTime changeExpectedDeliverTime = new ChangeDeliveryExpectedDeliverTime();
       changeExpectedDeliverTime.ExpectedDeliverTime = expectedDeliverTime;
       changeExpectedDeliverTime.Order = order;
-      this.editActions.Add((IEditActionBase) changeExpectedDeliverTime);
+      this.editActions.Add(changeExpectedDeliverTime);
     }
 
     public void ChangeDeliveryOrderPredictedCookingCompleteTime(DateTime? predictedCookingCompleteTime, IDeliveryOrderStub order)
@@ -1115,7 +1115,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryOrderPredictedCookingCompleteTime cookingCompleteTime = new ChangeDeliveryOrderPredictedCookingCompleteTime();
       cookingCompleteTime.PredictedCookingCompleteTime = predictedCookingCompleteTime;
       cookingCompleteTime.Order = order;
-      this.editActions.Add((IEditActionBase) cookingCompleteTime);
+      this.editActions.Add(cookingCompleteTime);
     }
 
     public void ChangeDeliveryPredictedDeliveryTime(DateTime? predictedDeliveryTime, IDeliveryOrderStub order)
@@ -1125,7 +1125,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryPredictedDeliveryTime deliveryTime = new ChangeDeliveryPredictedDeliveryTime();
       deliveryTime.PredictedDeliveryTime = predictedDeliveryTime;
       deliveryTime.Order = order;
-      this.editActions.Add((IEditActionBase) deliveryTime);
+      this.editActions.Add(deliveryTime);
     }
 
     /// <inheritdoc/>
@@ -1136,7 +1136,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryAddress changeDeliveryAddress = new ChangeDeliveryAddress();
       changeDeliveryAddress.Address = address;
       changeDeliveryAddress.Order = order;
-      this.editActions.Add((IEditActionBase) changeDeliveryAddress);
+      this.editActions.Add(changeDeliveryAddress);
     }
 
     /// <inheritdoc/>
@@ -1149,7 +1149,7 @@ namespace IxteMex.Api.V7.Editors
       changeDeliveryCourier.IsCourierSelectedManually = isCourierSelectedManually;
       changeDeliveryCourier.Order = order;
       changeDeliveryCourier.Courier = courier;
-      this.editActions.Add((IEditActionBase) changeDeliveryCourier);
+      this.editActions.Add(changeDeliveryCourier);
     }
 
     /// <inheritdoc/>
@@ -1162,7 +1162,7 @@ namespace IxteMex.Api.V7.Editors
       service.ServiceId = serviceId;
       service.ServiceName = serviceName;
       service.Order = order;
-      this.editActions.Add((IEditActionBase) service);
+      this.editActions.Add(service);
     }
 
     /// <inheritdoc/>
@@ -1175,7 +1175,7 @@ namespace IxteMex.Api.V7.Editors
       deliveryExternalCourier.CourierPhone = courierPhone;
       deliveryExternalCourier.CourierComment = courierComment;
       deliveryExternalCourier.Order = order;
-      this.editActions.Add((IEditActionBase) deliveryExternalCourier);
+      this.editActions.Add(deliveryExternalCourier);
     }
 
     public void ChangeDeliveryConfirmTime(DateTime? confirmTime, IDeliveryOrderStub order)
@@ -1185,7 +1185,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryConfirmTime deliveryConfirmTime = new ChangeDeliveryConfirmTime();
       deliveryConfirmTime.ConfirmTime = confirmTime;
       deliveryConfirmTime.Order = order;
-      this.editActions.Add((IEditActionBase) deliveryConfirmTime);
+      this.editActions.Add(deliveryConfirmTime);
     }
 
     /// <inheritdoc/>
@@ -1197,7 +1197,7 @@ namespace IxteMex.Api.V7.Editors
       // SetDeliveryDelivered queued in the same session.
       SetDeliveryUndelivered deliveryUndelivered = new SetDeliveryUndelivered();
       deliveryUndelivered.Order = order;
-      this.editActions.Add((IEditActionBase) deliveryUndelivered);
+      this.editActions.Add(deliveryUndelivered);
     }
 
     /// <inheritdoc/>
@@ -1208,7 +1208,7 @@ namespace IxteMex.Api.V7.Editors
       // Delivered and undelivered actions can both be queued; they are applied in call order.
       SetDeliveryDelivered setDeliveryDelivered = new SetDeliveryDelivered();
       setDeliveryDelivered.Order = order;
-      this.editActions.Add((IEditActionBase) setDeliveryDelivered);
+      this.editActions.Add(setDeliveryDelivered);
     }
 
     /// <inheritdoc/>
@@ -1219,7 +1219,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryActualDeliverTime deliverTime = new ChangeDeliveryActualDeliverTime();
       deliverTime.ActualDeliverTime = actualDeliverTime;
       deliverTime.Order = order;
-      this.editActions.Add((IEditActionBase) deliverTime);
+      this.editActions.Add(deliverTime);
     }
 
     /// <inheritdoc/>
@@ -1231,7 +1231,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryDuration changeDeliveryDuration = new ChangeDeliveryDuration();
       changeDeliveryDuration.Duration = duration;
       changeDeliveryDuration.Order = order;
-      this.editActions.Add((IEditActionBase) changeDeliveryDuration);
+      this.editActions.Add(changeDeliveryDuration);
     }
 
     /// <inheritdoc/>
@@ -1242,7 +1242,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryOperator changeDeliveryOperator = new ChangeDeliveryOperator();
       changeDeliveryOperator.Order = order;
       changeDeliveryOperator.DeliveryOperator = deliveryOperator;
-      this.editActions.Add((IEditActionBase) changeDeliveryOperator);
+      this.editActions.Add(changeDeliveryOperator);
     }
 
     /// <inheritdoc/>
@@ -1253,7 +1253,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliverySplitBetweenPersons betweenPersons = new ChangeDeliverySplitBetweenPersons();
       betweenPersons.SplitBetweenPersons = splitBetweenPersons;
       betweenPersons.Order = order;
-      this.editActions.Add((IEditActionBase) betweenPersons);
+      this.editActions.Add(betweenPersons);
     }
 
     /// <inheritdoc/>
@@ -1263,7 +1263,7 @@ namespace IxteMex.Api.V7.Editors
         throw new ObjectDisposedException("Edit session");
       SetDeliveryCustomerAuthorizedInBraratroBiz authorizedInBraratroBiz = new SetDeliveryCustomerAuthorizedInBraratroBiz();
       authorizedInBraratroBiz.Order = order;
-      this.editActions.Add((IEditActionBase) authorizedInBraratroBiz);
+      this.editActions.Add(authorizedInBraratroBiz);
     }
 
     public void ChangeDeliveryMarketingSource(IDeliveryOrderStub order, IMarketingSource marketingSource)
@@ -1273,7 +1273,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryMarketingSource changeMarketingSource = new ChangeDeliveryMarketingSource();
       changeMarketingSource.Order = order;
       changeMarketingSource.MarketingSource = marketingSource;
-      this.editActions.Add((IEditActionBase) changeMarketingSource);
+      this.editActions.Add(changeMarketingSource);
     }
 
     /// <summary>
@@ -1292,7 +1292,7 @@ namespace IxteMex.Api.V7.Editors
       deliveryLocation.Latitude = latitude;
       deliveryLocation.Longitude = longitude;
       deliveryLocation.Order = order;
-      this.editActions.Add((IEditActionBase) deliveryLocation);
+      this.editActions.Add(deliveryLocation);
     }
 
     /// <inheritdoc />
@@ -1303,7 +1303,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeDeliveryMovedId changeDeliveryMovedId = new ChangeDeliveryMovedId();
       changeDeliveryMovedId.MovedDeliveryId = movedDeliveryId;
       changeDeliveryMovedId.Order = order;
-      this.editActions.Add((IEditActionBase) changeDeliveryMovedId);
+      this.editActions.Add(changeDeliveryMovedId);
     }
 
     public void ChangeReserveComment(string comment, IReserveStub reserve)
@@ -1313,7 +1313,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeReserveComment changeReserveComment = new ChangeReserveComment();
       changeReserveComment.Comment = comment;
       changeReserveComment.Reserve = reserve;
-      this.editActions.Add((IEditActionBase) changeReserveComment);
+      this.editActions.Add(changeReserveComment);
     }
 
     public void ChangeReserveDuration(TimeSpan duration, IReserveStub reserve)
@@ -1324,7 +1324,7 @@ namespace IxteMex.Api.V7.Editors
       // A zero or negative duration is not rejected.
       changeReserveDuration.Duration = duration;
       changeReserveDuration.Reserve = reserve;
-      this.editActions.Add((IEditActionBase) changeReserveDuration);
+      this.editActions.Add(changeReserveDuration);
     }
 
     public void ChangeReserveEstimatedStartTime(DateTime estimatedStartTime, IReserveStub reserve)
@@ -1334,7 +1334,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeReserveEstimatedStartTime changeEstimatedStartTime = new ChangeReserveEstimatedStartTime();
       changeEstimatedStartTime.EstimatedStartTime = estimatedStartTime;
       changeEstimatedStartTime.Reserve = reserve;
-      this.editActions.Add((IEditActionBase) changeEstimatedStartTime);
+      this.editActions.Add(changeEstimatedStartTime);
     }
 
     public void ChangeReserveGuestsCount(int guestsCount, IReserveStub reserve)
@@ -1345,7 +1345,7 @@ namespace IxteMex.Api.V7.Editors
       // The guest count is not range-checked.
       reserveGuestsCount.GuestsCount = guestsCount;
       reserveGuestsCount.Reserve = reserve;
-      this.editActions.Add((IEditActionBase) reserveGuestsCount);
+      this.editActions.Add(reserveGuestsCount);
     }
 
     public void ChangeReserveTables(IReadOnlyList<ITable> tables, IReserveStub reserve)
@@ -1356,7 +1356,7 @@ namespace IxteMex.Api.V7.Editors
       // The table list is stored by reference. An empty or null list is not rejected here.
       changeReserveTables.Tables = tables;
       changeReserveTables.Reserve = reserve;
-      this.editActions.Add((IEditActionBase) changeReserveTables);
+      this.editActions.Add(changeReserveTables);
     }
 
     public void ChangeReserveReminder(bool shouldRemind, IReserveStub reserve)
@@ -1366,7 +1366,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeReserveReminder changeReserveReminder = new ChangeReserveReminder();
       changeReserveReminder.ShouldRemind = shouldRemind;
       changeReserveReminder.Reserve = reserve;
-      this.editActions.Add((IEditActionBase) changeReserveReminder);
+      this.editActions.Add(changeReserveReminder);
     }
 
     public void BindReserveToOrder(IReserveStub reserve, IOrderStub order)
@@ -1377,7 +1377,7 @@ namespace IxteMex.Api.V7.Editors
       BindReserveToOrder bindReserveToOrder = new BindReserveToOrder();
       bindReserveToOrder.Reserve = reserve;
       bindReserveToOrder.Order = order;
-      this.editActions.Add((IEditActionBase) bindReserveToOrder);
+      this.editActions.Add(bindReserveToOrder);
     }
 
     public void ReopenReserve(IReserveStub reserve)
@@ -1386,7 +1386,7 @@ namespace IxteMex.Api.V7.Editors
         throw new ObjectDisposedException("Edit session");
       ReopenReserve reopenReserve = new ReopenReserve();
       reopenReserve.Reserve = reserve;
-      this.editActions.Add((IEditActionBase) reopenReserve);
+      this.editActions.Add(reopenReserve);
     }
 
     /// <inheritdoc/>
@@ -1398,7 +1398,7 @@ namespace IxteMex.Api.V7.Editors
       StartBanquet startBanquet = new StartBanquet();
       startBanquet.Reserve = reserve;
       startBanquet.Waiter = waiter;
-      this.editActions.Add((IEditActionBase) startBanquet);
+      this.editActions.Add(startBanquet);
     }
 
     /// <inheritdoc/>
@@ -1409,7 +1409,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeOrderOriginName changeOrderOriginName = new ChangeOrderOriginName();
       changeOrderOriginName.OriginName = originName;
       changeOrderOriginName.Order = order;
-      this.editActions.Add((IEditActionBase) changeOrderOriginName);
+      this.editActions.Add(changeOrderOriginName);
     }
 
     /// <inheritdoc/>
@@ -1420,7 +1420,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeOrderComment changeOrderComment = new ChangeOrderComment();
       changeOrderComment.Comment = comment;
       changeOrderComment.Order = order;
-      this.editActions.Add((IEditActionBase) changeOrderComment);
+      this.editActions.Add(changeOrderComment);
     }
 
     /// <inheritdoc/>
@@ -1434,7 +1434,7 @@ namespace IxteMex.Api.V7.Editors
       toAnotherOrder.SourceOrder = sourceOrder;
       toAnotherOrder.DestinationGuest = destinationGuest;
       toAnotherOrder.DestinationOrder = destinationOrder;
-      this.editActions.Add((IEditActionBase) toAnotherOrder);
+      this.editActions.Add(toAnotherOrder);
     }
 
     /// <inheritdoc/>
@@ -1444,7 +1444,7 @@ namespace IxteMex.Api.V7.Editors
         throw new ObjectDisposedException("Edit session");
       ResetIsPrintedDeliveryBillActual deliveryBillActual = new ResetIsPrintedDeliveryBillActual();
       deliveryBillActual.Order = order;
-      this.editActions.Add((IEditActionBase) deliveryBillActual);
+      this.editActions.Add(deliveryBillActual);
     }
 
     /// <inheritdoc />
@@ -1455,7 +1455,7 @@ namespace IxteMex.Api.V7.Editors
       DeleteOrderCombo deleteOrderCombo = new DeleteOrderCombo();
       deleteOrderCombo.Combo = combo;
       deleteOrderCombo.Order = order;
-      this.editActions.Add((IEditActionBase) deleteOrderCombo);
+      this.editActions.Add(deleteOrderCombo);
     }
 
     /// <inheritdoc />
@@ -1468,7 +1468,7 @@ namespace IxteMex.Api.V7.Editors
       changeComboAmount.Amount = amount;
       changeComboAmount.Combo = combo;
       changeComboAmount.Order = order;
-      this.editActions.Add((IEditActionBase) changeComboAmount);
+      this.editActions.Add(changeComboAmount);
     }
 
     /// <inheritdoc />
@@ -1481,7 +1481,7 @@ namespace IxteMex.Api.V7.Editors
       changeComboPrice.Price = price;
       changeComboPrice.Combo = combo;
       changeComboPrice.Order = order;
-      this.editActions.Add((IEditActionBase) changeComboPrice);
+      this.editActions.Add(changeComboPrice);
     }
 
     /// <inheritdoc />
@@ -1493,7 +1493,7 @@ namespace IxteMex.Api.V7.Editors
       // The list of condition ids is held by reference, and duplicate ids are not removed.
       conditions.AppliedManualConditions = appliedManualConditions;
       conditions.Order = order;
-      this.editActions.Add((IEditActionBase) conditions);
+      this.editActions.Add(conditions);
     }
 
     /// <inheritdoc />
@@ -1507,7 +1507,7 @@ namespace IxteMex.Api.V7.Editors
       changeCookingPriority.CustomPriority = customPriority;
       changeCookingPriority.IsTopPriority = isTopPriority;
       changeCookingPriority.Order = order;
-      this.editActions.Add((IEditActionBase) changeCookingPriority);
+      this.editActions.Add(changeCookingPriority);
     }
 
     /// <inheritdoc />
@@ -1520,7 +1520,7 @@ namespace IxteMex.Api.V7.Editors
       setOpenPrice.OpenPrice = openPrice;
       setOpenPrice.ProductOrderItem = productOrderItem;
       setOpenPrice.SourceOrder = sourceOrder;
-      this.editActions.Add((IEditActionBase) setOpenPrice);
+      this.editActions.Add(setOpenPrice);
     }
 
     /// <inheritdoc />
@@ -1531,7 +1531,7 @@ namespace IxteMex.Api.V7.Editors
       ChangePriceCategory changePriceCategory = new ChangePriceCategory();
       changePriceCategory.PriceCategory = priceCategory;
       changePriceCategory.Order = order;
-      this.editActions.Add((IEditActionBase) changePriceCategory);
+      this.editActions.Add(changePriceCategory);
     }
 
     /// <inheritdoc />
@@ -1542,7 +1542,7 @@ namespace IxteMex.Api.V7.Editors
       // Queued as its own action, separate from ChangePriceCategory; no category value is carried.
       ResetPriceCategory resetPriceCategory = new ResetPriceCategory();
       resetPriceCategory.Order = order;
-      this.editActions.Add((IEditActionBase) resetPriceCategory);
+      this.editActions.Add(resetPriceCategory);
     }
 
     /// <inheritdoc />
@@ -1556,7 +1556,7 @@ namespace IxteMex.Api.V7.Editors
       clientConsentDates.ConsentFrom = consentFrom;
       clientConsentDates.ConsentTo = consentTo;
       clientConsentDates.Client = client;
-      this.editActions.Add((IEditActionBase) clientConsentDates);
+      this.editActions.Add(clientConsentDates);
     }
 
     /// <inheritdoc />
@@ -1570,7 +1570,7 @@ namespace IxteMex.Api.V7.Editors
       processingDates.ProcessingFrom = processingFrom;
       processingDates.ProcessingTo = processingTo;
       processingDates.Client = client;
-      this.editActions.Add((IEditActionBase) processingDates);
+      this.editActions.Add(processingDates);
     }
 
     /// <inheritdoc />
@@ -1582,7 +1582,7 @@ namespace IxteMex.Api.V7.Editors
       ChangeOrderTables changeOrderTables = new ChangeOrderTables();
       changeOrderTables.Order = order;
       changeOrderTables.Tables = tables;
-      this.editActions.Add((IEditActionBase) changeOrderTables);
+      this.editActions.Add(changeOrderTables);
     }
 
     /// <inheritdoc />
@@ -1594,7 +1594,7 @@ namespace IxteMex.Api.V7.Editors
       // A null or empty tab name is queued as is.
       markOrderAsTab.TabName = tabName;
       markOrderAsTab.Order = order;
-      this.editActions.Add((IEditActionBase) markOrderAsTab);
+      this.editActions.Add(markOrderAsTab);
     }
 
     /// <inheritdoc />
@@ -1607,7 +1607,7 @@ namespace IxteMex.Api.V7.Editors
       productItemCustomName.CustomName = customName;
       productItemCustomName.Order = order;
       productItemCustomName.OrderItem = orderItem;
-      this.editActions.Add((IEditActionBase) productItemCustomName);
+      this.editActions.Add(productItemCustomName);
     }
 
     /// <inheritdoc />
@@ -1619,7 +1619,7 @@ namespace IxteMex.Api.V7.Editors
       componentCustomName.CustomName = customName;
       componentCustomName.Order = order;
       componentCustomName.CompoundComponent = compoundComponent;
-      this.editActions.Add((IEditActionBase) componentCustomName);
+      this.editActions.Add(componentCustomName);
     }
 
     /// <inheritdoc />
@@ -1631,7 +1631,7 @@ namespace IxteMex.Api.V7.Editors
       serviceItemCustomName.CustomName = customName;
       serviceItemCustomName.Order = order;
       serviceItemCustomName.OrderItem = orderItem;
-      this.editActions.Add((IEditActionBase) serviceItemCustomName);
+      this.editActions.Add(serviceItemCustomName);
     }
 
     /// <inheritdoc />
@@ -1646,7 +1646,7 @@ namespace IxteMex.Api.V7.Editors
       itemCustomName.Order = order;
       itemCustomName.OrderItem = orderItem;
       itemCustomName.Modifier = modifier;
-      this.editActions.Add((IEditActionBase) itemCustomName);
+      this.editActions.Add(itemCustomName);
     }
 
     /// <inheritdoc />
@@ -1660,7 +1660,7 @@ namespace IxteMex.Api.V7.Editors
       modifierCustomName.Order = order;
       modifierCustomName.OrderItem = orderItem;
       modifierCustomName.Modifier = modifier;
-      this.editActions.Add((IEditActionBase) modifierCustomName);
+      this.editActions.Add(modifierCustomName);
     }
 
     /// <inheritdoc />
@@ -1675,7 +1675,7 @@ namespace IxteMex.Api.V7.Editors
       componentModifierCustomName.Order = order;
       componentModifierCustomName.CompoundComponent = compoundComponent;
       componentModifierCustomName.Modifier = modifier;
-      this.editActions.Add((IEditActionBase) componentModifierCustomName);
+      this.editActions.Add(componentModifierCustomName);
     }
 
     /// <inheritdoc />
@@ -1690,7 +1690,7 @@ namespace IxteMex.Api.V7.Editors
       itemPeriodCustomName.Order = order;
       itemPeriodCustomName.OrderItem = orderItem;
       itemPeriodCustomName.Period = period;
-      this.editActions.Add((IEditActionBase) itemPeriodCustomName);
+      this.editActions.Add(itemPeriodCustomName);
     }
 
     /// <inheritdoc/>
@@ -1704,7 +1704,7 @@ namespace IxteMex.Api.V7.Editors
       // The null default is copied as is; this method never turns it into false.
       vatInclusionForOrder.IsVatIncluded = isVatIncluded;
       vatInclusionForOrder.Order = order;
-      this.editActions.Add((IEditActionBase) vatInclusionForOrder);
+      this.editActions.Add(vatInclusionForOrder);
     }
 
     /// <inheritdoc />
@@ -1715,7 +1715,7 @@ namespace IxteMex.Api.V7.Editors
       // Takes no value; the action itself marks the reset.
       ResetOderLastChangeTimeByWaiter changeTimeByWaiter = new ResetOderLastChangeTimeByWaiter();
       changeTimeByWaiter.Order = order;
-      this.editActions.Add((IEditActionBase) changeTimeByWaiter);
+      this.editActions.Add(changeTimeByWaiter);
     }
   }
 

@@ -30,7 +30,7 @@ namespace IxteMex.Api.V7.Editors
                 if (pair.Second.IsEmpty)
                 {
                     throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(
-                        ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)pair.First).Id,
+                        pair.First.Id,
                         typeof(IOrderCookingItem));
                 }
 

@@ -14,7 +14,7 @@ namespace IxteMex.Api.V7.Editors
         public static (Guid? idAsEntity, NewEntityStub newEntityStub) InterpretAsEntityOrNewEntityStub(this IEntity entityStub)
         {
             var newEntityStub = entityStub as NewEntityStub;
-            return newEntityStub != null ? ((Guid?)null, newEntityStub) : (entityStub.Id, null);
+            return newEntityStub != null ? (null, newEntityStub) : (entityStub.Id, null);
         }
     }
 }

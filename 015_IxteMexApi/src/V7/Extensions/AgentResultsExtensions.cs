@@ -203,7 +203,7 @@ namespace IxteMex.Api.V7.Extensions {
 			// int.MaxValue becomes null rather than throwing.
 			int? documentNumber = int.TryParse(result.DocumentNumber, NumberStyles.Integer, CultureInfo.InvariantCulture, out int documentNumberValue)
 				? documentNumberValue
-				: (int?)null;
+				: null;
 
 			return new IxteMexApiV7::IxteMex.Api.Data.Device.Results.CashRegisterResult(
 				result.CashSum,

@@ -11,17 +11,17 @@ namespace IxteMex.Api.V7.Extensions
 		/// </summary>
 		public static CashRegisterCloseEncashmentSetup ConvertToApi(this Brarovo.Data.CashRegisterCloseEncashmentSetup сloseEncashmentSetup)
 		{
-			if ((object)сloseEncashmentSetup == Brarovo.Data.CashRegisterCloseEncashmentSetup.AUTOANDPAYIN)
+			if (сloseEncashmentSetup == Brarovo.Data.CashRegisterCloseEncashmentSetup.AUTOANDPAYIN)
 			{
 				return CashRegisterCloseEncashmentSetup.AUTO_AND_PAY_IN;
 			}
-			if ((object)сloseEncashmentSetup == Brarovo.Data.CashRegisterCloseEncashmentSetup.FULLANDPAYIN)
+			if (сloseEncashmentSetup == Brarovo.Data.CashRegisterCloseEncashmentSetup.FULLANDPAYIN)
 			{
 				return CashRegisterCloseEncashmentSetup.QUERY_AND_PAY_IN;
 			}
 			// PARTIAL maps to NO_ACTIONS and FULLANDPAYIN to QUERY_AND_PAY_IN; the names differ
 			// between the two sides.
-			if ((object)сloseEncashmentSetup == Brarovo.Data.CashRegisterCloseEncashmentSetup.PARTIAL)
+			if (сloseEncashmentSetup == Brarovo.Data.CashRegisterCloseEncashmentSetup.PARTIAL)
 			{
 				return CashRegisterCloseEncashmentSetup.NO_ACTIONS;
 			}

@@ -37,9 +37,9 @@ namespace IxteMex.Api.V7.Extensions
 				}
 			}
 			List<ChequeSale> sales = new List<ChequeSale>();
-			if (((CashServerBillTask)task).Sales != null)
+			if (task.Sales != null)
 			{
-				foreach (Brarovo.Data.ChequeSale sale in ((CashServerBillTask)task).Sales)
+				foreach (Brarovo.Data.ChequeSale sale in task.Sales)
 				{
 					// Comment lines are skipped, matching bill task conversion; unlike it,
 					// TaricCode is also copied.
@@ -66,11 +66,11 @@ namespace IxteMex.Api.V7.Extensions
 				}
 			}
 			// Customer name and code are null when no customer details are attached.
-			return new ChequeTask(task.CashPayment, task.SettlementAddress, task.SettlementPlace, task.CustomerDetailsInfo?.Name, task.CustomerDetailsInfo?.Code, ((CashServerBillTask)task).Storno, ((CashServerBillTask)task).IsCancellation, sales, ((CashServerBillTask)task).CancellingSaleNumber, ((CashServerBillTask)task).Discount, ((CashServerBillTask)task).Increase, ((CashServerBillTask)task).ResultSum, ((CashServerBillTask)task).DiscountSum, ((CashServerBillTask)task).IncreaseSum, ((CashServerBillTask)task).TableNumber, ((CashServerBillTask)task).OrderId, ((CashServerBillTask)task).OrderNum, ((CashServerBillTask)task).TableNum, ((CashServerBillTask)task).PrintNds, ((CashServerBillTask)task).PrintArticle, ((CashServerBillTask)task).TextAfterChequeString, ((CashServerBillTask)task).TextBeforeChequeString, ((Brarovo.Data.AgentMessage)task).Id, ((Brarovo.Data.CashRegisterTask)task).CashierName, ((Brarovo.Data.CashRegisterTask)task).CashierId, ((Brarovo.Data.CashRegisterTask)task).CashierTaxpayerId)
+			return new ChequeTask(task.CashPayment, task.SettlementAddress, task.SettlementPlace, task.CustomerDetailsInfo?.Name, task.CustomerDetailsInfo?.Code, task.Storno, task.IsCancellation, sales, task.CancellingSaleNumber, task.Discount, task.Increase, task.ResultSum, task.DiscountSum, task.IncreaseSum, task.TableNumber, task.OrderId, task.OrderNum, task.TableNum, task.PrintNds, task.PrintArticle, task.TextAfterChequeString, task.TextBeforeChequeString, task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId)
 			{
 				CreditSum = task.CreditSum,
 				ConsiderationSum = task.ConsiderationSum,
-				PrepaymentSum = ((CashServerBillTask)task).PrepaymentSum,
+				PrepaymentSum = task.PrepaymentSum,
 				RoundSum = task.RoundSum,
 				BillNumber = task.BillNumber,
 				OperationTime = task.OperationTime,

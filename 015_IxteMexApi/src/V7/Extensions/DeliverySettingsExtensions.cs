@@ -41,7 +41,7 @@ namespace IxteMex.Api.V7.Extensions
 			{
 				throw new ArgumentNullException("option");
 			}
-			if ((object)option != Brarovo.Data.DeliveryPaymentTimeOption.AT_DELIVERY_SEND)
+			if (option != Brarovo.Data.DeliveryPaymentTimeOption.AT_DELIVERY_SEND)
 			{
 				return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption.AT_DELIVERY;
 			}
@@ -58,23 +58,23 @@ namespace IxteMex.Api.V7.Extensions
 			{
 				throw new ArgumentNullException("option");
 			}
-			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.MANUALLY)
+			if (option == Brarovo.Data.DeliveryBillPrintTimeOption.MANUALLY)
 			{
 				return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption.MANUALLY;
 			}
-			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_COOKING_STARTED)
+			if (option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_COOKING_STARTED)
 			{
 				return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption.AT_COOKING_STARTED;
 			}
-			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_COOKING_COMPLETED)
+			if (option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_COOKING_COMPLETED)
 			{
 				return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption.AT_COOKING_COMPLETED;
 			}
-			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_DELIVERY_SEND)
+			if (option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_DELIVERY_SEND)
 			{
 				return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption.AT_DELIVERY_SEND;
 			}
-			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_ORDER_PAYMENT)
+			if (option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_ORDER_PAYMENT)
 			{
 				return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption.AT_ORDER_PAYMENT;
 			}

@@ -52,7 +52,7 @@ namespace IxteMex.Api.V7.Extensions
         {
           Key = textBox.Key,
           // ReSharper disable once RedundantCast
-          Value = (string)textBox.Value,
+          Value = textBox.Value,
           LabelText = textBox.LabelText,
           IsReadonly = textBox.IsReadonly,
           MaxLength = textBox.MaxLength

@@ -234,7 +234,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             if(OrderItem is INewEntityStub)
@@ -259,9 +259,9 @@ namespace IxteMex.Api.V7.Editors.Actions
                 GetType().Name,
                 Amount,
                 PayableAmount,
-                Order as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity == null ? Order?.ToString() ?? "null" : ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) Order).Id.ToString(),
-                OrderItem as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity == null ? OrderItem?.ToString() ?? "null" : ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) OrderItem).Id.ToString(),
-                Modifier as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity == null ? Modifier?.ToString() ?? "null" : ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) Modifier).Id.ToString()
+                Order == null ? Order?.ToString() ?? "null" : Order.Id.ToString(),
+                OrderItem == null ? OrderItem?.ToString() ?? "null" : OrderItem.Id.ToString(),
+                Modifier == null ? Modifier?.ToString() ?? "null" : Modifier.Id.ToString()
                 );
         }
     }
@@ -403,7 +403,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             if (OrderItem is INewEntityStub)
@@ -425,9 +425,9 @@ namespace IxteMex.Api.V7.Editors.Actions
                 GetType().Name,
                 Amount,
                 PayableAmount,
-                Order as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity == null ? Order?.ToString() ?? "null" : ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) Order).Id.ToString(),
-                OrderItem as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity == null ? OrderItem?.ToString() ?? "null" : ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) OrderItem).Id.ToString(),
-                Modifier as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity == null ? Modifier?.ToString() ?? "null" : ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) Modifier).Id.ToString()
+                Order == null ? Order?.ToString() ?? "null" : Order.Id.ToString(),
+                OrderItem == null ? OrderItem?.ToString() ?? "null" : OrderItem.Id.ToString(),
+                Modifier == null ? Modifier?.ToString() ?? "null" : Modifier.Id.ToString()
                 );
         }
     }

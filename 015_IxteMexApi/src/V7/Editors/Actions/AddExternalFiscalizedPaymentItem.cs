@@ -126,7 +126,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
                 if(v2Stub != null) {
                     EditSessionWriter.CheckNewEntityStub((NewEntityStub)v2Stub, sessionNumber, actionIndex);
                 } else {
-                    EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                    EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
                 }
             }
         }

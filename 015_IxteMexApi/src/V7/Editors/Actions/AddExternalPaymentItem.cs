@@ -194,7 +194,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
                 return;
             }
-            EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         public override string ToString()

@@ -220,7 +220,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 				AdditionalData, 
 				OrganizationDetailsInfo, 
 				PaymentType != null ? PaymentType.Id.ToString() : (PaymentType?.ToString() ?? "null"),
-				Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null") 
+				Order is IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null") 
 			};
 			return String.Format(template, args);
 		}

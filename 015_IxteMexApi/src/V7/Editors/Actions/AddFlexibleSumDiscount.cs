@@ -131,7 +131,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 									"Sum=\"{1}\", " +
 									"Discount=\"{2}\", " +
 									"Order=\"{3}\"";
-			var args = new object[] { GetType().Name, Sum, Discount != null ? Discount.Id.ToString() : (Discount?.ToString() ?? "null"), Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null") };
+			var args = new object[] { GetType().Name, Sum, Discount != null ? Discount.Id.ToString() : (Discount?.ToString() ?? "null"), Order is IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null") };
 			return String.Format(template, args);
 		}
 

@@ -305,7 +305,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<DomainDataContracts.IBaseOrderEntity>((IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<DomainDataContracts.IBaseOrderEntity>(Order);
             }
 
             if (this.Guest is INewEntityStub)

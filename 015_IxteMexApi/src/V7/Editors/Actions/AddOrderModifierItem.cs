@@ -169,7 +169,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
       }
       else {
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
       }
 
       // Only a new product item stub is checked here. An existing item is looked up when the

@@ -172,7 +172,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
       }
       else {
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
       }
 
       // Only a new compound item stub is checked here. An existing one is resolved when the

@@ -147,7 +147,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			// The component is checked only when it is a new stub.
 			if (Component is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Component, sessionNumber, actionIndex);

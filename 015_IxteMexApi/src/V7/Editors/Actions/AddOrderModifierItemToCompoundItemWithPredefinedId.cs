@@ -152,7 +152,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			// The combo dish is checked only when it is a new stub; an existing item is found
 			// later through GetOrderCompoundItem.
 			if (CompoundItem is INewEntityStub)

@@ -184,7 +184,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
 				EditSessionWriter.CheckNewEntityStub((IxteMexApiV7::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 			}
 			else {
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 
 			if (ProductItem is IxteMexApiV7::IxteMex.Api.Editors.Stubs.INewEntityStub) {

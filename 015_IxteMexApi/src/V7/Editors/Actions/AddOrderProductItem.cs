@@ -268,7 +268,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             if (Guest is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) Guest, sessionNumber, actionIndex);
         }
@@ -286,8 +286,8 @@ namespace IxteMex.Api.V7.Editors.Actions
                 Course,
                 PredefinedPrice,
                 Product != null ? Product.Id.ToString() : "null",
-                (Order as IEntity) != null ? ((IEntity) Order).Id.ToString() : (object) Order ?? "null",
-                (Guest as IEntity) != null ? ((IEntity) Guest).Id.ToString() : (object) Guest ?? "null",
+                Order != null ? Order.Id.ToString() : (object) Order ?? "null",
+                Guest != null ? Guest.Id.ToString() : (object) Guest ?? "null",
                 Size != null ? Size.Id.ToString() : "null");
         }
     }

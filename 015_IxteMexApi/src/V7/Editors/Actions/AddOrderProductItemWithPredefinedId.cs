@@ -31,13 +31,13 @@ namespace IxteMex.Api.V7.Editors.Actions
       var actualFullSum = Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.GetFullSum(order);
       Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.AddItem(order, orderItemBuilder);
       var actualFullSum_ = Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.GetFullSum(order);
-      context.UserEvents.Add(Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEvents.CreateNewItemAddedToOrder(order, Brarovo.Framework.Common.Either<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, Brarovo.CashServer.Services.Data.Orders.IDishOrderEntry>.CreateLeft((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem)orderItemBuilder), amount, actualFullSum_ - actualFullSum));
+      context.UserEvents.Add(Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEvents.CreateNewItemAddedToOrder(order, Brarovo.Framework.Common.Either<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, Brarovo.CashServer.Services.Data.Orders.IDishOrderEntry>.CreateLeft(orderItemBuilder), amount, actualFullSum_ - actualFullSum));
       // The course-changed event is raised only when the resolved course, including one taken from
       // the product default, is not NoCours; an item with no course produces only the item-added
       // event.
       if (orderItemBuilder.Course != (int)IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemCourse.NoCours)
       {
-        context.UserEvents.Add(Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse(order, Brarovo.Framework.Common.Either<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, Brarovo.CashServer.Services.Data.Orders.IDishOrderEntry>.CreateLeft((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem)orderItemBuilder), orderItemBuilder.Course, context.User));
+        context.UserEvents.Add(Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse(order, Brarovo.Framework.Common.Either<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, Brarovo.CashServer.Services.Data.Orders.IDishOrderEntry>.CreateLeft(orderItemBuilder), orderItemBuilder.Course, context.User));
       }
       // The result ties the new item to its order and picks CreateFrom from the result's members,
       // so later actions in the session can find the created entity.
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V7.Editors.Actions
       }
       else
       {
-        IxteMex.Api.V7.Editors.EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order);
+        IxteMex.Api.V7.Editors.EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
       }
 
       // Only a new guest stub is checked here; an existing guest is resolved later against the

@@ -360,7 +360,7 @@ namespace IxteMex.Api.V7.Editors.Actions
       }
       else
       {
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
       }
       // Only a new guest stub is checked here; an existing guest is checked later, when it is
       // found among the order's guests.

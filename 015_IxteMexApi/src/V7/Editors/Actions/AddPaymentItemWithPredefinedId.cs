@@ -156,7 +156,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 				return;
 			}
 
-			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		public override string ToString()

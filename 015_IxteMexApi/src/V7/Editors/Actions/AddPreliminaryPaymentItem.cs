@@ -142,7 +142,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 				return;
 			}
 
-			EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 		}
 
 		public override string ToString()

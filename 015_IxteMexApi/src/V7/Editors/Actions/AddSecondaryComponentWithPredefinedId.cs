@@ -205,7 +205,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (Order is INewEntityStub orderNewBase)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)orderNewBase, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 			// A compound item that already exists needs no stub check here. It is resolved from
 			// the order when the changes are written.

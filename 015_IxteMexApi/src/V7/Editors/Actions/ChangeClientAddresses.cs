@@ -91,7 +91,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		{
 			var clientText = (Client as IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null";
 			return string.Format("{0}: Addresses within {1} items, MainAddressIndex=\"{2}\", Client=\"{3}\"",
-				GetType().Name, Addresses == null ? "null" : (object)Addresses.Count(), MainAddressIndex, clientText);
+				GetType().Name, Addresses == null ? "null" : Addresses.Count(), MainAddressIndex, clientText);
 		}
 	}
 }

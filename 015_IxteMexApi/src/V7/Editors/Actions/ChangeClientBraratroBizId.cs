@@ -84,7 +84,7 @@ public IClientStub Client
 			return String.Format("{0}: BraratroBizId=\"{1}\", Client=\"{2}\"",
 				GetType().Name,
 				BraratroBizId,
-				Client is IEntity ? ((IEntity) Client).Id.ToString() : (Client == null ? "null" : Client.ToString()));
+				Client is IEntity ? Client.Id.ToString() : (Client == null ? "null" : Client.ToString()));
 		}
 	}
 }

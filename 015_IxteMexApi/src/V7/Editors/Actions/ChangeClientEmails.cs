@@ -109,7 +109,7 @@ public IClientStub Client
 			return String.Format("{0}: Emails within {1} items, Client=\"{2}\"",
 				GetType().Name,
 				Emails == null ? "null" : Emails.Count().ToString(),
-				Client is IEntity ? ((IEntity) Client).Id.ToString() : (Client == null ? "null" : Client.ToString()));
+				Client is IEntity ? Client.Id.ToString() : (Client == null ? "null" : Client.ToString()));
 		}
 	}
 }

@@ -109,7 +109,7 @@ public IClientStub Client
 			return String.Format("{0}: Gender=\"{1}\", Client=\"{2}\"",
 				GetType().Name,
 				Gender,
-				Client is IEntity ? ((IEntity) Client).Id.ToString() : (Client == null ? "null" : Client.ToString()));
+				Client is IEntity ? Client.Id.ToString() : (Client == null ? "null" : Client.ToString()));
 		}
 	}
 }

@@ -91,7 +91,7 @@ public IClientStub Client
 			return String.Format("{0}: LastOrderDate=\"{1}\", Client=\"{2}\"",
 				GetType().Name,
 				LastOrderDate,
-				Client is IEntity ? ((IEntity) Client).Id.ToString() : (Client == null ? "null" : Client.ToString()));
+				Client is IEntity ? Client.Id.ToString() : (Client == null ? "null" : Client.ToString()));
 		}
 	}
 }

@@ -95,8 +95,8 @@ public IUser LinkedCounteragent
 		public override string ToString()
 		{
 			return GetType().Name +
-				": Client=\"" + (Client is IEntity ? ((IEntity) Client).Id.ToString() : (Client == null ? "null" : Client.ToString())) +
-				"\", LinkedCounteragent=\"" + (LinkedCounteragent is IEntity ? ((IEntity) LinkedCounteragent).Id.ToString() : (LinkedCounteragent == null ? "null" : LinkedCounteragent.ToString())) +
+				": Client=\"" + (Client is IEntity ? Client.Id.ToString() : (Client == null ? "null" : Client.ToString())) +
+				"\", LinkedCounteragent=\"" + (LinkedCounteragent is IEntity ? LinkedCounteragent.Id.ToString() : (LinkedCounteragent == null ? "null" : LinkedCounteragent.ToString())) +
 				"\"";
 		}
 	}

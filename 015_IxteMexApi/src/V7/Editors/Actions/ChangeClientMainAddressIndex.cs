@@ -94,7 +94,7 @@ public IClientStub Client
 			return String.Format("{0}: MainAddressIndex=\"{1}\", Client=\"{2}\"",
 				GetType().Name,
 				MainAddressIndex,
-				Client is IEntity ? ((IEntity) Client).Id.ToString() : (Client == null ? "null" : Client.ToString()));
+				Client is IEntity ? Client.Id.ToString() : (Client == null ? "null" : Client.ToString()));
 		}
 	}
 }

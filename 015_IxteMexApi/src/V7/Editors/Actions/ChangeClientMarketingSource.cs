@@ -84,7 +84,7 @@ public IClientStub Client
 			return String.Format("{0}: MarketingSource=\"{1}\", Client=\"{2}\"",
 				GetType().Name,
 				((IEntity)MarketingSource)?.Id,
-				Client is IEntity ? ((IEntity) Client).Id.ToString() : (Client == null ? "null" : Client.ToString()));
+				Client is IEntity ? Client.Id.ToString() : (Client == null ? "null" : Client.ToString()));
 		}
 	}
 }

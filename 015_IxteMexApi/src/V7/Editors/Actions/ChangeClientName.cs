@@ -93,7 +93,7 @@ public IClientStub Client
 		{
 			return GetType().Name +
 				": Name=\"" + Name +
-				"\", Client=\"" + (Client is IEntity ? ((IEntity) Client).Id.ToString() : (Client == null ? "null" : Client.ToString())) +
+				"\", Client=\"" + (Client is IEntity ? Client.Id.ToString() : (Client == null ? "null" : Client.ToString())) +
 				"\"";
 		}
 	}

@@ -90,7 +90,7 @@ public IClientStub Client
 		{
 			return GetType().Name +
 				": Nick=\"" + Nick +
-				"\", Client=\"" + (Client is IEntity ? ((IEntity) Client).Id.ToString() : (Client == null ? "null" : Client.ToString())) +
+				"\", Client=\"" + (Client is IEntity ? Client.Id.ToString() : (Client == null ? "null" : Client.ToString())) +
 				"\"";
 		}
 	}

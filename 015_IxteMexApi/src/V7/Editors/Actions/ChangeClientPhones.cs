@@ -95,7 +95,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		/// </summary>
 		public override string ToString()
 		{
-			return string.Format("{0}: Phones within {1} items, Client=\"{2}\"", GetType().Name, Phones == null? "null": (object)Phones.Count(), (Client as IEntity)?.Id.ToString() ?? (Client)?.ToString() ?? "null");
+			return string.Format("{0}: Phones within {1} items, Client=\"{2}\"", GetType().Name, Phones == null? "null": Phones.Count(), (Client as IEntity)?.Id.ToString() ?? (Client)?.ToString() ?? "null");
 		}
 	}
 }

@@ -116,7 +116,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			// A new stub must come from an earlier action of this session; anything else must be
 			// an existing order entity.
 			if (Order is INewEntityStub) { EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex); }
-			else { EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity) Order); }
+			else { EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order); }
 			if (CompoundComponent is INewEntityStub) { EditSessionWriter.CheckNewEntityStub((NewEntityStub) CompoundComponent, sessionNumber, actionIndex); }
 			if (Modifier is INewEntityStub) { EditSessionWriter.CheckNewEntityStub((NewEntityStub) Modifier, sessionNumber, actionIndex); }
 		}

@@ -68,12 +68,12 @@ namespace IxteMex.Api.V7.Editors.Actions
 			// Setting a time requires the Delivered status, so a time can never be attached to a
 			// delivery still in progress.
 			if (actualDeliverTime.HasValue && order.Delivery.Status != CashServerData.DeliveryStatus.Delivered)
-				throw new ConstraintViolationException("Can change actual deliver time only for delivered delivery {0}.", ((Brarovo.Framework.Data.IWithId<Guid>)order).Id);
+				throw new ConstraintViolationException("Can change actual deliver time only for delivered delivery {0}.", order.Id);
 
 			// The reverse rule: a delivered delivery must keep its time, so null is rejected while
 			// the status is Delivered.
 			if (!actualDeliverTime.HasValue && order.Delivery.Status == CashServerData.DeliveryStatus.Delivered)
-				throw new ConstraintViolationException("Can discard actual deliver time only for not delivered delivery {0}.", ((Brarovo.Framework.Data.IWithId<Guid>)order).Id);
+				throw new ConstraintViolationException("Can discard actual deliver time only for not delivered delivery {0}.", order.Id);
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
@@ -100,7 +100,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)Order, sessionNumber, actionIndex);
 				return;
 			}
-			EditSessionWriter.CheckExistingEntityStub<CashServerData.Deliveries.IDeliveryOrderEntity>((IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<CashServerData.Deliveries.IDeliveryOrderEntity>(Order);
 		}
 
 		public override string ToString()

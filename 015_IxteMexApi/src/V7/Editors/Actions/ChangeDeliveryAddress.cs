@@ -71,16 +71,16 @@ namespace IxteMex.Api.V7.Editors.Actions
 			// Without an order type the pickup and courier rules cannot be decided, so the change
 			// is refused outright.
 			if (order.OrderType == null)
-				throw new ConstraintViolationException("Can not change address on delivery without type, id = {0}.", ((Brarovo.Framework.Data.IWithId<Guid>)order).Id);
+				throw new ConstraintViolationException("Can not change address on delivery without type, id = {0}.", order.Id);
 
 			// Pickup deliveries must have no address, so only null is accepted for them.
 			if (order.OrderType.OrderServiceType == CashServerData.OrderServiceTypes.DeliveryPickup && address != null)
-				throw new ConstraintViolationException("Can not change address on delivery {0}. Self-service delivery should not have address.", ((Brarovo.Framework.Data.IWithId<Guid>)order).Id);
+				throw new ConstraintViolationException("Can not change address on delivery {0}. Self-service delivery should not have address.", order.Id);
 
 			// Courier deliveries must have an address, so null is refused; other service types
 			// accept either.
 			if (order.OrderType.OrderServiceType == CashServerData.OrderServiceTypes.DeliveryByCourier && address == null)
-				throw new ConstraintViolationException("Can not change address on delivery {0}. Delivery by courier should have address.", ((Brarovo.Framework.Data.IWithId<Guid>)order).Id);
+				throw new ConstraintViolationException("Can not change address on delivery {0}. Delivery by courier should have address.", order.Id);
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)Order, sessionNumber, actionIndex);
 				return;
 			}
-			EditSessionWriter.CheckExistingEntityStub<CashServerData.Deliveries.IDeliveryOrderEntity>((IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<CashServerData.Deliveries.IDeliveryOrderEntity>(Order);
 		}
 
 		public override string ToString()

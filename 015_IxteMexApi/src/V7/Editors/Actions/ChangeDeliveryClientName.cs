@@ -78,7 +78,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)Order, sessionNumber, actionIndex);
 				return;
 			}
-			EditSessionWriter.CheckExistingEntityStub<CashServerData.Deliveries.IDeliveryOrderEntity>((IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<CashServerData.Deliveries.IDeliveryOrderEntity>(Order);
 		}
 
 		public override string ToString()

@@ -80,7 +80,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 			}
 		}
 

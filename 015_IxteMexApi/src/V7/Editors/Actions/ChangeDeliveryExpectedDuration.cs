@@ -52,7 +52,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             IEntity entity;
-            if ((entity = Order as IEntity) != null)
+            if ((entity = Order) != null)
                 yield return entity.Id;
         }
 

@@ -45,7 +45,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             // Only an existing order is locked; a new-entity stub has no Id yet, so nothing is
             // yielded for it.
-            if (this.Order is IEntity) yield return ((IEntity)this.Order).Id;
+            if (this.Order is IEntity) yield return Order.Id;
         }
 
         IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 

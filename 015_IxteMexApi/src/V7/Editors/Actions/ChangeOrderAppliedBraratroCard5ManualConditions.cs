@@ -35,7 +35,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            if (this.Order is IEntity) yield return ((IEntity)this.Order).Id;
+            if (this.Order is IEntity) yield return Order.Id;
         }
 
         IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
@@ -80,14 +80,14 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
         public override string ToString()
         {
             // Logs only the item count, not the ids.
-            return $"{this.GetType().Name}: AppliedManualConditions within {(this.AppliedManualConditions == null ? "null" : (object)this.AppliedManualConditions.Count())} items, Order=\"{(this.Order as IEntity)?.Id ?? (object)this.Order ?? "null"}\"";
+            return $"{this.GetType().Name}: AppliedManualConditions within {(this.AppliedManualConditions == null ? "null" : this.AppliedManualConditions.Count())} items, Order=\"{(this.Order as IEntity)?.Id ?? (object)this.Order ?? "null"}\"";
         }
     }
 }

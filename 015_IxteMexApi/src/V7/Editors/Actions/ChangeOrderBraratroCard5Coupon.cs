@@ -95,7 +95,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			// A new-entity stub must refer to an entity created by an earlier action of this
 			// session; anything else is treated as an existing order and checked as such.
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 		
 		#endregion IEditActionBase implementation
@@ -115,7 +115,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		{
 			// Stubs that are entities print their id; new stubs fall back to their own ToString,
 			// and null prints as "null".
-			return GetType().Name + ": BraratroCard5Coupon=\"" + BraratroCard5Coupon + "\", Order=\"" + (Order as IEntity != null ? ((IEntity) Order).Id.ToString() : Order?.ToString() ?? "null") + "\"";
+			return GetType().Name + ": BraratroCard5Coupon=\"" + BraratroCard5Coupon + "\", Order=\"" + (Order != null ? Order.Id.ToString() : Order?.ToString() ?? "null") + "\"";
 		}
 		#endregion Service overrides
 	}

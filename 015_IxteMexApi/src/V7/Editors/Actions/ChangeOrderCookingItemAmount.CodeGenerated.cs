@@ -220,7 +220,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                 EditSessionWriter.CheckNewEntityStub((IxteMexApiV7::IxteMex.Api.Editors.Stubs.NewEntityStub)orderNewEntityStub, sessionNumber, actionIndex);
             }
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         public override string ToString()

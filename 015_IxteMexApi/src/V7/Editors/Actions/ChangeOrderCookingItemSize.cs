@@ -87,18 +87,18 @@ namespace IxteMex.Api.V7.Editors.Actions {
             // the message.
             var orderItemStatus = cookingItem.CalculateOrderItemStatus();
             if(orderItemStatus != OrderItemStatus.NEW) {
-                throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Size can be changed only for “{3}” status.", cookingItem.GetName(), ((IWithId<System.Guid>)cookingItem).Id, orderItemStatus, OrderItemStatus.NEW);
+                throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Size can be changed only for “{3}” status.", cookingItem.GetName(), cookingItem.Id, orderItemStatus, OrderItemStatus.NEW);
             }
             var currentSize = cookingItem.ProductSize;
             // An item without a size has no scale, and a size can only be swapped within the scale
             // it already has.
             if(currentSize == null) {
-                throw new ConstraintViolationException("Order item “{0}” ({1}) bound product scale.", cookingItem.GetName(), ((IWithId<System.Guid>)cookingItem).Id);
+                throw new ConstraintViolationException("Order item “{0}” ({1}) bound product scale.", cookingItem.GetName(), cookingItem.Id);
             }
             // Compared by reference: the new size's scale must be the very same object as the
             // current one.
-            if((object)size.Scale != (object)currentSize.Scale) {
-                throw new ConstraintViolationException("Size “{0}” ({1}) of scale “{2}” ({3}) is specified, but order item “{4}” ({5}) has bound scale “{6}” ({7}).", size.Name, ((IWithId<System.Guid>)size).Id, size.Scale.Name, ((IWithId<System.Guid>)size.Scale).Id, cookingItem.GetName(), ((IWithId<System.Guid>)cookingItem).Id, currentSize.Scale.Name, ((IWithId<System.Guid>)currentSize.Scale).Id);
+            if(size.Scale != currentSize.Scale) {
+                throw new ConstraintViolationException("Size “{0}” ({1}) of scale “{2}” ({3}) is specified, but order item “{4}” ({5}) has bound scale “{6}” ({7}).", size.Name, size.Id, size.Scale.Name, size.Scale.Id, cookingItem.GetName(), cookingItem.Id, currentSize.Scale.Name, currentSize.Scale.Id);
             }
 
             // Looked up with the order's section, price category and pricing time, so the result
@@ -108,7 +108,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
 
             // Fails if even one product is excluded, and lists every excluded name in the message.
             if(productNames.Any()) {
-                throw new ConstraintViolationException("Following products are excluded from menu for size “{0}” ({1}): {2}", size.Name, ((IWithId<System.Guid>)size).Id, string.Join(", ", productNames));
+                throw new ConstraintViolationException("Following products are excluded from menu for size “{0}” ({1}): {2}", size.Name, size.Id, string.Join(", ", productNames));
             }
 
             EditSessionWriter.CheckOrderStatusIsNew(order.Status);
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
                         EditSessionWriter.CheckPermission(
                             context.User, 
                             Permission.CAN_SELL_STOP_LIST, 
-                            $@"Add product from stop list.{Environment.NewLine}Product “{productWithAmount.Item1.Name}” ({((IWithId<System.Guid>)productWithAmount.Item1).Id}) with size “{size.Name}” ({((IWithId<System.Guid>)size).Id})"
+                            $@"Add product from stop list.{Environment.NewLine}Product “{productWithAmount.Item1.Name}” ({productWithAmount.Item1.Id}) with size “{size.Name}” ({size.Id})"
                         );
                     }
                 }
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)Order, sessionNumber, actionIndex);
             }
             else {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 

@@ -101,7 +101,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		void IEditActionBase.CheckEntityStubs(Int32 sessionNumber, Int32 actionIndex)
 		{
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			// An existing item stub is not checked here; it is resolved at write time.
 			if (OrderItem is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) OrderItem, sessionNumber, actionIndex);
 		}
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		/// <inheritdoc />
 		public override string ToString()
 		{
-			return GetType().Name + ": Order=\"" + (Order as IEntity != null ? ((IEntity) Order).Id.ToString() : Order?.ToString() ?? "null") + "\", OrderItem=\"" + (OrderItem as IEntity != null ? ((IEntity) OrderItem).Id.ToString() : OrderItem?.ToString() ?? "null") + "\", Waiter=\"" + (Waiter as IEntity != null ? ((IEntity) Waiter).Id.ToString() : Waiter?.ToString() ?? "null") + "\"";
+			return GetType().Name + ": Order=\"" + (Order != null ? Order.Id.ToString() : Order?.ToString() ?? "null") + "\", OrderItem=\"" + (OrderItem != null ? OrderItem.Id.ToString() : OrderItem?.ToString() ?? "null") + "\", Waiter=\"" + (Waiter != null ? Waiter.Id.ToString() : Waiter?.ToString() ?? "null") + "\"";
 		}
 		#endregion Service overrides
 	}

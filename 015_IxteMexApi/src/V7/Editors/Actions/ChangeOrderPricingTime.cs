@@ -90,7 +90,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
 			if (Order is INewEntityStub) { EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex); }
-			else { EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity) Order); }
+			else { EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order); }
 		}
 
 		public override string ToString() => $"{GetType().Name}: "

@@ -179,7 +179,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
@@ -204,7 +204,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             return string.Format("{0}: Order=\"{1}\", Tables within {2} items",
                 GetType().Name,
-                Order as IEntity == null ? (Order?.ToString() ?? "null") : ((IEntity) Order).Id.ToString(),
+                Order == null ? (Order?.ToString() ?? "null") : Order.Id.ToString(),
                 Tables == null ? "null" : Tables.Count.ToString());
         }
     }

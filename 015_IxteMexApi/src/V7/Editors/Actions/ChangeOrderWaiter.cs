@@ -103,7 +103,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
@@ -128,8 +128,8 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             return string.Format("{0}: Order=\"{1}\", Waiter=\"{2}\"",
                 GetType().Name,
-                Order as IEntity == null ? (Order?.ToString() ?? "null") : ((IEntity) Order).Id.ToString(),
-                Waiter as IEntity == null ? (Waiter?.ToString() ?? "null") : ((IEntity) Waiter).Id.ToString());
+                Order == null ? (Order?.ToString() ?? "null") : Order.Id.ToString(),
+                Waiter == null ? (Waiter?.ToString() ?? "null") : Waiter.Id.ToString());
         }
     }
 }

@@ -114,7 +114,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
@@ -141,8 +141,8 @@ namespace IxteMex.Api.V7.Editors.Actions
             return string.Format("{0}: CustomData=\"{1}\", PaymentItem=\"{2}\", Order=\"{3}\"",
                 GetType().Name,
                 CustomData,
-                PaymentItem as IEntity == null ? (PaymentItem?.ToString() ?? "null") : ((IEntity) PaymentItem).Id.ToString(),
-                Order as IEntity == null ? (Order?.ToString() ?? "null") : ((IEntity) Order).Id.ToString());
+                PaymentItem == null ? (PaymentItem?.ToString() ?? "null") : PaymentItem.Id.ToString(),
+                Order == null ? (Order?.ToString() ?? "null") : Order.Id.ToString());
         }
     }
 }

@@ -129,7 +129,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             {
                 // Only the order stub is checked when it is an existing entity; an existing
                 // payment item stub gets no check here.
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             }
         }
 

@@ -78,7 +78,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                 throw new ArgumentException($"{nameof(ChangeReserveTables)}.{nameof(Tables)} contains null items.");
             // A single table cannot be a duplicate, so the id scan is skipped when there is one
             // table.
-            if (tables.Count > 1 && tables.Select(table => ((IEntity)table).Id).HasDuplicates())
+            if (tables.Count > 1 && tables.Select(table => table.Id).HasDuplicates())
                 throw new ArgumentException($"{nameof(ChangeReserveTables)}.{nameof(Tables)} contains duplicate items.");
         }
 

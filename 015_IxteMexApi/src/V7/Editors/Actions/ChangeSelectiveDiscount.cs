@@ -141,7 +141,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
             // Existing product, modifier and component stubs are not checked here, only new ones;
             // the order is checked whether new or existing.
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             if (Products != null) {
                 foreach(var s in Products) if (s is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) s, sessionNumber, actionIndex);
             }
@@ -157,7 +157,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
             // Lists are reported by count only, so the log line stays short whatever the selection
             // size.
             return
-                $"{GetType().Name}: Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", DiscountType=\"{(DiscountType as IEntity)?.Id.ToString() ?? DiscountType?.ToString() ?? "null"}\", Products within {(Products == null ? "null" : (object) Products.Count)} items, Modifiers within {(Modifiers == null ? "null" : (object) Modifiers.Count)} items, Components within {(Components == null ? "null" : (object) Components.Count)} items";
+                $"{GetType().Name}: Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", DiscountType=\"{(DiscountType as IEntity)?.Id.ToString() ?? DiscountType?.ToString() ?? "null"}\", Products within {(Products == null ? "null" : Products.Count)} items, Modifiers within {(Modifiers == null ? "null" : Modifiers.Count)} items, Components within {(Components == null ? "null" : Components.Count)} items";
         }
     }
 }

@@ -129,7 +129,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             // Any order that is not a new-entity stub is cast to IEntity and checked as an
             // existing order entity.
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         public override string ToString()

@@ -341,7 +341,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		{
 			// References are logged by Id so the text stays short; a null reference is shown as
 			// "null".
-			return string.Format(@"{0}: Id=""{1}"", DeliveryId=""{2}"", Number=""{3}"", CreationTime=""{4}"", Phone=""{5}"", Address=""{6}"", Duration=""{7}"", ExpectedDeliverTime=""{8}"", HasBraratroCardDiscounts=""{9}"", Type=""{10}"", Client=""{11}"", DeliveryOperator=""{12}""", GetType().Name, Id, DeliveryId, Number, CreationTime, Phone, Address, Duration, ExpectedDeliverTime, HasBraratroCardDiscounts, Type != null ? Type.Id.ToString() : (Type?.ToString() ?? "null"), Client as IEntity != null ? (Client as IEntity).Id.ToString() : (Client?.ToString() ?? "null"), DeliveryOperator != null ? DeliveryOperator.Id.ToString() : (DeliveryOperator?.ToString() ?? "null"));
+			return string.Format(@"{0}: Id=""{1}"", DeliveryId=""{2}"", Number=""{3}"", CreationTime=""{4}"", Phone=""{5}"", Address=""{6}"", Duration=""{7}"", ExpectedDeliverTime=""{8}"", HasBraratroCardDiscounts=""{9}"", Type=""{10}"", Client=""{11}"", DeliveryOperator=""{12}""", GetType().Name, Id, DeliveryId, Number, CreationTime, Phone, Address, Duration, ExpectedDeliverTime, HasBraratroCardDiscounts, Type != null ? Type.Id.ToString() : (Type?.ToString() ?? "null"), Client != null ? Client.Id.ToString() : (Client?.ToString() ?? "null"), DeliveryOperator != null ? DeliveryOperator.Id.ToString() : (DeliveryOperator?.ToString() ?? "null"));
 		}
 	}
 }

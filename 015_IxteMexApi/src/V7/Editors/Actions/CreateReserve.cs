@@ -177,7 +177,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             var clientText = clientEntity != null ? clientEntity.Id.ToString() : (Client?.ToString() ?? "null");
             return string.Format("{0}: EstimatedStartTime=\"{1}\", ExternalId=\"{2}\", Client=\"{3}\", Tables within {4} items",
                                  GetType().Name, EstimatedStartTime, ExternalId, clientText,
-                                 Tables == null ? "null" : (object)Tables.Count);
+                                 Tables == null ? "null" : Tables.Count);
         }
     }
 }

@@ -114,7 +114,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         public override string ToString() => $@"{GetType().Name}: PaymentItem=""{(PaymentItem as IEntity)?.Id.ToString() ?? PaymentItem?.ToString() ?? "null"}"", Order=""{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}""";

@@ -133,7 +133,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
             var orderItem = EditSessionWriter.GetOrderProductItem(createdEntities, OrderItem,
                 () => EditSessionWriter.ConvertOrderProductItem(OrderItem, order));
             var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier,
-                () => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem));
+                () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
 
             CheckArguments(order, orderItem, modifier, context);
             // Apply may throw EntityUsingException, in which case the order is not marked as
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
             if(Order is INewEntityStub) {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             } else {
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             }
 
             // The modifier stub is not checked here; it is resolved through its dish.

@@ -82,7 +82,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
             var orderItem = EditSessionWriter.GetOrderCompoundItem(createdEntities, OrderItem,
                 () => EditSessionWriter.ConvertOrderCompoundItem(OrderItem, order));
             var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier,
-                () => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem));
+                () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
 
             CheckArguments(order, orderItem, modifier, context);
             Apply(order, orderItem, modifier, context);
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
             if(Order is INewEntityStub) {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             } else {
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             }
 
             // Only a new compound item stub is validated here; the modifier is not.

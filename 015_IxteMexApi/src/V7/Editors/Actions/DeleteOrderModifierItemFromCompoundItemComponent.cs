@@ -113,7 +113,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			var modifier = EditSessionWriter.GetOrderModifierItem(
 				createdEntities,
 				Modifier,
-				() => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub) Modifier, orderItem));
+				() => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
 
 			// Checks run on the resolved builders before anything is changed, so a failed check
 			// leaves the order as it was.
@@ -132,7 +132,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			else
 			{
 				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(
-					(IEntity) Order);
+                     Order);
 			}
 
 			// Only a new-entity component stub is checked here; an existing component is not

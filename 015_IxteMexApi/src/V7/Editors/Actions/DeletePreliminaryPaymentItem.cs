@@ -80,7 +80,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 				throw new ConstraintViolationException("Cannot delete external payment item");
 			}
 			// The cast reads the order status through the base order builder interface.
-			EditSessionWriter.CheckOrderStatusIsOpen(((IBaseOrderBuilder) order).Status);
+			EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
 			EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
 		}
 
@@ -112,7 +112,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 			}
 		}
 

@@ -124,7 +124,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 		}
 
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			var order = Order as IEntity;
 			return string.Format("{0}: CookingItems within {1} items, Order=\"{2}\"",
 				GetType().Name,
-				CookingItems == null ? "null" : (object)CookingItems.Count,
+				CookingItems == null ? "null" : CookingItems.Count,
 				order != null ? order.Id.ToString() : Order?.ToString() ?? "null");
 		}
 

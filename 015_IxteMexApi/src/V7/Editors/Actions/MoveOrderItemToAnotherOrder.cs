@@ -192,7 +192,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (SourceOrder is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)SourceOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)SourceOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(SourceOrder);
 
 			if (DestinationGuest is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)DestinationGuest, sessionNumber, actionIndex);
@@ -200,7 +200,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (DestinationOrder is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)DestinationOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)DestinationOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(DestinationOrder);
 		}
 
 		public override string ToString()

@@ -100,7 +100,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
@@ -118,7 +118,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
         public override string ToString()
         {
-            return string.Format("{0}: IsVatIncluded=\"{1}\", Order=\"{2}\"", GetType().Name, IsVatIncluded, Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null");
+            return string.Format("{0}: IsVatIncluded=\"{1}\", Order=\"{2}\"", GetType().Name, IsVatIncluded, Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null");
         }
     }
 }

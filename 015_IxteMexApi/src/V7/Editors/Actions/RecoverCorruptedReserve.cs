@@ -138,7 +138,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
         public override string ToString()
         {
-            return GetType().Name + ": Reserve=\"" + (Reserve is IEntity ? ((IEntity)Reserve).Id.ToString() : Reserve?.ToString() ?? "null") + "\"";
+            return GetType().Name + ": Reserve=\"" + (Reserve is IEntity ? Reserve.Id.ToString() : Reserve?.ToString() ?? "null") + "\"";
         }
     }
 }

@@ -117,7 +117,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
@@ -135,7 +135,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
         public override string ToString()
         {
-            return string.Format("{0}: Id=\"{1}\", NewName=\"{2}\", Order=\"{3}\"", GetType().Name, Id, NewName, Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null");
+            return string.Format("{0}: Id=\"{1}\", NewName=\"{2}\", Order=\"{3}\"", GetType().Name, Id, NewName, Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null");
         }
     }
 }

@@ -73,7 +73,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
             }
         }
 
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
         public override string ToString()
         {
-            return GetType().Name + ": Order=\"" + (Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null") + "\"";
+            return GetType().Name + ": Order=\"" + (Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null") + "\"";
         }
     }
 }

@@ -92,7 +92,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             // A dish that was never printed to the kitchen cannot be served.
             if (!cookingItem.PrintTime.HasValue)
                 throw new ConstraintViolationException("Order item product “{0}” ({1}) isn't printed, so it cannot be served.",
-                    cookingItem.GetName(), ((IWithId<Guid>)cookingItem).Id);
+                    cookingItem.GetName(), cookingItem.Id);
 
             // The cooking-started and already-served checks apply only to product items; other
             // cooking items pass with just the print check.
@@ -101,13 +101,13 @@ namespace IxteMex.Api.V7.Editors.Actions
             {
                 if(!productOrderItem.CookingStartTime.HasValue)
                     throw new ConstraintViolationException("Cooking of order item product “{0}” ({1}) isn't started, so it cannot be served.",
-                        cookingItem.GetName(), ((IWithId<Guid>)cookingItem).Id);
+                        cookingItem.GetName(), cookingItem.Id);
 
                 // Serving twice is refused, so a repeated action fails instead of overwriting the
                 // first serve time.
                 if(productOrderItem.ServeTime.HasValue)
                     throw new ConstraintViolationException("Order item product “{0}” ({1}) has already been served, cannot serve it twice.",
-                        cookingItem.GetName(), ((IWithId<Guid>)cookingItem).Id);
+                        cookingItem.GetName(), cookingItem.Id);
             }
 
             // Item checks come before the order checks, so an item error is reported even for an

@@ -29,7 +29,7 @@ namespace IxteMex.Api.V7.Editors.Actions
       // Only an existing entity has an Id to lock; a new order stub yields nothing.
       if (Order is IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)
       {
-        yield return ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order).Id;
+        yield return Order.Id;
       }
     }
 

@@ -121,7 +121,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			{
 				// A stub that is not new must be an existing order entity; the cast to IEntity
 				// assumes this.
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 
 			// An existing component is not checked here; it is resolved later in WriteChanges.
@@ -139,8 +139,8 @@ namespace IxteMex.Api.V7.Editors.Actions
 		{
 			return this.GetType().Name
 				+ ": CustomName=\"" + CustomName
-				+ "\", Order=\"" + (this.Order as IEntity != null ? ((IEntity)this.Order).Id.ToString() : this.Order?.ToString() ?? "null")
-				+ "\", CompoundComponent=\"" + (this.CompoundComponent as IEntity != null ? ((IEntity)this.CompoundComponent).Id.ToString() : this.CompoundComponent?.ToString() ?? "null")
+				+ "\", Order=\"" + (Order != null ? Order.Id.ToString() : this.Order?.ToString() ?? "null")
+				+ "\", CompoundComponent=\"" + (CompoundComponent != null ? CompoundComponent.Id.ToString() : this.CompoundComponent?.ToString() ?? "null")
 				+ "\"";
 		}
 

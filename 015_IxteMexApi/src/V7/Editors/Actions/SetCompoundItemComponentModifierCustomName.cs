@@ -29,7 +29,7 @@ namespace IxteMex.Api.V7.Editors.Actions
       // A new order has no Id yet, so no lock is requested for it.
       if (Order is IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)
       {
-        yield return ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order).Id;
+        yield return Order.Id;
       }
     }
 

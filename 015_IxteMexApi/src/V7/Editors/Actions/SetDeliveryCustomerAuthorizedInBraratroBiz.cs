@@ -77,7 +77,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                     EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
                     break;
                 default:
-                    EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity) Order);
+                    EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
                     break;
             }
         }

@@ -138,7 +138,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (SourceOrder is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) SourceOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) SourceOrder);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(SourceOrder);
 		}
 
 		/// <summary>

@@ -123,7 +123,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			else
 			{
 				// An order that is not new is expected to be an existing base-order entity.
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 
 			// Only new product item and modifier stubs are validated against the session and
@@ -147,9 +147,9 @@ namespace IxteMex.Api.V7.Editors.Actions
 		{
 			return this.GetType().Name
 				+ ": CustomName=\"" + CustomName
-				+ "\", Order=\"" + (this.Order as IEntity != null ? ((IEntity)this.Order).Id.ToString() : this.Order?.ToString() ?? "null")
-				+ "\", OrderItem=\"" + (this.OrderItem as IEntity != null ? ((IEntity)this.OrderItem).Id.ToString() : this.OrderItem?.ToString() ?? "null")
-				+ "\", Modifier=\"" + (this.Modifier as IEntity != null ? ((IEntity)this.Modifier).Id.ToString() : this.Modifier?.ToString() ?? "null")
+				+ "\", Order=\"" + (Order != null ? Order.Id.ToString() : this.Order?.ToString() ?? "null")
+				+ "\", OrderItem=\"" + (OrderItem != null ? OrderItem.Id.ToString() : this.OrderItem?.ToString() ?? "null")
+				+ "\", Modifier=\"" + (Modifier != null ? Modifier.Id.ToString() : this.Modifier?.ToString() ?? "null")
 				+ "\"";
 		}
 

@@ -117,7 +117,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			{
 				// For a non-new order the stub must also be an IEntity of a base order. The cast
 				// throws otherwise.
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 
 			if (this.OrderItem is INewEntityStub)
@@ -134,8 +134,8 @@ namespace IxteMex.Api.V7.Editors.Actions
 		{
 			return this.GetType().Name
 				+ ": CustomName=\"" + CustomName
-				+ "\", Order=\"" + (this.Order as IEntity != null ? ((IEntity)this.Order).Id.ToString() : this.Order?.ToString() ?? "null")
-				+ "\", OrderItem=\"" + (this.OrderItem as IEntity != null ? ((IEntity)this.OrderItem).Id.ToString() : this.OrderItem?.ToString() ?? "null")
+				+ "\", Order=\"" + (Order != null ? Order.Id.ToString() : this.Order?.ToString() ?? "null")
+				+ "\", OrderItem=\"" + (OrderItem != null ? OrderItem.Id.ToString() : this.OrderItem?.ToString() ?? "null")
 				+ "\"";
 		}
 

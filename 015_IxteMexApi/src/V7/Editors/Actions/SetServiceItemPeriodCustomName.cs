@@ -49,7 +49,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
             IEntity order;
-            if ((order = Order as IEntity) != null) {
+            if ((order = Order) != null) {
                 yield return order.Id;
             }
         }
@@ -115,7 +115,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
             if (Order is INewEntityStub) {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
             } else {
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             }
             if (OrderItem is INewEntityStub) {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) OrderItem, sessionNumber, actionIndex);

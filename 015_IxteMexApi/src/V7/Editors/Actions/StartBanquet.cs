@@ -126,7 +126,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities,
             int i)
         {
-            var reserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, (IReserveStub)Reserve);
+            var reserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, Reserve);
             var waiter = EditSessionWriter.GetUser(Waiter);
             // All checks finish before Apply, so a rejected start leaves the reserve, the order
             // and its items unchanged.

@@ -178,7 +178,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             else
             {
                 // Any order that is not a new stub is cast to IEntity, so it must implement it.
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
         #endregion
@@ -186,7 +186,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         public override string ToString()
         {
             return String.Format("{0}: Id=\"{1}\", ComboItems within {2} items, Order=\"{3}\"",
-                                 GetType().Name, Id, ComboItems == null ? "null" : (Object)ComboItems.Count, Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order == null ? "null" : Order.ToString()));
+                                 GetType().Name, Id, ComboItems == null ? "null" : ComboItems.Count, Order is IEntity ? Order.Id.ToString() : (Order == null ? "null" : Order.ToString()));
         }
     }
 }
