@@ -185,7 +185,7 @@ namespace IxteMex.Api.V8
             // Any other type throws InvalidCastException.
             NotifyScreenChanged(new OrderEditScreen
             {
-                Order = new Projector().CreateFrom((IBaseOrderEntity)order)
+                Order = new Projector().CreateFrom(order)
             });
         }
 
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V8
             // Same cast assumption as the order edit screen.
             NotifyScreenChanged(new ClosedOrderScreen
             {
-                Order = new Projector().CreateFrom((IBaseOrderEntity)order)
+                Order = new Projector().CreateFrom(order)
             });
         }
 

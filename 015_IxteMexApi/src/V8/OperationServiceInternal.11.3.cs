@@ -40,7 +40,7 @@ namespace IxteMex.Api.V8
             // The start trace runs before the null checks, so calls rejected for bad arguments
             // still appear in the log. The (object) cast lets the ternary mix the "null" string
             // with the item count.
-            Log.Trace($"Start method CreatePreliminaryOrder from plugin “{plugin.Name}” with argument(s) number=\"{number}\" originName=\"{originName}\" products within {(products == null ? "null" : (object)products.Count())} items ({operationGuid})");
+            Log.Trace($"Start method CreatePreliminaryOrder from plugin “{plugin.Name}” with argument(s) number=\"{number}\" originName=\"{originName}\" products within {(products == null ? "null" : products.Count())} items ({operationGuid})");
             // Arguments are validated before PreventDisposing is entered and before any metric is
             // recorded, so invalid calls are never counted.
             if (products == null)
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V8
             string newOriginName, IReadOnlyList<PreliminaryOrderItemProduct> newProducts)
         {
             var operationGuid = Guid.NewGuid();
-            Log.Trace($"Start method ChangePreliminaryOrder from plugin “{plugin.Name}” with argument(s) order=\"{order?.Id}\" newNumber=\"{newNumber}\" newOriginName=\"{newOriginName}\" newProducts within {(newProducts == null ? "null" : (object)newProducts.Count())} items ({operationGuid})");
+            Log.Trace($"Start method ChangePreliminaryOrder from plugin “{plugin.Name}” with argument(s) order=\"{order?.Id}\" newNumber=\"{newNumber}\" newOriginName=\"{newOriginName}\" newProducts within {(newProducts == null ? "null" : newProducts.Count())} items ({operationGuid})");
             if (order == null)
                 throw new ArgumentNullException(nameof(order));
             if (newProducts == null)

@@ -331,7 +331,7 @@ namespace IxteMex.Api.V8
 				var order = projector.CreateFrom(x.order);
 				// The order's guest ids are collected so that guest references in items returned
 				// by the plugin can be checked against this order while they are converted back.
-				var orderGuests = ((IBaseOrder) x.order).Guests.Select(g => g.Id).ToHashSetImplicit(GuidComparer.Default);
+				var orderGuests = x.order.Guests.Select(g => g.Id).ToHashSetImplicit(GuidComparer.Default);
 				try {
 					return handler((order, x.chequeId, x.paymentSplitMode.ToApiPaymentSplitMode(),
 						x.chequeSummas,

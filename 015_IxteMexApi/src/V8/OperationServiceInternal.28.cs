@@ -73,7 +73,7 @@ namespace IxteMex.Api.V8
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 		Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource;
-		if (isTraceEnabled) Log.Trace(String.Format("Start method UnprocessPayment from plugin “{0}” with argument(s) order=\"{1}\" paymentItem=\"{2}\" chequeAdditionalInfo=\"{3}\" isReturnUnfiscalWhenCannotReturnFiscal=\"{4}\" ({5})", plugin.Name, (System.Object)order?.Id, (System.Object)paymentItem?.Id, chequeAdditionalInfo, (System.Object)isReturnUnfiscalWhenCannotReturnFiscal, guid));
+		if (isTraceEnabled) Log.Trace(String.Format("Start method UnprocessPayment from plugin “{0}” with argument(s) order=\"{1}\" paymentItem=\"{2}\" chequeAdditionalInfo=\"{3}\" isReturnUnfiscalWhenCannotReturnFiscal=\"{4}\" ({5})", plugin.Name, order?.Id, paymentItem?.Id, chequeAdditionalInfo, isReturnUnfiscalWhenCannotReturnFiscal, guid));
 			if (credentials == null) throw new ArgumentNullException("credentials");
 			if (order == null) throw new ArgumentNullException("order");
 			if (paymentItem == null) throw new ArgumentNullException("paymentItem");
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V8
 		Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource;
 		Brarovo.CashServer.Services.Data.IDonationType donationTypeSource;
 		Brarovo.CashServer.Services.Data.IPaymentType paymentTypeSource;
-		if (isTraceEnabled) Log.Trace(String.Format("Start method AddDonation from plugin “{0}” with argument(s) order=\"{1}\" donationType=\"{2}\" paymentType=\"{3}\" additionalData=\"{4}\" isProcessed=\"{5}\" donationSum=\"{6}\" guest=\"{7}\" ({8})", plugin.Name, (System.Object)order?.Id, (System.Object)donationType?.Id, (System.Object)paymentType?.Id, (System.Object)additionalData, (System.Object)isProcessed, (System.Object)donationSum, (System.Object)guest?.Id, guid));
+		if (isTraceEnabled) Log.Trace(String.Format("Start method AddDonation from plugin “{0}” with argument(s) order=\"{1}\" donationType=\"{2}\" paymentType=\"{3}\" additionalData=\"{4}\" isProcessed=\"{5}\" donationSum=\"{6}\" guest=\"{7}\" ({8})", plugin.Name, order?.Id, donationType?.Id, paymentType?.Id, additionalData, isProcessed, donationSum, guest?.Id, guid));
 			if (credentials == null) throw new ArgumentNullException("credentials");
 			if (order == null) throw new ArgumentNullException("order");
 			if (donationType == null) throw new ArgumentNullException("donationType");
@@ -128,7 +128,7 @@ namespace IxteMex.Api.V8
 			// The projector turns the server result into the V8 API shape, with the order as
 			// context for the item.
 			var result = projector.CreateFrom(AddDonation(userSource, orderSource, donationTypeSource, paymentTypeSource, additionalData, isProcessed, donationSum, guest), orderSource);
-			if (isTraceEnabled) Log.Trace(String.Format("End method AddDonation from plugin “{0}” with {1} ({2})", this.plugin.Name, (System.Object)result, guid));
+			if (isTraceEnabled) Log.Trace(String.Format("End method AddDonation from plugin “{0}” with {1} ({2})", this.plugin.Name, result, guid));
 				return result;
 			}
 		}
@@ -142,7 +142,7 @@ namespace IxteMex.Api.V8
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 		Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource;
-		if (isTraceEnabled) Log.Trace(String.Format("Start method DeleteDonation from plugin “{0}” with argument(s) order=\"{1}\" paymentItem=\"{2}\" ({3})", plugin.Name, (System.Object)order?.Id, (System.Object)paymentItem?.Id, guid));
+		if (isTraceEnabled) Log.Trace(String.Format("Start method DeleteDonation from plugin “{0}” with argument(s) order=\"{1}\" paymentItem=\"{2}\" ({3})", plugin.Name, order?.Id, paymentItem?.Id, guid));
 			if (credentials == null) throw new ArgumentNullException("credentials");
 			if (order == null) throw new ArgumentNullException("order");
 			if (paymentItem == null) throw new ArgumentNullException("paymentItem");
@@ -170,7 +170,7 @@ namespace IxteMex.Api.V8
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 		Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource;
-		if (isTraceEnabled) Log.Trace(String.Format("Start method DeleteOrderAndHideItemsFromOlap from plugin “{0}” with argument(s) order=\"{1}\" ({2})", plugin.Name, (System.Object)order?.Id, guid));
+		if (isTraceEnabled) Log.Trace(String.Format("Start method DeleteOrderAndHideItemsFromOlap from plugin “{0}” with argument(s) order=\"{1}\" ({2})", plugin.Name, order?.Id, guid));
 			if (credentials == null) throw new ArgumentNullException("credentials");
 			if (order == null) throw new ArgumentNullException("order");
 			if (extensionPoint != default(ExtensionPoints)) throw new InvalidOperationException(string.Format(@"Method “DeleteOrderAndHideItemsFromOlap” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V8
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 		Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliverySource;
 		Brarovo.CashServer.Services.Data.IDeliveryCancelCause cancelCauseSource;
-		if (isTraceEnabled) Log.Trace(String.Format("Start method CancelNewDeliveryAndHideItemsFromOlap from plugin “{0}” with argument(s) delivery=\"{1}\" cancelCause=\"{2}\" ({3})", plugin.Name, (System.Object)delivery?.Id, (System.Object)cancelCause?.Id, guid));
+		if (isTraceEnabled) Log.Trace(String.Format("Start method CancelNewDeliveryAndHideItemsFromOlap from plugin “{0}” with argument(s) delivery=\"{1}\" cancelCause=\"{2}\" ({3})", plugin.Name, delivery?.Id, cancelCause?.Id, guid));
 			if (credentials == null) throw new ArgumentNullException("credentials");
 			if (delivery == null) throw new ArgumentNullException("delivery");
 			if (cancelCause == null) throw new ArgumentNullException("cancelCause");

@@ -124,7 +124,7 @@ namespace IxteMex.Api.V8
             // The cast assumes every IBaseOrderEntity passed here also implements IBaseOrder;
             // otherwise InvalidCastException is thrown. The true argument is passed through to
             // GetAvailableDonationTypes unchanged.
-            return ((ServicesDataOrders.IBaseOrder)order).GetAvailableDonationTypes(true);
+            return order.GetAvailableDonationTypes(true);
         }
 
         ///<summary>
@@ -306,7 +306,7 @@ namespace IxteMex.Api.V8
                     // InvalidCastException here.
                     quickMenuItems[label.RowIndex, label.ColumnIndex] = productTreeEntity is ServicesData.IProduct
                         ? new V8.Data.Assortment.QuickMenuProductItem { Product = projector.CreateFrom((ServicesData.IProduct)productTreeEntity) }
-                        : (IQuickMenuItem)new V8.Data.Assortment.QuickMenuProductGroupItem { ProductGroup = projector.CreateFrom((ServicesData.IProductGroup)productTreeEntity) };
+                        : new V8.Data.Assortment.QuickMenuProductGroupItem { ProductGroup = projector.CreateFrom((ServicesData.IProductGroup)productTreeEntity) };
                 }
             }
 

@@ -106,7 +106,7 @@ namespace IxteMex.Api.V8
                 // The button id is returned unchanged with the wrapped handle; the plugin gets the
                 // RemotableDisposable wrapper rather than the host object, so disposing from the
                 // plugin side goes through the wrapper.
-                return (result2.Item1, (IDisposable)result2.Item2);
+                return (result2.Item1, result2.Item2);
             }
         }
 

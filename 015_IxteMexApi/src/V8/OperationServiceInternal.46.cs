@@ -199,7 +199,7 @@ namespace IxteMex.Api.V8
 
         private void ChangeRideExternalId(Guid rideId, string externalId)
         {
-            var deliveryOrder = (Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)Services.Deliveries.TryGetDeliveryByRideId(rideId);
+            var deliveryOrder = Services.Deliveries.TryGetDeliveryByRideId(rideId);
             if (deliveryOrder == null)
             {
                 // A missing delivery here raises InvalidOperationException, while the other ride

@@ -102,7 +102,7 @@ namespace IxteMex.Api.V8.Data
 			newResult.Number = source.Num;
 			// A zero expiration time is read as "no expiration" and becomes null. A nonzero span
 			// such as 00:30:00 is passed through unchanged.
-			newResult.ExpirationTime = source.ExpirationTime == TimeSpan.Zero ? ( TimeSpan? )null : source.ExpirationTime;
+			newResult.ExpirationTime = source.ExpirationTime == TimeSpan.Zero ? null : source.ExpirationTime;
 
 			newResult.Scale = CreateFrom( source.Scale );
 			newResult.Template = CreateFrom( source.ModifierSchema );
@@ -110,9 +110,9 @@ namespace IxteMex.Api.V8.Data
 			// show the name without a null check.
 			newResult.MeasuringUnitName = source.MeasuringUnit != null ? source.MeasuringUnit.Name : string.Empty;
 			newResult.RateSchedule = source.RateSchedule.ToApi( this );
-			newResult.BackgroundColor = source.Color.HasValue ? source.Color.GetValueOrDefault().ToSystemColor() : ( Color? )null;
+			newResult.BackgroundColor = source.Color.HasValue ? source.Color.GetValueOrDefault().ToSystemColor() : null;
 			newResult.FastCode = source.FastCode;
-			newResult.FontColor = source.FontColor.HasValue ? source.FontColor.GetValueOrDefault().ToSystemColor() : ( Color? )null;
+			newResult.FontColor = source.FontColor.HasValue ? source.FontColor.GetValueOrDefault().ToSystemColor() : null;
 			newResult.HasMenuImage = source.ImageId.HasValue;
 			newResult.ImmediateCookingStart = source.PrintOnAdd;
 			// Each barcode container is built fresh and not cached, so two products never share
@@ -171,8 +171,8 @@ namespace IxteMex.Api.V8.Data
 			newResult.Name = source.Name;
 			newResult.MenuIndex = source.Position;
 			newResult.Number = source.Num;
-			newResult.BackgroundColor = source.Color.HasValue ? source.Color.GetValueOrDefault().ToSystemColor() : ( Color? )null;
-			newResult.FontColor = source.FontColor.HasValue ? source.FontColor.GetValueOrDefault().ToSystemColor() : ( Color? )null;
+			newResult.BackgroundColor = source.Color.HasValue ? source.Color.GetValueOrDefault().ToSystemColor() : null;
+			newResult.FontColor = source.FontColor.HasValue ? source.FontColor.GetValueOrDefault().ToSystemColor() : null;
 			// The image id is only checked for presence. The image itself is not loaded here.
 			newResult.HasMenuImage = source.ImageId != null;
 			newResult.FastCode = source.FastCode;

@@ -78,7 +78,7 @@ namespace IxteMex.Api.V8.Data
                     // Single requires exactly one guest of the order to match the item's GuestId.
                     // No match, or two matches, throws an InvalidOperationException. The cast also
                     // requires sourceOrder to implement IBaseOrder.
-                    result.Guest = this.CreateFrom(((IBaseOrder)sourceOrder).Guests.Single(guest => guest.Id == orderProductItem.GuestId));
+                    result.Guest = this.CreateFrom(sourceOrder.Guests.Single(guest => guest.Id == orderProductItem.GuestId));
                     result.PrintTime = orderProductItem.PrintTime;
                     result.Status = orderProductItem.CalculateOrderItemStatus();
                     result.Deleted = orderProductItem.IsDeleted();
@@ -114,7 +114,7 @@ namespace IxteMex.Api.V8.Data
                 result.Course = (OrderItemCourse)orderCompoundItem.Course;
                 result.Size = this.CreateFrom(orderCompoundItem.ProductSize);
                 result.Kitchen = this.CreateFrom(orderCompoundItem.CookingPlace);
-                result.Guest = this.CreateFrom(((IBaseOrder)sourceOrder).Guests.Single(guest => guest.Id == orderCompoundItem.GuestId));
+                result.Guest = this.CreateFrom(sourceOrder.Guests.Single(guest => guest.Id == orderCompoundItem.GuestId));
                 result.PrintTime = orderCompoundItem.PrintTime;
                 result.Status = orderCompoundItem.CalculateOrderItemStatus();
                 result.Deleted = orderCompoundItem.IsDeleted();
@@ -162,7 +162,7 @@ namespace IxteMex.Api.V8.Data
             result.Course = (OrderItemCourse)source.Course;
             result.Size = this.CreateFrom(source.ProductSize);
             result.Kitchen = this.CreateFrom(source.CookingPlace);
-            result.Guest = this.CreateFrom(((IBaseOrder)sourceOrder).Guests.Single(guest => guest.Id == source.GuestId));
+            result.Guest = this.CreateFrom(sourceOrder.Guests.Single(guest => guest.Id == source.GuestId));
             result.PrintTime = source.PrintTime;
             result.Status = source.CalculateOrderItemStatus();
             result.Deleted = source.IsDeleted();
@@ -199,7 +199,7 @@ namespace IxteMex.Api.V8.Data
             // period's Price and Cost consistent with the service totals above.
             result.Periods = source.RateScheduleEntries.Select(item => this.CreateFrom(item, orderPrices)).ToList();
             result.Kitchen = this.CreateFrom(source.CookingPlace);
-            result.Guest = this.CreateFrom(((IBaseOrder)sourceOrder).Guests.Single(guest => guest.Id == source.GuestId));
+            result.Guest = this.CreateFrom(sourceOrder.Guests.Single(guest => guest.Id == source.GuestId));
             result.PrintTime = source.PrintTime;
             result.Status = source.CalculateOrderItemStatus();
             result.Deleted = source.IsDeleted();

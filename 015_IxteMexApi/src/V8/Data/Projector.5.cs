@@ -104,7 +104,7 @@ namespace IxteMex.Api.V8.Data {
                 // 00:45:00.
                 order.Duration = deliveryOrder.Delivery.DeliveryDurationInMinutes != null
                     ? TimeSpan.FromMinutes(deliveryOrder.Delivery.DeliveryDurationInMinutes.Value)
-                    : (TimeSpan?)null;
+                    : null;
                 // The cafe address comes from the terminal's corporate settings, not from the
                 // order, so every delivery projected here gets the same value.
                 order.CafeAddress = Services.Config.CorporatedProps.Address;
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V8.Data {
                 // delivery duration; for example 30 becomes 00:30:00 and null stays null.
                 order.ExpectedDuration = deliveryOrder.Delivery.LastDefaultTerminalDeliveryDurationInMinutes != null
                     ? TimeSpan.FromMinutes(deliveryOrder.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value)
-                    : (TimeSpan?)null;
+                    : null;
                 order.MovedToDeliveryId = deliveryOrder.Delivery.MovedToDeliveryId;
                 order.MovedFromDeliveryId = deliveryOrder.Delivery.MovedFromDeliveryId;
                 order.MovedToTerminalGroupId = deliveryOrder.Delivery.MovedToTerminalGroupId;

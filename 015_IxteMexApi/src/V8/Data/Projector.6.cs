@@ -85,7 +85,7 @@ namespace IxteMex.Api.V8.Data {
             deliveryOrder.PredictedDeliveryTime = source.Delivery.PredictedDeliveryTime;
             // A missing duration stays null and is not treated as zero. For example, 45 becomes a
             // TimeSpan of 45 minutes.
-            deliveryOrder.Duration = source.Delivery.DeliveryDurationInMinutes == null ? (TimeSpan?)null : TimeSpan.FromMinutes(source.Delivery.DeliveryDurationInMinutes.Value);
+            deliveryOrder.Duration = source.Delivery.DeliveryDurationInMinutes == null ? null : TimeSpan.FromMinutes(source.Delivery.DeliveryDurationInMinutes.Value);
             deliveryOrder.IsPrintedBillActual = source.Delivery.IsPrintedBillActual;
             // Taken from the current configuration and not from the order, so every delivery order
             // shows the same cafe address.
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V8.Data {
             deliveryOrder.CustomApiData = source.Delivery.CustomApiData;
             // Converted the same way as Duration, from whole minutes to a TimeSpan, with null kept
             // as null.
-            deliveryOrder.ExpectedDuration = source.Delivery.LastDefaultTerminalDeliveryDurationInMinutes == null ? (TimeSpan?)null : TimeSpan.FromMinutes(source.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value);
+            deliveryOrder.ExpectedDuration = source.Delivery.LastDefaultTerminalDeliveryDurationInMinutes == null ? null : TimeSpan.FromMinutes(source.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value);
             deliveryOrder.MovedToDeliveryId = source.Delivery.MovedToDeliveryId;
             deliveryOrder.MovedFromDeliveryId = source.Delivery.MovedFromDeliveryId;
             deliveryOrder.MovedToTerminalGroupId = source.Delivery.MovedToTerminalGroupId;
@@ -282,7 +282,7 @@ namespace IxteMex.Api.V8.Data {
             discountCard.OwnerName = source.OwnerName;
             // The cast picks the IBaseDiscountType overload, so the type is cached under its own
             // id. Cards of the same type share one DiscountType proxy.
-            discountCard.DiscountType = CreateFrom((Brarovo.CashServer.Services.Data.IBaseDiscountType)source.Type);
+            discountCard.DiscountType = CreateFrom(source.Type);
             discountCard.PriceCategory = CreateFrom(source.PriceCategory);
             discountCard.CardNumber = source.Card;
             return discountCard;

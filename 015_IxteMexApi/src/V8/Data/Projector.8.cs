@@ -330,7 +330,7 @@ namespace IxteMex.Api.V8.Data {
             // none is. For example, flags [false, true, true] give 1. The index matches Addresses
             // because both follow the source order one to one.
             client.MainAddressIndex = source.Addresses.IndexOf(a => a.IsMain == true) == -1 ?
-                (int?)null : source.Addresses.IndexOf(a => a.IsMain == true);
+                null : source.Addresses.IndexOf(a => a.IsMain == true);
             client.Phones = source.Phones.Select(item => CreateFrom(item)).ToList();
             client.Emails = source.Emails.Select(item => CreateFrom(item)).ToList();
             client.MarketingSource = CreateFrom(source.MarketingSource);

@@ -128,7 +128,7 @@ namespace IxteMex.Api.V8.Editors
             return
                 new LockedActionResult<TBuilder>(
                     entity.Target,
-                    (p, frontEntities, a) => getResult.Invoke(p, (TEntity) frontEntities.Single(e => ((IWithId<Guid>)e).Id == ((IWithId<Guid>)entity.Target).Id)),
+                    (p, frontEntities, a) => getResult.Invoke(p, (TEntity) frontEntities.Single(e => e.Id == entity.Target.Id)),
                     entity);
         }
 

@@ -104,7 +104,7 @@ namespace IxteMex.Api.V8.Extensions
 
             return new Brarovo.CashServer.Services.Data.Device.DeviceInfo
             {
-                Settings = (Brarovo.Data.DeviceSettings)result.Settings.ConvertToBrarovo(),
+                Settings = result.Settings.ConvertToBrarovo(),
                 Status = result.Comment,
                 StateCode = result.State.ConvertToBrarovo(),
                 StateDescription = result.State.GetName()
@@ -310,7 +310,7 @@ namespace IxteMex.Api.V8.Extensions
                 result.RtcDateTime,
                 result.DocumentSign, 
                 result.FnSerialNumber,
-                result.HaveNearPaperEnd ? result.NearPaperEnd : (bool?) null)
+                result.HaveNearPaperEnd ? result.NearPaperEnd : null)
             {
                 Success = result.Success,
                 Message = result.Message
@@ -423,7 +423,7 @@ namespace IxteMex.Api.V8.Extensions
                 HaveRegisterDateTime = result.HaveRegisterDateTime,
                 ExtendedStatus = result.ExtendedStatus,
                 
-                OfdDocumentNumber = result.HaveOfdDocumentNumber ? result.OfdDocumentNumber : (int?)null,
+                OfdDocumentNumber = result.HaveOfdDocumentNumber ? result.OfdDocumentNumber : null,
                 
                 OfdUrl = result.OfdUrl,
                 OfdOrgName = result.OfdOrgName,
@@ -431,32 +431,32 @@ namespace IxteMex.Api.V8.Extensions
                 OfdKkmRegistrationNumber = result.RegistrationNumber,
                 OfdChequeDateTime = result.HaveOfdChequeDateTime ? result.OfdChequeDateTime : null,
                 
-                ErrorCode = result.HaveErrorCode ? result.ErrorCode : (int?)null,
-                IsOfdConnected = result.HaveIsOfdConnected ? result.IsOfdConnected : (bool?)null,
-                SessionStatus = result.HaveSessionStatus ? result.SessionStatus : (int?)null,
-                RestaurantMode = result.HaveRestaurantMode ? result.RestaurantMode : (bool?)null,
-                OfflineMode = result.HaveOfflineMode ? result.OfflineMode : (bool?)null,
-                FiscalStorage = result.HaveFiscalStorage ? result.FiscalStorage : (bool?)null,
-                OfdResponseCode = result.HaveOfdResponseCode ? result.OfdResponseCode : (int?)null,
-                FnResponseCode = result.HaveFnResponseCode ? result.FnResponseCode : (int?)null,
-                OfdBufferedDocuments = result.HaveOfdBufferedDocuments ? result.OfdBufferedDocuments : (int?)null,
-                OfdChequeSum = result.HaveOfdChequeSum ? result.OfdChequeSum : (double?)null,
+                ErrorCode = result.HaveErrorCode ? result.ErrorCode : null,
+                IsOfdConnected = result.HaveIsOfdConnected ? result.IsOfdConnected : null,
+                SessionStatus = result.HaveSessionStatus ? result.SessionStatus : null,
+                RestaurantMode = result.HaveRestaurantMode ? result.RestaurantMode : null,
+                OfflineMode = result.HaveOfflineMode ? result.OfflineMode : null,
+                FiscalStorage = result.HaveFiscalStorage ? result.FiscalStorage : null,
+                OfdResponseCode = result.HaveOfdResponseCode ? result.OfdResponseCode : null,
+                FnResponseCode = result.HaveFnResponseCode ? result.FnResponseCode : null,
+                OfdBufferedDocuments = result.HaveOfdBufferedDocuments ? result.OfdBufferedDocuments : null,
+                OfdChequeSum = result.HaveOfdChequeSum ? result.OfdChequeSum : null,
                 OfdTaxpayerIdNumber = result.OfdTaxpayerIdNumber,
                 StatusBarInfo = result.StatusBarInfo,
                 
-                RegisterDateTime = result.HaveRegisterDateTime ? result.RegisterDateTime : (DateTime?)null,
+                RegisterDateTime = result.HaveRegisterDateTime ? result.RegisterDateTime : null,
                 SerialNumber = result.SerialNumber,
-                SessionNumber = result.HaveSessionNumber ? result.SessionNumber : (int?)null,
-                SalesSumTotal = result.HaveSalesSumTotal ? result.SalesSumTotal : (double?)null,
-                SalesSum = result.HaveSalesSum ? result.SalesSum : (double?)null,
-                RefundsCount = result.HaveRefundsCount ? result.RefundsCount : (int?)null,
-                RefundsSum = result.HaveRefundsSum ? result.RefundsSum : (double?)null,
-                CancelCount = result.HaveCancelValues ? result.CancelCount : (int?)null,
-                CancelSum = result.HaveCancelValues ? result.CancelSum : (double?)null,
-                CashPaymentSum = result.HaveCashPaymentSum ? result.CashPaymentSum : (double?)null,
-                NonCashPaymentsSum = result.HaveNonCashPaymentsSum ? result.NonCashPaymentsSum : (double?)null,
-                SalesCount = result.HaveSalesCount ? result.SalesCount : (int?)null,
-                OfdFirstUnsentDocumentNumber = result.HaveOfdFirstUnsentDocumentNumber ? result.OfdFirstUnsentDocumentNumber : (int?)null,
+                SessionNumber = result.HaveSessionNumber ? result.SessionNumber : null,
+                SalesSumTotal = result.HaveSalesSumTotal ? result.SalesSumTotal : null,
+                SalesSum = result.HaveSalesSum ? result.SalesSum : null,
+                RefundsCount = result.HaveRefundsCount ? result.RefundsCount : null,
+                RefundsSum = result.HaveRefundsSum ? result.RefundsSum : null,
+                CancelCount = result.HaveCancelValues ? result.CancelCount : null,
+                CancelSum = result.HaveCancelValues ? result.CancelSum : null,
+                CashPaymentSum = result.HaveCashPaymentSum ? result.CashPaymentSum : null,
+                NonCashPaymentsSum = result.HaveNonCashPaymentsSum ? result.NonCashPaymentsSum : null,
+                SalesCount = result.HaveSalesCount ? result.SalesCount : null,
+                OfdFirstUnsentDocumentNumber = result.HaveOfdFirstUnsentDocumentNumber ? result.OfdFirstUnsentDocumentNumber : null,
             };
         }
 

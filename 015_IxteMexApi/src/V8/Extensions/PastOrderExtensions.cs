@@ -56,7 +56,7 @@ namespace IxteMex.Api.V8.Extensions
                         NumberStyles.Integer,
                         CultureInfo.InvariantCulture,
                         out var number), number)).Where(x => x.success).Select(x => x.number).ToList()
-                    : (IList<int>)System.Array.Empty<int>(),
+                    : System.Array.Empty<int>(),
                 TableNumber = order.TableNumber,
                 OrderType = order.OrderType == null
                     ? null

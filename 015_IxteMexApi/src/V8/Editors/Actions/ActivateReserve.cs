@@ -25,7 +25,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             IxteMexApiV8::IxteMex.Api.Data.Common.IEntity reserveAsEntity;
             // Only a reserve that is an existing entity has an id to lock; a reserve created
             // earlier in the same session yields nothing here.
-            if ((reserveAsEntity = Reserve as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) != null)
+            if ((reserveAsEntity = Reserve) != null)
             {
                 yield return reserveAsEntity.Id;
             }

@@ -24,7 +24,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             IxteMexApiV8::IxteMex.Api.Data.Common.IEntity orderAsEntity;
-            if ((orderAsEntity = Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) != null)
+            if ((orderAsEntity = Order) != null)
             {
                 yield return orderAsEntity.Id;
             }

@@ -54,7 +54,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            if (Order is IEntity) yield return ((IEntity) Order).Id;
+            if (Order is IEntity) yield return Order.Id;
         }
 
         IEnumerable<Permission> IEditActionBase.GetRequiredPermissions() => Enumerable.Empty<Permission>();
@@ -132,7 +132,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             if (OrderItemProduct is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItemProduct, sessionNumber, actionIndex);
         }
@@ -204,7 +204,7 @@ namespace IxteMex.Api.V8.Editors.Actions
                     new List<Brarovo.Framework.Common.Triplet<Brarovo.CashServer.Services.Data.IProduct, Brarovo.CashServer.Services.Data.IProductSize, decimal>>
                     {
                         new Brarovo.Framework.Common.Triplet<Brarovo.CashServer.Services.Data.IProduct, Brarovo.CashServer.Services.Data.IProductSize, decimal>(
-                            modifier, (Brarovo.CashServer.Services.Data.IProductSize)null, sumAmounts)
+                            modifier, null, sumAmounts)
                     });
             }
             {

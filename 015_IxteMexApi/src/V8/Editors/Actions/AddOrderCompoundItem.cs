@@ -174,7 +174,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // Only a new guest stub is checked here; an existing guest is resolved later through
             // GetOrderGuestItem and checked against the order in CheckArgumentsCore.

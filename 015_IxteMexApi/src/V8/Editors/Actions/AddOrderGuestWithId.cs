@@ -92,7 +92,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (this.Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub(Order as NewEntityStub, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		public override string ToString()

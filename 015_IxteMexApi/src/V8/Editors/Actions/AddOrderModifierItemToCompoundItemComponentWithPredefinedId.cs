@@ -214,7 +214,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			// A component stub is checked only when it is new. An existing one is found through
 			// the order while the changes are written.
 			if (Component is INewEntityStub)
@@ -228,7 +228,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 		{
 			// Referenced entities are printed by Id, and anything null prints as the text "null".
 			return string.Format("{0}: Id=\"{1}\", Amount=\"{2}\", PayableAmount=\"{3}\", PredefinedPrice=\"{4}\", Modifier=\"{5}\", ParentGroup=\"{6}\", Order=\"{7}\", Component=\"{8}\"",
-				GetType().Name, Id, Amount, PayableAmount, PredefinedPrice, Modifier == null ? ( Modifier?.ToString() ?? "null" ) : Modifier.Id.ToString(), ParentGroup == null ? (ParentGroup?.ToString() ?? "null") : ParentGroup.Id.ToString(), Order as IEntity == null ? (Order?.ToString() ?? "null") : ((IEntity)Order).Id.ToString(), (Component as IEntity) == null ? (Component?.ToString() ?? "null") : ((IEntity)Component).Id.ToString());
+				GetType().Name, Id, Amount, PayableAmount, PredefinedPrice, Modifier == null ? ( Modifier?.ToString() ?? "null" ) : Modifier.Id.ToString(), ParentGroup == null ? (ParentGroup?.ToString() ?? "null") : ParentGroup.Id.ToString(), Order == null ? (Order?.ToString() ?? "null") : Order.Id.ToString(), Component == null ? (Component?.ToString() ?? "null") : Component.Id.ToString());
 		}
 	}
 }

@@ -209,7 +209,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			// A compound item that isn't new needs no check here, because its existence is checked
 			// when the order is resolved.
 			if (CompoundItem is INewEntityStub)
@@ -224,7 +224,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			// Entities are printed by Id rather than in full, which keeps log lines short; a
 			// non-entity stub falls back to its own ToString.
 			return string.Format("{0}: Id=\"{1}\", Amount=\"{2}\", PayableAmount=\"{3}\", PredefinedPrice=\"{4}\", Modifier=\"{5}\", ParentGroup=\"{6}\", Order=\"{7}\", CompoundItem=\"{8}\"",
-				GetType().Name, Id, Amount, PayableAmount, PredefinedPrice, Modifier == null ? ( Modifier?.ToString() ?? "null" ) : Modifier.Id.ToString(), ParentGroup == null ? (ParentGroup?.ToString() ?? "null") : ParentGroup.Id.ToString(), Order as IEntity == null ? (Order?.ToString() ?? "null") : ((IEntity)Order).Id.ToString(), (CompoundItem as IEntity) == null ? (CompoundItem?.ToString() ?? "null") : ((IEntity)CompoundItem).Id.ToString());
+				GetType().Name, Id, Amount, PayableAmount, PredefinedPrice, Modifier == null ? ( Modifier?.ToString() ?? "null" ) : Modifier.Id.ToString(), ParentGroup == null ? (ParentGroup?.ToString() ?? "null") : ParentGroup.Id.ToString(), Order == null ? (Order?.ToString() ?? "null") : Order.Id.ToString(), CompoundItem == null ? (CompoundItem?.ToString() ?? "null") : CompoundItem.Id.ToString());
 		}
 	}
 }

@@ -206,7 +206,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // The product line is checked only when it is a new-entity stub; an existing line is
             // not type-checked here.

@@ -165,7 +165,7 @@ namespace IxteMex.Api.V8.Editors.Actions
     {
       // Only an order that already exists as an entity is locked; an order created earlier in the
       // same session yields no id.
-      IEntity orderEntity = Order as IEntity;
+      IEntity orderEntity = Order;
       if( orderEntity != null )
         yield return orderEntity.Id;
     }
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V8.Editors.Actions
       if( Order is INewEntityStub )
         EditSessionWriter.CheckNewEntityStub( (NewEntityStub)Order, sessionNumber, actionIndex );
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>( (IEntity)Order );
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
       if( Guest is INewEntityStub )
         EditSessionWriter.CheckNewEntityStub( (NewEntityStub)Guest, sessionNumber, actionIndex );
     }
@@ -254,10 +254,10 @@ namespace IxteMex.Api.V8.Editors.Actions
       parameters[3] = PredefinedPrice;
       // Entities are shown by id and other objects by ToString; a null property is written as
       // "null".
-      parameters[4] = Product is IEntity ? ( ( IEntity )Product ).Id.ToString() : Product?.ToString() ?? "null";
-      parameters[5] = Order is IEntity ? ( ( IEntity )Order ).Id.ToString() : Order?.ToString() ?? "null";
-      parameters[6] = Guest is IEntity ? ( ( IEntity )Guest ).Id.ToString() : Guest?.ToString() ?? "null";
-      parameters[7] = Size is IEntity ? ( ( IEntity )Size ).Id.ToString() : Size?.ToString() ?? "null";
+      parameters[4] = Product is IEntity ? Product.Id.ToString() : Product?.ToString() ?? "null";
+      parameters[5] = Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null";
+      parameters[6] = Guest is IEntity ? Guest.Id.ToString() : Guest?.ToString() ?? "null";
+      parameters[7] = Size is IEntity ? Size.Id.ToString() : Size?.ToString() ?? "null";
       return string.Format( format, parameters );
     }
   }

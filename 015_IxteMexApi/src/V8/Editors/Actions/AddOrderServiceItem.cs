@@ -213,7 +213,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // An existing guest stub is not checked here; its membership in the order is verified
             // in CheckArguments.

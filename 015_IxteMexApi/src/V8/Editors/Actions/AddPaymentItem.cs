@@ -44,7 +44,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            if (Order is IEntity) yield return ((IEntity) Order).Id;
+            if (Order is IEntity) yield return Order.Id;
         }
 
         IEnumerable<Permission> IEditActionBase.GetRequiredPermissions() => Enumerable.Empty<Permission>();
@@ -109,7 +109,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // Only new guest stubs are checked; an existing guest is only checked later, for
             // membership in the order.

@@ -156,7 +156,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 			}
 
 			if ((Guest != null) && (Guest is INewEntityStub))
@@ -171,9 +171,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 				GetType().Name,
 				PaymentSum,
 				AdditionalData,
-				PaymentType is IxteMexApiV8::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)PaymentType).Id.ToString() : PaymentType?.ToString() ?? "null",
-				Order is IxteMexApiV8::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : Order?.ToString() ?? "null",
-				Guest is IxteMexApiV8::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)Guest).Id.ToString() : Guest?.ToString() ?? "null"
+				PaymentType is IxteMexApiV8::IxteMex.Api.Data.Common.IEntity ? PaymentType.Id.ToString() : PaymentType?.ToString() ?? "null",
+				Order is IxteMexApiV8::IxteMex.Api.Data.Common.IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null",
+				Guest is IxteMexApiV8::IxteMex.Api.Data.Common.IEntity ? Guest.Id.ToString() : Guest?.ToString() ?? "null"
 			);
 		}
 	}

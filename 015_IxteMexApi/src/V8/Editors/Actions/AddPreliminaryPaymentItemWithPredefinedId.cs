@@ -143,7 +143,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 			}
 
 			// Only a new guest stub is checked. Existing guests and a null guest pass through

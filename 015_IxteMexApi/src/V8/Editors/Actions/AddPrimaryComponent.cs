@@ -106,7 +106,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 
 			// Only a new compound item stub is checked. Existing compound items are not validated

@@ -133,7 +133,7 @@ namespace IxteMex.Api.V8.Editors.Actions
                                 GetType().Name,
                                 Addresses == null
                                     ? "null"
-                                    : (object) Addresses.Count(),
+                                    : Addresses.Count(),
                                 MainAddressIndex,
                                 (Client as IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null");
         }

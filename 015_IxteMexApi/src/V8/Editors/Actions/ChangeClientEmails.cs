@@ -84,7 +84,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         public override string ToString()
         {
-            return $"{GetType().Name}: Emails within {(Emails == null ? "null": (object)Emails.Count())} items, Client=\"{(Client as IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: Emails within {(Emails == null ? "null": Emails.Count())} items, Client=\"{(Client as IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -91,7 +91,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         public override string ToString()
         {
-            return $"{GetType().Name}: Gender=\"{(object)Gender}\", Client=\"{(Client as IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: Gender=\"{Gender}\", Client=\"{(Client as IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -67,7 +67,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         public override string ToString()
         {
             // An empty Id is printed when the source is null or is not an IEntity.
-            return $"{GetType().Name}: MarketingSource=\"{(object)(MarketingSource as IEntity)?.Id}\", Client=\"{(Client as IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: MarketingSource=\"{(MarketingSource as IEntity)?.Id}\", Client=\"{(Client as IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -24,7 +24,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			client.PersonalDataConsent = consent;
 			// The builder is cast to ICustomer for the event factory. The event is created after
 			// the assignment, so it sees the new consent.
-			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateConsentChanged((ICustomer) client));
+			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateConsentChanged(client));
 		}
 		public bool? Consent { get; set; }
         public IClientStub Client { get; set; }

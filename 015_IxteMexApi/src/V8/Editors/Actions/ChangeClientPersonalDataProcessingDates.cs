@@ -28,7 +28,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			client.ProcessingDateTo = processingTo;
 			// The event is built after the assignment, so the client carries the new dates while
 			// the old ones are passed explicitly.
-			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateProcessingDatesChanged((ICustomer) client, oldProcessingFrom, oldProcessingTo));
+			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateProcessingDatesChanged(client, oldProcessingFrom, oldProcessingTo));
 		}
 		public DateTime? ProcessingFrom { get; set; }
         public DateTime? ProcessingTo { get; set; }
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         }
         public override string ToString()
         {
-			return string.Format("{0}: ProcessingFrom=\"{1}\", ProcessingTo=\"{2}\", Client=\"{3}\"", GetType().Name, (object) ProcessingFrom, (object) ProcessingTo, (Client as IEntity)?.Id.ToString() ?? ((object) Client)?.ToString() ?? "null");
+			return string.Format("{0}: ProcessingFrom=\"{1}\", ProcessingTo=\"{2}\", Client=\"{3}\"", GetType().Name, ProcessingFrom, ProcessingTo, (Client as IEntity)?.Id.ToString() ?? ((object) Client)?.ToString() ?? "null");
         }
     }
 //+:cnd:noEmit

@@ -70,7 +70,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         {
 			// Only the number of phones is logged, not their contents. A null list is printed as
 			// "null".
-			return string.Format("{0}: Phones within {1} items, Client=\"{2}\"", GetType().Name, Phones == null ? "null" : (object) Phones.Count(), (Client as IEntity)?.Id.ToString() ?? ((object) Client)?.ToString() ?? "null");
+			return string.Format("{0}: Phones within {1} items, Client=\"{2}\"", GetType().Name, Phones == null ? "null" : Phones.Count(), (Client as IEntity)?.Id.ToString() ?? ((object) Client)?.ToString() ?? "null");
         }
     }
 //+:cnd:noEmit

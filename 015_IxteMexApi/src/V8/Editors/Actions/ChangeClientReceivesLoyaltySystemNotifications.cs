@@ -25,7 +25,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			client.ReceivesLoyaltySystemNotifications = receivesLoyaltySystemNotifications;
 			// The builder is cast to ICustomer because the event factory takes the customer view
 			// of the same object.
-			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateLoyaltySystemNotificationChanged((ICustomer) client));
+			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateLoyaltySystemNotificationChanged(client));
 		}
 		public bool ReceivesLoyaltySystemNotifications { get; set; }
         public IClientStub Client { get; set; }

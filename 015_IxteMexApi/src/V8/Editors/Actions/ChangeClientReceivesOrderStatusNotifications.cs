@@ -25,7 +25,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			client.ReceivesOrderStatusNotifications = receivesOrderStatusNotifications;
 			// The builder is cast to ICustomer for the event factory. It refers to the same object
 			// that was just modified.
-			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateOrderStatusNotificationChanged((ICustomer) client));
+			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateOrderStatusNotificationChanged(client));
 		}
 		public bool ReceivesOrderStatusNotifications { get; set; }
         public IClientStub Client { get; set; }

@@ -24,7 +24,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			client.ReceivesPromotionalNotifications = receivesPromotionalNotifications;
 			// The builder is cast to ICustomer because the event factory takes the customer view
 			// of the same object.
-			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreatePromotionalNotificationChanged((ICustomer) client));
+			context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreatePromotionalNotificationChanged(client));
 		}
 		public bool ReceivesPromotionalNotifications { get; set; }
         public IClientStub Client { get; set; }

@@ -171,7 +171,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
             var orderStub = Order as INewEntityStub;
             if (orderStub != null) EditSessionWriter.CheckNewEntityStub((NewEntityStub)orderStub, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         #endregion

@@ -128,16 +128,16 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 		}
 
 		public override string ToString()
         {
             return new StringBuilder()
                 .Append(GetType().Name)
-                .Append(": Size=\"").Append(Size is IEntity ? ((IEntity)Size).Id.ToString() : Size?.ToString() ?? "null")
-                .Append("\", Combo=\"").Append(Combo is IEntity ? ((IEntity)Combo).Id.ToString() : Combo?.ToString() ?? "null")
-                .Append("\", Order=\"").Append(Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null")
+                .Append(": Size=\"").Append(Size is IEntity ? Size.Id.ToString() : Size?.ToString() ?? "null")
+                .Append("\", Combo=\"").Append(Combo is IEntity ? Combo.Id.ToString() : Combo?.ToString() ?? "null")
+                .Append("\", Order=\"").Append(Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null")
                 .Append("\"")
                 .ToString();
         }

@@ -125,7 +125,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             if (OrderItem is INewEntityStub)
@@ -142,9 +142,9 @@ namespace IxteMex.Api.V8.Editors.Actions
         public override string ToString()
         {
 			return string.Format("{0}: Amount=\"{1}\", PayableAmount=\"{2}\", Order=\"{3}\", OrderItem=\"{4}\", Modifier=\"{5}\"", GetType().Name, Amount, PayableAmount,
-                Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? @"null",
-                OrderItem is IEntity ? ((IEntity)OrderItem).Id.ToString() : OrderItem?.ToString() ?? @"null",
-                Modifier is IEntity ? ((IEntity)Modifier).Id.ToString() : Modifier?.ToString() ?? @"null");
+                Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? @"null",
+                OrderItem is IEntity ? OrderItem.Id.ToString() : OrderItem?.ToString() ?? @"null",
+                Modifier is IEntity ? Modifier.Id.ToString() : Modifier?.ToString() ?? @"null");
         }
     }
 }

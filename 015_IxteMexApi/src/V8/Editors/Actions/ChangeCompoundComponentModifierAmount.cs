@@ -114,7 +114,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			// Existing component and modifier stubs are not checked here; only new stubs are.
 			if (CompoundComponent is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)CompoundComponent, sessionNumber, actionIndex);

@@ -94,7 +94,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 		}
 
 		public override string ToString()
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 				GetType().Name,
 				CustomPriority,
 				IsTopPriority,
-				Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null");
+				Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null");
 		}
 	}
 }

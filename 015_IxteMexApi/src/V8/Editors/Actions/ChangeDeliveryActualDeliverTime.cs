@@ -100,7 +100,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
 		}
 
 		public override string ToString()
@@ -108,7 +108,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			return string.Format("{0}: ActualDeliverTime=\"{1}\", Order=\"{2}\"",
 				GetType().Name,
 				ActualDeliverTime,
-				Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null");
+				Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null");
 		}
 	}
 }

@@ -145,7 +145,7 @@ namespace IxteMex.Api.V8.Editors.Actions
       }
       else
       {
-        EditSessionWriter.CheckExistingEntityStub<global::Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<global::Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
       }
     }
     #endregion

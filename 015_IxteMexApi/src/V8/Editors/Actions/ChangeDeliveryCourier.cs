@@ -110,7 +110,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
         }
 
         #endregion
@@ -141,8 +141,8 @@ namespace IxteMex.Api.V8.Editors.Actions
                 "{0}: IsCourierSelectedManually=\"{1}\", Order=\"{2}\", Courier=\"{3}\"",
                 GetType().Name,
                 IsCourierSelectedManually,
-                Order as IEntity != null ? ((IEntity)Order).Id.ToString() : ((Object)Order ?? "null").ToString(),
-                Courier as IEntity != null ? ((IEntity)Courier).Id.ToString() : ((Object)Courier ?? "null").ToString());
+                Order != null ? Order.Id.ToString() : ((Object)Order ?? "null").ToString(),
+                Courier != null ? ((IEntity)Courier).Id.ToString() : ((Object)Courier ?? "null").ToString());
         }
 
         #endregion

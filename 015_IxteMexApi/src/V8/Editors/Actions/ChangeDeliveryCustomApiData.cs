@@ -80,7 +80,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
         }
 
         #endregion
@@ -96,7 +96,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         {
             return GetType().Name + ": "
                 + "CustomApiData=\"" + CustomApiData + "\""
-                + ", Order=\"" + (Order as IEntity != null ? ((IEntity)Order).Id.ToString() : ((Object)Order ?? "null").ToString()) + "\"";
+                + ", Order=\"" + (Order != null ? Order.Id.ToString() : ((Object)Order ?? "null").ToString()) + "\"";
         }
 
         #endregion

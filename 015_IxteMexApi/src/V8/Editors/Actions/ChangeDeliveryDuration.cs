@@ -92,7 +92,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
         }
 
         #endregion
@@ -112,7 +112,7 @@ namespace IxteMex.Api.V8.Editors.Actions
                 "{0}: Duration=\"{1}\", Order=\"{2}\"",
                 GetType().Name,
                 Duration,
-                Order as IEntity != null ? ((IEntity)Order).Id.ToString() : ((Object)Order ?? "null").ToString());
+                Order != null ? Order.Id.ToString() : ((Object)Order ?? "null").ToString());
         }
 
         #endregion

@@ -87,7 +87,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
         }
 
         #endregion
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         {
             return GetType().Name + ": "
                 + "Email=\"" + Email + "\""
-                + ", Order=\"" + (Order as IEntity != null ? ((IEntity)Order).Id.ToString() : ((Object)Order ?? "null").ToString()) + "\"";
+                + ", Order=\"" + (Order != null ? Order.Id.ToString() : ((Object)Order ?? "null").ToString()) + "\"";
         }
 
         #endregion

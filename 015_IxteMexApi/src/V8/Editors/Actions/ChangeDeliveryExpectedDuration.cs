@@ -100,12 +100,12 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (entity is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)entity, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)entity);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(entity);
 		}
 
 		public override string ToString()
 		{
-			return ((string) $"{GetType().Name}: ExpectedDeliveryDuration=\"{ExpectedDeliveryDuration}\", Order=\"{(Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null")}\"");
+			return $"{GetType().Name}: ExpectedDeliveryDuration=\"{ExpectedDeliveryDuration}\", Order=\"{(Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null")}\"";
 		}
 	}
 }

@@ -96,7 +96,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         #endregion
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             return string.Format(
                 "{0}: AppliedManualConditions within {1} items, Order=\"{2}\"",
                 GetType().Name,
-                AppliedManualConditions == null ? "null" : (object)AppliedManualConditions.Count(),
+                AppliedManualConditions == null ? "null" : AppliedManualConditions.Count(),
                 (Order as IEntity)?.Id.ToString() ?? (Order?.ToString() ?? "null"));
         }
 

@@ -139,11 +139,11 @@ namespace IxteMex.Api.V8.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
         public override string ToString() => GetType().Name + ": " + $@"Comment=""{Comment}"", " +
-                                             $@"Order=""{(Order is IEntity ? ((IEntity) Order).Id.ToString() : Order?.ToString() ?? "null")}""";
+                                             $@"Order=""{(Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null")}""";
     }
 }

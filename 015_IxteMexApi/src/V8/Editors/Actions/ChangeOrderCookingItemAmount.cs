@@ -273,7 +273,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
         #endregion
 
@@ -284,8 +284,8 @@ namespace IxteMex.Api.V8.Editors.Actions
             return "{0}: Amount=\"{1}\", CookingItem=\"{2}\", Order=\"{3}\""
                         .FormatWith(GetType().Name,
                                 Amount,
-                                (CookingItem as IEntity) != null ? ((IEntity)CookingItem).Id.ToString() : CookingItem != null ? CookingItem.ToString() : "null",
-                                (Order as IEntity) != null ? ((IEntity)Order).Id.ToString() : Order != null ? Order.ToString() : "null");
+                                CookingItem != null ? CookingItem.Id.ToString() : CookingItem != null ? CookingItem.ToString() : "null",
+                                Order != null ? Order.Id.ToString() : Order != null ? Order.ToString() : "null");
         }
         #endregion
 

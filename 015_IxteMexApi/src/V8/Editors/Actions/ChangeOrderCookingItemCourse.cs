@@ -154,13 +154,13 @@ namespace IxteMex.Api.V8.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 		}
 		
 		public override string ToString()
 		{
-			return string.Format("{0}: Course=\"{1}\", CookingItem=\"{2}\", Order=\"{3}\"", GetType().Name, Course, (CookingItem != null) ? CookingItem.Id.ToString() : CookingItem?.ToString() ?? "null", (Order is IEntity) ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null");
+			return string.Format("{0}: Course=\"{1}\", CookingItem=\"{2}\", Order=\"{3}\"", GetType().Name, Course, (CookingItem != null) ? CookingItem.Id.ToString() : CookingItem?.ToString() ?? "null", (Order is IEntity) ? Order.Id.ToString() : Order?.ToString() ?? "null");
 		}
 		
 	}

@@ -192,13 +192,13 @@ namespace IxteMex.Api.V8.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 		}
 		
 		public override string ToString()
 		{
-			return GetType().Name + ": Size=\"" + ((Size != null) ? Size.Id.ToString() : Size?.ToString() ?? "null") + "\", CookingItem=\"" + ((CookingItem != null) ? CookingItem.Id.ToString() : CookingItem?.ToString() ?? "null") + "\", Order=\"" + ((Order is IEntity) ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null") + "\"";
+			return GetType().Name + ": Size=\"" + ((Size != null) ? Size.Id.ToString() : Size?.ToString() ?? "null") + "\", CookingItem=\"" + ((CookingItem != null) ? CookingItem.Id.ToString() : CookingItem?.ToString() ?? "null") + "\", Order=\"" + ((Order is IEntity) ? Order.Id.ToString() : Order?.ToString() ?? "null") + "\"";
 		}
 		
 	}

@@ -33,7 +33,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             // order.
             if (!section.OrderItemCommentEnabled)
             {
-                throw new Exceptions.ConstraintViolationException("Comments are not allowed at section (Id = {0}, Name = {1})", ((IWithId<Guid>)section).Id, section.Name);
+                throw new Exceptions.ConstraintViolationException("Comments are not allowed at section (Id = {0}, Name = {1})", section.Id, section.Name);
             }
 
             // The stored comment is a new object built by the orders service from the text; the
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             }
 
             // Only a new item stub is checked here; an existing item stub is not checked in this

@@ -218,7 +218,7 @@ namespace IxteMex.Api.V8.Editors.Actions
       }
       else
       {
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
       }
     }
 
@@ -237,8 +237,8 @@ namespace IxteMex.Api.V8.Editors.Actions
         PaymentSum,
         MinPaymentSum,
         MaxPaymentSum,
-        PaymentItem as IEntity != null ? ((IEntity)PaymentItem).Id.ToString() : PaymentItem?.ToString() ?? "null",
-        Order as IEntity != null ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null");
+        PaymentItem != null ? PaymentItem.Id.ToString() : PaymentItem?.ToString() ?? "null",
+        Order != null ? Order.Id.ToString() : Order?.ToString() ?? "null");
     }
   }
 }

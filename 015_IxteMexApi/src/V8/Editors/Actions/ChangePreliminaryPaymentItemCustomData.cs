@@ -140,7 +140,7 @@ namespace IxteMex.Api.V8.Editors.Actions
       }
       else
       {
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
       }
     }
 
@@ -148,8 +148,8 @@ namespace IxteMex.Api.V8.Editors.Actions
     {
       return GetType().Name + ": " +
              "CustomData=\"" + CustomData + "\", " +
-             "PaymentItem=\"" + (PaymentItem as IEntity != null ? ((IEntity)PaymentItem).Id.ToString() : PaymentItem?.ToString() ?? "null") + "\", " +
-             "Order=\"" + (Order as IEntity != null ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null") + "\"";
+             "PaymentItem=\"" + (PaymentItem != null ? PaymentItem.Id.ToString() : PaymentItem?.ToString() ?? "null") + "\", " +
+             "Order=\"" + (Order != null ? Order.Id.ToString() : Order?.ToString() ?? "null") + "\"";
     }
   }
 }

@@ -51,7 +51,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 		{
 			if (Order is IEntity)
 			{
-				yield return ((IEntity) Order).Id;
+				yield return Order.Id;
 			}
 		}
         
@@ -105,7 +105,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(((IEntity) Order));
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
@@ -116,8 +116,8 @@ namespace IxteMex.Api.V8.Editors.Actions
             return String.Format("{0}: PaymentSum=\"{1}\", PaymentItem=\"{2}\", Order=\"{3}\"", 
                 GetType().Name,
                 PaymentSum,
-                PaymentItem is IEntity ? ((IEntity)PaymentItem).Id.ToString() : (PaymentItem?.ToString() ?? "null"),
-                Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null"));
+                PaymentItem is IEntity ? PaymentItem.Id.ToString() : (PaymentItem?.ToString() ?? "null"),
+                Order is IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null"));
         }
 
         #region Work with business logic

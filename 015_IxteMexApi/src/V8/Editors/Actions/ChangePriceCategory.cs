@@ -54,7 +54,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 		{
 			if (Order is IEntity)
 			{
-				yield return ((IEntity) Order).Id;
+				yield return Order.Id;
 			}
 		}
         
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(((IEntity) Order));
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
@@ -101,9 +101,9 @@ namespace IxteMex.Api.V8.Editors.Actions
         public override string ToString()
         {
             return GetType().Name + ": PriceCategory=\"" +
-                (PriceCategory is IEntity ? ((IEntity)PriceCategory).Id.ToString() : (PriceCategory?.ToString() ?? "null")) +
+                (PriceCategory is IEntity ? PriceCategory.Id.ToString() : (PriceCategory?.ToString() ?? "null")) +
                 "\", Order=\"" +
-                (Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null")) +
+                (Order is IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null")) +
                 "\"";
         }
 

@@ -47,7 +47,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 		{
 			if (Reserve is IEntity)
 			{
-				yield return ((IEntity) Reserve).Id;
+				yield return Reserve.Id;
 			}
 		}
         
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         public override string ToString()
         {
             return GetType().Name + ": Comment=\"" + Comment + "\", Reserve=\"" +
-                (Reserve is IEntity ? ((IEntity)Reserve).Id.ToString() : (Reserve?.ToString() ?? "null")) +
+                (Reserve is IEntity ? Reserve.Id.ToString() : (Reserve?.ToString() ?? "null")) +
                 "\"";
         }
 

@@ -47,7 +47,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 		{
 			if (Reserve is IEntity)
 			{
-				yield return ((IEntity) Reserve).Id;
+				yield return Reserve.Id;
 			}
 		}
         
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             return String.Format("{0}: Duration=\"{1}\", Reserve=\"{2}\"", 
                 GetType().Name,
                 Duration,
-                Reserve is IEntity ? ((IEntity)Reserve).Id.ToString() : (Reserve?.ToString() ?? "null"));
+                Reserve is IEntity ? Reserve.Id.ToString() : (Reserve?.ToString() ?? "null"));
         }
 
         #region Work with business logic

@@ -154,7 +154,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
 			return string.Format(
 				"{0}: EstimatedStartTime=\"{1}\", ExternalId=\"{2}\", ActivityType=\"{3}\", Client=\"{4}\", Tables within {5} items",
 				GetType().Name, EstimatedStartTime, ExternalId, ActivityType, (Client as IEntity)?.Id.ToString("D") ?? Client?.ToString() ?? "null",
-				Tables == null ? "null" : (object)Tables.Count);
+				Tables == null ? "null" : Tables.Count);
 		}
 	}
 }

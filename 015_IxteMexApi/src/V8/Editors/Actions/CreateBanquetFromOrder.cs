@@ -136,7 +136,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
 			if (Order is IxteMexApiV8::IxteMex.Api.Editors.Stubs.INewEntityStub) {
 				EditSessionWriter.CheckNewEntityStub((IxteMexApiV8::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 			} else {
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 		}
 

@@ -113,7 +113,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
 		public override string ToString() {
 			// Phones are shown only as a count, not as numbers.
 			return string.Format("{0}: Id=\"{1}\", Name=\"{2}\", Phones within {3} items, CardNumber=\"{4}\", DateCreated=\"{5}\"",
-				GetType().Name, Id, Name, Phones == null ? "null" : (object)Phones.Count(), CardNumber, DateCreated);
+				GetType().Name, Id, Name, Phones == null ? "null" : Phones.Count(), CardNumber, DateCreated);
 		}
 	}
 }

@@ -367,8 +367,8 @@ namespace IxteMex.Api.V8.Editors.Actions
 				ExpectedDeliverTime,
 				HasFixedBraratroCardDiscounts.ToString(),
 				Type == null ? ((IOrderType)null)?.ToString() ?? "null" : Type.Id.ToString(),
-				(Client as Common::IEntity) == null ? Client?.ToString() ?? "null" : ((Common::IEntity)Client).Id.ToString(),
-				(DeliveryOperator as Common::IEntity) == null ? ((IUser)null)?.ToString() ?? "null" : ((Common::IEntity)DeliveryOperator).Id.ToString());
+				Client == null ? Client?.ToString() ?? "null" : Client.Id.ToString(),
+				DeliveryOperator == null ? ((IUser)null)?.ToString() ?? "null" : ((Common::IEntity)DeliveryOperator).Id.ToString());
 		}
 
 		#endregion

@@ -68,7 +68,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         public override string ToString()
         {
-            return string.Format("{0}: Delete=\"{1}\", Street=\"{2}\"", GetType().Name, this.Delete, (this.Street as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) == null ? ((this.Street == null) ? "null" : this.Street.ToString()) : (this.Street as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString());
+            return string.Format("{0}: Delete=\"{1}\", Street=\"{2}\"", GetType().Name, this.Delete, Street == null ? ((this.Street == null) ? "null" : this.Street.ToString()) : Street.Id.ToString());
         }
     }
 }

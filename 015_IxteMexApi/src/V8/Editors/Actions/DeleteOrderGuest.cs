@@ -119,7 +119,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(((IEntity)Order));							
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);							
 			}
 		}
 

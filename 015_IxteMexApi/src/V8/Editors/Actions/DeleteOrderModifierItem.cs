@@ -88,7 +88,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			var orderItem = EditSessionWriter.GetOrderProductItem(createdEntities, OrderItem, () => EditSessionWriter.ConvertOrderProductItem(OrderItem, order));
 			// The cast assumes a modifier that is not found among created entities is a stub; any
 			// other implementation throws InvalidCastException here.
-			var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem));
+			var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
 
 			// Checks must precede Apply, because Apply notifies extensions and then removes the
 			// modifier.

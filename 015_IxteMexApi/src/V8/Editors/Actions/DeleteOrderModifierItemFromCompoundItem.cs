@@ -71,7 +71,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			var orderItem = EditSessionWriter.GetOrderCompoundItem(createdEntities, OrderItem, () => EditSessionWriter.ConvertOrderCompoundItem(OrderItem, order));
 			// The modifier stub is converted against the compound item, so it resolves within that
 			// item's modifiers.
-			var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem));
+			var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
 
 			CheckArguments(order, orderItem, modifier, context);
 			// Unlike the plain-item action, no extension is notified before removal here.

@@ -79,7 +79,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             // built from it, and the modifier from the component.
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
             var orderItem = EditSessionWriter.GetOrderCompoundItemComponent(createdEntities, OrderItem, () => EditSessionWriter.ConvertOrderCompoundItemComponent(OrderItem, order));
-            var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem));
+            var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
 
             // Validation runs on the resolved builders, after conversion and before anything is
             // changed.
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         public override string ToString()
         {
-            return GetType().Name + ": Order=\"" + ((Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) == null ? ((Order == null) ? "null" : Order.ToString()) : (Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\", OrderItem=\"" + ((OrderItem as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) == null ? ((OrderItem == null) ? "null" : OrderItem.ToString()) : (OrderItem as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\", Modifier=\"" + ((Modifier as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) == null ? ((Modifier == null) ? "null" : Modifier.ToString()) : (Modifier as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\"";
+            return GetType().Name + ": Order=\"" + (Order == null ? ((Order == null) ? "null" : Order.ToString()) : Order.Id.ToString()) + "\", OrderItem=\"" + (OrderItem == null ? ((OrderItem == null) ? "null" : OrderItem.ToString()) : OrderItem.Id.ToString()) + "\", Modifier=\"" + (Modifier == null ? ((Modifier == null) ? "null" : Modifier.ToString()) : (Modifier as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\"";
         }
     }
 }

@@ -101,7 +101,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         public override string ToString()
         {
-            return GetType().Name + ": PaymentItem=\"" + ((PaymentItem as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) == null ? ((PaymentItem == null) ? "null" : PaymentItem.ToString()) : (PaymentItem as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\", Order=\"" + ((Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) == null ? ((Order == null) ? "null" : Order.ToString()) : (Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\"";
+            return GetType().Name + ": PaymentItem=\"" + (PaymentItem == null ? ((PaymentItem == null) ? "null" : PaymentItem.ToString()) : PaymentItem.Id.ToString()) + "\", Order=\"" + (Order == null ? ((Order == null) ? "null" : Order.ToString()) : Order.Id.ToString()) + "\"";
         }
     }
 }

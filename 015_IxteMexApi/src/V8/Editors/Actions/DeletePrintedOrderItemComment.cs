@@ -52,7 +52,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
             if (Order is IEntity) {
-                yield return ((IEntity) Order).Id;
+                yield return Order.Id;
             }
         }
 
@@ -105,7 +105,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
             if (Order is INewEntityStub) {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
             } else {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
             if (CookingItem is INewEntityStub) {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) CookingItem, sessionNumber, actionIndex);

@@ -117,7 +117,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
             if (Order is IEntity) {
-                yield return ((IEntity) Order).Id;
+                yield return Order.Id;
             }
         }
 
@@ -185,7 +185,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
             if (Order is INewEntityStub) {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
             } else {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
             // Existing item stubs are not checked here; they are resolved when WriteChanges runs.
             foreach (var orderItem in OrderItems)

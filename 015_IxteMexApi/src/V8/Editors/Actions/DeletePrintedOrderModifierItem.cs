@@ -55,7 +55,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
 			if (Order is IEntity)
-				yield return (Order as IEntity).Id;
+				yield return Order.Id;
 		}
 
 		/// <summary>
@@ -204,7 +204,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
 			if (Order is INewEntityStub) {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			} else {
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 
 			if (OrderItemProduct is INewEntityStub) {

@@ -170,7 +170,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (Order is INewEntityStub newStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)newStub, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		#endregion

@@ -93,7 +93,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (Current is INewEntityStub currentNewStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)currentNewStub, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Current);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Current);
 
 			// The parent stub is validated only when one is given, as a new stub from this session
 			// or as an existing order.
@@ -102,7 +102,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 				if (Parent is INewEntityStub parentNewStub)
 					EditSessionWriter.CheckNewEntityStub((NewEntityStub)parentNewStub, sessionNumber, actionIndex);
 				else
-					EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Parent);
+					EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Parent);
 			}
 		}
 

@@ -129,7 +129,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 		public override string ToString()
 		{
-			return string.Concat(GetType().Name, ": TabName=\"", TabName, "\", Order=\"", Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null", "\"");
+			return string.Concat(GetType().Name, ": TabName=\"", TabName, "\", Order=\"", Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null", "\"");
 		}
 	}
 }

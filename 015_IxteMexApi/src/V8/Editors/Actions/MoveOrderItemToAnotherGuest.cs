@@ -149,7 +149,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         public override string ToString()
         {
             // Each stub prints its entity id when it has one, otherwise its own text or "null".
-            return string.Concat(GetType().Name, ": Product=\"", Product is IEntity ? ((IEntity)Product).Id.ToString() : Product?.ToString() ?? "null", "\", DestinationGuest=\"", DestinationGuest is IEntity ? ((IEntity)DestinationGuest).Id.ToString() : DestinationGuest?.ToString() ?? "null", "\", Order=\"", Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null", "\"");
+            return string.Concat(GetType().Name, ": Product=\"", Product is IEntity ? Product.Id.ToString() : Product?.ToString() ?? "null", "\", DestinationGuest=\"", DestinationGuest is IEntity ? DestinationGuest.Id.ToString() : DestinationGuest?.ToString() ?? "null", "\", Order=\"", Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null", "\"");
         }
     }
 }

@@ -115,7 +115,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub(((NewEntityStub) Order), sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(((IEntity) Order));
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         #endregion
@@ -124,7 +124,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         public override string ToString()
         {
-            return string.Format("{0}: Order=\"{1}\"", GetType().Name, Order is IEntity ? ((IEntity)Order).Id.ToString() : ((object)Order ?? "null").ToString());
+            return string.Format("{0}: Order=\"{1}\"", GetType().Name, Order is IEntity ? Order.Id.ToString() : ((object)Order ?? "null").ToString());
         }
 
         #endregion

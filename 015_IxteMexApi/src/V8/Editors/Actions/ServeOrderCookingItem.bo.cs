@@ -133,7 +133,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub(((NewEntityStub)Order), sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(((IEntity)Order));
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         #endregion
@@ -143,8 +143,8 @@ namespace IxteMex.Api.V8.Editors.Actions
         {
             return string.Format("{0}: CookingItem=\"{1}\", Order=\"{2}\""
                 , GetType().Name
-                , CookingItem is IEntity ? ((IEntity)CookingItem).Id.ToString() : ((object)CookingItem ?? "null").ToString()
-                , Order is IEntity ? ((IEntity)Order).Id.ToString() : ((object)Order ?? "null").ToString());
+                , CookingItem is IEntity ? CookingItem.Id.ToString() : ((object)CookingItem ?? "null").ToString()
+                , Order is IEntity ? Order.Id.ToString() : ((object)Order ?? "null").ToString());
         }
 
         #endregion

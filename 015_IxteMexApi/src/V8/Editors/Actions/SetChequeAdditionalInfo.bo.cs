@@ -102,7 +102,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub(((NewEntityStub)Order), sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(((IEntity)Order));
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         #endregion
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         {
             return string.Format("{0}: ChequeAdditionalInfo=\"{1}\", Order=\"{2}\"", GetType().Name,
                 ChequeAdditionalInfo,
-                Order is IEntity ? ((IEntity) Order).Id.ToString() : ((object)Order ?? "null").ToString());
+                Order is IEntity ? Order.Id.ToString() : ((object)Order ?? "null").ToString());
         }
 
         #endregion

@@ -112,7 +112,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (this.Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)this.Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 			if (this.CompoundComponent is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.CompoundComponent, sessionNumber, actionIndex);

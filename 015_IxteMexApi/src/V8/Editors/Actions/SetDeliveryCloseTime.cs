@@ -29,9 +29,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 		System.Collections.Generic.IEnumerable<System.Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if ((this.Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) != null)
+			if (Order != null)
 			{
-				yield return (this.Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id;
+				yield return Order.Id;
 			}
 			yield break;
 		}
@@ -116,13 +116,13 @@ namespace IxteMex.Api.V8.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)this.Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
 			}
 		}
 
 		public override string ToString()
 		{
-			return string.Format("{0}: CloseTime=\"{1}\", Order=\"{2}\"", this.GetType().Name, this.CloseTime, (this.Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) != null ? (this.Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString() : (this.Order != null ? this.Order.ToString() : "null"));
+			return string.Format("{0}: CloseTime=\"{1}\", Order=\"{2}\"", this.GetType().Name, this.CloseTime, Order != null ? Order.Id.ToString() : (this.Order != null ? this.Order.ToString() : "null"));
 		}
 	}
 }

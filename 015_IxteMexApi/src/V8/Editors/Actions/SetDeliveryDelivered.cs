@@ -32,8 +32,8 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (Order as IEntity != null)
-				yield return (Order as IEntity).Id;
+			if (Order != null)
+				yield return Order.Id;
 		}
 
 		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
@@ -62,12 +62,12 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (Order as INewEntityStub != null)
 				EditSessionWriter.CheckNewEntityStub(Order as NewEntityStub, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 		}
 
 		public override string ToString()
 		{
-			return GetType().Name + ": Order=\"" + ((Order as IEntity) != null ? (Order as IEntity).Id.ToString() : (Order != null ? Order.ToString() : "null")) + "\"";
+			return GetType().Name + ": Order=\"" + (Order != null ? Order.Id.ToString() : (Order != null ? Order.ToString() : "null")) + "\"";
 		}
 		
 		static void Apply(IDeliveryOrderBuilder order, SessionContext context)

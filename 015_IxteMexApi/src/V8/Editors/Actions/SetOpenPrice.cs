@@ -185,7 +185,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			{
 				// A non-new order stub is cast to IEntity, so it must implement IEntity or the
 				// cast throws.
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)SourceOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(SourceOrder);
 			}
 		}
 

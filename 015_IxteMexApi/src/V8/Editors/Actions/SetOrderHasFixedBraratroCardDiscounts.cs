@@ -109,7 +109,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			else
 			{
 				// A non-new stub must implement IEntity, because the cast throws otherwise.
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			}
 		}
 

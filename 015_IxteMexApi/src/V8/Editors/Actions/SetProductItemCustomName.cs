@@ -129,7 +129,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             }
 
             // An existing item stub is not checked here; it is resolved against the order in

@@ -105,7 +105,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities,
             int i)
         {
-            var reserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, (IReserveStub)Reserve);
+            var reserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, Reserve);
             var waiter = EditSessionWriter.GetUser(Waiter);
             CheckArguments(reserve,
                            waiter,
