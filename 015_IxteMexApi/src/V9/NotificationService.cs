@@ -119,7 +119,7 @@ namespace IxteMex.Api.V9
                 IObservable<IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Security.IUser>> sessionChanged =
                     Services.Users.PersonalSessionsChanged
                        .Where(args => args.OpenedSessions.Any() || args.RoleChangedSessions.Any() || args.ClosedSessions.Any())
-                       .Select(args => Enumerable.Concat(Enumerable.Concat(args.OpenedSessions.Keys, args.RoleChangedSessions.Keys), args.ClosedSessions).Select(user => (IxteMexApiV9::IxteMex.Api.Data.Security.IUser) new Projector().CreateFrom(user)).ToList());
+                       .Select(args => Enumerable.Concat(Enumerable.Concat(args.OpenedSessions.Keys, args.RoleChangedSessions.Keys), args.ClosedSessions).Select(user => new Projector().CreateFrom(user)).ToList());
                 return sessionChanged;
             }
         }

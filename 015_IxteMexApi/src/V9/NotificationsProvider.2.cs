@@ -383,7 +383,7 @@ namespace IxteMex.Api.V9
         {
             NotifyScreenChanged(new Data.Screens.OrderEditScreen
             {
-                Order = new Data.Projector().CreateFrom((Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity)order)
+                Order = new Data.Projector().CreateFrom(order)
             });
         }
 
@@ -391,7 +391,7 @@ namespace IxteMex.Api.V9
         {
             NotifyScreenChanged(new Data.Screens.ClosedOrderScreen
             {
-                Order = new Data.Projector().CreateFrom((Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity)order)
+                Order = new Data.Projector().CreateFrom(order)
             });
         }
 

@@ -82,7 +82,7 @@ namespace IxteMex.Api.V9 {
                 // IProductGroup, which throws InvalidCastException for any other entity type.
                 pageQuickLabels[label.RowIndex, label.ColumnIndex] = entity is Brarovo.CashServer.Services.Data.IProduct product
                     ? new QuickMenuProductItem {Product = projector.CreateFrom(product)}
-                    : (IQuickMenuItem)new QuickMenuProductGroupItem {ProductGroup = projector.CreateFrom((Brarovo.CashServer.Services.Data.IProductGroup)entity)};
+                    : new QuickMenuProductGroupItem { ProductGroup = projector.CreateFrom((Brarovo.CashServer.Services.Data.IProductGroup)entity) };
             }
             return new QuickMenuPage {
                 Name = pageName,

@@ -260,7 +260,7 @@ namespace IxteMex.Api.V9 {
             // Receipt markup is printed on the register looked up by id; the false flag is passed
             // unchanged to the print manager.
             var cashRegister = Services.ServerEntities.Get<ICashRegister>(cashRegisterId);
-            ((Brarovo.CashServer.Agent.Print.IPrintManagerBase)PrintManager.Instance).PrintReceiptCheque(cashRegister, document.Markup, false);
+            PrintManager.Instance.PrintReceiptCheque(cashRegister, document.Markup, false);
         }
             private ILockHolder GetLockSilent(params ILockable[] entities) {
             var lockHolder = Services.Locks.GetLockSilent(lockedObjectsToken, entities);

@@ -295,7 +295,7 @@ namespace IxteMex.Api.V9
 					{
 						// The cast assumes the order on this screen converts to a delivery order.
 						// Any other order type throws InvalidCastException here.
-						callback(((IDeliveryOrder) new Projector().CreateFrom(order.Item1), operationService, viewManager, state));
+						callback((new Projector().CreateFrom(order.Item1), operationService, viewManager, state));
 						return Unit.Default;	// аналог void
 					}
 				},

@@ -294,7 +294,7 @@ namespace IxteMex.Api.V9 {
             var dateValue = date ?? DateTime.Now;
             return Brarovo.CashServer.Services.ServiceFactory.Instance.CurrencyRates.GetCurrencyRates(dateValue)
                 .ToDictionary(
-                    x => (IAdditionalCurrency) new V9.Data.Projector().CreateFrom(x.Key), 
+                    x => new V9.Data.Projector().CreateFrom(x.Key), 
                     x => x.Value);
         }
 
@@ -305,7 +305,7 @@ namespace IxteMex.Api.V9 {
         private static Dictionary<IAdditionalCurrency, decimal> GetCurrentOrFixedCurrencyRates(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order) {
             return Brarovo.CashServer.Services.ServiceFactory.Instance.CurrencyRates.GetCurrentOrFixedCurrencyRates(order)
                 .ToDictionary(
-                    x => (IAdditionalCurrency) new V9.Data.Projector().CreateFrom(x.Key),
+                    x => new V9.Data.Projector().CreateFrom(x.Key),
                     x => x.Value);
         }
 

@@ -300,7 +300,7 @@ namespace IxteMex.Api.V9
                     SaleItemSizeId = product.SaleProductSize?.Id,
                     LitresInPortion = product.LitersInPortion,
                     ExpirationDate = rawProductInFront.ExpirationTime == TimeSpan.Zero
-                        ? (long?)null : Convert.ToInt64(rawProductInFront.ExpirationTime.TotalMilliseconds),
+                        ? null : Convert.ToInt64(rawProductInFront.ExpirationTime.TotalMilliseconds),
                     Comment = product.RawProduct.Id == product.SaleProduct.Id
                         ? $"Sold as a product"
                         : $"Dish: {saleProductInFront.Name}",

@@ -405,7 +405,7 @@ namespace IxteMex.Api.V9 {
                                                           // common overdraft counts.
                                                           var overdraftSized = pair.Key.ProductSize != null
                                                                                    ? amount - Services.StopList.GetAmount(this.GetProductSource(pair.Key.Product), this.GetProductSizeSource(pair.Key.ProductSize))
-                                                                                   : null as decimal?;
+                                                                                   : null;
 
                                                           return (productAndSize: productAndSize,
                                                                   overdraftCommon: overdraftCommon,

@@ -122,7 +122,7 @@ namespace IxteMex.Api.V9
                                       IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Bill,
                                       Permission.CAN_PRINT_BILL_AGAIN),
                         new[] { Permission.CAN_PRINT_BILL_AGAIN.Code },
-                        new[] { ((LocalizableName<Permission>)Permission.CAN_PRINT_BILL_AGAIN).LocalName });
+                        new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
                 }
 
                 try
@@ -193,7 +193,7 @@ namespace IxteMex.Api.V9
             // permission to bill other waiters' tables.
             if (user != orderBuilder.Waiter && !WaiterTeamHelper.IsSameWaiterTeam(user, orderBuilder.Waiter) && !user.Allowed(Permission.CAN_PRINT_OTHERS_TABLES_BILL))
             {
-                var permissionName = ((LocalizableName<Permission>)Permission.CAN_PRINT_OTHERS_TABLES_BILL).LocalName;
+                var permissionName = Permission.CAN_PRINT_OTHERS_TABLES_BILL.LocalName;
                 throw new PermissionDeniedException(
                     "Access denied. User must have " + permissionName + " permission to bill others orders.",
                     new[] { Permission.CAN_PRINT_OTHERS_TABLES_BILL.Code },
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V9
             // The general bill permission is required even from the order's own waiter.
             if (!user.Allowed(Permission.CAN_PRINT_BILL))
             {
-                var permissionName = ((LocalizableName<Permission>)Permission.CAN_PRINT_BILL).LocalName;
+                var permissionName = Permission.CAN_PRINT_BILL.LocalName;
                 throw new PermissionDeniedException(
                     "Access denied. User must have " + permissionName + " permission to bill order.",
                     new[] { Permission.CAN_PRINT_BILL.Code },
@@ -287,7 +287,7 @@ namespace IxteMex.Api.V9
             // When unconfirmed cancellation is enabled, no cancel permission is needed.
             if (!unconfirmedBillCancellation && !user.Allowed(Permission.CAN_CANCEL_BILL))
             {
-                var permissionName = ((LocalizableName<Permission>)Permission.CAN_CANCEL_BILL).LocalName;
+                var permissionName = Permission.CAN_CANCEL_BILL.LocalName;
                 throw new PermissionDeniedException(
                     "Access denied. User must have " + permissionName + " permission to cancel bill.",
                     new[] { Permission.CAN_CANCEL_BILL.Code },

@@ -147,7 +147,7 @@ namespace IxteMex.Api.V9
             }
             // The source is cast to IProductTreeEntity to reach Parent; the cast throws
             // InvalidCastException if the source does not implement that interface.
-            var result = new Projector().CreateFrom(((Brarovo.CashServer.Services.Data.IProductTreeEntity)value).Parent);
+            var result = new Projector().CreateFrom(value.Parent);
             if (traceEnabled)
                 Log.Trace($"End method {nameof(IOperationServiceInternal.TryGetParentByProduct)} from plugin “{plugin.Name}” with {result} ({guidString})");
             return result;
@@ -334,7 +334,7 @@ namespace IxteMex.Api.V9
             }
             // The same cast rule applies here: the resolved group source must implement
             // IProductTreeEntity or the cast throws.
-            var result = new Projector().CreateFrom(((Brarovo.CashServer.Services.Data.IProductTreeEntity)value).Parent);
+            var result = new Projector().CreateFrom(value.Parent);
             if (traceEnabled)
                 Log.Trace($"End method {nameof(IOperationServiceInternal.TryGetParentByProductGroup)} from plugin “{plugin.Name}” with {result} ({guidString})");
             return result;

@@ -20,7 +20,7 @@ namespace IxteMex.Api.V9
 	    /// </summary>
 	    private bool IsTraceEnabled()
 	    {
-	        return ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
+	        return Log.Logger.IsEnabledFor(Level.Trace);
 	    }
 
 	    /// <summary>

@@ -279,11 +279,11 @@ namespace IxteMex.Api.V9
                     // is in tab mode.
                     var allUnclosedBillOrders = GetOrders(false, true)
                         .Cast<ICommonOrderEntity>()
-                        .Where(o => ((IBaseOrder)o).Status.In(OrderStatus.NEW, OrderStatus.BILL) &&
-                                    (((ICommonOrder) o).IsTableServiceOrder() ||
-                                     ((ICommonOrder) o).OwnerTerminalId == Services.LocalDevices.LocalTerminal.Id ||
+                        .Where(o => o.Status.In(OrderStatus.NEW, OrderStatus.BILL) &&
+                                    (o.IsTableServiceOrder() ||
+                                     o.OwnerTerminalId == Services.LocalDevices.LocalTerminal.Id ||
                                      Services.Config.Group.Current.IsTabMode) &&
-                             ((IBaseOrder)o).ReserveId == Guid.Empty)
+                             o.ReserveId == Guid.Empty)
                         .ToList();
                     if (allUnclosedBillOrders.Any())
                     {
@@ -292,7 +292,7 @@ namespace IxteMex.Api.V9
 
                             // Billed orders need the stricter permission. Unbilled-only sets
                             // accept either of the two permissions.
-                            if (allUnclosedBillOrders.Any(o => ((IBaseOrder) o).Status == OrderStatus.BILL))
+                            if (allUnclosedBillOrders.Any(o => o.Status == OrderStatus.BILL))
                                 EditSessionWriter.CheckPermission(user, "transfer unclosed billed orders",
                                     Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS);
                             else

@@ -137,7 +137,7 @@ namespace IxteMex.Api.V9 {
 			Func<string, (string, string, string, string, decimal, decimal, string, (string, string, string, string, string, string, int?))[]>
 				getAddressesCallback)
 			=> ServiceProviderFactory.Integrations.RegisterExternalAddressSearchProvider(
-				getAddressesCallback as Func<string, IReadOnlyList<(string, string, string, string, decimal, decimal, string, (string, string, string, string, string, string, int?))>>, // Apply cast for units' names and location data list cpmpatibility
+				getAddressesCallback, // Apply cast for units' names and location data list cpmpatibility
 				plugin.Name);
 
 #if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.2.4.cs

@@ -199,7 +199,7 @@ namespace IxteMex.Api.V9 {
 			// each one is evaluated when it is enumerated.
 			var projector = new Projector();
 			var items = order.Items.OfType<IProductOrderItem>()
-				.Join(simpleDiscountItem.ApplicableEntryIds.Keys, item => item.Id, itemId => itemId, (item, itemId) => projector.CreateFrom(item, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]) as IOrderProductItem);
+				.Join(simpleDiscountItem.ApplicableEntryIds.Keys, item => item.Id, itemId => itemId, (item, itemId) => projector.CreateFrom(item, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]));
 			var modifiers = order.Items
 				.SelectMany(item => item.WithIncludedChildren().OfType<IChoiceBindingEntry>()
 					.Select(modifier => projector.CreateFrom(modifier, item.TryGetOrderItemSize(),

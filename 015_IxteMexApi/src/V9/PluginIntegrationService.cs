@@ -119,7 +119,7 @@ namespace IxteMex.Api.V9
 				// creates one.
 				var settingsEntity = new PluginSettings
 				{
-					Id = existingSettings != null ? ((IWithId<Guid>)existingSettings).Id : Guid.NewGuid(),
+					Id = existingSettings != null ? existingSettings.Id : Guid.NewGuid(),
 					PluginKey = settings.PluginKey,
 					BoundEntityId = settings.BoundEntityId,
 					Version = settings.Version,
@@ -163,7 +163,7 @@ namespace IxteMex.Api.V9
 				throw new ArgumentException("Payment processor is not registered.");
 			}
 
-			return ((IWithId<Guid>)paymentSystem).Id;
+			return paymentSystem.Id;
 		}
 
 		/// <inheritdoc cref="IPluginIntegrationService.GetSupportedApiVersions"/>

@@ -62,7 +62,7 @@ namespace IxteMex.Api.V9.Data
 			target.Addresses = it.Addresses.Select(CreateFrom).ToList();
 			// Yields null when no address is marked main; when several are, the index of the first
 			// one is used. The search runs twice when a main address exists.
-			target.MainAddressIndex = it.Addresses.IndexOf(a => a.IsMain) == -1 ? (int?)null : it.Addresses.IndexOf(a => a.IsMain);
+			target.MainAddressIndex = it.Addresses.IndexOf(a => a.IsMain) == -1 ? null : it.Addresses.IndexOf(a => a.IsMain);
 			target.Phones = it.Phones.Select(CreateFrom).ToList();
 			target.Emails = it.Emails.Select(CreateFrom).ToList();
 			target.MarketingSource = CreateFrom(it.MarketingSource);
@@ -158,7 +158,7 @@ namespace IxteMex.Api.V9.Data
 			target.CanDisplayChange = it.CanDisplayChange;
 			// The discount is cast to the base discount type so that this overload of CreateFrom
 			// is chosen.
-			target.DiscountType = CreateFrom((IBaseDiscountType)it.Discount);
+			target.DiscountType = CreateFrom(it.Discount);
 			target.CanBeExternalProcessed = it.CanBeExternalProcessed();
 			target.OpenCashDrawerOnPay = it.BaseType.OpenCashDrawerOnPay;
 			// Stays null when the source has no compatible categories, rather than becoming an

@@ -82,7 +82,7 @@ namespace IxteMex.Api.V9.Data {
                 // Stored minutes become a TimeSpan, for example 45 becomes 00:45:00. A missing
                 // value stays null instead of becoming zero.
                 result.Duration = deliveryOrder.Delivery.DeliveryDurationInMinutes != null
-                    ? (TimeSpan?)TimeSpan.FromMinutes(deliveryOrder.Delivery.DeliveryDurationInMinutes.Value)
+                    ? TimeSpan.FromMinutes(deliveryOrder.Delivery.DeliveryDurationInMinutes.Value)
                     : null;
                 result.FixedRestrictions = deliveryOrder.Delivery.FixedRestrictions;
                 // The cafe address comes from the current configuration, not from the order. Every
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V9.Data {
                 // Same minutes-to-TimeSpan rule as Duration, based on the last default terminal
                 // delivery duration.
                 result.ExpectedDuration = deliveryOrder.Delivery.LastDefaultTerminalDeliveryDurationInMinutes != null
-                    ? (TimeSpan?)TimeSpan.FromMinutes(deliveryOrder.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value)
+                    ? TimeSpan.FromMinutes(deliveryOrder.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value)
                     : null;
 
                 result.MovedToDeliveryId = deliveryOrder.Delivery.MovedToDeliveryId;
@@ -150,9 +150,9 @@ namespace IxteMex.Api.V9.Data {
                 result.Waiter = CreateFrom(deliveryOrder.Waiter);
                 result.Cashier = CreateFrom(deliveryOrder.CloseInfo == null ? null : deliveryOrder.CloseInfo.Cashier);
                 // An empty Guid means no reservation, and it is exposed as null.
-                result.ReserveId = deliveryOrder.ReserveId != Guid.Empty ? deliveryOrder.ReserveId : (Guid?)null;
+                result.ReserveId = deliveryOrder.ReserveId != Guid.Empty ? deliveryOrder.ReserveId : null;
                 // An empty Guid means no e-invoice organization, and it is exposed as null.
-                result.EInvoiceOrganizationId = deliveryOrder.EInvoiceOrganizationId != Guid.Empty ? deliveryOrder.EInvoiceOrganizationId : (Guid?)null;
+                result.EInvoiceOrganizationId = deliveryOrder.EInvoiceOrganizationId != Guid.Empty ? deliveryOrder.EInvoiceOrganizationId : null;
                 result.IsBanquetOrder = deliveryOrder.IsBanquetOrder();
                 result.IsFastFoodOrder = deliveryOrder.IsFastFoodOrder();
                 result.ProcessedPaymentsSum = deliveryOrder.ProcessedPaymentsSum();								
@@ -209,10 +209,10 @@ namespace IxteMex.Api.V9.Data {
                 result.Tables = source.Tables.Select(CreateFrom).ToList();
                 result.Waiter = CreateFrom(source.Waiter);
                 result.Cashier = CreateFrom(source.CloseInfo == null ? null : source.CloseInfo.Cashier);
-                result.ReserveId = source.ReserveId != Guid.Empty ? source.ReserveId : (Guid?) null;
+                result.ReserveId = source.ReserveId != Guid.Empty ? source.ReserveId : null;
                 result.EInvoiceOrganizationId = source.EInvoiceOrganizationId != Guid.Empty
                     ? source.EInvoiceOrganizationId
-                    : (Guid?)null;
+                    : null;
                 result.IsBanquetOrder = source.IsBanquetOrder();
                 result.IsFastFoodOrder = source.IsFastFoodOrder();
                 result.ProcessedPaymentsSum = source.ProcessedPaymentsSum();								

@@ -66,7 +66,7 @@ namespace IxteMex.Api.V9.Data
 			deliveryOrder.IsPrintedBillActual = entity.Delivery.IsPrintedBillActual;
 			// A missing duration stays null rather than becoming zero, so callers can tell "not
 			// set" from "zero minutes"; for example 45 becomes 00:45:00.
-			deliveryOrder.Duration = entity.Delivery.DeliveryDurationInMinutes == null ? (TimeSpan?) null : TimeSpan.FromMinutes(entity.Delivery.DeliveryDurationInMinutes.Value);
+			deliveryOrder.Duration = entity.Delivery.DeliveryDurationInMinutes == null ? null : TimeSpan.FromMinutes(entity.Delivery.DeliveryDurationInMinutes.Value);
 			deliveryOrder.FixedRestrictions = entity.Delivery.FixedRestrictions;
 			// Taken from the server configuration, not from the order, so every delivery order
 			// gets the same cafe address.
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V9.Data
 			deliveryOrder.CustomApiData = entity.Delivery.CustomApiData;
 			// Same null-preserving conversion as Duration, for the last default terminal delivery
 			// duration.
-			deliveryOrder.ExpectedDuration = entity.Delivery.LastDefaultTerminalDeliveryDurationInMinutes == null ? (TimeSpan?) null : TimeSpan.FromMinutes(entity.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value);
+			deliveryOrder.ExpectedDuration = entity.Delivery.LastDefaultTerminalDeliveryDurationInMinutes == null ? null : TimeSpan.FromMinutes(entity.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value);
 			deliveryOrder.MovedToDeliveryId = entity.Delivery.MovedToDeliveryId;
 			deliveryOrder.MovedFromDeliveryId = entity.Delivery.MovedFromDeliveryId;
 			deliveryOrder.MovedToTerminalGroupId = entity.Delivery.MovedToTerminalGroupId;
@@ -122,8 +122,8 @@ namespace IxteMex.Api.V9.Data
 			// closed.
 			deliveryOrder.Cashier = CreateFrom(entity.CloseInfo == null ? null : entity.CloseInfo.Cashier);
 			// Guid.Empty is the entity's "no value", exposed to plugins as null.
-			deliveryOrder.ReserveId = entity.ReserveId == Guid.Empty ? (Guid?)null : entity.ReserveId;
-			deliveryOrder.EInvoiceOrganizationId = entity.EInvoiceOrganizationId == Guid.Empty ? (Guid?) null : entity.EInvoiceOrganizationId;
+			deliveryOrder.ReserveId = entity.ReserveId == Guid.Empty ? null : entity.ReserveId;
+			deliveryOrder.EInvoiceOrganizationId = entity.EInvoiceOrganizationId == Guid.Empty ? null : entity.EInvoiceOrganizationId;
 			deliveryOrder.IsBanquetOrder = entity.IsBanquetOrder();
 			deliveryOrder.IsFastFoodOrder = entity.IsFastFoodOrder();
 			deliveryOrder.ProcessedPaymentsSum = entity.ProcessedPaymentsSum();

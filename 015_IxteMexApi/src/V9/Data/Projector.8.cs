@@ -70,7 +70,7 @@ namespace IxteMex.Api.V9.Data
                 // The card's type is cast to IBaseDiscountType. This makes the call reach the
                 // discount-type overload, and it relies on every card type implementing that
                 // interface. If the type is null, the result is null.
-                result.DiscountType = this.CreateFrom((IBaseDiscountType)discountCardSource.Type);
+                result.DiscountType = this.CreateFrom(discountCardSource.Type);
                 result.PriceCategory = this.CreateFrom(discountCardSource.PriceCategory);
                 result.CardNumber = discountCardSource.Card;
             }

@@ -83,7 +83,7 @@ namespace IxteMex.Api.V9.Device
             {
                 // The operation service and data context are not passed in; they only need to be
                 // open while the plugin runs.
-                return SafeExecute(() => cashRegister.DoCheque(apiTask, (IViewManager)viewManager).ConvertToBrarovo(DeviceId));
+                return SafeExecute(() => cashRegister.DoCheque(apiTask, viewManager).ConvertToBrarovo(DeviceId));
             }
         }
 
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V9.Device
                 // A new projector per call projects the session and cashier into API objects for
                 // the plugin.
                 var projector = new Projector();
-                return SafeExecute(() => cashRegister.DoZReport(projector.CreateFrom(cafeSession), task.ConvertToApi(), projector.CreateFrom(cashier), (IViewManager)viewManager).ConvertToBrarovo(DeviceId));
+                return SafeExecute(() => cashRegister.DoZReport(projector.CreateFrom(cafeSession), task.ConvertToApi(), projector.CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
             }
         }
 
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V9.Device
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
                 var projector = new Projector();
-                return SafeExecute(() => cashRegister.DoXReport(task.ConvertToApi(), projector.CreateFrom(cashier), (IViewManager)viewManager).ConvertToBrarovo(DeviceId));
+                return SafeExecute(() => cashRegister.DoXReport(task.ConvertToApi(), projector.CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
             }
         }
 
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V9.Device
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
                 var projector = new Projector();
-                return SafeExecute(() => cashRegister.PrintText(task.ConvertToApi(), projector.CreateFrom(cashier), (IViewManager)viewManager).ConvertToBrarovo(DeviceId));
+                return SafeExecute(() => cashRegister.PrintText(task.ConvertToApi(), projector.CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
             }
         }
 
@@ -141,7 +141,7 @@ namespace IxteMex.Api.V9.Device
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
                 var projector = new Projector();
-                return SafeExecute(() => cashRegister.DoOpenSession(task.ConvertToApi(), projector.CreateFrom(cashier), (IViewManager)viewManager).ConvertToBrarovo(DeviceId));
+                return SafeExecute(() => cashRegister.DoOpenSession(task.ConvertToApi(), projector.CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
             }
         }
 
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V9.Device
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
                 var projector = new Projector();
-                return SafeExecute(() => cashRegister.DoPayIn(task.ConvertToApi(), projector.CreateFrom(cashier), (IViewManager)viewManager).ConvertToBrarovo(DeviceId));
+                return SafeExecute(() => cashRegister.DoPayIn(task.ConvertToApi(), projector.CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
             }
         }
 
@@ -161,7 +161,7 @@ namespace IxteMex.Api.V9.Device
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
                 var projector = new Projector();
-                return SafeExecute(() => cashRegister.DoPayOut(task.ConvertToApi(), projector.CreateFrom(cashier), (IViewManager)viewManager).ConvertToBrarovo(DeviceId));
+                return SafeExecute(() => cashRegister.DoPayOut(task.ConvertToApi(), projector.CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
             }
         }
 
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V9.Device
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
                 var projector = new Projector();
-                SafeExecute(() => cashRegister.OpenDrawer(projector.CreateFrom(cashier), (IViewManager)viewManager));
+                SafeExecute(() => cashRegister.OpenDrawer(projector.CreateFrom(cashier), viewManager));
             }
         }
 
@@ -232,7 +232,7 @@ namespace IxteMex.Api.V9.Device
 
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
-                return SafeExecute(() => cashRegister.DoBillCheque(apiTask, (IViewManager)viewManager).ConvertToBrarovo(DeviceId));
+                return SafeExecute(() => cashRegister.DoBillCheque(apiTask, viewManager).ConvertToBrarovo(DeviceId));
             }
         }
 
@@ -267,7 +267,7 @@ namespace IxteMex.Api.V9.Device
                         }
 
                         var projector = new Projector();
-                        cashRegister.DoFfd10Correction(apiTask, projector.CreateFrom(cashier), (IViewManager)viewManager);
+                        cashRegister.DoFfd10Correction(apiTask, projector.CreateFrom(cashier), viewManager);
                     });
             }
         }
@@ -294,7 +294,7 @@ namespace IxteMex.Api.V9.Device
                     }
 
                     var projector = new Projector();
-                    return cashRegister.DoFfd11Correction(apiTask, projector.CreateFrom(cashier), (IViewManager)viewManager).ConvertToBrarovo(DeviceId);
+                    return cashRegister.DoFfd11Correction(apiTask, projector.CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId);
                 });
             }
         }
@@ -305,7 +305,7 @@ namespace IxteMex.Api.V9.Device
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
                 var projector = new Projector();
-                return SafeExecute(() => cashRegister.DirectIo(task.ConvertToApi(), projector.CreateFrom(cashier), (IViewManager)viewManager).ConvertToBrarovo(DeviceId));
+                return SafeExecute(() => cashRegister.DirectIo(task.ConvertToApi(), projector.CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
             }
         }
 

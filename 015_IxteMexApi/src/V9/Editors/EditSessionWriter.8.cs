@@ -40,7 +40,7 @@ namespace IxteMex.Api.V9.Editors
 		internal static IPaymentItem ConvertPaymentItem(
 			ApiStubs.IPaymentItemStub entityStub,
 			IBaseOrderBuilder order
-		) => order.Payments.SingleOrDefault(c => c.Id == ((IEntity)entityStub).Id);
+		) => order.Payments.SingleOrDefault(c => c.Id == entityStub.Id);
 
 		internal static IEnumerable<ICookingOrderItemBuilder> ConvertOrderCookingItems(
 			IEnumerable<ApiData.Orders.IOrderCookingItem> products,

@@ -34,7 +34,7 @@ namespace IxteMex.Api.V9.Editors
             // type.
             var entity = convert();
             if (entity == null)
-                throw new EntityNotFoundException(((IEntity) entityStub).Id, typeof (IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem));
+                throw new EntityNotFoundException(entityStub.Id, typeof (IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem));
             return entity;
         }
 

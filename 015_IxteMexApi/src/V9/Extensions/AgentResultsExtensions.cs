@@ -70,7 +70,7 @@ namespace IxteMex.Api.V9.Extensions
             // ExternalDeviceSettings that is not a DeviceSettings.
             var resultDeviceInfo = new DeviceInfo
             {
-                Settings = (Brarovo.Data.DeviceSettings)ConvertToBrarovo(result.Settings),
+                Settings = result.Settings.ConvertToBrarovo(),
                 Status = result.Comment,
                 StateCode = result.State.ConvertToBrarovo(),
                 StateDescription = result.State.GetName()
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V9.Extensions
 
             return new IxteMexApiV9::IxteMex.Api.Data.Device.Results.CashRegisterResult(result.CashSum, result.TotalIncomeSum, result.Session,
                 result.SerialNumber, result.DocumentNumber, result.SaleNumber, result.BillNumber, result.RtcDateTime, result.DocumentSign
-                , result.FnSerialNumber, result.HaveNearPaperEnd ? result.NearPaperEnd : (bool?)null)
+                , result.FnSerialNumber, result.HaveNearPaperEnd ? result.NearPaperEnd : null)
             {
                 Success = result.Success,
                 Message = result.Message
@@ -327,7 +327,7 @@ namespace IxteMex.Api.V9.Extensions
             {
                 HaveRegisterDateTime = result.HaveRegisterDateTime,
                 ExtendedStatus = result.ExtendedStatus,
-                OfdDocumentNumber = result.HaveOfdDocumentNumber ? result.OfdDocumentNumber : (int?)null,
+                OfdDocumentNumber = result.HaveOfdDocumentNumber ? result.OfdDocumentNumber : null,
                 OfdUrl = result.OfdUrl,
                 OfdOrgName = result.OfdOrgName,
                 OfdSalesAddress = result.OfdSalesAddress,
@@ -336,32 +336,32 @@ namespace IxteMex.Api.V9.Extensions
                 FiscalModuleActivationDate = result.FiscalModuleActivationDate,
                 FiscalModuleExpirationDate = result.FiscalModuleExpirationDate,
                 OfdChequeDateTime = result.HaveOfdChequeDateTime ? result.OfdChequeDateTime : null,
-                ErrorCode = result.HaveErrorCode ? result.ErrorCode : (int?)null,
-                IsOfdConnected = result.HaveIsOfdConnected ? result.IsOfdConnected : (bool?)null,
-                SessionStatus = result.HaveSessionStatus ? result.SessionStatus : (int?)null,
-                RestaurantMode = result.HaveRestaurantMode ? result.RestaurantMode : (bool?)null,
-                OfflineMode = result.HaveOfflineMode ? result.OfflineMode : (bool?)null,
-                FiscalStorage = result.HaveFiscalStorage ? result.FiscalStorage : (bool?)null,
-                OfdResponseCode = result.HaveOfdResponseCode ? result.OfdResponseCode : (int?)null,
-                FnResponseCode = result.HaveFnResponseCode ? result.FnResponseCode : (int?)null,
-                OfdBufferedDocuments = result.HaveOfdBufferedDocuments ? result.OfdBufferedDocuments : (int?)null,
-                OfdChequeSum = result.HaveOfdChequeSum ? result.OfdChequeSum : (double?)null,
+                ErrorCode = result.HaveErrorCode ? result.ErrorCode : null,
+                IsOfdConnected = result.HaveIsOfdConnected ? result.IsOfdConnected : null,
+                SessionStatus = result.HaveSessionStatus ? result.SessionStatus : null,
+                RestaurantMode = result.HaveRestaurantMode ? result.RestaurantMode : null,
+                OfflineMode = result.HaveOfflineMode ? result.OfflineMode : null,
+                FiscalStorage = result.HaveFiscalStorage ? result.FiscalStorage : null,
+                OfdResponseCode = result.HaveOfdResponseCode ? result.OfdResponseCode : null,
+                FnResponseCode = result.HaveFnResponseCode ? result.FnResponseCode : null,
+                OfdBufferedDocuments = result.HaveOfdBufferedDocuments ? result.OfdBufferedDocuments : null,
+                OfdChequeSum = result.HaveOfdChequeSum ? result.OfdChequeSum : null,
                 OfdTaxpayerIdNumber = result.OfdTaxpayerIdNumber,
                 StatusBarInfo = result.StatusBarInfo,
                 RegisterDateTime = result.HaveRegisterDateTime ? result.RegisterDateTime : default(DateTime?),
                 SerialNumber = result.SerialNumber,
-                SessionNumber = result.HaveSessionNumber ? result.SessionNumber : (int?)null,
-                SalesSumTotal = result.HaveSalesSumTotal ? result.SalesSumTotal : (double?)null,
-                SalesSum = result.HaveSalesSum ? result.SalesSum : (double?)null,
-                RefundsCount = result.HaveRefundsCount ? result.RefundsCount : (int?)null,
-                RefundsSum = result.HaveRefundsSum ? result.RefundsSum : (double?)null,
-                CancelCount = result.HaveCancelValues ? result.CancelCount : (int?)null,
-                CancelSum = result.HaveCancelValues ? result.CancelSum : (double?)null,
-                CashPaymentSum = result.HaveCashPaymentSum ? result.CashPaymentSum : (double?)null,
-                NonCashPaymentsSum = result.HaveNonCashPaymentsSum ? result.NonCashPaymentsSum : (double?)null,
-                SalesCount = result.HaveSalesCount ? result.SalesCount : (int?)null,
-                OfdFirstUnsentDocumentNumber = result.HaveOfdFirstUnsentDocumentNumber ? result.OfdFirstUnsentDocumentNumber : (int?)null,
-                NearPaperEnd = result.HaveNearPaperEnd ? result.NearPaperEnd : (bool?)null,
+                SessionNumber = result.HaveSessionNumber ? result.SessionNumber : null,
+                SalesSumTotal = result.HaveSalesSumTotal ? result.SalesSumTotal : null,
+                SalesSum = result.HaveSalesSum ? result.SalesSum : null,
+                RefundsCount = result.HaveRefundsCount ? result.RefundsCount : null,
+                RefundsSum = result.HaveRefundsSum ? result.RefundsSum : null,
+                CancelCount = result.HaveCancelValues ? result.CancelCount : null,
+                CancelSum = result.HaveCancelValues ? result.CancelSum : null,
+                CashPaymentSum = result.HaveCashPaymentSum ? result.CashPaymentSum : null,
+                NonCashPaymentsSum = result.HaveNonCashPaymentsSum ? result.NonCashPaymentsSum : null,
+                SalesCount = result.HaveSalesCount ? result.SalesCount : null,
+                OfdFirstUnsentDocumentNumber = result.HaveOfdFirstUnsentDocumentNumber ? result.OfdFirstUnsentDocumentNumber : null,
+                NearPaperEnd = result.HaveNearPaperEnd ? result.NearPaperEnd : null,
                 FiscalModuleErrors = result.FiscalModuleErrors?.ConvertToApi(),
                 FiscalModuleWarnings = result.FiscalModuleWarnings?.ConvertToApi(),
             };

@@ -205,7 +205,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             else
             {
                 // Any order stub that isn't new is cast to IEntity, so it must implement it.
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             // An existing guest stub isn't checked here; it is resolved against the order in

@@ -121,7 +121,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
 			if (Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)
-				yield return ((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order).Id;
+				yield return Order.Id;
 		}
 
 		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()

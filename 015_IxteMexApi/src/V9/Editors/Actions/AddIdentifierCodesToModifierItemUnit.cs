@@ -117,7 +117,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
                 
             // Only a new modifier stub is checked here; an existing modifier is resolved later,

@@ -109,7 +109,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			if (OrderItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)OrderItem, sessionNumber, actionIndex);
 		}

@@ -231,7 +231,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             if (OrderItemProduct is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItemProduct, sessionNumber, actionIndex);

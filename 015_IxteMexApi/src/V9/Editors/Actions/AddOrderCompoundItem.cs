@@ -104,7 +104,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 			if(Order is INewEntityStub) {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			} else {
-				EditSessionWriter.CheckExistingEntityStub<CashServerData.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<CashServerData.Orders.IBaseOrderEntity>(Order);
 			}
 			if(Guest is INewEntityStub) {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Guest, sessionNumber, actionIndex);

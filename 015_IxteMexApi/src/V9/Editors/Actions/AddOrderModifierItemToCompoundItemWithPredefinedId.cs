@@ -167,7 +167,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 				}
 				else
 				{
-					EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity) Order);
+					EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 				}
 			}
 			{

@@ -247,7 +247,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             // An existing product item is not checked here, unlike the order.

@@ -117,7 +117,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // Only a new guest stub is checked; an existing guest needs no stub check here.
             if (Guest is INewEntityStub)

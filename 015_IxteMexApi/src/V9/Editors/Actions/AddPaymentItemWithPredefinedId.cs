@@ -225,7 +225,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
             // Only a new guest stub is checked here; an existing guest is checked against the
             // order in CheckArguments.

@@ -81,7 +81,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			}
 			// The size comes from the compound item, not the product, so the disabled-size, menu
 			// and stop-list checks all use the item's size, which may be null.
-			var size = ((ICookingOrderItemBuilder) compoundItem).ProductSize;
+			var size = compoundItem.ProductSize;
 			if (size != null && product.DisabledSizes.Contains(size))
 				throw new ConstraintViolationException("Size “{0}” ({1}) is disabled for product “{2}” ({3}).", size.Name, size.Id, product.Name, product.Id);
 			// Only the first table of the order is used, and only to name it in the menu-exclusion
@@ -134,7 +134,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			compoundItemComponent.Amount = 1;
 			compoundItemComponent.PredefinedPrice = predefinedPrice;
 			compoundItem.PrimaryComponent = compoundItemComponent;
-			return ActionResult.FromOrderElement(order, compoundItemComponent, ((ICookingOrderItemBuilder) compoundItem).ProductSize, p => p.CreateFrom, context, true);
+			return ActionResult.FromOrderElement(order, compoundItemComponent, compoundItem.ProductSize, p => p.CreateFrom, context, true);
 		}
 
 		public Guid Id { get; set; }
@@ -228,7 +228,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if(Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			if(CompoundItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)CompoundItem, sessionNumber, actionIndex);
 		}

@@ -112,7 +112,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         public override string ToString()
         {
             // Logs only the email count, never the addresses themselves.
-            return String.Format("{0}: Emails within {1} items, Client=\"{2}\"", GetType().Name, Emails == null ? "null" : (object) Emails.Count(), (Client as IEntity)?.Id.ToString() ?? (Client as object)?.ToString() ?? "null");
+            return String.Format("{0}: Emails within {1} items, Client=\"{2}\"", GetType().Name, Emails == null ? "null" : Emails.Count(), (Client as IEntity)?.Id.ToString() ?? (Client as object)?.ToString() ?? "null");
         }
 
 	}

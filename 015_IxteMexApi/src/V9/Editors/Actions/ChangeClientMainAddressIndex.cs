@@ -27,7 +27,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		{
             // The existing address list is passed back unchanged, so only the main flag moves; the
             // cast requires the builder to also implement ICustomer.
-            client.SetAddresses(((ICustomer)client).Addresses, mainAddressIndex);
+            client.SetAddresses(client.Addresses, mainAddressIndex);
 		}
 
 		/// <summary>
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // The range is taken from the client's current address count; for example, with 3
             // addresses the index is checked against a count of 3.
-            EditSessionWriter.CheckMainAddressIndexIsInAddressesRange(mainAddressIndex, ((ICustomer)client).Addresses.Count);
+            EditSessionWriter.CheckMainAddressIndexIsInAddressesRange(mainAddressIndex, client.Addresses.Count);
 		}
 
 	    void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)

@@ -100,7 +100,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
         {
-            var size = Size == null ? null : (IProductSize)EditSessionWriter.GetProductSize(Size);
+            var size = Size == null ? null : EditSessionWriter.GetProductSize(Size);
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
             var combo = EditSessionWriter.GetOrderCombo(createdEntities, Combo, () => EditSessionWriter.ConvertOrderCombo(Combo, order));
             CheckArguments(size, combo, order, context);
@@ -122,15 +122,15 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
         public override string ToString()
         {
-            return GetType().Name + ": Size=\"" + (Size is IEntity ? ((IEntity)Size).Id.ToString() : Size?.ToString() ?? "null") +
-                "\", Combo=\"" + (Combo is IEntity ? ((IEntity)Combo).Id.ToString() : Combo?.ToString() ?? "null") +
-                "\", Order=\"" + (Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null") + "\"";
+            return GetType().Name + ": Size=\"" + (Size is IEntity ? Size.Id.ToString() : Size?.ToString() ?? "null") +
+                "\", Combo=\"" + (Combo is IEntity ? Combo.Id.ToString() : Combo?.ToString() ?? "null") +
+                "\", Order=\"" + (Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null") + "\"";
         }
 	}
 }

@@ -47,7 +47,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity order = Order as IEntity;
+            IEntity order = Order;
             if (order != null)
             {
                 yield return order.Id;
@@ -134,7 +134,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // A new order stub must come from an earlier action of this session; any other stub
             // must be an existing order entity.
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             // Existing component and modifier stubs are not checked here.
             if (CompoundComponent is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)CompoundComponent, sessionNumber, actionIndex);
             if (Modifier is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Modifier, sessionNumber, actionIndex);

@@ -95,14 +95,14 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
         public override string ToString()
         {
             return
-                $"{GetType().Name}: CustomPriority=\"{CustomPriority}\", IsTopPriority=\"{IsTopPriority}\", Order=\"{(Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null")}\"";
+                $"{GetType().Name}: CustomPriority=\"{CustomPriority}\", IsTopPriority=\"{IsTopPriority}\", Order=\"{(Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null")}\"";
         }
     }
 }

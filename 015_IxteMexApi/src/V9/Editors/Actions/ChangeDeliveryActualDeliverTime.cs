@@ -95,13 +95,13 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
             }
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: ActualDeliverTime=\"{ActualDeliverTime}\", Order=\"{(Order is IEntity ? ((IEntity)Order).Id.ToString() : Order?.ToString() ?? "null")}\"";
+            return $"{GetType().Name}: ActualDeliverTime=\"{ActualDeliverTime}\", Order=\"{(Order is IEntity ? Order.Id.ToString() : Order?.ToString() ?? "null")}\"";
         }
     }
 }

@@ -85,17 +85,17 @@ namespace IxteMex.Api.V9.Editors.Actions
 			// required, so the change is refused.
 			if (order.OrderType == null)
 			{
-				throw new ConstraintViolationException("Can not change address on delivery without type, id = {0}.", ((IWithId<Guid>)order).Id);
+				throw new ConstraintViolationException("Can not change address on delivery without type, id = {0}.", order.Id);
 			}
 			// Self-service orders may only have their address cleared, never set.
 			if (order.OrderType.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryPickup && address != null)
 			{
-				throw new ConstraintViolationException("Can not change address on delivery {0}. Self-service delivery should not have address.", ((IWithId<Guid>)order).Id);
+				throw new ConstraintViolationException("Can not change address on delivery {0}. Self-service delivery should not have address.", order.Id);
 			}
 			// Courier delivery orders must always keep an address, so null is rejected.
 			if (order.OrderType.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier && address == null)
 			{
-				throw new ConstraintViolationException("Can not change address on delivery {0}. Delivery by courier should have address.", ((IWithId<Guid>)order).Id);
+				throw new ConstraintViolationException("Can not change address on delivery {0}. Delivery by courier should have address.", order.Id);
 			}
 			if (address != null)
 			{
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(Order);
 			}
 		}
 

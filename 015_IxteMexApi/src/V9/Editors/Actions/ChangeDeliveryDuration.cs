@@ -93,7 +93,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 				return;
 			}
-			EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 		}
 
 		public override string ToString()

@@ -84,7 +84,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IEntity) stub);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(stub);
 			}
 		}
 

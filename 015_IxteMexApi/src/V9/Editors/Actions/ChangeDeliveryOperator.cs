@@ -71,7 +71,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
 		}
 
 		public override string ToString()

@@ -83,7 +83,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
       // A new-entity stub is checked against the session number and action index, and anything
       // else is cast to IEntity, so Order must be one of the two.
       if(Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-      else EditSessionWriter.CheckExistingEntityStub<CashServer.IDeliveryOrderEntity>((IEntity)Order);
+      else EditSessionWriter.CheckExistingEntityStub<CashServer.IDeliveryOrderEntity>(Order);
     }
 
     public override string ToString() {

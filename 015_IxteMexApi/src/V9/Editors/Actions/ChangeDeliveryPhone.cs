@@ -78,7 +78,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
       // Order must be either a new-entity stub or an IEntity; the cast in the else branch depends
       // on this.
       if(Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-      else EditSessionWriter.CheckExistingEntityStub<CashServer.IDeliveryOrderEntity>((IEntity)Order);
+      else EditSessionWriter.CheckExistingEntityStub<CashServer.IDeliveryOrderEntity>(Order);
     }
 
     public override string ToString() {

@@ -71,7 +71,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
     void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
       // Order must be a new-entity stub or an IEntity; the else branch casts without checking.
       if(Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-      else EditSessionWriter.CheckExistingEntityStub<CashServer.IDeliveryOrderEntity>((IEntity)Order);
+      else EditSessionWriter.CheckExistingEntityStub<CashServer.IDeliveryOrderEntity>(Order);
     }
 
     public override string ToString() {

@@ -102,7 +102,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (Order is IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((IxteMexApiV9::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 			// An existing modifier item is not checked here, only a new-entity stub; the order is
 			// checked in both cases.
 			if (ModifierItem is IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewEntityStub)
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 
 		public override string ToString()
 		{
-			return String.Format("{0}: IdentifierCodeId=\"{1}\", SourceKey=\"{2}\", VerificationResult=\"{3}\", Order=\"{4}\", ModifierItem=\"{5}\"", this.GetType().Name, IdentifierCodeId, SourceKey, VerificationResult, Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null"), ModifierItem is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)ModifierItem).Id.ToString() : (ModifierItem?.ToString() ?? "null"));
+			return String.Format("{0}: IdentifierCodeId=\"{1}\", SourceKey=\"{2}\", VerificationResult=\"{3}\", Order=\"{4}\", ModifierItem=\"{5}\"", this.GetType().Name, IdentifierCodeId, SourceKey, VerificationResult, Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null"), ModifierItem is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity ? ModifierItem.Id.ToString() : (ModifierItem?.ToString() ?? "null"));
 		}
 	}
 

@@ -74,14 +74,14 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (Order is IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((IxteMexApiV9::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 		}
 
 		public override string ToString()
 		{
 			// Logs only the number of conditions, not their ids; a null list is shown as "null",
 			// which keeps it apart from a count of 0.
-			return String.Format("{0}: AppliedManualConditions within {1} items, Order=\"{2}\"", this.GetType().Name, AppliedManualConditions == null ? "null" : AppliedManualConditions.Count().ToString(), Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null"));
+			return String.Format("{0}: AppliedManualConditions within {1} items, Order=\"{2}\"", this.GetType().Name, AppliedManualConditions == null ? "null" : AppliedManualConditions.Count().ToString(), Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null"));
 		}
 	}
 

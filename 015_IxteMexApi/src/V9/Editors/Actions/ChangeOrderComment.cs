@@ -78,14 +78,14 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (Order is IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((IxteMexApiV9::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 		}
 
 		public override string ToString()
 		{
 			// The comment is written in full inside quotes; a null comment concatenates as an
 			// empty string, so it looks the same as an empty comment.
-			return GetType().Name + ": Comment=\"" + Comment + "\", " + "Order=\"" + (Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null")) + "\"";
+			return GetType().Name + ": Comment=\"" + Comment + "\", " + "Order=\"" + (Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null")) + "\"";
 		}
 	}
 

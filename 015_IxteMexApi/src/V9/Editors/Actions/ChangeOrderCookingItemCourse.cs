@@ -112,7 +112,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             var productItem = cookingItem as IProductOrderItem;
             CashProduct cashProduct = productItem != null
                 ? productItem.Dish
-                : ((IDishOrderEntry) ((ICompoundOrderItem) cookingItem).PrimaryComponent).Dish;
+                : ((ICompoundOrderItem)cookingItem).PrimaryComponent.Dish;
             
             var oldCourse = cookingItem.Course;
             
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         public override String ToString()

@@ -34,7 +34,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		string IEditActionBase.Description => this.GetType().Name;
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds ()
 		{
-			IEntity orderEntity = Order as IEntity;
+			IEntity orderEntity = Order;
 			if (orderEntity != null)
 				yield return orderEntity.Id;
 		}
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			if (OrderItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) OrderItem, sessionNumber, actionIndex);
 		}
@@ -136,8 +136,8 @@ namespace IxteMex.Api.V9.Editors.Actions
 				IdentifierCodeId,
 				SourceKey,
 				VerificationResult,
-				Order as IEntity == null ? Order?.ToString() ?? "null" : ((IEntity) Order).Id.ToString(),
-				OrderItem as IEntity == null ? OrderItem?.ToString() ?? "null" : ((IEntity) OrderItem).Id.ToString());
+				Order == null ? Order?.ToString() ?? "null" : Order.Id.ToString(),
+				OrderItem == null ? OrderItem?.ToString() ?? "null" : OrderItem.Id.ToString());
 		}
 	}
 }

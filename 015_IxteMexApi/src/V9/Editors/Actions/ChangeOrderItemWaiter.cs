@@ -29,7 +29,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		string IEditActionBase.Description => this.GetType().Name;
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds ()
 		{
-			IEntity orderEntity = Order as IEntity;
+			IEntity orderEntity = Order;
 			if (orderEntity != null)
 				yield return orderEntity.Id;
 		}
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			if (OrderItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) OrderItem, sessionNumber, actionIndex);
 		}
@@ -98,9 +98,9 @@ namespace IxteMex.Api.V9.Editors.Actions
 		public override string ToString ()
 		{
 			return GetType().Name + ": Order=\"" +
-				(Order as IEntity == null ? Order?.ToString() ?? "null" : ((IEntity) Order).Id.ToString()) +
+				(Order == null ? Order?.ToString() ?? "null" : Order.Id.ToString()) +
 				"\", OrderItem=\"" +
-				(OrderItem as IEntity == null ? OrderItem?.ToString() ?? "null" : ((IEntity) OrderItem).Id.ToString()) +
+				(OrderItem == null ? OrderItem?.ToString() ?? "null" : OrderItem.Id.ToString()) +
 				"\", Waiter=\"" +
 				(Waiter == null ? Waiter?.ToString() ?? "null" : Waiter.Id.ToString()) +
 				"\"";

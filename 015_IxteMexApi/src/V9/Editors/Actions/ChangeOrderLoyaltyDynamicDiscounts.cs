@@ -29,7 +29,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		string IEditActionBase.Description => this.GetType().Name;
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds ()
 		{
-			IEntity orderEntity = Order as IEntity;
+			IEntity orderEntity = Order;
 			if (orderEntity != null)
 				yield return orderEntity.Id;
 		}
@@ -85,14 +85,14 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		#endregion
 
 		public override string ToString ()
 		{
-			return $"{this.GetType().Name}: DynamicDiscounts=\"{DynamicDiscounts}\", Order=\"{(Order as IEntity == null ? Order?.ToString() ?? "null" : ((IEntity) Order).Id.ToString())}\"";
+			return $"{this.GetType().Name}: DynamicDiscounts=\"{DynamicDiscounts}\", Order=\"{(Order == null ? Order?.ToString() ?? "null" : Order.Id.ToString())}\"";
 		}
 	}
 }

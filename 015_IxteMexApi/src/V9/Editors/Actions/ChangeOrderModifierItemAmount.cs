@@ -172,7 +172,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 
 			if (OrderItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItem, sessionNumber, actionIndex);
@@ -186,9 +186,9 @@ namespace IxteMex.Api.V9.Editors.Actions
 			return string.Format(
 				"{0}: Amount=\"{1}\", PayableAmount=\"{2}\", Order=\"{3}\", OrderItem=\"{4}\", Modifier=\"{5}\"",
 				GetType().Name, Amount, PayableAmount,
-				(Order is IEntity) ? (Order as IEntity).Id.ToString() : Order?.ToString() ?? "null",
-				(OrderItem is IEntity) ? (OrderItem as IEntity).Id.ToString() : OrderItem?.ToString() ?? "null",
-				(Modifier is IEntity) ? (Modifier as IEntity).Id.ToString() : Modifier?.ToString() ?? "null");
+				(Order is IEntity) ? Order.Id.ToString() : Order?.ToString() ?? "null",
+				(OrderItem is IEntity) ? OrderItem.Id.ToString() : OrderItem?.ToString() ?? "null",
+				(Modifier is IEntity) ? Modifier.Id.ToString() : Modifier?.ToString() ?? "null");
 		}
 
 		#endregion action implementation

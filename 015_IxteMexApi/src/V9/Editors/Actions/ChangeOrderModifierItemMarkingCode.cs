@@ -37,7 +37,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // Only an existing order has an id to lock; a new-entity stub yields nothing.
-            IEntity order = Order as IEntity;
+            IEntity order = Order;
             if (order != null)
             {
                 yield return order.Id;
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // A new order stub must come from an earlier action of this session; any other stub
             // must be an existing order entity.
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             if (ModifierItem is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)ModifierItem, sessionNumber, actionIndex);
         }
 

@@ -32,7 +32,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // Only an existing order has an id to lock; a new-entity stub yields nothing.
-            IEntity order = Order as IEntity;
+            IEntity order = Order;
             if (order != null)
             {
                 yield return order.Id;
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // A new order stub must come from an earlier action of this session; any other stub
             // must be an existing order entity.
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
         }
 
         /// <summary>Выводит отладочную информацию, показывающую действие <see cref="IxteMex.Api.V9.Editors.Actions.ChangeOrderOriginName"/>.</summary>

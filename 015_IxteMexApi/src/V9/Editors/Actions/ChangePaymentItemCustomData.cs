@@ -132,7 +132,7 @@ internal sealed class ChangePaymentItemCustomData : IEditActionBase
 		}
 		else
 		{
-			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 	}
 

@@ -212,7 +212,7 @@ internal sealed class ChangePaymentItemSum : IEditActionBase
 		}
 		else
 		{
-			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 	}
 

@@ -117,7 +117,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
             if (PaymentItem is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)PaymentItem, sessionNumber, actionIndex);
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }
 
         #endregion

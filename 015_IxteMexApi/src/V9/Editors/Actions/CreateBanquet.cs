@@ -174,7 +174,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		public override string ToString()
 		{
 			// ReSharper disable once FormatStringProblem
-			return string.Format("{0}: EstimatedStartTime=\"{1}\", ExternalId=\"{2}\", ActivityType=\"{3}\", Client=\"{4}\", Tables within {5} items", GetType().Name, EstimatedStartTime, ExternalId, ActivityType, Client is IEntity client? client.Id.ToString() : Client?.ToString() ?? "null", Tables == null ? "null" : (object) Tables.Count);
+			return string.Format("{0}: EstimatedStartTime=\"{1}\", ExternalId=\"{2}\", ActivityType=\"{3}\", Client=\"{4}\", Tables within {5} items", GetType().Name, EstimatedStartTime, ExternalId, ActivityType, Client is IEntity client? client.Id.ToString() : Client?.ToString() ?? "null", Tables == null ? "null" : Tables.Count);
 		}
 	}
 }

@@ -148,7 +148,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		public override string ToString()
 		{
 			// ReSharper disable once FormatStringProblem
-			return string.Format("{0}: Id=\"{1}\", Name=\"{2}\", Phones within {3} items, CardNumber=\"{4}\", DateCreated=\"{5}\"", GetType().Name, Id, Name, Phones == null ? "null" : (object) Phones.Count(), CardNumber, DateCreated);
+			return string.Format("{0}: Id=\"{1}\", Name=\"{2}\", Phones within {3} items, CardNumber=\"{4}\", DateCreated=\"{5}\"", GetType().Name, Id, Name, Phones == null ? "null" : Phones.Count(), CardNumber, DateCreated);
 		}
 	}
 }

@@ -319,7 +319,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 			// Type, Client and DeliveryOperator are logged by Id when one is available. A null
 			// value logs as empty, and a client that is not an IEntity falls back to its own
 			// ToString.
-			string result = string.Format("{0}: Number=\"{1}\", CreationTime=\"{2}\", Phone=\"{3}\", Address=\"{4}\", Duration=\"{5}\", Zone=\"{6}\", FixedRestrictions=\"{7}\", ExpectedDeliverTime=\"{8}\", HasFixedBraratroCardDiscounts=\"{9}\", PhoneExtension=\"{10}\", Type=\"{11}\", Client=\"{12}\", DeliveryOperator=\"{13}\"", GetType().Name, Number, CreationTime, Phone, Address, Duration, Zone, FixedRestrictions, ExpectedDeliverTime, HasFixedBraratroCardDiscounts, PhoneExtension, Type == null ? Type?.ToString() : Type.Id.ToString(), Client as IEntity == null ? Client?.ToString() : (Client as IEntity).Id.ToString(), DeliveryOperator == null ? DeliveryOperator?.ToString() : DeliveryOperator.Id.ToString());
+			string result = string.Format("{0}: Number=\"{1}\", CreationTime=\"{2}\", Phone=\"{3}\", Address=\"{4}\", Duration=\"{5}\", Zone=\"{6}\", FixedRestrictions=\"{7}\", ExpectedDeliverTime=\"{8}\", HasFixedBraratroCardDiscounts=\"{9}\", PhoneExtension=\"{10}\", Type=\"{11}\", Client=\"{12}\", DeliveryOperator=\"{13}\"", GetType().Name, Number, CreationTime, Phone, Address, Duration, Zone, FixedRestrictions, ExpectedDeliverTime, HasFixedBraratroCardDiscounts, PhoneExtension, Type == null ? Type?.ToString() : Type.Id.ToString(), Client == null ? Client?.ToString() : Client.Id.ToString(), DeliveryOperator == null ? DeliveryOperator?.ToString() : DeliveryOperator.Id.ToString());
 			return result;
 		}
 	}

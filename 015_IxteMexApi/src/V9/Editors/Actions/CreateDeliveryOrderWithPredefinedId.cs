@@ -189,7 +189,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // Type, client and operator print their Id when they are entities, else their text or
             // "null".
-            return string.Format("{0}: Id=\"{1}\", DeliveryId=\"{2}\", Number=\"{3}\", CreationTime=\"{4}\", Phone=\"{5}\", Address=\"{6}\", Duration=\"{7}\", Zone=\"{8}\", FixedRestrictions=\"{9}\", ExpectedDeliverTime=\"{10}\", HasFixedBraratroCardDiscounts=\"{11}\", PhoneExtension=\"{12}\", Type=\"{13}\", Client=\"{14}\", DeliveryOperator=\"{15}\"", GetType().Name, Id, DeliveryId, Number, CreationTime, Phone, Address, Duration, Zone, FixedRestrictions, ExpectedDeliverTime, HasFixedBraratroCardDiscounts, PhoneExtension, Type is IEntity ? ((IEntity)Type).Id.ToString() : Type?.ToString() ?? "null", Client is IEntity ? ((IEntity)Client).Id.ToString() : Client?.ToString() ?? "null", DeliveryOperator is IEntity ? ((IEntity)DeliveryOperator).Id.ToString() : DeliveryOperator?.ToString() ?? "null");
+            return string.Format("{0}: Id=\"{1}\", DeliveryId=\"{2}\", Number=\"{3}\", CreationTime=\"{4}\", Phone=\"{5}\", Address=\"{6}\", Duration=\"{7}\", Zone=\"{8}\", FixedRestrictions=\"{9}\", ExpectedDeliverTime=\"{10}\", HasFixedBraratroCardDiscounts=\"{11}\", PhoneExtension=\"{12}\", Type=\"{13}\", Client=\"{14}\", DeliveryOperator=\"{15}\"", GetType().Name, Id, DeliveryId, Number, CreationTime, Phone, Address, Duration, Zone, FixedRestrictions, ExpectedDeliverTime, HasFixedBraratroCardDiscounts, PhoneExtension, Type is IEntity ? Type.Id.ToString() : Type?.ToString() ?? "null", Client is IEntity ? Client.Id.ToString() : Client?.ToString() ?? "null", DeliveryOperator is IEntity ? DeliveryOperator.Id.ToString() : DeliveryOperator?.ToString() ?? "null");
         }
     }
 }

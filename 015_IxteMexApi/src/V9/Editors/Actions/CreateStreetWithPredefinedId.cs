@@ -91,7 +91,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             createdEntities[i] = result.Entity;
             // Caches the new street by its own id so that later actions in the same session can
             // find it.
-            context.CachedEntities.Streets[((IWithId<Guid>)result.Entity).Id] = result.Entity;
+            context.CachedEntities.Streets[result.Entity.Id] = result.Entity;
             actionNumbersToCreatedApiEntities[i] = result;
             context.CachedEntities.AddChangedStreet(result.Entity);
         }

@@ -49,9 +49,9 @@ namespace IxteMex.Api.V9.Editors.Actions
         private static void Apply(int newAmount, WriteoffOptions writeoffOptions, ServiceOrders.IOrderCombo combo, IBaseOrderBuilder order, SessionContext context)
         {
             // Single throws unless the order holds exactly one combo with this id.
-            var existingCombo = order.Combos.Single(c => ((IWithId<Guid>)c).Id.Equals(((IWithId<Guid>)combo).Id));
+            var existingCombo = order.Combos.Single(c => c.Id.Equals(combo.Id));
             var comboItems = order.Items
-                .Where(i => existingCombo.OrderRootItemsByGroups.Values.Any(c => c == ((IWithId<Guid>)i).Id))
+                .Where(i => existingCombo.OrderRootItemsByGroups.Values.Any(c => c == i.Id))
                 .ToList();
 
             // The combo amount is set before the items are split and before the write-off checks
@@ -77,11 +77,11 @@ namespace IxteMex.Api.V9.Editors.Actions
             {
                 // Extensions may veto the deletion. Their DeleteOperationException is rethrown as
                 // EntityUsingException, carrying the split item names and the original message.
-                ServiceFactory.Instance.ApiExtensions.ActionOnBeforeDeletePrintedItem(order, splitItems.Select(i => ((IWithId<Guid>)i).Id).ToList(), deletionMethod, context.User);
+                ServiceFactory.Instance.ApiExtensions.ActionOnBeforeDeletePrintedItem(order, splitItems.Select(i => i.Id).ToList(), deletionMethod, context.User);
             }
             catch (DeleteOperationException ex)
             {
-                throw new EntityUsingException(((IWithId<Guid>)order).Id,
+                throw new EntityUsingException(order.Id,
                     string.Concat("Cannot delete “", splitItems.Select(i => RootOrderItemExtensions.GetName(i)).Join(", "), "”. ", ex.Message));
             }
 
@@ -150,7 +150,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             EditSessionWriter.CheckOrderContainsCombo(combo, order);
 
             var comboItems = order.Items
-                .Where(i => combo.OrderRootItemsByGroups.Values.Any(c => c == ((IWithId<Guid>)i).Id))
+                .Where(i => combo.OrderRootItemsByGroups.Values.Any(c => c == i.Id))
                 .ToList();
 
             // Deleted items must not be present in the combo; the message asks for the combo to be
@@ -162,7 +162,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // Added status blocks it.
             if (comboItems.Any(i => BaseOrderItemExtensions.CalculateOrderItemStatus(i) == OrderItemStatus.NEW))
                 throw new ConstraintViolationException("Combo ″{0}″ ({1}) is in ″{2}″ status. Combo`s amount can be decreased only for printed combo.",
-                    combo.Name, ((IWithId<Guid>)combo).Id, OrderItemStatus.NEW);
+                    combo.Name, combo.Id, OrderItemStatus.NEW);
 
             // Any combo item already at Served or a later state blocks the decrease.
             if (comboItems.Any(i => RootOrderItemExtensions.CalculateItemState(i, order.Status) >= ServicesData.OrderProductState.Served))
@@ -198,7 +198,7 @@ namespace IxteMex.Api.V9.Editors.Actions
                 return;
             }
 
-            EditSessionWriter.CheckExistingEntityStub<ServiceOrders.IBaseOrderEntity>((IEntity)Order);
+            EditSessionWriter.CheckExistingEntityStub<ServiceOrders.IBaseOrderEntity>(Order);
         }
 
         public override string ToString()

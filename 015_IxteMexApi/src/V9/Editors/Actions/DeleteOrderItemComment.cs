@@ -85,7 +85,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 
 			// Unlike the order, a cooking item that is an existing entity gets no stub check here;

@@ -132,7 +132,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
             if (OrderItem is INewEntityStub)
             {
@@ -146,9 +146,9 @@ namespace IxteMex.Api.V9.Editors.Actions
         public override string ToString()
         {
             return string.Format("{0}: IdentifierCodeIds within {1} items, Order=\"{2}\", OrderItem=\"{3}\"", GetType().Name,
-                                 IdentifierCodeIds == null ? "null" : (object)IdentifierCodeIds.Count(),
-                                 Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null"),
-                                 OrderItem is IEntity ? ((IEntity)OrderItem).Id.ToString() : (OrderItem?.ToString() ?? "null"));
+                                 IdentifierCodeIds == null ? "null" : IdentifierCodeIds.Count(),
+                                 Order is IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null"),
+                                 OrderItem is IEntity ? OrderItem.Id.ToString() : (OrderItem?.ToString() ?? "null"));
         }
     }
 }

@@ -89,7 +89,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // The status is computed from the whole line, so the modifier inherits the line's
             // print state.
-            var status = ((IRootOrderItem)orderItem).CalculateOrderItemStatus();
+            var status = orderItem.CalculateOrderItemStatus();
             if (status != OrderItemStatus.NEW)
             {
                 throw new ConstraintViolationException("Order item modifier “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", modifier.GetEntryName(), modifier.Id, status, OrderItemStatus.NEW, nameof(DeletePrintedOrderModifierItem));
@@ -110,12 +110,12 @@ namespace IxteMex.Api.V9.Editors.Actions
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
             var orderItem =
                 EditSessionWriter.GetOrderProductItem(createdEntities, OrderItem,
-                                                      () => EditSessionWriter.ConvertOrderProductItem((IOrderProductItemStub) OrderItem, order));
+                                                      () => EditSessionWriter.ConvertOrderProductItem(OrderItem, order));
             // Modifier may be an entity created earlier in this session. Otherwise it is converted
             // from its stub under the resolved line.
             var modifier =
                 EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier,
-                                                       () => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub) Modifier, orderItem));
+                                                       () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
             CheckArguments(order, orderItem, modifier, context);
             Apply(order, orderItem, modifier, context);
             context.CachedEntities.AddChangedOrder(order);
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
             if (OrderItem is INewEntityStub)
             {
@@ -167,11 +167,11 @@ namespace IxteMex.Api.V9.Editors.Actions
         public override string ToString()
         {
             return GetType().Name + ": Order=\"" +
-                (Order is IEntity ? ((IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null"))
+                (Order is IEntity ? Order.Id.ToString() : (Order?.ToString() ?? "null"))
                 + "\", OrderItem=\""
-                + (OrderItem is IEntity ? ((IEntity)OrderItem).Id.ToString() : (OrderItem?.ToString() ?? "null"))
+                + (OrderItem is IEntity ? OrderItem.Id.ToString() : (OrderItem?.ToString() ?? "null"))
                 + "\", Modifier=\""
-                + (Modifier is IEntity ? ((IEntity)Modifier).Id.ToString() : (Modifier?.ToString() ?? "null"))
+                + (Modifier is IEntity ? Modifier.Id.ToString() : (Modifier?.ToString() ?? "null"))
                 + "\"";
         }
     }

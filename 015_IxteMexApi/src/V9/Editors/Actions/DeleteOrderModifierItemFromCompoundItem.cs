@@ -49,7 +49,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             if (Order is IEntity)
-                yield return ((IEntity)Order).Id;
+                yield return Order.Id;
         }
 
         IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
@@ -91,7 +91,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
             var orderItem = EditSessionWriter.GetOrderCompoundItem(createdEntities, OrderItem, () => EditSessionWriter.ConvertOrderCompoundItem(OrderItem, order));
-            var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem));
+            var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
 
             // Checks run on the resolved builders before Apply, so a failing check leaves the
             // order unchanged.
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             if (OrderItem is INewEntityStub)

@@ -45,7 +45,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             if (Order is IEntity)
-                yield return ((IEntity)Order).Id;
+                yield return Order.Id;
         }
 
         IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // The component is resolved against the order, and the modifier conversion is bound to
             // the component rather than the parent dish.
             var orderItem = EditSessionWriter.GetOrderCompoundItemComponent(createdEntities, OrderItem, () => EditSessionWriter.ConvertOrderCompoundItemComponent(OrderItem, order));
-            var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem((IOrderModifierItemStub)Modifier, orderItem));
+            var modifier = EditSessionWriter.GetOrderModifierItem(createdEntities, Modifier, () => EditSessionWriter.ConvertOrderModifierItem(Modifier, orderItem));
 
             CheckArguments(order, orderItem, modifier, context);
             Apply(order, orderItem, modifier, context);
@@ -105,7 +105,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             // Only a component created earlier in the session is checked; an existing one passes

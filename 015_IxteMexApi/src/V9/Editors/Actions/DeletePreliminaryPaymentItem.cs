@@ -50,7 +50,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // Only an existing order has an id to lock, so a newly created order stub yields
             // nothing.
-            if (Order is IEntity) yield return ((IEntity)Order).Id;
+            if (Order is IEntity) yield return Order.Id;
         }
 
         IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IDeliveryOrderEntity>(Order);
         }
 
         public override string ToString()

@@ -55,7 +55,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            if (Order is IEntity) yield return ((IEntity)Order).Id;
+            if (Order is IEntity) yield return Order.Id;
         }
 
         IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
@@ -105,7 +105,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
             if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
-            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             // Only a new cooking item stub is validated here. An existing item is located through
             // its order when the changes are written.
             if (CookingItem is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub)CookingItem, sessionNumber, actionIndex);

@@ -85,7 +85,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
             if (Order is INewEntityStub) {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             } else {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
 
             foreach (var item in OrderItems) {
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
         public override string ToString() {
             // The order is shown by id when it is an entity, otherwise by its own text, and "null"
             // when absent.
-            return $"{GetType().Name}: Comment=\"{Comment}\", WriteoffOptions=\"{WriteoffOptions}\", Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", OrderItems within {(OrderItems == null ? "null" : (object)OrderItems.Count)} items";
+            return $"{GetType().Name}: Comment=\"{Comment}\", WriteoffOptions=\"{WriteoffOptions}\", Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", OrderItems within {(OrderItems == null ? "null" : OrderItems.Count)} items";
         }
 
         private static void Apply(string comment, WriteoffOptions writeoffOptions, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order, IReadOnlyList<Brarovo.CashServer.Services.EntityBuilders.Orders.IRootOrderItemBuilder> deletingItems, SessionContext context) {

@@ -43,7 +43,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-		    if( Order is IEntity ) yield return ( (IEntity)Order ).Id;
+		    if( Order is IEntity ) yield return Order.Id;
 		}
 
         /// <summary>

@@ -169,7 +169,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
             if (this.Order is INewEntityStub) {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Order, sessionNumber, actionIndex);
             } else {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 
@@ -299,7 +299,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
             if (this.Order is INewEntityStub) {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Order, sessionNumber, actionIndex);
             } else {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
 

@@ -84,7 +84,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
 			if (this.Order is IEntity)
-				yield return ((IEntity)Order).Id;
+				yield return Order.Id;
 		}
 
 		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions() => Array.Empty<Permission>();
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (this.Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		public override string ToString()
@@ -206,7 +206,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
 			if (this.Order is IEntity)
-				yield return ((IEntity)Order).Id;
+				yield return Order.Id;
 		}
 
 		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions() => Array.Empty<Permission>();
@@ -269,7 +269,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (this.Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		public override string ToString()
@@ -324,7 +324,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
 			if (this.Current is IEntity)
-				yield return ((IEntity)Current).Id;
+				yield return Current.Id;
 		}
 
 		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions() => Array.Empty<Permission>();
@@ -405,7 +405,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Current);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Current);
 			}
 
 			// Parent is optional, so stub validation runs only when one is supplied; Current is
@@ -415,7 +415,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 				if (this.Parent is INewEntityStub)
 					EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Parent, sessionNumber, actionIndex);
 				else
-					EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Parent);
+					EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Parent);
 			}
 		}
 

@@ -56,7 +56,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity reserveEntity = Reserve as IEntity; if (reserveEntity != null)
+            IEntity reserveEntity = Reserve; if (reserveEntity != null)
             {
                 yield return reserveEntity.Id;
             }

@@ -51,7 +51,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IEntity orderEntity = Order as IEntity; if (orderEntity != null)
+            IEntity orderEntity = Order; if (orderEntity != null)
             {
                 yield return orderEntity.Id;
             }

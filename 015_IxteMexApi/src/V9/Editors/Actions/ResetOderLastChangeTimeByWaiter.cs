@@ -51,7 +51,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			// Delivery and fast food orders are rejected before the status check, so they fail
 			// with NotSupportedException even when open.
 			if(order is IDeliveryOrder) throw new NotSupportedException("Changing order last change time by waiter is not supported for delivery order. Delivery orders aren't related to table alerts.");
-			if(((IBaseOrder) order).IsFastFoodOrder()) throw new NotSupportedException("Changing order last change time by waiter is not supported for FastFood order. FastFood orders aren't related to table alerts.");
+			if(order.IsFastFoodOrder()) throw new NotSupportedException("Changing order last change time by waiter is not supported for FastFood order. FastFood orders aren't related to table alerts.");
 			EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 		}
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
 			if(Order is INewEntityStub os) EditSessionWriter.CheckNewEntityStub((NewEntityStub) os,  sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		public override string ToString()

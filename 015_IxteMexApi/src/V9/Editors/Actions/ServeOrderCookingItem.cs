@@ -99,7 +99,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			// kind the item stub is.
 			if(CookingItem is INewEntityStub os) EditSessionWriter.CheckNewEntityStub((NewEntityStub) os,  sessionNumber, actionIndex);
 			if(Order is INewEntityStub oss) EditSessionWriter.CheckNewEntityStub((NewEntityStub) oss,  sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		public override string ToString()

@@ -35,7 +35,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         System.Collections.Generic.IEnumerable<System.Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             {
-                IxteMexApiV9::IxteMex.Api.Data.Common.IEntity temp = this.Order as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
+                IxteMexApiV9::IxteMex.Api.Data.Common.IEntity temp = Order;
                 if ((temp != default(IxteMexApiV9::IxteMex.Api.Data.Common.IEntity))) 
                 {
                     yield return temp.Id;
@@ -138,7 +138,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)(this.Order)));
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(this.Order);
             }
             return;
         }

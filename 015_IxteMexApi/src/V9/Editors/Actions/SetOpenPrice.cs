@@ -147,7 +147,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((ApiData.Common.IEntity)this.SourceOrder);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(SourceOrder);
             }
         }
         

@@ -88,7 +88,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((ApiData.Common.IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
             }
         }
         

@@ -143,7 +143,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)orderArg);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(orderArg);
             }
             var orderItemArg = this.OrderItem;
             var newOrderItemStub = orderItemArg as INewEntityStub;
@@ -246,7 +246,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)orderArg);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(orderArg);
             }
             var compoundComponentArg = this.CompoundComponent;
             var newCompoundComponentStub = compoundComponentArg as INewEntityStub;
@@ -343,7 +343,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)orderArg);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(orderArg);
             }
             var orderItemArg = this.OrderItem;
             var newOrderItemStub = orderItemArg as INewEntityStub;

@@ -70,7 +70,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i) {
-			IReserveBuilder reserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, (IReserveStub) this.Reserve);
+			IReserveBuilder reserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, Reserve);
 			IUser waiter = EditSessionWriter.GetUser(this.Waiter);
 
 			// Validation runs on the resolved builders, after session-created entities are

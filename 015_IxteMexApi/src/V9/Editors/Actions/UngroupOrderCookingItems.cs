@@ -71,7 +71,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 			if (this.Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity) this.Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 		}
 
 		static void Apply(IReadOnlyList<ICookingOrderItemBuilder> cookingItems, IBaseOrderBuilder order, SessionContext context) {

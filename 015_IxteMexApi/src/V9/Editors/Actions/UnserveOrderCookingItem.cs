@@ -120,7 +120,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 				return;
 			}
-			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+			EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 		}
 
 		#endregion
