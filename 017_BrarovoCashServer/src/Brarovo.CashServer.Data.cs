@@ -150,7 +150,7 @@ namespace Brarovo.CashServer.PaymentSystem {
       ReadPersistedEntityFields(source);
       // The cast throws InvalidCastException when the source is not a
       // LocalizableNamePersistedEntity.
-      name = Brarovo.CashServer.Services.Data.LocalizableString.FromLocalizableValue(((Brarovo.Data.LocalizableNamePersistedEntity)source).Name);
+      name = Brarovo.CashServer.Services.Data.LocalizableString.FromLocalizableValue(source.Name);
       var departments = source.Departments;
       // Null departments leave DepartmentIds null, which differs from an empty set, so callers
       // must handle both. Duplicate ids collapse into one entry under GuidComparer.Default.

@@ -933,7 +933,7 @@ namespace Brarovo.CashServer.Data
             // Group events are synchronised before the close event is saved together with the
             // payment and sale events.
             UpdateGroupEvents(paymentEvent);
-            PartialUpdateCloseSessionEvent(order, payments, null, null, Tuples.Pair((IOrderPaymentEvent)paymentEvent, saleEvents));
+            PartialUpdateCloseSessionEvent(order, payments, null, null, Tuples.Pair(paymentEvent, saleEvents));
         }
         #endregion
 

@@ -241,7 +241,7 @@ namespace Brarovo.CashServer.Data
             // type, cr.Driver keeps whatever CreateAgentDeviceWithCommonFields set.
             if (Driver is CashServerExternalCashRegisterDriver driver)
             {
-                cr.Driver = (AgentDriver)driver.ConvertTo();
+                cr.Driver = driver.ConvertTo();
             }
 
             cr.RuntimeInfo = runtimeInfo == null

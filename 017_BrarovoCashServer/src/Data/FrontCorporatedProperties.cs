@@ -132,7 +132,7 @@ namespace Brarovo.CashServer.Data
 			// Snapshot taken before any field is overwritten; comparing against it afterwards is
 			// what lets an unchanged update skip the save. Moving it below the assignments would
 			// make every update look unchanged.
-			var oldCorporateSettings = (FrontCorporatedProperties)frontCorporatedProperties.DeepClone(frontCorporatedProperties.Id);
+			var oldCorporateSettings = frontCorporatedProperties.DeepClone(frontCorporatedProperties.Id);
 
 			frontCorporatedProperties.LegalName = props.JurPersonName;
 			frontCorporatedProperties.LegalAddress = props.JurPersonAddress;

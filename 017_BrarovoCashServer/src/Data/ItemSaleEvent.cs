@@ -552,7 +552,7 @@ namespace Brarovo.CashServer.Data {
                 var taxationSystem = product.CookingPlaceType != null
                     ? ServiceFactory.Instance.Config.Group.Current.GetTaxationSystem(product.CookingPlaceType, order.OrderType)
                     : null;
-                TaxCategory = ServiceFactory.Instance.PriceList.GetTaxCategory(product, (IProductSize) null, order.OrderType,
+                TaxCategory = ServiceFactory.Instance.PriceList.GetTaxCategory(product, null, order.OrderType,
                     taxationSystem);
                 NdsEnabled = FrontCorporatedProperties.Instance.NdsAccount != null;
                 if (paymentEvent.IsWriteOff) {
@@ -813,7 +813,7 @@ namespace Brarovo.CashServer.Data {
             // A write-off reduces only DishAmount by the write-off ratio. PayableAmount keeps the
             // full amount.
             if (paymentEvent.IsWriteOff) {
-                DishAmount *= (decimal)paymentEvent.WriteoffRatio;
+                DishAmount *= paymentEvent.WriteoffRatio;
             }
             if (IsDeletionOrWriteoff) {
                 DiscountPercent = 100;
@@ -1140,7 +1140,7 @@ namespace Brarovo.CashServer.Data {
                 return null;
             }
             T result = new T();
-            ((Entity) result).Id = entityId.Value;
+            result.Id = entityId.Value;
             return result;
         }
 

@@ -51,8 +51,8 @@ namespace Brarovo.CashServer.Data
         [Column(Name = "Auth", CanBeNull = true, DbType = "nvarchar(4000)")]
         public string AuthString
         {
-            get => Auth == null ? (string) null : Brarovo.Framework.Common.XmlSerialization.Serializer.GetXmlText((object)this.Auth);
-            set => this.Auth = string.IsNullOrEmpty(value) ? (IAuthData) null : (IAuthData) Brarovo.Framework.Common.XmlSerialization.Serializer.Deserialize<AuthData>(value, true);
+            get => Auth == null ? null : Brarovo.Framework.Common.XmlSerialization.Serializer.GetXmlText(Auth);
+            set => this.Auth = string.IsNullOrEmpty(value) ? null : (IAuthData) Brarovo.Framework.Common.XmlSerialization.Serializer.Deserialize<AuthData>(value, true);
         }
 
         [Column]
@@ -590,7 +590,7 @@ namespace Brarovo.CashServer.Data
         {
             base.WriteFields(destination);
             var evt = (Brarovo.Data.OrderPaymentEvent) destination;
-            ((Brarovo.Data.BrarovoEvent) evt).Date = Date;
+            evt.Date = Date;
             evt.Auth = IRmsCompatibleExtensions.NullSafeConvertTo<Brarovo.Data.AuthData>((AuthData) Auth);
             evt.Waiter = IRmsCompatibleExtensions.NullSafeConvertTo<Brarovo.Data.User>((User) Waiter);
             evt.OrderNum = OrderNum;
@@ -723,7 +723,7 @@ namespace Brarovo.CashServer.Data
             var discountCorrections = discountDataCorrected.Select(i => i.ConvertToServerType(orderSum)).ToList();
             var mainDiscount = discountCorrections.First();
 
-            return new MultiDiscount(DiscountPercent, (Brarovo.Data.AuthData) null, true, mainDiscount.Type, mainDiscount.Status, DiscountPercent)
+            return new MultiDiscount(DiscountPercent, null, true, mainDiscount.Type, mainDiscount.Status, DiscountPercent)
             {
                 Discounts = new HashSet<OrderSumCorrection>(discountCorrections)
             };

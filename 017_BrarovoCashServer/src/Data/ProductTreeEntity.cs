@@ -89,8 +89,8 @@ namespace Brarovo.CashServer.Data
             // A missing position is replaced by a default value instead of staying null, since
             // Position is stored as non-null.
             Position = source.Position.GetValueOrFakeDefault();
-            Color = source.Color == null ? (RgbColor?)null : new RgbColor(source.Color);
-            FontColor = source.FontColor == null ? (RgbColor?)null : new RgbColor(source.FontColor);
+            Color = source.Color == null ? null : new RgbColor(source.Color);
+            FontColor = source.FontColor == null ? null : new RgbColor(source.FontColor);
             // Root groups have no parent, hence the IfNotNull lookup.
             Parent = cache.GetServerEntityForIfNotNull<ProductGroup, Brarovo.Data.ProductGroup>(source.Parent);
             // Null number becomes empty to keep the non-null Num column valid.

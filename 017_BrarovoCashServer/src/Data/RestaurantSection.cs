@@ -221,7 +221,7 @@ namespace Brarovo.CashServer.Data
 			OrderItemsGrouping = source.OrderItemsGrouping;
 			KeepAdditionalOrder = source.KeepAdditionalOrder;
 			IsKitchen = source.IsKitchen;
-			KitchenColor = source.KitchenColor == null ? (RgbColor?)null : new RgbColor(source.KitchenColor);
+			KitchenColor = source.KitchenColor == null ? null : new RgbColor(source.KitchenColor);
 			IsCookingAutoComplete = source.CookingAutoComplete;
 			SummaryServiceCheque = source.SummaryServiceCheque;
 			IncludeInSummaryServiceCheque = source.IncludeInSummaryServiceCheque;
@@ -235,12 +235,12 @@ namespace Brarovo.CashServer.Data
 			WaiterCanOpenOthersOrders = source.WaiterCanOpenOthersOrders;
 			RoundTablesInSectionSchema = source.RoundTablesInSectionSchema;
 			var alerts = source.OrderAlertSettings;
-			OrderAlertTimeSinceOpeningValue = alerts != null && alerts.TimeSinceOpeningShow ? alerts.TimeSinceOpeningThresholdMinutes : (int?)null;
-			OrderAlertLargeTotalSumValue = alerts != null && alerts.LargeTotalSumShow ? alerts.LargeTotalSumThreshold : (int?)null;
-			OrderAlertLongPrechequeValue = alerts != null && alerts.LongPrechequeShow ? alerts.LongPrechequeThresholdMinutes : (int?)null;
-			OrderAlertCookingDelayValue = alerts != null && alerts.CookingDelayShow ? alerts.CookingDelayThresholdMinutes : (int?)null;
-			OrderAlertServingDelayValue = alerts != null && alerts.ServingDelayShow ? alerts.ServingDelayThresholdMinutes : (int?)null;
-			OrderAlertUnattendedTimeValue = alerts != null && alerts.UnattendedTimeShow ? alerts.UnattendedTimeThresholdMinutes : (int?)null;
+			OrderAlertTimeSinceOpeningValue = alerts != null && alerts.TimeSinceOpeningShow ? alerts.TimeSinceOpeningThresholdMinutes : null;
+			OrderAlertLargeTotalSumValue = alerts != null && alerts.LargeTotalSumShow ? alerts.LargeTotalSumThreshold : null;
+			OrderAlertLongPrechequeValue = alerts != null && alerts.LongPrechequeShow ? alerts.LongPrechequeThresholdMinutes : null;
+			OrderAlertCookingDelayValue = alerts != null && alerts.CookingDelayShow ? alerts.CookingDelayThresholdMinutes : null;
+			OrderAlertServingDelayValue = alerts != null && alerts.ServingDelayShow ? alerts.ServingDelayThresholdMinutes : null;
+			OrderAlertUnattendedTimeValue = alerts != null && alerts.UnattendedTimeShow ? alerts.UnattendedTimeThresholdMinutes : null;
 			ChequeReceiveType = source.ChequeReceiveType;
 			ChequeReceiveDefaultEmail = source.ChequeReceiveDefaultEmail;
 			AdjacentSections = source.AdjacentSections.Select(s => (IRestaurantSection)cache.GetServerEntityFor<RestaurantSection, global::Brarovo.Data.RestaurantSection>(s)).ToList();

@@ -67,7 +67,7 @@ namespace Brarovo.CashServer.Data
 
         private static DateTime? ToDateTime(DateInfo date)
         {
-            return date == null ? (DateTime?)null : new DateTime(date.Year, date.Month, date.Day);
+            return date == null ? null : new DateTime(date.Year, date.Month, date.Day);
         }
     }
 }

@@ -381,7 +381,7 @@ namespace Brarovo.CashServer.LinqToDB
 				return (TConversionType)(object)context.GetExistingServerEntity<ServerEntity>(id);
 			}
 
-			return (TConversionType)(object)ChangeType(id, typeof(TConversionType));
+			return (TConversionType)ChangeType(id, typeof(TConversionType));
 		}
 
 		private interface IValueConverter

@@ -44,7 +44,7 @@ namespace Brarovo.CashServer.Data.Entities
                     return ServiceFactory.Instance.ServerEntities.Get<PenaltyOrBonusType>(penaltyOrBonusTypeId.Value);
             }
             // Setting null clears the stored id.
-            set { PenaltyOrBonusTypeId = (value != null) ? (Guid?)value.Id : null; }
+            set { PenaltyOrBonusTypeId = (value != null) ? value.Id : null; }
         }
 
         public PenaltyOrBonusTransaction()

@@ -38,8 +38,8 @@ namespace Brarovo.CashServer.Data.Kitchen
             // The interval is kept only when auto-complete is on; null means the stage never
             // completes by itself. AutoCompleteInterval is in seconds, so 90 gives 00:01:30.
             autoCompleteInterval = kitchenProductCookingStatusSettings.IsAutoComplete
-                ? TimeSpan.FromSeconds((double)kitchenProductCookingStatusSettings.AutoCompleteInterval)
-                : (TimeSpan?)null;
+                ? TimeSpan.FromSeconds(kitchenProductCookingStatusSettings.AutoCompleteInterval)
+                : null;
             needPrintServiceCheque = kitchenProductCookingStatusSettings.NeedPrintServiceCheque;
             needPrintDeliverySticker = kitchenProductCookingStatusSettings.NeedPrintDeliverySticker;
         }

@@ -233,7 +233,7 @@ namespace Brarovo.CashServer.EntityBuilders.Documents
             // Each existing item is wrapped in a new builder with this document as its parent, so
             // later edits to those items report to this builder.
             items = new NotifyChangesList<IDocumentItemBuilder>( this,
-                                                                document.Items.Select( i => ServiceFactory.Instance.DataFactory.CreateBuilder( i, this as IEntityBuilder ) ),
+                                                                document.Items.Select( i => ServiceFactory.Instance.DataFactory.CreateBuilder( i, this ) ),
                                                                 false );
         }
 
@@ -246,7 +246,7 @@ namespace Brarovo.CashServer.EntityBuilders.Documents
             if( document == null )
                 throw new ArgumentNullException( "document" );
 
-            Items.Set( document.Items.Select( i => ServiceFactory.Instance.DataFactory.CreateBuilder( i, this as IEntityBuilder ) ) );
+            Items.Set( document.Items.Select( i => ServiceFactory.Instance.DataFactory.CreateBuilder( i, this ) ) );
             // Backing fields are set directly, so Invalidate is not called for these fields.
             isSentToServer = document.IsSentToServer;
             destinationStore = document.DestinationStore;

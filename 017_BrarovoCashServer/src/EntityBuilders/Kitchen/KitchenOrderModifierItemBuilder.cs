@@ -209,7 +209,7 @@ namespace Brarovo.CashServer.EntityBuilders.Kitchen
 				this.kitchenOrderModifierItem = kitchenOrderModifierItem;
 			}
 			// The cast reads the IsSeparate member declared on IKitchenOrderItem.
-			isSeparate = ((IKitchenOrderItem)kitchenOrderModifierItem).IsSeparate;
+			isSeparate = kitchenOrderModifierItem.IsSeparate;
 			orderRank = kitchenOrderModifierItem.OrderRank;
 			amountIndependentOfParentAmount = kitchenOrderModifierItem.AmountIndependentOfParentAmount;
 			isHidden = kitchenOrderModifierItem.IsHidden;

@@ -1302,16 +1302,16 @@ namespace Brarovo.CashServer.EntityBuilders.Orders
 
 			// The Card51 info, items and combos are rebuilt as builders through the data factory,
 			// with this order as their parent. Their edits belong to this copy.
-			braratroCard51Info = (ICard51OrderInfoBuilder)ServiceFactory.Instance.DataFactory.CreateBuilder(baseOrder.BraratroCard51Info, this);
+			braratroCard51Info = ServiceFactory.Instance.DataFactory.CreateBuilder(baseOrder.BraratroCard51Info, this);
 			// The plain value lists, such as cheque numbers, removed items, customer ids and
 			// users, are copied into new lists owned by this builder. For the removed items list,
 			// the elements are still the source's objects.
-			fiscalChequeNumbers = new NotifyChangesList<string>(this as IEntityBuilder, baseOrder.FiscalChequeNumbers);
-			removedOrderItems = new NotifyChangesList<IRemovedOrderItem>(this as IEntityBuilder, baseOrder.RemovedOrderItems);
-			customerIds = new NotifyChangesList<Guid>(this as IEntityBuilder, baseOrder.CustomerIds);
-			exitNoPrintUsers = new NotifyChangesList<Guid>(this as IEntityBuilder, baseOrder.ExitNoPrintUsers);
-			items = new NotifyChangesList<IRootOrderItemBuilder>(this as IEntityBuilder, baseOrder.Items.Select(i => (IRootOrderItemBuilder)ServiceFactory.Instance.DataFactory.CreateBuilder(i, this)));
-			combos = new NotifyChangesList<IOrderComboBuilder>(this as IEntityBuilder, baseOrder.Combos.Select(i => (IOrderComboBuilder)ServiceFactory.Instance.DataFactory.CreateBuilder(i, this)));
+			fiscalChequeNumbers = new NotifyChangesList<string>(this, baseOrder.FiscalChequeNumbers);
+			removedOrderItems = new NotifyChangesList<IRemovedOrderItem>(this, baseOrder.RemovedOrderItems);
+			customerIds = new NotifyChangesList<Guid>(this, baseOrder.CustomerIds);
+			exitNoPrintUsers = new NotifyChangesList<Guid>(this, baseOrder.ExitNoPrintUsers);
+			items = new NotifyChangesList<IRootOrderItemBuilder>(this, baseOrder.Items.Select(i => ServiceFactory.Instance.DataFactory.CreateBuilder(i, this)));
+			combos = new NotifyChangesList<IOrderComboBuilder>(this, baseOrder.Combos.Select(i => ServiceFactory.Instance.DataFactory.CreateBuilder(i, this)));
 
 			// A null detailed VAT dictionary stays null. Otherwise each value is deep-cloned, so
 			// edits here do not reach the source order.
@@ -1329,10 +1329,10 @@ namespace Brarovo.CashServer.EntityBuilders.Orders
 			externalData = baseOrder.ExternalData.ToDictionary(p => p.Key, p => p.Value);
 			// Bonus items, payments, donations and guests are deep-cloned one by one. Editing them
 			// never changes the saved order.
-			bonusItems = new NotifyChangesList<BaseBonusItem>(this as IEntityBuilder, baseOrder.BonusItems.Select(Serializer.DeepClone));
-			payments = new NotifyChangesList<IPaymentItem>(this as IEntityBuilder, baseOrder.Payments.Select(Serializer.DeepClone));
-			donations = new NotifyChangesList<IPaymentItem>(this as IEntityBuilder, baseOrder.Donations.Select(Serializer.DeepClone));
-			guests = new NotifyChangesList<IBaseOrderGuest>(this as IEntityBuilder, baseOrder.Guests.Select(Serializer.DeepClone));
+			bonusItems = new NotifyChangesList<BaseBonusItem>(this, baseOrder.BonusItems.Select(Serializer.DeepClone));
+			payments = new NotifyChangesList<IPaymentItem>(this, baseOrder.Payments.Select(Serializer.DeepClone));
+			donations = new NotifyChangesList<IPaymentItem>(this, baseOrder.Donations.Select(Serializer.DeepClone));
+			guests = new NotifyChangesList<IBaseOrderGuest>(this, baseOrder.Guests.Select(Serializer.DeepClone));
 		}
 
 		/// <summary>
@@ -1348,10 +1348,10 @@ namespace Brarovo.CashServer.EntityBuilders.Orders
 
 			// The Card51 info, items and combos are rebuilt as builders parented to this order.
 			// The existing list instances are refilled, not replaced.
-			braratroCard51Info = (ICard51OrderInfoBuilder)ServiceFactory.Instance.DataFactory.CreateBuilder(baseOrder.BraratroCard51Info, this);
+			braratroCard51Info = ServiceFactory.Instance.DataFactory.CreateBuilder(baseOrder.BraratroCard51Info, this);
 
-			items.Set(baseOrder.Items.Select(i => (IRootOrderItemBuilder)ServiceFactory.Instance.DataFactory.CreateBuilder(i, this)));
-			combos.Set(baseOrder.Combos.Select(i => (IOrderComboBuilder)ServiceFactory.Instance.DataFactory.CreateBuilder(i, this)));
+			items.Set(baseOrder.Items.Select(i => ServiceFactory.Instance.DataFactory.CreateBuilder(i, this)));
+			combos.Set(baseOrder.Combos.Select(i => ServiceFactory.Instance.DataFactory.CreateBuilder(i, this)));
 
 			// Scalars are taken as references from the source, overwriting local edits without any
 			// equality check.

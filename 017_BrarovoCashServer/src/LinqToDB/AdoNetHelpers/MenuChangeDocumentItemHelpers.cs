@@ -70,7 +70,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 					? null
 					: CashServerMappingSchema.Instance.ConvertChangeType<Services.Data.IProductSize>(record.GetGuid(ColumnIndices.ProductSize), deserializationContext),
 				IsIncludedInMenu = record.GetBoolean(ColumnIndices.IsIncludedInMenu),
-				Price = record.IsDBNull(ColumnIndices.Price) ? null : (decimal?) record.GetDecimal(ColumnIndices.Price),
+				Price = record.IsDBNull(ColumnIndices.Price) ? null : record.GetDecimal(ColumnIndices.Price),
 				IsTaxCategoryOverridden = record.GetBoolean(ColumnIndices.IsTaxCategoryOverridden),
 				TaxCategory = record.IsDBNull(ColumnIndices.TaxCategory)
 					? null
@@ -83,7 +83,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 					: record.GetString(ColumnIndices.PricesByCategoriesString),
 				IsFlyerProgram = record.GetBoolean(ColumnIndices.IsFlyerProgram),
 				ComboGroupId = record.GetGuid(ColumnIndices.ComboGroupId),
-				ComboSizeId = record.IsDBNull(ColumnIndices.ComboSizeId) ? null : (Guid?) record.GetGuid(ColumnIndices.ComboSizeId),
+				ComboSizeId = record.IsDBNull(ColumnIndices.ComboSizeId) ? null : record.GetGuid(ColumnIndices.ComboSizeId),
 			};
 		}
 

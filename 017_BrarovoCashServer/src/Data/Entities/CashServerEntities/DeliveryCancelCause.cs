@@ -32,7 +32,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
             ReadPersistedEntityFields(source);
             // The cast picks the Name declared on LocalizableNamePersistedEntity, the localizable
             // one.
-            name = CashServerData.LocalizableString.FromLocalizableValue(((BrarovoData.LocalizableNamePersistedEntity)source).Name);
+            name = CashServerData.LocalizableString.FromLocalizableValue(source.Name);
             Reserved = source.Reserved;
         }
 

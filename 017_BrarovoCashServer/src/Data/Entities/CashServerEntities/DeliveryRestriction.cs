@@ -181,7 +181,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
             AccountDeliveryServiceProduct = cache.GetServerEntityForIfNotNull<Account, BrarovoData.Account>(source.AccountDeliveryServiceProduct);
             DefaultDeliveryServiceProductId = source.DefaultDeliveryServiceProduct != null
                 ? source.DefaultDeliveryServiceProduct.Id
-                : (Guid?)null;
+                : null;
             UseExternalAssignationService = source.UseExternalAssignationService;
             TrustLastCheck = source.TrustLastCheck;
 		    ZonesMode = source.ZonesMode;

@@ -181,8 +181,8 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities {
                         -1 * t.Value.Sum.Single,
                         -1 * t.Value.Sum.Total,
                         t.Value.VatPercent, t.Value.CalculatedVatPercent,
-                        (decimal?)factor * t.Value.VatSum?.Single,
-                        (decimal?)factor * t.Value.VatSum?.Total));
+                        factor * t.Value.VatSum?.Single,
+                        factor * t.Value.VatSum?.Total));
             }).ToDictionary(x => x.Key, x => x.Value), basePrice, baseAmount, discountSumBeforeExcludedVat, discountSumAfterExcludedVat, vatPercentage, isVatIncluded);
         }
 

@@ -131,7 +131,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
                 return false;
             }
 
-            return this.Equals((IDiscountItem)discount);
+            return this.Equals(discount);
         }
 
         public override int GetHashCode()

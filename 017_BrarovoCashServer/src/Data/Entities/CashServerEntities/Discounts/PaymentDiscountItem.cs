@@ -291,7 +291,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
                 return false;
             }
 
-            return Equals((IDiscountItem)discountItem);
+            return Equals(discountItem);
         }
 
         /// <summary>
