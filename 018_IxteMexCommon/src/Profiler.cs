@@ -34,7 +34,7 @@ namespace IxteMex.Common
             }
 
             return !Log.Logger.IsEnabledFor(log4net.Core.Level.Trace)
-                       ? (IProfiler) Empty
+                       ? Empty
                        : new RealProfiler(operation, comment);
         }
 

@@ -204,7 +204,7 @@ namespace IxteMex.Common.Core
 
 			// Disposal runs on the thread pool, so Stop does not wait for a tick in progress that
 			// holds the lock.
-			Task.Run((Action)DoStop);
+			Task.Run(DoStop);
 		}
 
 		private void DoStop()

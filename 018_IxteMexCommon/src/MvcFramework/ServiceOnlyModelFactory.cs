@@ -226,7 +226,7 @@ namespace IxteMex.Common.MvcFramework
                 {
                     if (!checkedOrdersIds.Contains(delivery.Id) &&
                         delivery.Status.In(OrderStatus.NEW, OrderStatus.BILL) &&
-                        ((IDeliveryOrder)delivery).Delivery.DeliverTime <= cutoff)
+                        delivery.Delivery.DeliverTime <= cutoff)
                     {
                         result.Add(new OrderDeliveryCloseInfoResult(OrderDeliveryCloseInfoStatus.Outdated));
                         checkedOrdersIds.Add(delivery.Id);
