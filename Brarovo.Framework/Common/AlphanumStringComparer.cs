@@ -14,7 +14,7 @@ namespace Brarovo.Framework.Common
         public static int CompareStrings(string x, string y, CultureInfo culture)
         {
             var comparer = StringComparer.Create(culture ?? CultureInfo.CurrentCulture, false);
-            return ((IComparer<string>)comparer).WithNaturalSort().Compare(x, y);
+            return comparer.WithNaturalSort().Compare(x, y);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Brarovo.Framework.Common
         /// <summary>A copy of the values under the key, each once; empty when the key holds none.</summary>
         public IList<TValue> Get(TKey key)
         {
-            return items.TryGetValue(key, out var values) ? new List<TValue>(values) : (IList<TValue>)Array.Empty<TValue>();
+            return items.TryGetValue(key, out var values) ? new List<TValue>(values) : Array.Empty<TValue>();
         }
     }
 }

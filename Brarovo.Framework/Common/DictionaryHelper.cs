@@ -28,7 +28,7 @@ namespace Brarovo.Framework.Common
 
         /// <summary>The value of the key as a nullable, or null when the dictionary has no such key.</summary>
         public static TValue? GetOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key) where TValue : struct =>
-            dictionary.GetOrDefault(key, (TValue?) null);
+            dictionary.GetOrDefault(key, null);
 
         /// <summary>
         /// A row's field (a report row of field name to value) as <typeparamref name="T"/>: the default
@@ -70,7 +70,7 @@ namespace Brarovo.Framework.Common
 
         /// <inheritdoc cref="GetOrDefault{TKey,TValue}(Dictionary{TKey,TValue},TKey)"/>
         public static TValue? GetOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) where TValue : struct =>
-            dictionary.GetOrDefault(key, (TValue?) null);
+            dictionary.GetOrDefault(key, null);
 
         /// <inheritdoc cref="GetOrDefault{TKey,TValue}(Dictionary{TKey,TValue},TKey,TValue)"/>
         public static TValue GetOrDefault<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue)) =>

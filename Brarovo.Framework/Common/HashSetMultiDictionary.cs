@@ -13,7 +13,7 @@ namespace Brarovo.Framework.Common
         public IEnumerable<TKey> Keys => sets.Keys;
 
         public IEnumerable<TValue> this[TKey key] =>
-            sets.TryGetValue(key, out var set) ? (IEnumerable<TValue>)set : new TValue[0];
+            sets.TryGetValue(key, out var set) ? set : new TValue[0];
 
         public bool ContainsKey(TKey key) => sets.ContainsKey(key);
 
