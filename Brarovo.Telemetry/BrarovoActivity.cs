@@ -80,7 +80,7 @@ namespace Brarovo.Telemetry
 
         public BrarovoActivity AddMetricEvent(string name)
         {
-            return AddMetricEvent(name, (IDictionary<string, object>)null);
+            return AddMetricEvent(name, null);
         }
 
         public BrarovoActivity AddMetricEvent(string name, string tagKey, object tagValue)
