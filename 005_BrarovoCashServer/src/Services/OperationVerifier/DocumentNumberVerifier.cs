@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System.Globalization;
 using log4net;
 using Brarovo.CashServer.Agent.Print;
@@ -51,7 +52,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
             var statusResult = ChequePrinterDriverHelper.GetCashRegisterStatus(
                 CashRegister,
                 null,
-                statusFields: new brl<CashRegisterStatusField>(new[] { CashRegisterStatusField.OfdDocumentNumber,
+                statusFields: new ReadOnlyCollection<CashRegisterStatusField>(new[] { CashRegisterStatusField.OfdDocumentNumber,
                     CashRegisterStatusField.SessionStatus }),
                 skipAutorun: true);
 
@@ -113,7 +114,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
             var statusResult = ChequePrinterDriverHelper.GetCashRegisterStatus(
                 CashRegister,
                 cashier,
-                statusFields: new brl<CashRegisterStatusField>(new[] { CashRegisterStatusField.OfdDocumentNumber, CashRegisterStatusField.SessionStatus }),
+                statusFields: new ReadOnlyCollection<CashRegisterStatusField>(new[] { CashRegisterStatusField.OfdDocumentNumber, CashRegisterStatusField.SessionStatus }),
                 skipAutorun: true);
 
             if (!statusResult.Success)
