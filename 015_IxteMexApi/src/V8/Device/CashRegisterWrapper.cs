@@ -54,7 +54,7 @@ namespace IxteMex.Api.V8.Device
                 return SafeExecute(() => cashRegister.DoCheque(apiTask, viewManager, apiContext).ConvertToBrarovo(DeviceId));
         }
 
-#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterData // a repeat: CashRegisterWrapper.GetCashRegisterData is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterData // a repeat: CashRegisterWrapper.GetCashRegisterData is built in CashRegisterWrapper.DeviceCommands.cs
         public CashRegisterResult GetCashRegisterData()
         {
             return SafeExecute(() => cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId));
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V8.Device
                 return SafeExecute(() => cashRegister.DoZReport(projector.CreateFrom(cafeSession), task.ConvertToApi(), projector.CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
         }
 
-#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterStatus // a repeat: CashRegisterWrapper.GetCashRegisterStatus is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterStatus // a repeat: CashRegisterWrapper.GetCashRegisterStatus is built in CashRegisterWrapper.DeviceCommands.cs
         public CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task)
         {
             return SafeExecute(() => cashRegister.GetCashRegisterStatus(task.ConvertToApi()).ConvertToBrarovo(DeviceId));
@@ -112,7 +112,7 @@ namespace IxteMex.Api.V8.Device
                 SafeExecute(() => cashRegister.OpenDrawer(new Projector().CreateFrom(cashier), viewManager));
         }
 
-#if REPEAT_OF_CashRegisterWrapper_IsDrawerOpened // a repeat: CashRegisterWrapper.IsDrawerOpened is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_IsDrawerOpened // a repeat: CashRegisterWrapper.IsDrawerOpened is built in CashRegisterWrapper.DeviceCommands.cs
         public CashDrawerResult IsDrawerOpened()
         {
             bool isDrawerOpened = SafeExecute(() => cashRegister.IsDrawerOpened());
@@ -133,14 +133,14 @@ namespace IxteMex.Api.V8.Device
         }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayIdle // a repeat: CashRegisterWrapper.CustomerDisplayIdle is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayIdle // a repeat: CashRegisterWrapper.CustomerDisplayIdle is built in CashRegisterWrapper.DeviceCommands.cs
         public void CustomerDisplayIdle(TimeSpan timeToIdle)
         {
             SafeExecute(() => cashRegister.CustomerDisplayIdle(timeToIdle));
         }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayText // a repeat: CashRegisterWrapper.CustomerDisplayText is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayText // a repeat: CashRegisterWrapper.CustomerDisplayText is built in CashRegisterWrapper.DeviceCommands.cs
         public void CustomerDisplayText(CustomerDisplayTextTask task)
         {
             if (task == null)
@@ -161,7 +161,7 @@ namespace IxteMex.Api.V8.Device
                 return SafeExecute(() => cashRegister.DoBillCheque(apiTask, viewManager).ConvertToBrarovo(DeviceId));
         }
 
-#if REPEAT_OF_CashRegisterWrapper_GetQueryInfo // a repeat: CashRegisterWrapper.GetQueryInfo is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_GetQueryInfo // a repeat: CashRegisterWrapper.GetQueryInfo is built in CashRegisterWrapper.DeviceCommands.cs
         public QueryInfoResult GetQueryInfo()
         {
             return SafeExecute(() => cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V8.Device
             return SafeExecute(() => cashRegister.DirectIo(task.ConvertToApi(), new Projector().CreateFrom(cashier)).ConvertToBrarovo(DeviceId));
         }
 
-#if REPEAT_OF_CashRegisterWrapper_CheckFfd12Marking // a repeat: CashRegisterWrapper.CheckFfd12Marking is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_CheckFfd12Marking // a repeat: CashRegisterWrapper.CheckFfd12Marking is built in CashRegisterWrapper.DeviceCommands.cs
         public CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier)
         {
             return SafeExecute(() =>
@@ -233,7 +233,7 @@ namespace IxteMex.Api.V8.Device
             throw new NotSupportedException();
         }
 
-#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterDriverParameters // a repeat: CashRegisterWrapper.GetCashRegisterDriverParameters is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterDriverParameters // a repeat: CashRegisterWrapper.GetCashRegisterDriverParameters is built in CashRegisterWrapper.DeviceCommands.cs
         public ICashRegisterDriverParameters GetCashRegisterDriverParameters(Guid? existingDriverParametersId)
         {
             // Page geometry comes from the default printer settings, not from the driver. Only

@@ -33,7 +33,7 @@ namespace IxteMex.Api.V8.Device
     private readonly object transactionOperationLock;
     private readonly IRemotableCashRegister cashRegister;
 
-#if OLDER_DOCHEQUE_API // another version of the constructor (no factory code) that nothing calls; the built ones are in CashRegisterWrapper.cs and .2.cs
+#if OLDER_DOCHEQUE_API // another version of the constructor (no factory code) that nothing calls; the built ones are in CashRegisterWrapper.cs and .DeviceCommands.cs
     public CashRegisterWrapper(RemotableCashRegister cashRegister, Guid deviceId)
       : base(cashRegister, deviceId)
     {
@@ -70,7 +70,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterData // a repeat: CashRegisterWrapper.GetCashRegisterData is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterData // a repeat: CashRegisterWrapper.GetCashRegisterData is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public BrarovoResults.CashRegisterResult GetCashRegisterData()
     {
@@ -78,7 +78,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_DoZReport // a repeat: CashRegisterWrapper.DoZReport is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_DoZReport // a repeat: CashRegisterWrapper.DoZReport is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public BrarovoResults.CashRegisterResult DoZReport(Brarovo.CashServer.Services.Data.ICafeSession cafeSession, Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterStatus // a repeat: CashRegisterWrapper.GetCashRegisterStatus is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterStatus // a repeat: CashRegisterWrapper.GetCashRegisterStatus is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task)
     {
@@ -100,7 +100,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_DoXReport // a repeat: CashRegisterWrapper.DoXReport is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_DoXReport // a repeat: CashRegisterWrapper.DoXReport is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public BrarovoResults.CashRegisterResult DoXReport(Brarovo.CashServer.Services.Data.AgentTasks.XReportTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_PrintText // a repeat: CashRegisterWrapper.PrintText is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_PrintText // a repeat: CashRegisterWrapper.PrintText is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public BrarovoResults.CashRegisterResult PrintText(Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_DoOpenSession // a repeat: CashRegisterWrapper.DoOpenSession is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_DoOpenSession // a repeat: CashRegisterWrapper.DoOpenSession is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public BrarovoResults.CashRegisterResult DoOpenSession(OpenSessionTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -130,7 +130,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_DoPayIn // a repeat: CashRegisterWrapper.DoPayIn is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_DoPayIn // a repeat: CashRegisterWrapper.DoPayIn is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public BrarovoResults.CashRegisterResult DoPayIn(Brarovo.CashServer.Services.Data.AgentTasks.PayInTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -141,7 +141,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_DoPayOut // a repeat: CashRegisterWrapper.DoPayOut is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_DoPayOut // a repeat: CashRegisterWrapper.DoPayOut is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public BrarovoResults.CashRegisterResult DoPayOut(Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_OpenDrawer // a repeat: CashRegisterWrapper.OpenDrawer is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_OpenDrawer // a repeat: CashRegisterWrapper.OpenDrawer is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public void OpenDrawer(Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -163,7 +163,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_IsDrawerOpened // a repeat: CashRegisterWrapper.IsDrawerOpened is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_IsDrawerOpened // a repeat: CashRegisterWrapper.IsDrawerOpened is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public BrarovoResults.CashDrawerResult IsDrawerOpened()
     {
@@ -185,7 +185,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayIdle // a repeat: CashRegisterWrapper.CustomerDisplayIdle is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayIdle // a repeat: CashRegisterWrapper.CustomerDisplayIdle is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public void CustomerDisplayIdle(TimeSpan timeToIdle)
     {
@@ -193,7 +193,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayText // a repeat: CashRegisterWrapper.CustomerDisplayText is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayText // a repeat: CashRegisterWrapper.CustomerDisplayText is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public void CustomerDisplayText(Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
     {
@@ -209,7 +209,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_DoBillCheque // a repeat: CashRegisterWrapper.DoBillCheque is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_DoBillCheque // a repeat: CashRegisterWrapper.DoBillCheque is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public BrarovoResults.CashRegisterResult DoBillCheque(BillTask billTask)
     {
@@ -226,7 +226,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_GetQueryInfo // a repeat: CashRegisterWrapper.GetQueryInfo is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_GetQueryInfo // a repeat: CashRegisterWrapper.GetQueryInfo is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public QueryInfoResult GetQueryInfo()
     {
@@ -234,7 +234,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_DoFfd10Correction // a repeat: CashRegisterWrapper.DoFfd10Correction is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_DoFfd10Correction // a repeat: CashRegisterWrapper.DoFfd10Correction is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public void DoFfd10Correction(Ffd10CorrectionTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -262,7 +262,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_DoFfd11Correction // a repeat: CashRegisterWrapper.DoFfd11Correction is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_DoFfd11Correction // a repeat: CashRegisterWrapper.DoFfd11Correction is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public void DoFfd11Correction(Ffd11CorrectionTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -287,7 +287,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_DirectIo // a repeat: CashRegisterWrapper.DirectIo is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_DirectIo // a repeat: CashRegisterWrapper.DirectIo is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public DirectIoResult DirectIo(DirectIoTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -295,7 +295,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_CheckFfd12Marking // a repeat: CashRegisterWrapper.CheckFfd12Marking is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_CheckFfd12Marking // a repeat: CashRegisterWrapper.CheckFfd12Marking is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterDriverParameters // a repeat: CashRegisterWrapper.GetCashRegisterDriverParameters is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterDriverParameters // a repeat: CashRegisterWrapper.GetCashRegisterDriverParameters is built in CashRegisterWrapper.DeviceCommands.cs
     /// <inheritdoc />
     public ICashRegisterDriverParameters GetCashRegisterDriverParameters(Guid? existingDriverParametersId)
     {
