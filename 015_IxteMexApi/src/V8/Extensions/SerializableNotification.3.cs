@@ -15,7 +15,7 @@ namespace IxteMex.Api.V8.Extensions
             this.notification = notification;
         }
 
-#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.ActionAndFunc.cs
         /// <summary>
         /// The handler is wrapped so the remote side can call back into this domain. Disposing the
         /// result ends the subscription and also releases the wrapper.
@@ -42,7 +42,7 @@ namespace IxteMex.Api.V8.Extensions
             this.notification = notification;
         }
 
-#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.ActionAndFunc.cs
         /// <summary>
         /// Same pattern as the single-argument notification, except the handler returns a result to
         /// the caller.

@@ -36,7 +36,7 @@ namespace IxteMex.Api.V8.Extensions
 			info.AddValue("notification", notification);
 		}
 
-#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.ActionAndFunc.cs
 		public IDisposable Subscribe(Action<T> handler)
 		{
 			if (handler == null)
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V8.Extensions
 			info.AddValue("notification", notification);
 		}
 
-#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.ActionAndFunc.cs
 		public IDisposable Subscribe(Func<T, TResult> handler)
 		{
 			if (handler == null)
