@@ -17,7 +17,7 @@ namespace IxteMex.Api.V8
             Log = LogFactory.Instance.GetLogger<OperationServiceInternal>();
         }
 
-#if REPEAT_OF_LicensingService_LicensingService // a repeat: LicensingService.LicensingService is built in LicensingService.2.cs
+#if REPEAT_OF_LicensingService_LicensingService // a repeat: LicensingService.LicensingService is built in LicensingService.ModuleSlots.cs
         public LicensingService(IPluginHost plugin)
         {
             if (plugin == null)
@@ -27,7 +27,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_LicensingService_InitializeLifetimeService // a repeat: LicensingService.InitializeLifetimeService is built in LicensingService.2.cs
+#if REPEAT_OF_LicensingService_InitializeLifetimeService // a repeat: LicensingService.InitializeLifetimeService is built in LicensingService.ModuleSlots.cs
         /// <summary>
         /// Returning null gives this remoted object an unlimited lease, so the remoting lifetime
         /// manager does not collect it while plugins still hold a proxy.
@@ -38,7 +38,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_LicensingService_AcquireSlot // a repeat: LicensingService.AcquireSlot is built in LicensingService.2.cs
+#if REPEAT_OF_LicensingService_AcquireSlot // a repeat: LicensingService.AcquireSlot is built in LicensingService.ModuleSlots.cs
         public IDisposable AcquireSlot(int moduleId, Guid clientId)
         {
             try
@@ -64,7 +64,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_LicensingService_IsEnabled // a repeat: LicensingService.IsEnabled is built in LicensingService.2.cs
+#if REPEAT_OF_LicensingService_IsEnabled // a repeat: LicensingService.IsEnabled is built in LicensingService.ModuleSlots.cs
         public bool IsEnabled(int moduleId)
         {
             // A module counts as enabled exactly when a license expire date exists for it,
