@@ -16,7 +16,7 @@ namespace IxteMex.Api.V8.Management
   /// </summary>
   internal sealed class ManagementService : MarshalByRefObject, IManagementService
   {
-#if REPEAT_OF_ManagementService_ManagementService // a repeat: ManagementService.ManagementService is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_ManagementService // a repeat: ManagementService.ManagementService is built in ManagementService.Plugins.cs
     /// <summary>
     /// The host only has to be non-null; it is not kept, and all work goes through the shared
     /// service factory.
@@ -30,7 +30,7 @@ namespace IxteMex.Api.V8.Management
     }
 #endif
 
-#if REPEAT_OF_ManagementService_InitializeLifetimeService // a repeat: ManagementService.InitializeLifetimeService is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_InitializeLifetimeService // a repeat: ManagementService.InitializeLifetimeService is built in ManagementService.Plugins.cs
     /// <summary>
     /// A null lease means the remoting object lives until its process ends, so clients holding it
     /// never hit an expired lease.
@@ -42,7 +42,7 @@ namespace IxteMex.Api.V8.Management
     }
 #endif
 
-#if REPEAT_OF_ManagementService_GetPluginsPath // a repeat: ManagementService.GetPluginsPath is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_GetPluginsPath // a repeat: ManagementService.GetPluginsPath is built in ManagementService.Plugins.cs
     /// <summary>Обработчик скрипта ЦКС, получающий информацию о путях к папкам плагинов агента.</summary>
     /// <returns>Path к папке плагинов.</returns>
     public string? GetPluginsPath()
@@ -51,7 +51,7 @@ namespace IxteMex.Api.V8.Management
     }
 #endif
 
-#if REPEAT_OF_ManagementService_GetPlugins // a repeat: ManagementService.GetPlugins is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_GetPlugins // a repeat: ManagementService.GetPlugins is built in ManagementService.Plugins.cs
     /// <summary>Обработчик скрипта ЦКС, получающий информацию загруженных библиотеках плагинов.</summary>
     /// <returns>Информация о файлах плагинов.</returns>
     public IReadOnlyList<PluginInfo> GetPlugins()
@@ -71,7 +71,7 @@ namespace IxteMex.Api.V8.Management
     }
 #endif
 
-#if REPEAT_OF_ManagementService_StartPlugins // a repeat: ManagementService.StartPlugins is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_StartPlugins // a repeat: ManagementService.StartPlugins is built in ManagementService.Plugins.cs
     /// <summary>
     /// The names are passed on unchecked; unknown names, duplicates and empty lists are handled by
     /// the plugin service.
@@ -82,14 +82,14 @@ namespace IxteMex.Api.V8.Management
     }
 #endif
 
-#if REPEAT_OF_ManagementService_StopPlugins // a repeat: ManagementService.StopPlugins is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_StopPlugins // a repeat: ManagementService.StopPlugins is built in ManagementService.Plugins.cs
     public void StopPlugins(IReadOnlyCollection<string> pluginNames)
     {
       Services.Plugins.StopPlugins(pluginNames);
     }
 #endif
 
-#if REPEAT_OF_ManagementService_RescanPlugins // a repeat: ManagementService.RescanPlugins is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_RescanPlugins // a repeat: ManagementService.RescanPlugins is built in ManagementService.Plugins.cs
     public void RescanPlugins()
     {
       Services.Plugins.RescanPlugins();

@@ -19,7 +19,7 @@ namespace IxteMex.Api.V8.Management
 	/// </summary>
 	sealed class ManagementService : MarshalByRefObject, IManagementService
 	{
-#if REPEAT_OF_ManagementService_ManagementService // a repeat: ManagementService.ManagementService is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_ManagementService // a repeat: ManagementService.ManagementService is built in ManagementService.Plugins.cs
 		public ManagementService(IPluginHost plugin)
 		{
 			if (plugin == null)
@@ -29,7 +29,7 @@ namespace IxteMex.Api.V8.Management
 		}
 #endif
 
-#if REPEAT_OF_ManagementService_InitializeLifetimeService // a repeat: ManagementService.InitializeLifetimeService is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_InitializeLifetimeService // a repeat: ManagementService.InitializeLifetimeService is built in ManagementService.Plugins.cs
 		/// <summary>
 		/// A null lease keeps this service alive for the whole remoting session.
 		/// </summary>
@@ -39,14 +39,14 @@ namespace IxteMex.Api.V8.Management
 		}
 #endif
 
-#if REPEAT_OF_ManagementService_GetPluginsPath // a repeat: ManagementService.GetPluginsPath is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_GetPluginsPath // a repeat: ManagementService.GetPluginsPath is built in ManagementService.Plugins.cs
 		public string GetPluginsPath()
 		{
 			return ServiceProviderFactory.PluginsPath;
 		}
 #endif
 
-#if REPEAT_OF_ManagementService_GetPlugins // a repeat: ManagementService.GetPlugins is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_GetPlugins // a repeat: ManagementService.GetPlugins is built in ManagementService.Plugins.cs
 		public IReadOnlyList<ApiPluginInfo> GetPlugins()
 		{
 			var configsHomePath = HomePathHelper.PluginConfigsPath;
@@ -64,21 +64,21 @@ namespace IxteMex.Api.V8.Management
 		}
 #endif
 
-#if REPEAT_OF_ManagementService_StartPlugins // a repeat: ManagementService.StartPlugins is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_StartPlugins // a repeat: ManagementService.StartPlugins is built in ManagementService.Plugins.cs
 		public void StartPlugins(IReadOnlyCollection<string> pluginNames)
 		{
 			Services.Plugins.StartPlugins(pluginNames);
 		}
 #endif
 
-#if REPEAT_OF_ManagementService_StopPlugins // a repeat: ManagementService.StopPlugins is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_StopPlugins // a repeat: ManagementService.StopPlugins is built in ManagementService.Plugins.cs
 		public void StopPlugins(IReadOnlyCollection<string> pluginNames)
 		{
 			Services.Plugins.StopPlugins(pluginNames);
 		}
 #endif
 
-#if REPEAT_OF_ManagementService_RescanPlugins // a repeat: ManagementService.RescanPlugins is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_RescanPlugins // a repeat: ManagementService.RescanPlugins is built in ManagementService.Plugins.cs
 		public void RescanPlugins()
 		{
 			Services.Plugins.RescanPlugins();
