@@ -13,7 +13,7 @@ namespace IxteMex.Api.V8.OperationContexts
 	internal sealed partial class NavigatingToPaymentScreenOperationContext
 		: DisconnectableMarshalByRefObject, INavigatingToPaymentScreenOperationContext
 	{
-#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_NavigatingToPaymentScreenOperationContext // a repeat: NavigatingToPaymentScreenOperationContext.NavigatingToPaymentScreenOperationContext is built in NavigatingToPaymentScreenOperationContext.2.cs
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_NavigatingToPaymentScreenOperationContext // a repeat: NavigatingToPaymentScreenOperationContext.NavigatingToPaymentScreenOperationContext is built in NavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo.cs
 		public NavigatingToPaymentScreenOperationContext(PaymentScreenContext context)
 		{
 			if (context == null) throw new ArgumentNullException("context");
@@ -21,7 +21,7 @@ namespace IxteMex.Api.V8.OperationContexts
 		}
 #endif
 
-#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_ChequeAdditionalInfo // a repeat: NavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo is built in NavigatingToPaymentScreenOperationContext.2.cs
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_ChequeAdditionalInfo // a repeat: NavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo is built in NavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo.cs
 		ChequeAdditionalInfo INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
 		{
 			get { return context.ChequeAdditionalInfo.ConvertToApi(); }
