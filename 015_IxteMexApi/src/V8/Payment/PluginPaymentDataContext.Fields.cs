@@ -17,7 +17,7 @@ namespace IxteMex.Api.V8.Payment
     private readonly IExternalPaymentItem item;
     private bool disposed;
 
-#if REPEAT_OF_PluginPaymentDataContext_InitializeLifetimeService // a repeat: PluginPaymentDataContext.InitializeLifetimeService is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_InitializeLifetimeService // a repeat: PluginPaymentDataContext.InitializeLifetimeService is built in PluginPaymentDataContext.PaymentData.cs
     /// <summary>
     /// Returning null gives the remoting proxy an unlimited lease, so it never expires while a
     /// module still holds the reference.
@@ -29,7 +29,7 @@ namespace IxteMex.Api.V8.Payment
     }
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_PluginPaymentDataContext // a repeat: PluginPaymentDataContext.PluginPaymentDataContext is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_PluginPaymentDataContext // a repeat: PluginPaymentDataContext.PluginPaymentDataContext is built in PluginPaymentDataContext.PaymentData.cs
     /// <summary>
     /// Инициализирует экземпляр класса <see cref="PluginPaymentDataContext"/>.
     /// </summary>
@@ -44,7 +44,7 @@ namespace IxteMex.Api.V8.Payment
     }
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_Dispose // a repeat: PluginPaymentDataContext.Dispose is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_Dispose // a repeat: PluginPaymentDataContext.Dispose is built in PluginPaymentDataContext.PaymentData.cs
     /// <summary>
     /// Only sets the flag; the item is left as it is, and every later call throws
     /// ObjectDisposedException.
@@ -55,7 +55,7 @@ namespace IxteMex.Api.V8.Payment
     }
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_SetInfoForReports // a repeat: PluginPaymentDataContext.SetInfoForReports is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_SetInfoForReports // a repeat: PluginPaymentDataContext.SetInfoForReports is built in PluginPaymentDataContext.PaymentData.cs
     public void SetInfoForReports(string cardNumber, string cardType)
     {
       if (disposed)
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V8.Payment
     }
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_SetRollbackData // a repeat: PluginPaymentDataContext.SetRollbackData is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_SetRollbackData // a repeat: PluginPaymentDataContext.SetRollbackData is built in PluginPaymentDataContext.PaymentData.cs
     public void SetRollbackData(string data)
     {
       if (disposed)
@@ -95,7 +95,7 @@ namespace IxteMex.Api.V8.Payment
     }
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_GetRollbackData // a repeat: PluginPaymentDataContext.GetRollbackData is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_GetRollbackData // a repeat: PluginPaymentDataContext.GetRollbackData is built in PluginPaymentDataContext.PaymentData.cs
     public string? GetRollbackData()
     {
       if (disposed)
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V8.Payment
     }
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_SetCustomData // a repeat: PluginPaymentDataContext.SetCustomData is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_SetCustomData // a repeat: PluginPaymentDataContext.SetCustomData is built in PluginPaymentDataContext.PaymentData.cs
     public void SetCustomData(string data)
     {
       if (disposed)
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V8.Payment
     }
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_GetCustomData // a repeat: PluginPaymentDataContext.GetCustomData is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_GetCustomData // a repeat: PluginPaymentDataContext.GetCustomData is built in PluginPaymentDataContext.PaymentData.cs
     public string? GetCustomData()
     {
       if (disposed)
