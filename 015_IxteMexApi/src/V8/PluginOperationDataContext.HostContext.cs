@@ -31,7 +31,7 @@ namespace IxteMex.Api.V8
       this.brarovoContext = context;
     }
 
-#if REPEAT_OF_PluginOperationDataContext_GetCustomData // a repeat: PluginOperationDataContext.GetCustomData is built in PluginOperationDataContext.2.cs
+#if REPEAT_OF_PluginOperationDataContext_GetCustomData // a repeat: PluginOperationDataContext.GetCustomData is built in PluginOperationDataContext.CustomData.cs
     /// <inheritdoc />
     public string GetCustomData()
     {
@@ -39,7 +39,7 @@ namespace IxteMex.Api.V8
     }
 #endif
 
-#if REPEAT_OF_PluginOperationDataContext_SetCustomData // a repeat: PluginOperationDataContext.SetCustomData is built in PluginOperationDataContext.2.cs
+#if REPEAT_OF_PluginOperationDataContext_SetCustomData // a repeat: PluginOperationDataContext.SetCustomData is built in PluginOperationDataContext.CustomData.cs
     /// <inheritdoc />
     public void SetCustomData(string value)
     {
