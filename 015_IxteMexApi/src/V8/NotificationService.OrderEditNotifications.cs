@@ -17,7 +17,7 @@ namespace IxteMex.Api.V8 {
     using IxteMexApiV8::IxteMex.Api;
     
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {
-#if REPEAT_OF_NotificationService_OrderSplittedByCashRegisters // a repeat: NotificationService.OrderSplittedByCashRegisters is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_OrderSplittedByCashRegisters // a repeat: NotificationService.OrderSplittedByCashRegisters is built in NotificationService.RemotableActionNotifications.cs
         /// <summary>
         /// Each notification is created on first read and cached in its field, so every later read
         /// returns the same instance. The ?? check and assignment are not atomic, so two threads
@@ -36,7 +36,7 @@ namespace IxteMex.Api.V8 {
         public IDisposable SubscribeOnOrderSplittedByCashRegisters(IRemotableAction<(IOrder order, Guid[] splitOutOrderCashRegistries, IUser currentUser)> handler) => 
             provider.SubscribeOnOrderSplittedByCashRegisters(handler, plugin);
 
-#if REPEAT_OF_NotificationService_BeforeDeletePrintedItems // a repeat: NotificationService.BeforeDeletePrintedItems is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_BeforeDeletePrintedItems // a repeat: NotificationService.BeforeDeletePrintedItems is built in NotificationService.RemotableActionNotifications.cs
         /// <summary>
         /// Same lazy pattern as above. The payload carries both root items and modifier items, plus
         /// the deletion method, which the non-printed variant below lacks; handlers for the two

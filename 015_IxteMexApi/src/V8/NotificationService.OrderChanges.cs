@@ -88,7 +88,7 @@ namespace IxteMex.Api.V8
 			}
 		}
 
-#if REPEAT_OF_NotificationService_DeliveryOrderChanged // a repeat: NotificationService.DeliveryOrderChanged is built in NotificationService.11.cs
+#if REPEAT_OF_NotificationService_DeliveryOrderChanged // a repeat: NotificationService.DeliveryOrderChanged is built in NotificationService.DeliveryAndDiscountChanges.cs
 		/// <summary>
 		/// The customer argument is always None here, so any customer data on the projected
 		/// delivery order is left out of this notification.
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V8
 		}
 #endif
 
-#if REPEAT_OF_NotificationService_PriceCategoryChanged // a repeat: NotificationService.PriceCategoryChanged is built in NotificationService.11.cs
+#if REPEAT_OF_NotificationService_PriceCategoryChanged // a repeat: NotificationService.PriceCategoryChanged is built in NotificationService.DeliveryAndDiscountChanges.cs
 		/// <summary>
 		/// Price categories come from ServerEntities; the pipeline matches
 		/// CompoundItemTemplateChanged.
@@ -130,7 +130,7 @@ namespace IxteMex.Api.V8
 		}
 #endif
 
-#if REPEAT_OF_NotificationService_DiscountTypeChanged // a repeat: NotificationService.DiscountTypeChanged is built in NotificationService.11.cs
+#if REPEAT_OF_NotificationService_DiscountTypeChanged // a repeat: NotificationService.DiscountTypeChanged is built in NotificationService.DeliveryAndDiscountChanges.cs
 		/// <summary>
 		/// Discount types come from ServerEntities; the pipeline matches
 		/// CompoundItemTemplateChanged.
@@ -150,7 +150,7 @@ namespace IxteMex.Api.V8
 		}
 #endif
 
-#if REPEAT_OF_NotificationService_DiscountCardChanged // a repeat: NotificationService.DiscountCardChanged is built in NotificationService.11.cs
+#if REPEAT_OF_NotificationService_DiscountCardChanged // a repeat: NotificationService.DiscountCardChanged is built in NotificationService.DeliveryAndDiscountChanges.cs
 		/// <summary>
 		/// The source type is written in full because IDiscountCard is aliased to the API type in
 		/// this file.
@@ -170,7 +170,7 @@ namespace IxteMex.Api.V8
 		}
 #endif
 
-#if REPEAT_OF_NotificationService_KitchenOrderChanged // a repeat: NotificationService.KitchenOrderChanged is built in NotificationService.11.cs
+#if REPEAT_OF_NotificationService_KitchenOrderChanged // a repeat: NotificationService.KitchenOrderChanged is built in NotificationService.DeliveryAndDiscountChanges.cs
 		/// <summary>
 		/// Both kitchen order types are written in full because the server and API namespaces each
 		/// define an IKitchenOrder.
@@ -190,7 +190,7 @@ namespace IxteMex.Api.V8
 		}
 #endif
 
-#if REPEAT_OF_NotificationService_PreliminaryOrderChanged // a repeat: NotificationService.PreliminaryOrderChanged is built in NotificationService.11.cs
+#if REPEAT_OF_NotificationService_PreliminaryOrderChanged // a repeat: NotificationService.PreliminaryOrderChanged is built in NotificationService.DeliveryAndDiscountChanges.cs
 		/// <summary>
 		/// Both preliminary order types are written in full because the server and API namespaces
 		/// each define an IPreliminaryOrder.

@@ -27,7 +27,7 @@ namespace IxteMex.Api.V8
     using ExternalOperationChangedEventArgs = IxteMexApiV8::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs;
   internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
   {
-#if REPEAT_OF_NotificationService_TaxCategoryChanged // a repeat: NotificationService.TaxCategoryChanged is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_TaxCategoryChanged // a repeat: NotificationService.TaxCategoryChanged is built in NotificationService.PaymentAndSessionChanges.cs
     /// <summary>
     /// Each property read builds a new pipeline; subscribers get nothing until the first change,
     /// since every property forwards only changes and replays no current state. The same order is
@@ -53,7 +53,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_CafeSessionChanged // a repeat: NotificationService.CafeSessionChanged is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_CafeSessionChanged // a repeat: NotificationService.CafeSessionChanged is built in NotificationService.PaymentAndSessionChanges.cs
     /// <summary>
     /// Cash sessions come from FrontEntities, while tax categories and waiter teams come from
     /// ServerEntities; a change on one side is never seen through the other.
@@ -72,7 +72,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_WaiterTeamChanged // a repeat: NotificationService.WaiterTeamChanged is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_WaiterTeamChanged // a repeat: NotificationService.WaiterTeamChanged is built in NotificationService.PaymentAndSessionChanges.cs
     public IObservable<EntityChangedEventArgs<IWaiterTeam>> WaiterTeamChanged => ServiceFactory.Instance.ServerEntities
         .GetObserverableFor<Brarovo.CashServer.Services.Data.IWaiterTeam>()
         .ObserveOn(Scheduler.Default)
@@ -87,7 +87,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_ChangeSumChanged // a repeat: NotificationService.ChangeSumChanged is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_ChangeSumChanged // a repeat: NotificationService.ChangeSumChanged is built in NotificationService.PaymentAndSessionChanges.cs
     /// <summary>
     /// ChangeSumChangedInternal already carries the decimal amount, so no projection step is needed
     /// here.
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_ScreenChanged // a repeat: NotificationService.ScreenChanged is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_ScreenChanged // a repeat: NotificationService.ScreenChanged is built in NotificationService.PaymentAndSessionChanges.cs
     /// <summary>
     /// Screen changes come from the provider as API types already, so unlike the entity streams
     /// there is no Select before ObserveOn.
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_OrderBillCancelled // a repeat: NotificationService.OrderBillCancelled is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_OrderBillCancelled // a repeat: NotificationService.OrderBillCancelled is built in NotificationService.PaymentAndSessionChanges.cs
     /// <summary>
     /// The tuple element names are dropped in the CatchToLog type arguments; (IOrder, IUser) is the
     /// same type as the named tuple, so this still matches the property type.
@@ -140,7 +140,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_ConnectionToMainTerminalChanged // a repeat: NotificationService.ConnectionToMainTerminalChanged is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_ConnectionToMainTerminalChanged // a repeat: NotificationService.ConnectionToMainTerminalChanged is built in NotificationService.PaymentAndSessionChanges.cs
     /// <summary>
     /// The bool is the new connection state as reported by the provider; only transitions are
     /// pushed, so a subscriber learns the current state at the first change.
@@ -158,7 +158,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_StopListProductsRemainingAmountsChanged // a repeat: NotificationService.StopListProductsRemainingAmountsChanged is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_StopListProductsRemainingAmountsChanged // a repeat: NotificationService.StopListProductsRemainingAmountsChanged is built in NotificationService.PaymentAndSessionChanges.cs
     /// <summary>
     /// The stop-list payload is replaced by VoidValue before crossing to the add-on, so subscribers
     /// learn only that remaining amounts changed and must query the amounts themselves.
@@ -176,7 +176,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_DeliverySettingsChanged // a repeat: NotificationService.DeliverySettingsChanged is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_DeliverySettingsChanged // a repeat: NotificationService.DeliverySettingsChanged is built in NotificationService.PaymentAndSessionChanges.cs
     /// <summary>
     /// The projection runs before ObserveOn, on the thread that raised the change, so a Projector
     /// failure surfaces through CatchToLog like any other error in the stream.
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_QuickMenuUpdated // a repeat: NotificationService.QuickMenuUpdated is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_QuickMenuUpdated // a repeat: NotificationService.QuickMenuUpdated is built in NotificationService.PaymentAndSessionChanges.cs
     /// <summary>
     /// Quick-label entities are reduced to VoidValue, so the add-on is told the quick menu changed
     /// but gets no entity or event type.
@@ -213,7 +213,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_ProductChanged // a repeat: NotificationService.ProductChanged is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_ProductChanged // a repeat: NotificationService.ProductChanged is built in NotificationService.PaymentAndSessionChanges.cs
     /// <summary>
     /// ProductChangedInternal emits API products directly, with no change type, so removals cannot
     /// be told apart from updates at this level.
@@ -230,7 +230,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_UserSessionChanged // a repeat: NotificationService.UserSessionChanged is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_UserSessionChanged // a repeat: NotificationService.UserSessionChanged is built in NotificationService.PaymentAndSessionChanges.cs
     /// <summary>
     /// Each notification carries the whole list of users in the session, not just the difference
     /// from the previous list.
@@ -247,7 +247,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_CurrentUserChanged // a repeat: NotificationService.CurrentUserChanged is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_CurrentUserChanged // a repeat: NotificationService.CurrentUserChanged is built in NotificationService.PaymentAndSessionChanges.cs
     /// <summary>
     /// CurrentUserChanged emits the user after the switch; UserChanged below reports edits to user
     /// entities together with an event type.
@@ -290,7 +290,7 @@ namespace IxteMex.Api.V8
         })
         .RemotableForever();
 
-#if REPEAT_OF_NotificationService_RestaurantSectionChanged // a repeat: NotificationService.RestaurantSectionChanged is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_RestaurantSectionChanged // a repeat: NotificationService.RestaurantSectionChanged is built in NotificationService.RemotableActionNotifications.cs
     /// <summary>
     /// RestaurantSectionChangedInternal already yields API section arguments, so no Projector step
     /// is needed, unlike the tax category and waiter team streams.

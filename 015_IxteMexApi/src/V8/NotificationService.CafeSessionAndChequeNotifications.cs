@@ -24,7 +24,7 @@ namespace IxteMex.Api.V8 {
     using IReceiptPrinter = IxteMexApiV8::IxteMex.Api.Extensions.IReceiptPrinter;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {
         
-#if REPEAT_OF_NotificationService_TerminalsGroupChanged // a repeat: NotificationService.TerminalsGroupChanged is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_TerminalsGroupChanged // a repeat: NotificationService.TerminalsGroupChanged is built in NotificationService.RemotableActionNotifications.cs
         public IObservable<ITerminalsGroup> TerminalsGroupChanged {
             get {
                 // Each read of this property builds a new pipeline, so plugins should subscribe to
@@ -47,7 +47,7 @@ namespace IxteMex.Api.V8 {
         }
 #endif
         
-#if REPEAT_OF_NotificationService_RestaurantChanged // a repeat: NotificationService.RestaurantChanged is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_RestaurantChanged // a repeat: NotificationService.RestaurantChanged is built in NotificationService.RemotableActionNotifications.cs
         public IObservable<IRestaurant> RestaurantChanged {
             get {
                 return Services.FrontEntities.GetObserverableFor<ServicesFront.IFrontCorporatedProperties>()
@@ -64,7 +64,7 @@ namespace IxteMex.Api.V8 {
         }
 #endif
         
-#if REPEAT_OF_NotificationService_DeliveryRideChanged // a repeat: NotificationService.DeliveryRideChanged is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_DeliveryRideChanged // a repeat: NotificationService.DeliveryRideChanged is built in NotificationService.RemotableActionNotifications.cs
         /// <summary>
         /// Same pipeline as the other feeds: events move to the default scheduler, so plugin
         /// handlers never run on the source's thread, and errors are logged and converted by
@@ -85,7 +85,7 @@ namespace IxteMex.Api.V8 {
         }
 #endif
         
-#if REPEAT_OF_NotificationService_PastOrderStorned // a repeat: NotificationService.PastOrderStorned is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_PastOrderStorned // a repeat: NotificationService.PastOrderStorned is built in NotificationService.RemotableActionNotifications.cs
         /// <summary>
         /// Voided past orders come from the provider's feed; wrapping, logging and ownership follow
         /// the same order as the other feeds.
@@ -105,7 +105,7 @@ namespace IxteMex.Api.V8 {
         }
 #endif
 
-#if REPEAT_OF_NotificationService_CustomDataChanged // a repeat: NotificationService.CustomDataChanged is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_CustomDataChanged // a repeat: NotificationService.CustomDataChanged is built in NotificationService.RemotableActionNotifications.cs
         /// <summary>
         /// The operator order matters: ObserveOn comes before CatchToLog so errors raised while
         /// delivering on the scheduler are also logged, and Finally sits outside them so the
@@ -125,7 +125,7 @@ namespace IxteMex.Api.V8 {
 #endif
 
 
-#if REPEAT_OF_NotificationService_CafeSessionOpening // a repeat: NotificationService.CafeSessionOpening is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_CafeSessionOpening // a repeat: NotificationService.CafeSessionOpening is built in NotificationService.RemotableActionNotifications.cs
         /// <summary>
         /// The INotification is built once per service instance and cached in its field, so every
         /// read returns the same object; the SubscribeOn method it wraps is what actually registers
@@ -143,7 +143,7 @@ namespace IxteMex.Api.V8 {
             => provider.SubscribeOnCafeSessionOpening(handler, plugin);
 
 
-#if REPEAT_OF_NotificationService_CafeSessionClosing // a repeat: NotificationService.CafeSessionClosing is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_CafeSessionClosing // a repeat: NotificationService.CafeSessionClosing is built in NotificationService.RemotableActionNotifications.cs
         INotification<(IReceiptPrinter ReceiptPrinter, IViewManager ViewManager)> INotificationService.CafeSessionClosing =>
             cafeSessionClosing ??= new SerializableNotification<(IReceiptPrinter, IViewManager)>(new RemotableFunc<IRemotableAction<(IReceiptPrinter, IViewManager)>, IDisposable>(SubscribeOnCafeSessionClosing));
 #endif
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V8 {
             => provider.SubscribeOnCafeSessionClosing(handler, plugin);
 
 
-#if REPEAT_OF_NotificationService_NavigatingToPaymentScreen // a repeat: NotificationService.NavigatingToPaymentScreen is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_NavigatingToPaymentScreen // a repeat: NotificationService.NavigatingToPaymentScreen is built in NotificationService.RemotableActionNotifications.cs
         /// <summary>
         /// Handlers receive the order, the point of sale for the operator, an operation service, a
         /// view manager and a context for the move to the payment screen.
@@ -163,7 +163,7 @@ namespace IxteMex.Api.V8 {
             => provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
 
 
-#if REPEAT_OF_NotificationService_PaymentScreenUpdated // a repeat: NotificationService.PaymentScreenUpdated is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_PaymentScreenUpdated // a repeat: NotificationService.PaymentScreenUpdated is built in NotificationService.RemotableActionNotifications.cs
         INotification<(IPaymentScreenUpdatedContext Context, IViewManager ViewManager)> INotificationService.PaymentScreenUpdated =>
             paymentScreenUpdated ??= new SerializableNotification<(IPaymentScreenUpdatedContext, IViewManager)>(new RemotableFunc<IRemotableAction<(IPaymentScreenUpdatedContext, IViewManager)>, IDisposable>(SubscribeOnPaymentScreenUpdated));
 #endif
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V8 {
             => provider.SubscribeOnPaymentScreenUpdated(handler, plugin);
 
 
-#if REPEAT_OF_NotificationService_BeforeServiceCheque // a repeat: NotificationService.BeforeServiceCheque is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_BeforeServiceCheque // a repeat: NotificationService.BeforeServiceCheque is built in NotificationService.RemotableActionNotifications.cs
         /// <summary>
         /// AlreadyCookingItems lists the order items already sent for cooking before this kitchen
         /// receipt.
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V8 {
             => provider.SubscribeOnBeforeServiceCheque(handler, plugin);
 
 
-#if REPEAT_OF_NotificationService_ServiceChequePrinted // a repeat: NotificationService.ServiceChequePrinted is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_ServiceChequePrinted // a repeat: NotificationService.ServiceChequePrinted is built in NotificationService.RemotableActionNotifications.cs
         INotification<(IOrder Order, IOperationService OperationService, IViewManager ViewManager)> INotificationService.ServiceChequePrinted =>
             serviceChequePrinted ??= new SerializableNotification<(IOrder Order, IOperationService OperationService, IViewManager ViewManager)>(new RemotableFunc<IRemotableAction<(IOrder, IOperationService, IViewManager)>, IDisposable>(SubscribeOnServiceChequePrinted));
 #endif
@@ -191,7 +191,7 @@ namespace IxteMex.Api.V8 {
             => provider.SubscribeOnServiceChequePrinted(handler, plugin);
 
 
-#if REPEAT_OF_NotificationService_BeforeOrderBill // a repeat: NotificationService.BeforeOrderBill is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_BeforeOrderBill // a repeat: NotificationService.BeforeOrderBill is built in NotificationService.RemotableActionNotifications.cs
         INotification<(IOrder Order, IUser Waiter, IOperationService OperationService, IViewManager ViewManager)> INotificationService. BeforeOrderBill =>
             beforeOrderBill ??= new SerializableNotification<(IOrder Order, IUser Waiter, IOperationService OperationService, IViewManager ViewManager)>(new RemotableFunc<IRemotableAction<(IOrder, IUser, IOperationService, IViewManager)>, IDisposable>(SubscribeOnBeforeOrderBill));
 #endif
@@ -199,7 +199,7 @@ namespace IxteMex.Api.V8 {
             => provider.SubscribeOnBeforeOrderBill(handler, plugin);
 
 
-#if REPEAT_OF_NotificationService_BillChequePrinting // a repeat: NotificationService.BillChequePrinting is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_BillChequePrinting // a repeat: NotificationService.BillChequePrinting is built in NotificationService.RemotableActionNotifications.cs
         /// <summary>
         /// Unlike the action hooks above, bill and cash receipt hooks take functions: the handler
         /// gets a Guid and returns a receipt object, so a plugin supplies content rather than only
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V8 {
             => provider.SubscribeOnBillChequePrinting(handler, plugin);
 
 
-#if REPEAT_OF_NotificationService_CashChequePrinting // a repeat: NotificationService.CashChequePrinting is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_CashChequePrinting // a repeat: NotificationService.CashChequePrinting is built in NotificationService.RemotableActionNotifications.cs
         INotification<Guid, CashCheque> INotificationService.CashChequePrinting =>
             cashChequePrinting ??= new SerializableNotification<Guid, CashCheque>(new RemotableFunc<IRemotableFunc<Guid, CashCheque>, IDisposable>(SubscribeOnCashChequePrinting));
 #endif
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V8 {
             => provider.SubscribeOnCashChequePrinting(handler, plugin);
 
 
-#if REPEAT_OF_NotificationService_OrderStorned // a repeat: NotificationService.OrderStorned is built in NotificationService.10.cs
+#if REPEAT_OF_NotificationService_OrderStorned // a repeat: NotificationService.OrderStorned is built in NotificationService.RemotableActionNotifications.cs
         /// <summary>
         /// Handlers get the order, the id of the voided item and the waiter.
         /// </summary>
