@@ -137,7 +137,7 @@ namespace IxteMex.Api.V8
       }
     }
 
-#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.43.cs
+#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.CashRegisterAndStopListHelpers.cs
     private void CloseCafeSession(Brarovo.CashServer.Services.Data.IUser user)
     {
       // проверка прав пользователя
@@ -317,7 +317,7 @@ namespace IxteMex.Api.V8
     #endregion
     #region CashRegister (вспомогательные функции)
 
-#if REPEAT_OF_OperationServiceInternal_GetCafeSessionByCashRegister // a repeat: OperationServiceInternal.GetCafeSessionByCashRegister is built in OperationServiceInternal.43.cs
+#if REPEAT_OF_OperationServiceInternal_GetCafeSessionByCashRegister // a repeat: OperationServiceInternal.GetCafeSessionByCashRegister is built in OperationServiceInternal.CashRegisterAndStopListHelpers.cs
     private static ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister)
     {
       // SingleOrDefault returns null when the register has no cafe session. It throws if more than
@@ -326,7 +326,7 @@ namespace IxteMex.Api.V8
     }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.43.cs
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.CashRegisterAndStopListHelpers.cs
     private static decimal GetHostTerminalCafeSessionCashSum(ICafeSession cafeSession)
     {
       // The cash sum is available only for a session whose register is local. Any other session
@@ -339,7 +339,7 @@ namespace IxteMex.Api.V8
     }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.12.2.cs
+#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.RidesAndCustomData.cs
     private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult OpenCashRegisterSession(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister)
     {
       // This path exists only when module 21052601 is present, which is the opposite of the
@@ -365,7 +365,7 @@ namespace IxteMex.Api.V8
     }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.12.2.cs
+#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.RidesAndCustomData.cs
     private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult DoZReport(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister, bool printCashRegisterTape)
     {
       if (!Services.License.IsModulePresent(21052601))
@@ -398,7 +398,7 @@ namespace IxteMex.Api.V8
     }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.17.2.cs
+#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.CashRegisterOperations.cs
     private static void CashRegisterOpenDrawer(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister, Boolean ignoreSuspending)
     {
       CheckCashregisterOperationPermission(user);
@@ -427,7 +427,7 @@ namespace IxteMex.Api.V8
     }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.17.2.cs
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.CashRegisterOperations.cs
     private static Boolean CashRegisterDrawerIsOpened(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister)
     {
       CheckCashregisterOperationPermission(user);
@@ -453,7 +453,7 @@ namespace IxteMex.Api.V8
     }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.17.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.CashRegisterOperations.cs
     private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterStatus GetCashRegisterStatus(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister, IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
     {
       CheckCashregisterOperationPermission(user);
@@ -483,7 +483,7 @@ namespace IxteMex.Api.V8
     }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.17.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.CashRegisterOperations.cs
     private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.QueryInfoResult GetQueryInfo(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister)
     {
       CheckCashregisterOperationPermission(user);
@@ -503,7 +503,7 @@ namespace IxteMex.Api.V8
     }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterDirectIO // a repeat: OperationServiceInternal.CashRegisterDirectIO is built in OperationServiceInternal.17.2.cs
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDirectIO // a repeat: OperationServiceInternal.CashRegisterDirectIO is built in OperationServiceInternal.CashRegisterOperations.cs
     private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.DirectIoResult CashRegisterDirectIO(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister, IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CommandExecute command)
     {
       CheckCashregisterOperationPermission(user);

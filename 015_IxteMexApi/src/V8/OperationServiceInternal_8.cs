@@ -334,7 +334,7 @@ namespace IxteMex.Api.V8
             Services.Orders.AssignPriceCategory(orderBuilder, appliedPriceCategory);
         }
 
-#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.11.3.cs
+#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
         /// <summary>
         /// All changes happen under the order lock and are saved with the locked objects at the
         /// end. Any check that throws first leaves the order unsaved.
@@ -427,7 +427,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.11.3.cs
+#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
         private bool RemoveOrderClient(CashServerUsers.IUser user, CashServerOrders.IBaseOrderEntity order, CashServerCustomer customer)
         {
             using (LockInfo.ILockHolder lockHolder = GetLockSilent(order))
@@ -471,7 +471,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.11.3.cs
+#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
         private void AddBraratroCardReferrerToOrder(CashServerOrders.IBaseOrderEntity order, Guid referrerId)
         {
             // Setting the referrer is best effort. Any failure, including one raised through Wait,
@@ -490,7 +490,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetActivePaymentTypes // a repeat: OperationServiceInternal.GetActivePaymentTypes is built in OperationServiceInternal.11.3.cs
+#if REPEAT_OF_OperationServiceInternal_GetActivePaymentTypes // a repeat: OperationServiceInternal.GetActivePaymentTypes is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
         private static IEnumerable<CashServerPayment.IPaymentType> GetActivePaymentTypes(string paymentSystemKey)
         {
             if (paymentSystemKey == null) throw new ArgumentNullException(nameof(paymentSystemKey));
@@ -505,7 +505,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetSelectiveDiscountItemSettings // a repeat: OperationServiceInternal.GetSelectiveDiscountItemSettings is built in OperationServiceInternal.11.3.cs
+#if REPEAT_OF_OperationServiceInternal_GetSelectiveDiscountItemSettings // a repeat: OperationServiceInternal.GetSelectiveDiscountItemSettings is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
         private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(CashServerOrders.IBaseOrderEntity order, IDiscountItem apiDiscountItem)
         {
             if (order == null) throw new ArgumentNullException(nameof(order));
@@ -566,7 +566,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetClientByPhone // a repeat: OperationServiceInternal.TryGetClientByPhone is built in OperationServiceInternal.11.3.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetClientByPhone // a repeat: OperationServiceInternal.TryGetClientByPhone is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
         private static CashServerCustomerEntity TryGetClientByPhone(CashServerUsers.IUser user, string phone)
         {
             if (phone == null) throw new ArgumentNullException(nameof(phone));
@@ -584,7 +584,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterExternalOperation // a repeat: OperationServiceInternal.RegisterExternalOperation is built in OperationServiceInternal.10.2.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalOperation // a repeat: OperationServiceInternal.RegisterExternalOperation is built in OperationServiceInternal.PrintersAndPastOrders.cs
         private IDisposable RegisterExternalOperation(
             string serviceName,
             string operationName,

@@ -14,7 +14,7 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.12.2.cs
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.RidesAndCustomData.cs
         private void ChangeRideExternalId(Guid rideId, string externalId)
         {
             // A missing delivery is an invalid operation, not a bad argument, so callers get
@@ -47,7 +47,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.12.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.RidesAndCustomData.cs
         /// <summary>
         /// This returns null when the order is not a known delivery order or has no current ride.
         /// Revision is taken from the order's sync revision, not from the ride.
@@ -293,7 +293,7 @@ namespace IxteMex.Api.V8
             return !isPublicOnly ? order.ExternalData.Values.Select(v => v.Data).ToList() : order.ExternalData.Values.Where(v => v.IsPublic).Select(v => v.Data).ToList();
         }
 
-#if REPEAT_OF_OperationServiceInternal_TryGetWaiterTeamForUser // a repeat: OperationServiceInternal.TryGetWaiterTeamForUser is built in OperationServiceInternal.46.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetWaiterTeamForUser // a repeat: OperationServiceInternal.TryGetWaiterTeamForUser is built in OperationServiceInternal.RideAndWaiterTeamHelpers.cs
         private static CSD.IWaiterTeam TryGetWaiterTeamForUser(CSD.IUser user)
         {
             return user.TryGetWaiterTeam();
@@ -528,7 +528,7 @@ namespace IxteMex.Api.V8
             return svc.IsConnected;
         }
 
-#if REPEAT_OF_OperationServiceInternal_GetStopListProductsRemainingAmounts // a repeat: OperationServiceInternal.GetStopListProductsRemainingAmounts is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_GetStopListProductsRemainingAmounts // a repeat: OperationServiceInternal.GetStopListProductsRemainingAmounts is built in OperationServiceInternal.StopListAndStreets.cs
         private static Dictionary<D.Assortment.ProductAndSize, decimal> GetStopListProductsRemainingAmounts()
         {
             var projector = new Data.Projector();
@@ -543,7 +543,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsStopListProductSellingRestricted // a repeat: OperationServiceInternal.IsStopListProductSellingRestricted is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_IsStopListProductSellingRestricted // a repeat: OperationServiceInternal.IsStopListProductSellingRestricted is built in OperationServiceInternal.StopListAndStreets.cs
         private static bool IsStopListProductSellingRestricted(CSD.IProduct product, CSD.IProductSize productSize)
         {
             // This asks whether selling one unit is restricted, not whether the product appears in
@@ -552,7 +552,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ClearStopList // a repeat: OperationServiceInternal.ClearStopList is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_ClearStopList // a repeat: OperationServiceInternal.ClearStopList is built in OperationServiceInternal.StopListAndStreets.cs
         private static void ClearStopList(CSD.IUser user)
         {
             // Every stop list change requires the menu editing permission.
@@ -565,7 +565,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RemoveProductFromStopList // a repeat: OperationServiceInternal.RemoveProductFromStopList is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_RemoveProductFromStopList // a repeat: OperationServiceInternal.RemoveProductFromStopList is built in OperationServiceInternal.StopListAndStreets.cs
         private static void RemoveProductFromStopList(CSD.IUser user, CSD.IProduct product, CSD.IProductSize productSize)
         {
             Editors.EditSessionWriter.CheckPermission(user, "remove product from stop list", Brarovo.Data.Permission.CAN_EDIT_MENU);
