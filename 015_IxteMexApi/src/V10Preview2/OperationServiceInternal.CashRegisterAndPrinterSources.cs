@@ -15,7 +15,7 @@ namespace IxteMex.Api.V10Preview2
 
 internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 {
-	// Built from OperationServiceInternal.23 (GetCitySource ... GetTaxCategorySource): this copy stays out of the build.
+	// Built from OperationServiceInternal.AddressClientAndPaymentSources (GetCitySource ... GetTaxCategorySource): this copy stays out of the build.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_23
 	/// <summary>
 	/// Strict lookup: maps a plugin-facing city reference to the server city with the same Id. A

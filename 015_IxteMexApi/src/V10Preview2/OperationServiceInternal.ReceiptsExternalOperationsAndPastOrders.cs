@@ -21,7 +21,7 @@ namespace IxteMex.Api.V10Preview2
 	// Internal implementation of operation service.
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-		// Built from OperationServiceInternal.41 (OpenCashDrawer): this copy stays out of the build.
+		// Built from OperationServiceInternal.CafeSessionsAndPrinters (OpenCashDrawer): this copy stays out of the build.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_41
 		/// <summary>
 		/// Opens the drawer of the given printer queue. The argument is checked before the queue
@@ -447,7 +447,7 @@ namespace IxteMex.Api.V10Preview2
 			}
 		}
 
-		// Built from OperationServiceInternal.43 (GetPastOrdersBySum, GetPastOrdersByExternalNumber): this copy stays out of the build.
+		// Built from OperationServiceInternal.PastOrderStornoAndServices (GetPastOrdersBySum, GetPastOrdersByExternalNumber): this copy stays out of the build.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_43
 		/// <summary>
 		/// The sums are not checked against each other here, so a minimum above the maximum reaches

@@ -260,7 +260,7 @@ namespace IxteMex.Api.V10Preview2 {
 			Log.Trace("End method GetTerminalsGroups with " + result);
 			return result;
 		}
-		// Built from OperationServiceInternal.27 (GetOrderTypes ... GetCompoundItemTemplates): this copy stays out of the build.
+		// Built from OperationServiceInternal.OrderTypeAndProductLists (GetOrderTypes ... GetCompoundItemTemplates): this copy stays out of the build.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_27
 			IReadOnlyList<IOrderType> IOperationServiceInternal.GetOrderTypes() {
 			Log.Trace("Start method GetOrderTypes");

@@ -66,7 +66,7 @@ namespace IxteMex.Api.V10Preview2
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        // Built from OperationServiceInternal.52 (Log): this copy stays out of the build.
+        // Built from OperationServiceInternal.EgaisAssemblyChartsAndCombos (Log): this copy stays out of the build.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_52
         private static readonly ILog Log = LogManager.GetLogger(typeof(OperationServiceInternal));
 #endif
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V10Preview2
             return RestaurantSections.All.Select(e => projector.CreateFrom(e));
         }
 
-        // Built from OperationServiceInternal.2 (GetTerminals): this copy stays out of the build.
+        // Built from OperationServiceInternal.CashRegisterTasksAndHostState (GetTerminals): this copy stays out of the build.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_2
         public IEnumerable<ITerminal> GetTerminals()
         {
