@@ -66,7 +66,7 @@ namespace Brarovo.CashServer.Services
         // The states that API V8's kitchen status list names and no member above stands for.
         AmountCooking = 53,
         AmountCooked = 54,
-        // The state API V10Preview2's kitchen status list names (OperationServiceInternal.KitchenOrderItemStatuses) and no member above stands for.
+        // The state API V10Preview2's kitchen status list names (OperationServiceInternal.KitchenOrderStatuses) and no member above stands for.
         WaitingForWaiter = 55
     }
 }

@@ -88,7 +88,7 @@ namespace IxteMex.Api.V10Preview2
             return RestaurantSections.All.Select(e => projector.CreateFrom(e));
         }
 
-        // Built from OperationServiceInternal.CashRegisterTasksAndHostState (GetTerminals): this copy stays out of the build.
+        // Built from OperationServiceInternal.CashRegistersAndHostTerminal (GetTerminals): this copy stays out of the build.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_2
         public IEnumerable<ITerminal> GetTerminals()
         {

@@ -47,7 +47,7 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		Started = 1 << 25,
 		AmountCooking = 1 << 26,
 		AmountCooked = 1 << 27,
-		// Stages API V10Preview2's kitchen status list names (OperationServiceInternal.KitchenOrderItemStatuses) and no member above stands for.
+		// Stages API V10Preview2's kitchen status list names (OperationServiceInternal.KitchenOrderStatuses) and no member above stands for.
 		WaitingForWaiter = 1 << 28,
 		Delivered = 1 << 29,
 		/// <summary>Every stage the filter editor lists (the editor's "all selected"); a combination of our choosing.</summary>

@@ -7,7 +7,7 @@ using IxteMexApiV10::IxteMex.Api.Data.Assortment;
 namespace IxteMex.Api.V10Preview2.Data.Assortment
 {
     // The preview has no quick menu item classes of its own; these are V10's (Data/Assortment/QuickMenuItems.cs),
-    // which OperationServiceInternal.MenusAndDeliverySending builds for the quick menu pages.
+    // which OperationServiceInternal.MenusAndDeliveries builds for the quick menu pages.
     /// <summary>
     /// Holds one product reference. The Product key is the whole serialized form.
     /// </summary>
