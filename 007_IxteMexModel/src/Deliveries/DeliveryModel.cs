@@ -200,7 +200,7 @@ namespace IxteMex.Model.Deliveries
         public IDeliveryConfirmationSettings DeliveryConfirmationSettings =>
             deliveryConfirmationSettings;
 
-#if REPEAT_OF_DELIVERYMODEL_2
+#if REPEAT_OF_DELIVERYMODEL_DEPENDENCY_PROPERTIES
         // Another version of the four paths; DeliveryModel.DependencyProperties.cs's static constructor sets the built ones.
         /// <summary>
         /// This path points at the active transaction of the card controller. Dependent properties
@@ -238,7 +238,7 @@ namespace IxteMex.Model.Deliveries
             PathToCustomerPhoneEditValue, PathToCustomerNameEditValue;
 #endif
 
-#if REPEAT_OF_DELIVERYMODEL_2
+#if REPEAT_OF_DELIVERYMODEL_DEPENDENCY_PROPERTIES
         // The property block below repeats DeliveryModel.DependencyProperties.cs's, which is the one built (its typed
         // properties and *Changed_UpdateCache callbacks are those of .ConstructorAndChangeHandlers/.StatusCalculations/.DeliveryActions/.FireEventsAndProperties/.BatchUpdateHolder).
         #region Source

@@ -61,7 +61,7 @@ namespace IxteMex.Api.V10
         #region PreliminaryOrders
 
         // A repeat of PreliminaryOrderChanged: the copy in NotificationService.ClientAndAddressChanges.cs is built.
-#if REPEAT_OF_NOTIFICATIONSERVICE_4
+#if REPEAT_OF_NOTIFICATIONSERVICE_CLIENT_AND_ADDRESS_CHANGES
         [UsedImplicitly]
         public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged => ServiceFactory.Instance.FrontEntities.GetObserverableFor<IPreliminaryOrder>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
 #endif
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V10
         [UsedImplicitly]
         public IObservable<VoidValue> FrontBalancesUpToDateChanged => ServiceFactory.Instance.StopList.StopListChanged.Select(_ => VoidValue.Default);
         // A repeat of AutoAdditionSettingsChanged, DeliverySettingsChanged: the copy in NotificationService.PaymentAndSettingsChanges.cs is built.
-#if REPEAT_OF_NOTIFICATIONSERVICE_5
+#if REPEAT_OF_NOTIFICATIONSERVICE_PAYMENT_AND_SETTINGS_CHANGES
         [UsedImplicitly]
         public IObservable<Api.Data.Organization.IDeliverySettings> DeliverySettingsChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IDeliverySettings>().Select(e => new Projector().CreateFrom(e));
         [UsedImplicitly]
@@ -164,7 +164,7 @@ namespace IxteMex.Api.V10
         [UsedImplicitly]
         public IObservable<Api.Data.Organization.ITerminalsGroup> TerminalGroupsListChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IGroup>().Select(e => new Projector().CreateFrom(e.Entity));
         // A repeat of RestaurantChanged: the copy in NotificationService.UserAndOrderChanges.cs is built.
-#if REPEAT_OF_NOTIFICATIONSERVICE_6
+#if REPEAT_OF_NOTIFICATIONSERVICE_USER_AND_ORDER_CHANGES
         /// <summary>
         /// As with terminal groups, the change kind is dropped and only the current restaurant
         /// properties are sent.

@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10
         #region Private operation helpers
 
         // A repeat of CancelReserve, CheckOrderCanBeDeleted, GetPaymentTypesToPayOutOnUser and 2 more: the copy in OperationServiceInternal.DeviceRegistrationAndOrderDeletion.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_4_3
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_DEVICE_REGISTRATION_AND_ORDER_DELETION
         private void CancelReserve(IUser user, IReserveEntity reserve, ReserveCancelReason reason)
         {
             // The lock is taken silently and then verified by CheckLock, so a failed lock surfaces
@@ -206,7 +206,7 @@ namespace IxteMex.Api.V10
         #region Price list
 
         // A repeat of GetPrice: the copy in OperationServiceInternal.DeviceRegistrationAndOrderDeletion.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_4_3
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_DEVICE_REGISTRATION_AND_ORDER_DELETION
         /// <summary>
         /// The null argument is passed through to the price list in the same position for both
         /// price and menu inclusion lookups here.
@@ -249,7 +249,7 @@ namespace IxteMex.Api.V10
         }
 
         // A repeat of GetIncludedInMenu: the copy in OperationServiceInternal.DeviceRegistrationAndOrderDeletion.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_4_3
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_DEVICE_REGISTRATION_AND_ORDER_DELETION
         private static bool GetIncludedInMenu(IProduct product, IProductSize productSize, IRestaurantSection restaurantSection, IClientPriceCategory priceCategory, DateTime pricingTime)
         {
             return Services.PriceList.GetIncludedInMenu(product, productSize, restaurantSection, priceCategory, null, pricingTime);
@@ -259,7 +259,7 @@ namespace IxteMex.Api.V10
         #endregion
 
         // A repeat of ChangeDeliveryOpinion, GetOrderItemProductGroups, GetProductScaleSizes and 3 more: the copy in OperationServiceInternal.DeviceRegistrationAndOrderDeletion.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_4_3
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_DEVICE_REGISTRATION_AND_ORDER_DELETION
         private static IEnumerable<IProductSize> GetProductScaleSizes(IProductScale scale)
         {
             return Services

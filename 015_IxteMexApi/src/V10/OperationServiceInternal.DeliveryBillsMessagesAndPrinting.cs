@@ -31,7 +31,7 @@ namespace IxteMex.Api.V10
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         // A repeat of CancelNewDelivery, CancelSend, CheckDeliveryCanBeCanceled and 5 more: the copy in OperationServiceInternal.MenusAndDeliveries.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_4
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_MENUS_AND_DELIVERIES
         private static bool IsOrderHasVatInvoice(Guid orderId)
         {
             var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(orderId);

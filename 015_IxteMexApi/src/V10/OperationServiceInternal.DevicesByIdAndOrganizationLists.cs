@@ -254,7 +254,7 @@ namespace IxteMex.Api.V10
 	    #region Operations: Order Types
 
 	    // A repeat of GetDeletedOrderTypes, GetOrderTypes: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_ASSORTMENT_AND_ORDER_LISTS
 	    /// <summary>
 	    /// Lists only order types that are not deleted; see GetDeletedOrderTypes for the rest.
 	    /// </summary>
@@ -285,7 +285,7 @@ namespace IxteMex.Api.V10
 	    #region Operations: Product Groups
 
 	    // A repeat of GetProductGroups: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_ASSORTMENT_AND_ORDER_LISTS
 	    IReadOnlyList<IProductGroup> IOperationServiceInternal.GetProductGroups()
 	    {
 		    Log.Trace("Start method GetProductGroups");
@@ -301,7 +301,7 @@ namespace IxteMex.Api.V10
 	    #region Operations: Product Categories
 
 	    // A repeat of GetProductCategories: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_ASSORTMENT_AND_ORDER_LISTS
 	    IReadOnlyList<IProductCategory> IOperationServiceInternal.GetProductCategories()
 	    {
 		    Log.Trace("Start method GetProductCategories");
@@ -317,7 +317,7 @@ namespace IxteMex.Api.V10
 	    #region Operations: Product Item Categories
 
 	    // A repeat of GetProductItemCategories: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_ASSORTMENT_AND_ORDER_LISTS
 	    IReadOnlyList<IProductItemCategory> IOperationServiceInternal.GetProductItemCategories()
 	    {
 		    Log.Trace("Start method GetProductItemCategories");
@@ -333,7 +333,7 @@ namespace IxteMex.Api.V10
 		#region Operations: Product Values
 
 	    // A repeat of GetMeasuringUnits, GetProductScales, GetProductSizes: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_ASSORTMENT_AND_ORDER_LISTS
 	    /// <summary>
 	    /// Product scales, measuring units and sizes below all follow the same rule: deleted
 	    /// entries are left out.
@@ -371,7 +371,7 @@ namespace IxteMex.Api.V10
 		#region Operations: Product Tags
 
 	    // A repeat of GetProductTagGroups, GetProductTags: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_ASSORTMENT_AND_ORDER_LISTS
 	    IReadOnlyList<IProductTag> IOperationServiceInternal.GetProductTags()
 	    {
 		    Log.Trace("Start method GetProductTags");
@@ -396,7 +396,7 @@ namespace IxteMex.Api.V10
 	    #region Operations: Compound Products
 
 	    // A repeat of GetCompoundItemTemplates: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_ASSORTMENT_AND_ORDER_LISTS
 	    IReadOnlyList<ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates()
 	    {
 		    Log.Trace("Start method GetCompoundItemTemplates");
@@ -414,7 +414,7 @@ namespace IxteMex.Api.V10
 		#region Operations: Cooking Places
 
 	    // A repeat of GetCookingPlaceTypes: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_ASSORTMENT_AND_ORDER_LISTS
 	    IReadOnlyList<ICookingPlaceType> IOperationServiceInternal.GetCookingPlaceTypes()
 	    {
 		    Log.Trace("Start method GetCookingPlaceTypes");

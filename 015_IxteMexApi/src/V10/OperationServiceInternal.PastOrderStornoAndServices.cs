@@ -285,7 +285,7 @@ namespace IxteMex.Api.V10 {
         }
         
         // A repeat of SetKitchenOrderProcessingStatus: the copy in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_45
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_KITCHEN_STATUSES_AND_PERSONAL_SESSIONS
         /// <summary>
         /// This overload checks credentials before the order. A call with both null reports the
         /// credentials.

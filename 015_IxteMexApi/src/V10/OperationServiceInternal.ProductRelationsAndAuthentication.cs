@@ -18,7 +18,7 @@ namespace IxteMex.Api.V10
         #region Common
 
         // A repeat of GetDisabledSizesByProduct: the copy in OperationServiceInternal.BrdDeviceListsAndProductRelations.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_29
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_BRD_DEVICE_LISTS_AND_PRODUCT_RELATIONS
         /// <summary>
         /// Returns the sizes disabled for the product, each projected into the plugin-facing size
         /// type.

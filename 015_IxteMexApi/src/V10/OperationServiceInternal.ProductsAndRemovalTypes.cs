@@ -209,7 +209,7 @@ namespace IxteMex.Api.V10
         }
 
         // A repeat of GetCommonGroupModifiers, GetCommonSimpleModifiers, GetGroupModifiers and 4 more: the copy in OperationServiceInternal.ModifiersAndMenus.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_34
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_MODIFIERS_AND_MENUS
         /// <summary>
         /// Gives a product's simple modifiers. Product is required. Price category is optional, and
         /// null is passed through as null rather than resolved.

@@ -29,7 +29,7 @@ namespace IxteMex.Api.V10
         #region IOperationServiceInternal members
 
         // A repeat of CheckCanEditOrder, CheckStopListProductsSellingRestrictions, GetPaymentTypesToPayOutOnUser and 7 more: the copy in OperationServiceInternal.StornoSplitAndRegistration.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_38
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_STORNO_SPLIT_AND_REGISTRATION
         CheckSplitResultDto IOperationServiceInternal.NeedToSplitOrderBeforePayment(IOrder order)
         {
             // The guid only pairs this call's Start and End trace lines in the log. Interleaved

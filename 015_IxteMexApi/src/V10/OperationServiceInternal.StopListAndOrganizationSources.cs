@@ -185,7 +185,7 @@ namespace IxteMex.Api.V10
 		}
 
 		// A repeat of GetChangedStopListItems: the copy in OperationServiceInternal.TerminalOrderTypeAndProductSources.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_54
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_TERMINAL_ORDER_TYPE_AND_PRODUCT_SOURCES
 		/// <summary>
 		/// Converts the stop list changes since revisionFrom into API objects and passes through
 		/// the revision reached. ToDictionary throws if two entries project to the same

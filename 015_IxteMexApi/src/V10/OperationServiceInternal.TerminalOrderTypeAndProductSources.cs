@@ -39,7 +39,7 @@ namespace IxteMex.Api.V10 {
         }
 
         // A repeat of GetRestaurantSectionSource, GetRoleSource, GetTableSource and 6 more: the copy in OperationServiceInternal.StopListAndOrganizationSources.cs is built.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_20
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_STOP_LIST_AND_ORGANIZATION_SOURCES
         /// <summary>
         /// Resolves a plugin-side user to its server record by Id. A missing record raises
         /// EntityNotFoundException naming the plugin-side interface type, never a null return; use

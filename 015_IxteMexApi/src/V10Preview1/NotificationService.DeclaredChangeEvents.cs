@@ -158,7 +158,7 @@ namespace IxteMex.Api.V10Preview1
   	}
 
     // OrderBillCancelled, ConnectionToMainTerminalChanged and StopListProductsRemainingAmountsChanged are built from NotificationService.PaymentAndSettingsChanges.cs (the provider's streams, the shapes of every other version's interface): this copy stays out of the build.
-#if REPEAT_OF_NOTIFICATION_SERVICE_5
+#if REPEAT_OF_NOTIFICATION_SERVICE_PAYMENT_AND_SETTINGS_CHANGES
     /// <inheritdoc/>
 		public IObservable<EntityChangedEventArgs<IOrderBill>> OrderBillCancelled
     {
@@ -334,7 +334,7 @@ namespace IxteMex.Api.V10Preview1
   	}
 
     // UserSessionChanged is built from NotificationService.UserAndOrderChanges.cs (UserSessionChangedInternal, V10's shape): this copy stays out of the build.
-#if REPEAT_OF_NOTIFICATION_SERVICE_6
+#if REPEAT_OF_NOTIFICATION_SERVICE_USER_AND_ORDER_CHANGES
     /// <inheritdoc/>
     public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> UserSessionChanged
     {
@@ -366,7 +366,7 @@ namespace IxteMex.Api.V10Preview1
         .Select( user => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
 
     // CurrentUserChanged is built from NotificationService.UserAndOrderChanges.cs (CurrentUserChangedInternal, V10's shape): this copy stays out of the build.
-#if REPEAT_OF_NOTIFICATION_SERVICE_6
+#if REPEAT_OF_NOTIFICATION_SERVICE_USER_AND_ORDER_CHANGES
 		/// <inheritdoc/>
 		public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> CurrentUserChanged
 		{
@@ -494,7 +494,7 @@ namespace IxteMex.Api.V10Preview1
   	}
 
     // DeliveryRideChanged and PastOrderStorned are built from NotificationService.UserAndOrderChanges.cs (DeliveryRideChangedInternal, the provider's PastOrderStorned; V10's shapes): this copy stays out of the build.
-#if REPEAT_OF_NOTIFICATION_SERVICE_6
+#if REPEAT_OF_NOTIFICATION_SERVICE_USER_AND_ORDER_CHANGES
     /// <inheritdoc/>
     public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride>> DeliveryRideChanged
     {

@@ -79,7 +79,7 @@ namespace IxteMex.Api.V10Preview1
 		                                                                                                                                                                                                                                                                                                                                                              })).RemotableForever();
 
 	    // DonationTypeChanged, TaxCategoryChanged, CafeSessionChanged, WaiterTeamChanged and ChangeSumChanged are built from NotificationService.DeclaredChangeEvents.cs (the shapes INotificationService declares): this copy stays out of the build.
-#if REPEAT_OF_NOTIFICATION_SERVICE_10
+#if REPEAT_OF_NOTIFICATION_SERVICE_DECLARED_CHANGE_EVENTS
 	    /// <summary>
 	    /// Donation types also come from the server entity store. Projection runs after the hop to
 	    /// the default scheduler, so the publisher is not blocked.
@@ -238,7 +238,7 @@ namespace IxteMex.Api.V10Preview1
 	                                                                                                          }).RemotableForever();
 
 	    // DeliverySettingsChanged and AutoAdditionSettingsChanged are built from NotificationService.DeclaredChangeEvents.cs (the shapes INotificationService declares): this copy stays out of the build.
-#if REPEAT_OF_NOTIFICATION_SERVICE_10
+#if REPEAT_OF_NOTIFICATION_SERVICE_DECLARED_CHANGE_EVENTS
 	    /// <summary>
 	    /// The projection runs before ObserveOn, so each delivery-settings value is converted on
 	    /// the thread that raised it. Only the projected object crosses to the default scheduler.

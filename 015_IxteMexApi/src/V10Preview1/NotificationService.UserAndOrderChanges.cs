@@ -22,7 +22,7 @@ namespace IxteMex.Api.V10Preview1
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         // FrontDeliverySettingsChanged, QuickMenuUpdated, ProductChanged, UserChanged, ExternalOperationChanged and RestaurantSectionChanged are built from NotificationService.DeclaredChangeEvents.cs (the shapes INotificationService declares): this copy stays out of the build.
-#if REPEAT_OF_NOTIFICATION_SERVICE_10
+#if REPEAT_OF_NOTIFICATION_SERVICE_DECLARED_CHANGE_EVENTS
         /// <summary>
         /// Each notification property builds the same pipeline: events are moved to the default
         /// scheduler so plugin handlers never run on the thread that raised the change, then errors
@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10Preview1
                 })
             .RemotableForever();
 
-#if REPEAT_OF_NOTIFICATION_SERVICE_10
+#if REPEAT_OF_NOTIFICATION_SERVICE_DECLARED_CHANGE_EVENTS
         [EventNotification("User changed", EventNotificationType.None)]
         public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> UserChanged => UserChangedInternal
             .ObserveOn(Scheduler.Default)
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V10Preview1
             .RemotableForever();
 
         // RestaurantChanged, CustomDataChanged and OrderChanged are built from NotificationService.DeclaredChangeEvents.cs (the shapes INotificationService declares): this copy stays out of the build.
-#if REPEAT_OF_NOTIFICATION_SERVICE_10
+#if REPEAT_OF_NOTIFICATION_SERVICE_DECLARED_CHANGE_EVENTS
         /// <summary>
         /// Restaurant changes come from the front entity store rather than the server one, and each
         /// IFrontCorporatedProperties change is projected to IRestaurant before being handed over.
@@ -283,7 +283,7 @@ namespace IxteMex.Api.V10Preview1
                 })
             .RemotableForever();
 
-#if REPEAT_OF_NOTIFICATION_SERVICE_10
+#if REPEAT_OF_NOTIFICATION_SERVICE_DECLARED_CHANGE_EVENTS
         [EventNotification("Custom data map changed", EventNotificationType.None)]
         public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.CustomDataChangedEventArgs> CustomDataChanged => CustomDataChangedInternal
             .ObserveOn(Scheduler.Default)

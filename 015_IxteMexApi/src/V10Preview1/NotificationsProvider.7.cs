@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10Preview1
         }
 
         // An older OnReserveChanged; the built copy is OnReserveRestored (NotificationsProvider.ChequeEvents.cs), the member INotificationsProvider declares.
-#if REPEAT_OF_NOTIFICATIONS_PROVIDER_2
+#if REPEAT_OF_NOTIFICATIONS_PROVIDER_CHEQUE_EVENTS
         public void OnReserveChanged(BaseOrder brdOrder, Brarovo.CashServer.Services.Data.Brd.IReserve reserve, Guid previousOrderId)
         {
             // Subscribers receive reserveProjector and the previous order id. brdOrder and reserve

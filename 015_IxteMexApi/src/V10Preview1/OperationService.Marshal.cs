@@ -32,7 +32,7 @@ namespace IxteMex.Api.V10Preview1
 	sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		// These members are built from OperationServiceInternal.DeliveryButtonsAndRides.cs (TryGetWaiterTeamForUser from .KitchenExternalDataAndTabs.cs), whose tuple names are the interface's: this copy stays out of the build.
-#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_21_2
+#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_DELIVERY_BUTTONS_AND_RIDES
 		void IOperationServiceInternal.UpdatePaymentScreenButtonState(Guid buttonId, string caption, bool? isChecked, bool? isEnabled, string iconGeometry)
 		{
 			// The id is created only when trace logging is on; otherwise it stays empty. Its one

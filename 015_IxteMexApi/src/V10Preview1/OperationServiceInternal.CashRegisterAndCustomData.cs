@@ -340,7 +340,7 @@ namespace IxteMex.Api.V10Preview1
 		}
 
 		// GetCashRegisterStatus and GetQueryInfo are built from OperationServiceInternal.CashRegisterOperations.cs: this copy stays out of the build.
-#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_47
+#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_CASH_REGISTER_OPERATIONS
 		CashRegisterStatus IOperationServiceInternal.GetCashRegisterStatus(ICashRegisterInfo cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields, ICredentials credentials)
 		{
 			var id = Guid.NewGuid();

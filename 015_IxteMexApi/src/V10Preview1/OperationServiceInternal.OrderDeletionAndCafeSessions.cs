@@ -415,7 +415,7 @@ namespace IxteMex.Api.V10Preview1 {
 		}
 
 		// The preliminary order members are built from OperationServiceInternal.PreliminaryOrdersDiscountCardsAndClients.cs: this copy stays out of the build.
-#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_16_2
+#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_PRELIMINARY_ORDERS_DISCOUNT_CARDS_AND_CLIENTS
 		/// <summary>
 		/// Returns all preliminary orders projected into this API version's data model.
 		/// </summary>

@@ -364,7 +364,7 @@ namespace IxteMex.Api.V10Preview1 {
         }
 
         // AddButtonToPaymentScreen, AddButtonToWindowsServiceMenu, AddButtonToDeliveriesScreen and UpdateDeliveriesScreenButtonState are built from OperationServiceInternal.DeliveryButtonsAndRides.cs: this copy stays out of the build.
-#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_21_2
+#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_DELIVERY_BUTTONS_AND_RIDES
         (Guid, IDisposable) IOperationServiceInternal.AddButtonToPaymentScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<(IOrder, IOperationService, IViewManager, (Guid, String, Boolean, String))> callback, String iconGeometry) {
             // The result is an (id, handle) pair. Only the handle is registered with the plugin
             // and wrapped. The Guid is returned as it is.

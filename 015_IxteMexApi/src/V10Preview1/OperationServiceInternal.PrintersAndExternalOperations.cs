@@ -401,7 +401,7 @@ namespace IxteMex.Api.V10Preview1 {
 		}
 		
 		// GetExternalOperations and GetTransportSettings are built from OperationServiceInternal.PastOrdersAndExternalOperations.cs: this copy stays out of the build.
-#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_41
+#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_PAST_ORDERS_AND_EXTERNAL_OPERATIONS
 		/// <summary>
 		/// Each item has the same shape as the first three arguments of CallExternalOperation: an
 		/// int followed by two strings.

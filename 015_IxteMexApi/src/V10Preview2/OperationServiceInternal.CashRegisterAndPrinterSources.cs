@@ -16,7 +16,7 @@ namespace IxteMex.Api.V10Preview2
 internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 {
 	// Built from OperationServiceInternal.AddressClientAndPaymentSources (GetCitySource ... GetTaxCategorySource): this copy stays out of the build.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_23
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_ADDRESS_CLIENT_AND_PAYMENT_SOURCES
 	/// <summary>
 	/// Strict lookup: maps a plugin-facing city reference to the server city with the same Id. A
 	/// null argument throws ArgumentNullException; an Id with no server entity throws

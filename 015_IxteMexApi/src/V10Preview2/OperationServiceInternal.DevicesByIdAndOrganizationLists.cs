@@ -261,7 +261,7 @@ namespace IxteMex.Api.V10Preview2 {
 			return result;
 		}
 		// Built from OperationServiceInternal.OrderTypeAndProductLists (GetOrderTypes ... GetCompoundItemTemplates): this copy stays out of the build.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_27
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_ORDER_TYPE_AND_PRODUCT_LISTS
 			IReadOnlyList<IOrderType> IOperationServiceInternal.GetOrderTypes() {
 			Log.Trace("Start method GetOrderTypes");
 			Data.Projector projector = new Data.Projector();

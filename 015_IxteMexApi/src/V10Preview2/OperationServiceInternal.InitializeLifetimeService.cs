@@ -67,7 +67,7 @@ namespace IxteMex.Api.V10Preview2
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         // Built from OperationServiceInternal.EgaisAssemblyChartsAndCombos (Log): this copy stays out of the build.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_52
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_EGAIS_ASSEMBLY_CHARTS_AND_COMBOS
         private static readonly ILog Log = LogManager.GetLogger(typeof(OperationServiceInternal));
 #endif
 
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10Preview2
         }
 
         // Built from OperationServiceInternal.CashRegistersAndHostTerminal (GetTerminals): this copy stays out of the build.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_2
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_CASH_REGISTERS_AND_HOST_TERMINAL
         public IEnumerable<ITerminal> GetTerminals()
         {
             return Terminals.All.Select(e => projector.CreateFrom(e));

@@ -22,7 +22,7 @@ namespace IxteMex.Api.V10Preview2
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		// Built from OperationServiceInternal.CafeSessionsAndPrinters (OpenCashDrawer): this copy stays out of the build.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_41
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_CAFE_SESSIONS_AND_PRINTERS
 		/// <summary>
 		/// Opens the drawer of the given printer queue. The argument is checked before the queue
 		/// reference is resolved, so a null printer fails with ArgumentNullException and never
@@ -448,7 +448,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 
 		// Built from OperationServiceInternal.PastOrderStornoAndServices (GetPastOrdersBySum, GetPastOrdersByExternalNumber): this copy stays out of the build.
-#if REPEAT_OF_OPERATIONSERVICEINTERNAL_43
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_PAST_ORDER_STORNO_AND_SERVICES
 		/// <summary>
 		/// The sums are not checked against each other here, so a minimum above the maximum reaches
 		/// the lookup unchanged.

@@ -32,7 +32,7 @@ namespace IxteMex.Api.V6
         private readonly string configsDirectory;
         private readonly string storageDirectory;
 
-#if REPEAT_OF_PLUGININTEGRATIONSERVICE_2 // a repeat of PluginIntegrationService.DirectoriesButtonsAndSettings.cs's members (built there); this piece adds the fields and GetPluginSettings
+#if REPEAT_OF_PLUGININTEGRATIONSERVICE_DIRECTORIES_BUTTONS_AND_SETTINGS // a repeat of PluginIntegrationService.DirectoriesButtonsAndSettings.cs's members (built there); this piece adds the fields and GetPluginSettings
         /// <summary>
         /// Returning null gives this remoted object an unlimited lease, so it stays reachable
         /// across the app-domain boundary while the add-on holds it.
@@ -58,7 +58,7 @@ namespace IxteMex.Api.V6
 
 #endif
         #region IPluginIntegrationService implementation
-#if REPEAT_OF_PLUGININTEGRATIONSERVICE_2 // a repeat of PluginIntegrationService.DirectoriesButtonsAndSettings.cs's members (built there)
+#if REPEAT_OF_PLUGININTEGRATIONSERVICE_DIRECTORIES_BUTTONS_AND_SETTINGS // a repeat of PluginIntegrationService.DirectoriesButtonsAndSettings.cs's members (built there)
 
         public string GetDataStorageDirectoryPath()
         {
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V6
             return new IxteMexApiV6::IxteMex.Api.Data.Settings.PluginSettings(existing.PluginKey, existing.BoundEntityId, existing.Version, rsSettings);
         }
 
-#if REPEAT_OF_PLUGININTEGRATIONSERVICE_2 // a repeat of PluginIntegrationService.DirectoriesButtonsAndSettings.cs's GetPaymentProcessorSettingsKey (built there)
+#if REPEAT_OF_PLUGININTEGRATIONSERVICE_DIRECTORIES_BUTTONS_AND_SETTINGS // a repeat of PluginIntegrationService.DirectoriesButtonsAndSettings.cs's GetPaymentProcessorSettingsKey (built there)
         public Guid GetPaymentProcessorSettingsKey(IExternalPaymentProcessor processor)
         {
             if (processor == null)
