@@ -286,7 +286,7 @@ namespace IxteMex.Api.V10Preview1 {
         #endregion
 #endif
 
-#if LATER_API_MEMBERS // revision-range getters and assortment/street queries that no other version's contract or file has, called by nothing (taken out of the preview's contract, s13a): the operations object that PerformOperation/PerformOperationOverOperationalAssortment hand out, its server calls (GetProductGroups(revisionFrom, revisionTo), GetOrdersSet, GetModifiersAssortment, ...) and TerminalRole no folder holds, the server keeps no change dates (a server entity has only Deleted, a front entity an int LocalRevision), and the preview's ChangedEntities is (entities, revision) as .3 builds it, not { Items }
+#if LATER_API_MEMBERS // revision-range getters and assortment/street queries that no other version's contract or file has, called by nothing (taken out of the preview's contract): the operations object that PerformOperation/PerformOperationOverOperationalAssortment hand out, its server calls (GetProductGroups(revisionFrom, revisionTo), GetOrdersSet, GetModifiersAssortment, ...) and TerminalRole no folder holds, the server keeps no change dates (a server entity has only Deleted, a front entity an int LocalRevision), and the preview's ChangedEntities is (entities, revision) as .3 builds it, not { Items }
         #region Product Groups
 
         public ChangedEntities<IProductGroup> GetProductGroups(DateTime? revisionFrom, DateTime? revisionTo)
@@ -985,7 +985,7 @@ namespace IxteMex.Api.V10Preview1 {
 #endif
 
         #region Modifiers
-#if LATER_API_MEMBERS // revision-range getters and assortment/street queries that no other version's contract or file has, called by nothing (taken out of the preview's contract, s13a): the operations object that PerformOperation/PerformOperationOverOperationalAssortment hand out, its server calls (GetProductGroups(revisionFrom, revisionTo), GetOrdersSet, GetModifiersAssortment, ...) and TerminalRole no folder holds, the server keeps no change dates (a server entity has only Deleted, a front entity an int LocalRevision), and the preview's ChangedEntities is (entities, revision) as .3 builds it, not { Items }
+#if LATER_API_MEMBERS // revision-range getters and assortment/street queries that no other version's contract or file has, called by nothing (taken out of the preview's contract): the operations object that PerformOperation/PerformOperationOverOperationalAssortment hand out, its server calls (GetProductGroups(revisionFrom, revisionTo), GetOrdersSet, GetModifiersAssortment, ...) and TerminalRole no folder holds, the server keeps no change dates (a server entity has only Deleted, a front entity an int LocalRevision), and the preview's ChangedEntities is (entities, revision) as .3 builds it, not { Items }
         public IEnumerable<ITemplatedModifierParams> GetOperationalAssortmentModifiersScheme(Guid serviceType) {
             // The third argument is a predicate over the operational assortment. The shown code
             // passes a condition that at least one product size assortment exists.
