@@ -3,7 +3,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Data;
 
 namespace Brarovo.CashServer.PaymentSystem {
-	// An older form of the interface built from 003_BrarovoCashServerServices/src/Data/Payment/IExternalNonCashPaymentType.cs,
+	// An older form of the interface built from Brarovo.CashServer/Services/Data/Payment/IExternalNonCashPaymentType.cs,
 	// which 017's NonCashPaymentType implements against; nothing calls this one.
 #if OLDER_EXTERNAL_PAYMENT_TYPE_API
 	/// <summary>
