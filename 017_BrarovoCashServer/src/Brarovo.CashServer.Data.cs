@@ -216,7 +216,7 @@ namespace Brarovo.CashServer.PaymentSystem {
       InitiatedAt = initiatedAt ?? throw new System.ArgumentNullException(nameof(initiatedAt));
     }
   }
-  // Built in 005_BrarovoCashServer/src/PaymentSystem/CardPaymentItem.cs.
+  // Built in Brarovo.CashServer/PaymentSystem/CardPaymentItem.cs.
 #if REPEAT_OF_005_CARDPAYMENTITEM
   public abstract class CardPaymentItem : PaymentItem, Brarovo.CashServer.Services.Data.ICardPaymentItem, Brarovo.CashServer.Services.Data.IPaymentItem, Brarovo.Framework.Data.IEntity, Brarovo.Framework.Data.IWithId<System.Guid> {
     protected CardPaymentItem() {}

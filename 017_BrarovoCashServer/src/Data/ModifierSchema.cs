@@ -9,7 +9,7 @@ using Brarovo.Data;
 
 namespace Brarovo.CashServer.Data
 {
-    // Built in 005_BrarovoCashServer/src/Data/ModifiersAmountHelper.cs.
+    // Built in Brarovo.CashServer/Data/ModifiersAmountHelper.cs.
 #if REPEAT_OF_005_MODIFIERSAMOUNTHELPER
     /// <summary>
     /// Clamps modifier amounts into the range 0..99. A value out of range is never rejected; only
