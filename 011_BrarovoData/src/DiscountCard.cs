@@ -80,7 +80,7 @@ namespace Brarovo.Data
 		}
 	}
 
-	// A repeat of Card in 008_BrarovoData/src/Card.cs, which is built: that copy also has the
+	// A repeat of Card in Brarovo.Data/Card.cs, which is built: that copy also has the
 	// SlipText its callers read, so this one stays out of the build.
 #if REPEAT_OF_008_CARD
 	/// <summary>

@@ -7,7 +7,7 @@ using Brarovo.Framework;
 
 namespace Brarovo.Data
 {
-	// Repeats of the classes built from 008_BrarovoData/src/EgaisIntConstants.cs, EgaisTimeConstants.cs,
+	// Repeats of the classes built from Brarovo.Data/EgaisIntConstants.cs, EgaisTimeConstants.cs,
 	// EgaisMarkFirstPartialWriteoffInfo.cs and EgaisMarkFirstPartialWriteoffInfoKey.cs (same members), so they stay out of the build.
 #if REPEAT_OF_008_EGAIS_CONSTANTS
 	/// <summary>
