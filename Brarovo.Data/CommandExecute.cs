@@ -62,7 +62,7 @@ namespace Brarovo.Data
                        : name + " (" + params_str + ")";
         }
     }
-    // RequiredParameter is built from 011_BrarovoData/src/RequiredParameter.cs (with the setters callers use): this copy stays out of the build.
+    // RequiredParameter is built from Brarovo.Data/RequiredParameter.cs (with the setters callers use): this copy stays out of the build.
 #if REPEAT_OF_011_REQUIRED_PARAMETER
 
     /// <summary>

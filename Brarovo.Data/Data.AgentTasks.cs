@@ -31,7 +31,7 @@ namespace Brarovo.Data {
 
     [Transient] private readonly List<ChequeCardPayment> additionalPayments;
 
-    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+    // Built in Brarovo.Data/Entities.cs, where ChequeTask is declared with its documented members.
 #if REPEAT_OF_011_CHEQUETASK
     [NotNullField] [HasDefaultValue] private readonly List<ChequeCardPayment> cardPayments;
 #endif
@@ -40,7 +40,7 @@ namespace Brarovo.Data {
 
     [Transient] private readonly List<PrepayItem> prepayItems;
 
-    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+    // Built in Brarovo.Data/Entities.cs, where ChequeTask is declared with its documented members.
 #if REPEAT_OF_011_CHEQUETASK
     [HasDefaultValue] private int billNumber;
     [HasDefaultValue] private decimal cashPayment;
@@ -50,13 +50,13 @@ namespace Brarovo.Data {
     private readonly List<Guid> prepaymentIds;
 
     private Guid? guestId;
-    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+    // Built in Brarovo.Data/Entities.cs, where ChequeTask is declared with its documented members.
 #if REPEAT_OF_011_CHEQUETASK
     [HasDefaultValue] private string ofdEmail;
     [HasDefaultValue] private string ofdPhoneNumber;
 #endif
     private DateTime operationTime;
-    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+    // Built in Brarovo.Data/Entities.cs, where ChequeTask is declared with its documented members.
 #if REPEAT_OF_011_CHEQUETASK
     [HasDefaultValue] private decimal? roundSum;
 #endif
@@ -88,17 +88,17 @@ namespace Brarovo.Data {
 
     public List<ChequeCardPayment> AdditionalPayments { get { return additionalPayments; } }
 
-    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+    // Built in Brarovo.Data/Entities.cs, where ChequeTask is declared with its documented members.
 #if REPEAT_OF_011_CHEQUETASK
     public int BillNumber { get { return billNumber; } set { billNumber = value; } }
 #endif
 
-    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+    // Built in Brarovo.Data/Entities.cs, where ChequeTask is declared with its documented members.
 #if REPEAT_OF_011_CHEQUETASK
     public List<ChequeCardPayment> CardPayments { get { return cardPayments; } }
 #endif
 
-    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+    // Built in Brarovo.Data/Entities.cs, where ChequeTask is declared with its documented members.
 #if REPEAT_OF_011_CHEQUETASK
     public decimal CashPayment { get { return cashPayment; } set { cashPayment = value; } }
 #endif
@@ -113,7 +113,7 @@ namespace Brarovo.Data {
 
     public bool Detailed { get; set; }
 
-    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+    // Built in Brarovo.Data/Entities.cs, where ChequeTask is declared with its documented members.
 #if REPEAT_OF_011_CHEQUETASK
     public bool IsOfdElectronicChequeOnly { get { return isOfdElectronicChequeOnly; } set { isOfdElectronicChequeOnly = value; } }
 #endif
@@ -124,7 +124,7 @@ namespace Brarovo.Data {
 
     public Guid? GuestId { get { return guestId; } set { guestId = value; } }
 
-    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+    // Built in Brarovo.Data/Entities.cs, where ChequeTask is declared with its documented members.
 #if REPEAT_OF_011_CHEQUETASK
     public string OfdEmail { get { return ofdEmail; } set { ofdEmail = value; } }
 
@@ -137,7 +137,7 @@ namespace Brarovo.Data {
 
     public List<PrepayItem> PrepayItems { get { return prepayItems; } }
 
-    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+    // Built in Brarovo.Data/Entities.cs, where ChequeTask is declared with its documented members.
 #if REPEAT_OF_011_CHEQUETASK
     public decimal? RoundSum { get { return roundSum; } set { roundSum = value; } }
 #endif

@@ -13,7 +13,7 @@ namespace Brarovo.Data {
 			services.AddSingleton<Brarovo.Data.IServiceClientFactory, Brarovo.Data.ServiceClientFactoryInternal>();
 		}
 	}
-	// Built from 011_BrarovoData/src/CachedEntityInfo.cs, DynamicBrarovoProperty.cs and Orders.cs (MissingReference), the same members: this copy stays out of the build.
+	// Built from Brarovo.Data/CachedEntityInfo.cs, DynamicBrarovoProperty.cs and Orders.cs (MissingReference), the same members: this copy stays out of the build.
 #if REPEAT_OF_011_SINGLE_TYPE_FILES
 	[DataClass("CachedEntityInfo")]
 	public class CachedEntityInfo {

@@ -21,7 +21,7 @@ namespace Brarovo.Data
         public override int? EffectiveDpi => null;
     }
 
-    // Built from 011_BrarovoData/src/PortWriterDriverTask.cs (same members): this copy stays out of the build.
+    // Built from Brarovo.Data/PortWriterDriverTask.cs (same members): this copy stays out of the build.
 #if REPEAT_OF_011_PORTWRITERDRIVERTASK
     /// <summary>
     /// Task carrying the encoded byte stream for one device, along with a flag that says whether to
