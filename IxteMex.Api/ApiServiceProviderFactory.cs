@@ -275,7 +275,7 @@ namespace IxteMex.Api
         private static readonly LazyObject<ExternalOperationsService> externalOperations =
             new LazyObject<ExternalOperationsService>(() => Common.ServiceProviderFactory.ExternalOperations);
 
-#if REPEAT_OF_SERIALIZABLESERVICEPROVIDER // built copy: 015_IxteMexApi/src/SerializableServiceProvider.cs
+#if REPEAT_OF_SERIALIZABLESERVICEPROVIDER // built copy: IxteMex.Api/SerializableServiceProvider.cs
         [Serializable]
         private sealed class SerializableServiceProvider : IServiceProvider
         {
