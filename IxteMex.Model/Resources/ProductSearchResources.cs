@@ -2,7 +2,7 @@ namespace IxteMex.Model.Resources
 {
     /// <summary>
     /// How the product search shows what a product was found by (its texts are
-    /// 016_IxteMexLocalizationResources/src/ProductSearchResources.resx).
+    /// IxteMex.Localization/Resources/ProductSearchResources.resx).
     /// </summary>
     public class ProductSearchResources
     {
