@@ -1,6 +1,6 @@
 namespace Brarovo.CashServer.Services.Data
 {
-    // An older form of the class built from 017_BrarovoCashServer/src/Services/Data/CashRegisterDriverParameters.cs.
+    // An older form of the class built from Brarovo.CashServer/Services/Data/CashRegisterDriverParameters.cs.
 #if OLDER_CASH_REGISTER_DRIVER_PARAMETERS
     /// <summary>
 	/// Возможности драйвера фискального регистратора
