@@ -1,6 +1,6 @@
 using Brarovo.CashServer;
 
-// Built in 005_BrarovoCashServer/src: FrontRootEntityAttribute.cs, ServerRootEntityAttribute.cs, CashServerDataClassAttribute.cs,
+// Built in Brarovo.CashServer/: FrontRootEntityAttribute.cs, ServerRootEntityAttribute.cs, CashServerDataClassAttribute.cs,
 // Sync/DataManager, Reports/FrontReport.cs, Plugins/PluginMetadata.Generated.cs.
 #if REPEAT_OF_005
 namespace Brarovo.CashServer {

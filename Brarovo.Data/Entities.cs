@@ -556,7 +556,7 @@ namespace Brarovo.Data
         }
     }
 
-    // BillTask and BuildCashResultTask are built in 003_BrarovoCashServerServices/src/Data/AgentTasks,
+    // BillTask and BuildCashResultTask are built in Brarovo.CashServer/Services/Data/AgentTasks,
     // the namespace the cash server names them in (the newer, fuller BillTask).
 #if REPEAT_OF_AGENTTASKS_BILLTASK
     /// <summary>
