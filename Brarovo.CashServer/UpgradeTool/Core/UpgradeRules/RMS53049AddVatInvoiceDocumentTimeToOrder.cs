@@ -37,14 +37,14 @@ namespace Brarovo.CashServer.UpgradeTool.Core.UpgradeRules
 			XElement vatInvoiceInfo = xml.Element("vatInvoiceInfo");
 			if (vatInvoiceInfo != null)
 			{
-				XElement valdeNexumentTime = vatInvoiceInfo.Element("documentTime");
-				if (valdeNexumentTime == null)
+				XElement documentTimeElement = vatInvoiceInfo.Element("documentTime");
+				if (documentTimeElement == null)
 				{
-					valdeNexumentTime = new XElement("documentTime")
+					documentTimeElement = new XElement("documentTime")
 					{
 						Value = content
 					};
-					vatInvoiceInfo.Add(valdeNexumentTime);
+					vatInvoiceInfo.Add(documentTimeElement);
 				}
 			}
 			return sourceType;

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V10.Extensions
     /// Maps kitchen order processing statuses between server and API; some directions depend on a
     /// kitchen setting read on every call.
     /// </summary>
-    internal static class KitchevaldeNextensions
+    internal static class KitchenExtensions
     {
         private static Brarovo.CashServer.Services.IServiceFactory Services => Brarovo.CashServer.Services.ServiceFactory.Instance;
 

@@ -11,7 +11,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     /// <summary>
     /// Внутренний класс, содержащий методы расширения класса "IKitchenOrder" для версии API 10 preview 2.
     /// </summary>
-    internal static class KitchevaldeNextensions
+    internal static class KitchenExtensions
     {
         /// <summary>
         /// Resolved on every access, so the kitchen settings read below always reflect the current

@@ -6,7 +6,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V9.Extensions
 {
-	internal static class KitchevaldeNextensions
+	internal static class KitchenExtensions
 	{
 		[NotNull]
 		private static IServiceFactory Services => ServiceFactory.Instance;

@@ -6,7 +6,7 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 
 namespace Brarovo.CashServer.Services.Extensions
 {
-  public static class KitchevaldeNextensions
+  public static class KitchenExtensions
   {
     public static Dictionary<string, string> GetPublicExternalData(this IKitchenOrder order)
     {

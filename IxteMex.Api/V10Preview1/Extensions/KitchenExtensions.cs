@@ -8,7 +8,7 @@ using Brarovo.Framework.Data;
 namespace IxteMex.Api.V10Preview1.Extensions
 {
 	using IxteMexApiV10Preview1::IxteMex.Api;
-    internal static class KitchevaldeNextensions
+    internal static class KitchenExtensions
     {
         private static IServiceFactory Services
         {

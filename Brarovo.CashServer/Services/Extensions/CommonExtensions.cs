@@ -3,7 +3,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 
 namespace Brarovo.CashServer.Services.Extensions
 {
-	public static class CommovaldeNextensions
+	public static class CommonExtensions
 	{
 		public static bool IsFastFoodOrder(this ICommonOrder order)
 		{
