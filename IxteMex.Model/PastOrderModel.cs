@@ -24,7 +24,7 @@ namespace IxteMex.Model
 	{
 		#region Fields
 
-		private readonly decimal apv;
+		private readonly decimal totalVatSum;
 
 		#endregion
 
@@ -40,7 +40,7 @@ namespace IxteMex.Model
 
 			PastOrderDto = new PastOrderDto(pastOrder);
 			PastOrder = pastOrder;
-			apv = default(decimal);
+			totalVatSum = default(decimal);
 
 			RestaurantSection = pastOrder.RestaurantSection == null ?
 				null : TryGetEntity<IRestaurantSection>(pastOrder.RestaurantSection.Id);
@@ -129,7 +129,7 @@ namespace IxteMex.Model
 
 		public decimal Sum => PastOrderDto.Sum;
 
-		public decimal TotalVatSum => apv;
+		public decimal TotalVatSum => totalVatSum;
 
 		public decimal TotalSum => PastOrderDto.TotalSum;
 

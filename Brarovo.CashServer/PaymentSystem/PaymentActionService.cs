@@ -30,7 +30,7 @@ namespace Brarovo.CashServer.PaymentSystem
 	/// </summary>
 	internal sealed class PaymentActionService : ServiceBase, IPaymentActionsService, Services.Core.IInitable, IDisposable
     {
-        private ICurrentUserService mts;
+        private ICurrentUserService currentUserService;
 
         private readonly List<BasePaymentAction> paymentActions;
 
@@ -50,7 +50,7 @@ namespace Brarovo.CashServer.PaymentSystem
 
 		public PaymentActionService(ICurrentUserService currentUserService, IServiceProvider serviceProvider) : base(serviceProvider)
         {
-            mts = currentUserService;
+            this.currentUserService = currentUserService;
             paymentActions = new List<BasePaymentAction>();
 			encashmentSumReachedOrdersCount = new ConcurrentDictionary<Guid, int>();
 			serviceOrderItemProcessors = new Dictionary<Type, IServiceOrderItemProcessor>();
@@ -124,7 +124,7 @@ namespace Brarovo.CashServer.PaymentSystem
         public void Init()
 		{
 			// Dispose removes exactly these handlers; keep the two lists in step.
-			mts.ActiveSessionChanged += UserService_ActiveSessionChanged;
+			currentUserService.ActiveSessionChanged += UserService_ActiveSessionChanged;
 
 			foreach (var action in paymentActions)
 			{
@@ -137,7 +137,7 @@ namespace Brarovo.CashServer.PaymentSystem
 
         public void Dispose()
 		{
-			mts.ActiveSessionChanged -= UserService_ActiveSessionChanged;
+			currentUserService.ActiveSessionChanged -= UserService_ActiveSessionChanged;
 
 			foreach (var action in paymentActions)
 			{
@@ -236,7 +236,7 @@ namespace Brarovo.CashServer.PaymentSystem
 			}
 
 			// Only users allowed to pay in or out or to accept payments are warned.
-			if (mts.ActiveSession == null || !mts.ActiveSession.User.AllowedAny(Permission.CAN_AUTH_PAY_IN_OUT, Permission.CAN_AUTH_PAYMENT))
+			if (currentUserService.ActiveSession == null || !currentUserService.ActiveSession.User.AllowedAny(Permission.CAN_AUTH_PAY_IN_OUT, Permission.CAN_AUTH_PAYMENT))
 			{
 				return;
 			}

@@ -39,24 +39,24 @@ namespace Brarovo.CashServer.Services
     /// </summary>
     internal sealed class CafeSessionService : ServiceBase, ICafeSessionService, IInitable, IDisposable
     {
-        private IEntitiesManager dax;
-        private ILocalTransactionManager daz;
-        private Brarovo.CashServer.Data.Entities.Events.IEventsManager dba;
-        private ILocalDevicesService dbb;
-        private Brarovo.CashServer.Services.MainCash.IMainCashService dbc;
+        private IEntitiesManager entitiesManager;
+        private ILocalTransactionManager localTransactionManager;
+        private Brarovo.CashServer.Data.Entities.Events.IEventsManager eventsManager;
+        private ILocalDevicesService localDevicesService;
+        private Brarovo.CashServer.Services.MainCash.IMainCashService mainCashDevicesService;
         private Brarovo.CashServer.Services.Licensing.ILicensingService dbd;
-        private IConfigService dbe;
-        private ILockService dbf;
-        private Brarovo.CashServer.Services.Core.ICashServer dbg;
-        private Brarovo.CashServer.Services.ProductStocks.IProductStocksService dbh;
-        private IOrderService dbi;
-        private IMainThreadDispatcher dbj;
-        private IFrontEventsService dbk;
-        private IStopListService dbl;
-        private ILongRunningOperationsHelper dbm;
+        private IConfigService configService;
+        private ILockService lockService;
+        private Brarovo.CashServer.Services.Core.ICashServer cashServer;
+        private Brarovo.CashServer.Services.ProductStocks.IProductStocksService productStocksService;
+        private IOrderService orderService;
+        private IMainThreadDispatcher mainThreadDispatcher;
+        private IFrontEventsService frontEventsService;
+        private IStopListService stopListService;
+        private ILongRunningOperationsHelper longRunningOperationsHelper;
         /// <summary>
         /// Holds one entry per local cash register. A null value means the register is known to
-        /// have no session, so later lookups skip the store. Registers outside dbb.CashRegisters
+        /// have no session, so later lookups skip the store. Registers outside localDevicesService.CashRegisters
         /// are never cached here.
         /// </summary>
         private readonly Dictionary<ICashRegister, ICafeSession> activeCafeSessionDictionary;
@@ -88,21 +88,21 @@ namespace Brarovo.CashServer.Services
             ILongRunningOperationsHelper longRunningOperationsHelper,
             IServiceProvider serviceProvider) : base(serviceProvider, null)
         {
-            dax = entitiesManager;
-            daz = localTransactionManager;
-            dba = eventsManager;
-            dbb = localDevicesService;
-            dbc = mainCashDevicesService;
+            this.entitiesManager = entitiesManager;
+            this.localTransactionManager = localTransactionManager;
+            this.eventsManager = eventsManager;
+            this.localDevicesService = localDevicesService;
+            this.mainCashDevicesService = mainCashDevicesService;
             dbd = licensingService;
-            dbe = configService;
-            dbf = lockService;
-            dbg = cashServer;
-            dbh = productStocksService;
-            dbi = orderService;
-            dbj = mainThreadDispatcher;
-            dbk = frontEventsService;
-            dbl = stopListService;
-            dbm = longRunningOperationsHelper;
+            this.configService = configService;
+            this.lockService = lockService;
+            this.cashServer = cashServer;
+            this.productStocksService = productStocksService;
+            this.orderService = orderService;
+            this.mainThreadDispatcher = mainThreadDispatcher;
+            this.frontEventsService = frontEventsService;
+            this.stopListService = stopListService;
+            this.longRunningOperationsHelper = longRunningOperationsHelper;
             activeCafeSessionDictionary = new Dictionary<ICashRegister, ICafeSession>();
             syncSession = new object();
             // Recursion is allowed because the indexer takes the write lock while it already holds
@@ -116,7 +116,7 @@ namespace Brarovo.CashServer.Services
         {
             get
             {
-                return dbb.DefaultCashRegister;
+                return localDevicesService.DefaultCashRegister;
             }
         }
 
@@ -142,14 +142,14 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public void Init()
         {
-            if (dbe.CashServerConfig.UpdateSessionFullReportAfterEachSessionOperation)
+            if (configService.CashServerConfig.UpdateSessionFullReportAfterEachSessionOperation)
             {
                 subscription =
                 IxteMex.Common.Core.Ticker.Instance.CreateMinuteElapsedObservable()
                     .Subscribe(_ => UpdateFullReports());
             }
 
-            dax.FrontEntities.AddListener<CafeSession>(CafeSessionChanged);
+            entitiesManager.FrontEntities.AddListener<CafeSession>(CafeSessionChanged);
         }
 
         [SuppressMessage("ReSharper", "ParameterHidesMember")]
@@ -159,7 +159,7 @@ namespace Brarovo.CashServer.Services
             // are purged here.
             if (sessionEventArgs.EventType == EntityEventType.Removed)
             {
-                dax.FrontEntities.DeleteOldDeletedEntities();
+                entitiesManager.FrontEntities.DeleteOldDeletedEntities();
             }
 
             ClearStopListIfNeed(sessionEventArgs);
@@ -174,22 +174,22 @@ namespace Brarovo.CashServer.Services
             switch (cafeSessionArgs.EventType)
             {
                 case EntityEventType.Removed:
-                    if (IsAllCafeSessionsClosed && dbe.CashServerConfig.ClearStopListOnClosingCashRegisterShifts)
+                    if (IsAllCafeSessionsClosed && configService.CashServerConfig.ClearStopListOnClosingCashRegisterShifts)
                     {
                         Log.Info("ClearStopList when AllCafeSessionsClosed is started");
-                        dbl.ClearStopList(false);
-                        dbk.FireStopListClearedOnCashRegisterShiftClose(dax.ServerEntities.Get<IUser>(Brarovo.Data.PredefinedGuids.USER_AUTOMATIC_OPERATIONS.Id));
+                        stopListService.ClearStopList(false);
+                        frontEventsService.FireStopListClearedOnCashRegisterShiftClose(entitiesManager.ServerEntities.Get<IUser>(Brarovo.Data.PredefinedGuids.USER_AUTOMATIC_OPERATIONS.Id));
                         Log.Info("ClearStopList when AllCafeSessionsClosed is finished");
                     }
                     break;
                 case EntityEventType.Created:
                     // The id check makes sure the single active session is the one just inserted,
                     // so only the first session opened clears the list.
-                    if (ActiveCafeSessions.Count == 1 && ActiveCafeSessions.First().Id == cafeSessionArgs.Entity.Id && dbe.CashServerConfig.ClearStopListOnOpeningCashRegisterShifts)
+                    if (ActiveCafeSessions.Count == 1 && ActiveCafeSessions.First().Id == cafeSessionArgs.Entity.Id && configService.CashServerConfig.ClearStopListOnOpeningCashRegisterShifts)
                     {
                         Log.Info("ClearStopList on opening CafeSession is started");
-                        dbl.ClearStopList(false);
-                        dbk.FireStopListClearedOnCashRegisterShiftOpen(dax.ServerEntities.Get<IUser>(Brarovo.Data.PredefinedGuids.USER_AUTOMATIC_OPERATIONS.Id));
+                        stopListService.ClearStopList(false);
+                        frontEventsService.FireStopListClearedOnCashRegisterShiftOpen(entitiesManager.ServerEntities.Get<IUser>(Brarovo.Data.PredefinedGuids.USER_AUTOMATIC_OPERATIONS.Id));
                         Log.Info("ClearStopList on opening CafeSession is finished");
                     }
                     break;
@@ -199,7 +199,7 @@ namespace Brarovo.CashServer.Services
         public void Dispose()
         {
             subscription?.Dispose();
-            dax.FrontEntities.RemoveListener<CafeSession>(CafeSessionChanged);
+            entitiesManager.FrontEntities.RemoveListener<CafeSession>(CafeSessionChanged);
         }
 
         /// <summary>
@@ -220,7 +220,7 @@ namespace Brarovo.CashServer.Services
                 {
                     if (!activeCafeSessionDictionary.ContainsKey(cashRegister))
                     {
-                        var cafeSessions = dax.FrontEntities.GetAll<CafeSession>(session => session.CashRegister.Id == cashRegister.Id);
+                        var cafeSessions = entitiesManager.FrontEntities.GetAll<CafeSession>(session => session.CashRegister.Id == cashRegister.Id);
                         if (cafeSessions.Count > 1)
                         {
                             throw new BrarovoException("Internal error: too many stored sessions (" + cafeSessions.Count + ")");
@@ -228,7 +228,7 @@ namespace Brarovo.CashServer.Services
 
                         // Only local registers are cached. Other registers are read from the store
                         // on every call.
-                        if (dbb.CashRegisters.Contains(cashRegister))
+                        if (localDevicesService.CashRegisters.Contains(cashRegister))
                         {
                             using (lockSlim.GetWriteLock())
                             {
@@ -287,9 +287,9 @@ namespace Brarovo.CashServer.Services
                 // instead of the local ones. Having no registers at all gives false.
                 if (!ServiceBase.Services.LocalDevices.FiscalizeOnMainTerminalInstead)
                 {
-                    return dbb.CashRegisters.Count > 0 && dbb.CashRegisters.All(IsCafeSessionOpen);
+                    return localDevicesService.CashRegisters.Count > 0 && localDevicesService.CashRegisters.All(IsCafeSessionOpen);
                 }
-                return dbc.CashRegisters.Count > 0 && dbc.CashRegisters.All(IsCafeSessionOpen);
+                return mainCashDevicesService.CashRegisters.Count > 0 && mainCashDevicesService.CashRegisters.All(IsCafeSessionOpen);
             }
         }
 
@@ -298,7 +298,7 @@ namespace Brarovo.CashServer.Services
             get
             {
                 // With no local registers this is vacuously true.
-                return dbb.CashRegisters.All(cashRegister => !IsCafeSessionOpen(cashRegister));
+                return localDevicesService.CashRegisters.All(cashRegister => !IsCafeSessionOpen(cashRegister));
             }
         }
 
@@ -374,13 +374,13 @@ namespace Brarovo.CashServer.Services
             {
                 return;
             }
-            var orders = dax.FrontEntities.GetAll<IBaseOrderEntity>(o => o.Status == OrderStatus.DELETED && o.DelayedDeletionInfo != null && o.DelayedDeletionInfo.CashRegister == cashRegister);
+            var orders = entitiesManager.FrontEntities.GetAll<IBaseOrderEntity>(o => o.Status == OrderStatus.DELETED && o.DelayedDeletionInfo != null && o.DelayedDeletionInfo.CashRegister == cashRegister);
             if (orders.Count == 0)
             {
                 return;
             }
 
-            using (var holder = dbf.GetNewLockSilent(orders))
+            using (var holder = lockService.GetNewLockSilent(orders))
             {
                 if (!holder.IsSuccessLock)
                 {
@@ -392,9 +392,9 @@ namespace Brarovo.CashServer.Services
                 {
                     // Events are written through builders, which are then saved as orders while
                     // the lock is still held.
-                    dbi.SaveEventsForDeletedOrder(twin, twin.DelayedDeletionInfo.Cashier, session);
+                    orderService.SaveEventsForDeletedOrder(twin, twin.DelayedDeletionInfo.Cashier, session);
                 }
-                dax.FrontEntities.Save(twins.Select(b => b.ToBaseOrder()), holder.LockedObjects);
+                entitiesManager.FrontEntities.Save(twins.Select(b => b.ToBaseOrder()), holder.LockedObjects);
             }
         }
 
@@ -409,7 +409,7 @@ namespace Brarovo.CashServer.Services
 
             if (lockables.Length != 0)
             {
-                using (var lockHolder = dbf.GetNewLock(lockables))
+                using (var lockHolder = lockService.GetNewLock(lockables))
                 {
                     if (!lockHolder.IsSuccessLock)
                     {
@@ -440,8 +440,8 @@ namespace Brarovo.CashServer.Services
             {
                 var session = this[cashRegister];
                 Log.Info("Copy db");
-                dba.BackupDb();
-                daz.BackupDb();
+                eventsManager.BackupDb();
+                localTransactionManager.BackupDb();
 
                 Log.Debug("Close cafe session..");
                 var result = session.Close(parameters, zReportMarkup, determinator, suggestRepeatOnError, changeProgressBarMessage);
@@ -487,7 +487,7 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(cafeSession));
             }
 
-            var otherCafeSessionIds = dax.FrontEntities
+            var otherCafeSessionIds = entitiesManager.FrontEntities
                 .GetAll<ICafeSession>(o => o != cafeSession)
                 .ToHashSet(o => o.Id);
 
@@ -502,21 +502,21 @@ namespace Brarovo.CashServer.Services
             var stornedOrders = cafeSession.GetStornedOrders();
             // Storned orders are removed from the deleted set so the same order is not listed
             // twice.
-            var deletedOrders = dax.FrontEntities.GetAll<IBaseOrderEntity>(
+            var deletedOrders = entitiesManager.FrontEntities.GetAll<IBaseOrderEntity>(
                     o => o.Status == OrderStatus.DELETED && !otherCafeSessionIds.Contains(o.SessionId))
                 .Except(stornedOrders).ToArray();
 
             var closedReserveIds = (closedOrders.Concat(deletedOrders).Select(i => i.ReserveId))
              .Where(id => id != Guid.Empty).ToHashSetImplicit();
 
-            var openReserveIds = dax.FrontEntities.GetAll<IBaseOrderEntity>()
+            var openReserveIds = entitiesManager.FrontEntities.GetAll<IBaseOrderEntity>()
                 .Where(order => order.Status.IsOpenStatus()).Select(x=>x.ReserveId).Where(x => x != Guid.Empty).Distinct().ToHashSetImplicit(GuidComparer.Default);
 
             // A reserve still used by an open order must survive, so it is dropped from the closed
             // set.
             closedReserveIds.RemoveWhere(openReserveIds.Contains);
 
-            var closedReserves = dax.FrontEntities.TryGetByIds<IReserveEntity>(closedReserveIds).AsEnumerable();
+            var closedReserves = entitiesManager.FrontEntities.TryGetByIds<IReserveEntity>(closedReserveIds).AsEnumerable();
 
             // if all sessions are closed reserves will be deleted even if it is posponed
             // all posponed reserve not connected by itemStatus to any cafe session
@@ -525,7 +525,7 @@ namespace Brarovo.CashServer.Services
             if (ActiveCafeSessions.Count == 1)
             {
                 var futureReserves =
-                    dax.FrontEntities.GetAll<IReserveEntity>(
+                    entitiesManager.FrontEntities.GetAll<IReserveEntity>(
                         r =>
                             !r.IsBanquet && r.Status == ReserveStatus.New &&
                             closedReserves.All(x => x.Id != r.Id) && ordersToDelete.Any(o => o == r.Id));
@@ -559,32 +559,32 @@ namespace Brarovo.CashServer.Services
             }
 
             Log.Debug("Delete server events.");
-            dba.DeleteServerEventsBySessionId(cafeSession.Id);
+            eventsManager.DeleteServerEventsBySessionId(cafeSession.Id);
             Log.Debug("Delete server transactions.");
-            daz.DeleteTransactionsBySessionId(cafeSession.Id);
+            localTransactionManager.DeleteTransactionsBySessionId(cafeSession.Id);
 
             Log.Debug("Delete cafe session related entities...");
             var ordersToDelete = relatedEntities.ClosedOrders.Concat(relatedEntities.StornedOrders).Concat(relatedEntities.DeletedOrders).ToList();
             // Long-running operations and fiscal requests with no order id are deleted along with
             // those of the removed orders.
-            var operationsToDelete = dax.FrontEntities.GetAll<LongRunningOperation>(op => !op.OrderId.HasValue || ordersToDelete.Select(o => o.Id).Contains(op.OrderId.Value));
-            var fiscalDocumentRequestsToDelete = dax.FrontEntities.GetAll<IFiscalDocumentRequestData>(d => !d.OrderId.HasValue || ordersToDelete.Select(o => o.Id).Contains(d.OrderId.Value));
+            var operationsToDelete = entitiesManager.FrontEntities.GetAll<LongRunningOperation>(op => !op.OrderId.HasValue || ordersToDelete.Select(o => o.Id).Contains(op.OrderId.Value));
+            var fiscalDocumentRequestsToDelete = entitiesManager.FrontEntities.GetAll<IFiscalDocumentRequestData>(d => !d.OrderId.HasValue || ordersToDelete.Select(o => o.Id).Contains(d.OrderId.Value));
             // Responses are matched to the requests being deleted through OperationId.
-            var nonFiscalOperationResultsToDelete = dax.FrontEntities.GetAll<IFiscalDocumentResponseData>(d => fiscalDocumentRequestsToDelete.Select(o => o.OperationId).Contains(d.OperationId));
+            var nonFiscalOperationResultsToDelete = entitiesManager.FrontEntities.GetAll<IFiscalDocumentResponseData>(d => fiscalDocumentRequestsToDelete.Select(o => o.OperationId).Contains(d.OperationId));
 
-            dax.FrontEntities.Delete(
+            entitiesManager.FrontEntities.Delete(
                 ordersToDelete
                 .Concat<IFrontEntity>(relatedEntities.ClosedReserves)
-                .Concat(dax.FrontEntities.GetAll<CashRegisterResultSavedData>(i => i.SessionId == cafeSession.Id))
+                .Concat(entitiesManager.FrontEntities.GetAll<CashRegisterResultSavedData>(i => i.SessionId == cafeSession.Id))
                 .Concat(operationsToDelete)
                 .Concat(fiscalDocumentRequestsToDelete)
                 .Concat(nonFiscalOperationResultsToDelete)
-                .Concat(dax.FrontEntities.GetAll<IFiscalDocumentCustomData>(d => operationsToDelete.Select(o => o.Id).Contains(d.OperationId)))
+                .Concat(entitiesManager.FrontEntities.GetAll<IFiscalDocumentCustomData>(d => operationsToDelete.Select(o => o.Id).Contains(d.OperationId)))
                 .ContinueWith(cafeSession)
                 .ToList(),
                 token);
 
-            dbh.DeleteProducts(relatedEntities.ClosedOrders.SelectMany(order => order.Items.WithIncludedChildren()));
+            productStocksService.DeleteProducts(relatedEntities.ClosedOrders.SelectMany(order => order.Items.WithIncludedChildren()));
 
             using (var lWrite = lockSlim.GetWriteLock())
             {
@@ -601,9 +601,9 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public int GetNextSessionNumber()
         {
-            var serverInfo = dbg.ServerInfo;
+            var serverInfo = cashServer.ServerInfo;
             var currentCafeSessionNumber = ++serverInfo.CurrentCafeSessionNumber;
-            dbg.SaveServerInfo();
+            cashServer.SaveServerInfo();
             return currentCafeSessionNumber;
         }
 
@@ -613,7 +613,7 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public int GetNextChequeNumber(IPaymentType paymentType)
         {
-            var serverInfo = dbg.ServerInfo;
+            var serverInfo = cashServer.ServerInfo;
 
             var current = serverInfo.CurrentChequeNumbers.FirstOrDefault(t => t.PaymentTypeId == paymentType.Id);
             if (current == null)
@@ -622,7 +622,7 @@ namespace Brarovo.CashServer.Services
                 serverInfo.CurrentChequeNumbers.Add(current);
             }
             ++current.ChequeNumber;
-            dbg.SaveServerInfo();
+            cashServer.SaveServerInfo();
             return current.ChequeNumber;
         }
 
@@ -642,19 +642,19 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         private int GetVatInvoiceNumberInternal(int cashRegisterNumber, bool increment)
         {
-            var serverInfo = dbg.ServerInfo;
+            var serverInfo = cashServer.ServerInfo;
 
             var current = serverInfo.VatInvoiceCounters.FirstOrDefault(t => t.CashNumber == cashRegisterNumber);
             if (current == null)
             {
                 current = new Brarovo.CashServer.Services.Config.VatInvoiceCounterInfo(cashRegisterNumber, new DateTime(DateTime.Now.Year, 1, 1));
                 serverInfo.VatInvoiceCounters.Add(current);
-                dbg.SaveServerInfo();
+                cashServer.SaveServerInfo();
             }
             if (increment)
             {
                 ++current.VatInvoiceNumber;
-                dbg.SaveServerInfo();
+                cashServer.SaveServerInfo();
             }
             return current.VatInvoiceNumber;
         }
@@ -665,7 +665,7 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         private void FlushVatInvoiceNumberIfNeed(int cashRegisterNumber)
         {
-            var serverInfo = dbg.ServerInfo;
+            var serverInfo = cashServer.ServerInfo;
 
             var current = serverInfo.VatInvoiceCounters.FirstOrDefault(t => t.CashNumber == cashRegisterNumber);
             if (current == null || GetDifferenceInYears(current.RefreshDate, DateTime.Now) == 0)
@@ -674,7 +674,7 @@ namespace Brarovo.CashServer.Services
             }
 
             serverInfo.VatInvoiceCounters.Remove(current);
-            dbg.SaveServerInfo();
+            cashServer.SaveServerInfo();
         }
 
         /// <summary>
@@ -822,7 +822,7 @@ namespace Brarovo.CashServer.Services
 
         private void UpdateOrdersInProcessing()
         {
-            dbj.ExecuteAsync(() => ModelFactoryBase.Instance.AllOrders.NoOrdersInProcessing = !HasAnyOrderOnProcessing());
+            mainThreadDispatcher.ExecuteAsync(() => ModelFactoryBase.Instance.AllOrders.NoOrdersInProcessing = !HasAnyOrderOnProcessing());
         }
 
         /// <summary>
@@ -831,8 +831,8 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public bool IsOperationalDayExplicit()
         {
-            return dbe.RestarauntDepartment.BusinessDateSettings != null && (dbe.CafeSetup.Instance.CafeSessionSettings.ConfirmEmployeeAttendancesOnSessionOpening ||
-                dbe.CafeSetup.Instance.CafeSessionSettings.ConfirmEmployeeAttendancesOnSessionClosing);
+            return configService.RestarauntDepartment.BusinessDateSettings != null && (configService.CafeSetup.Instance.CafeSessionSettings.ConfirmEmployeeAttendancesOnSessionOpening ||
+                configService.CafeSetup.Instance.CafeSessionSettings.ConfirmEmployeeAttendancesOnSessionClosing);
         }
 
         /// <summary>
@@ -841,7 +841,7 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public DateTime GetCurrentBusinessDate(DateTime now)
         {
-            return (now - dbe.RestarauntDepartment.GetBusinessDateStart()).Date;
+            return (now - configService.RestarauntDepartment.GetBusinessDateStart()).Date;
         }
 
         /// <summary>
@@ -935,7 +935,7 @@ namespace Brarovo.CashServer.Services
         {
             // The value is read as total minutes. For example, 330 gives 05:30 on the given date.
             // A value of 24 hours or more makes the DateTime constructor throw.
-            int businessDateStarting = dbe.RestarauntDepartment.BusinessDateSettings.DayStartTime.Minutes;
+            int businessDateStarting = configService.RestarauntDepartment.BusinessDateSettings.DayStartTime.Minutes;
             int hours = businessDateStarting / 60;
             int minutes = businessDateStarting % 60;
             return new DateTime(date.Year, date.Month, date.Day, hours, minutes, 0);
@@ -964,7 +964,7 @@ namespace Brarovo.CashServer.Services
         {
             get
             {
-                return dax.FrontEntities.GetSingleton<OperationalDay>();
+                return entitiesManager.FrontEntities.GetSingleton<OperationalDay>();
             }
         }
 
@@ -981,14 +981,14 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public IReadOnlyList<IBaseOrderEntity> ListOfOrdersInProcessingStatusBeforeSessionClose()
         {
-            var ordersInProcessing = dax.FrontEntities.GetAll<IBaseOrderEntity>(e => e.Status.In(OrderStatus.CLOSING, OrderStatus.STORNING));
+            var ordersInProcessing = entitiesManager.FrontEntities.GetAll<IBaseOrderEntity>(e => e.Status.In(OrderStatus.CLOSING, OrderStatus.STORNING));
             if (ordersInProcessing.IsEmpty())
             {
                 return null;
             }
 
             var hangingOrders = ordersInProcessing
-                .Where(order => dbm.TryGet(item => item.OrderId == order.Id && item.OperationType.In(OperationType.PerItemPayment, OperationType.FullPayment) &&
+                .Where(order => longRunningOperationsHelper.TryGet(item => item.OrderId == order.Id && item.OperationType.In(OperationType.PerItemPayment, OperationType.FullPayment) &&
                                                     item.Status == OperationStatus.New && item.CashRegisterId == Guid.Empty) != null).ToList();
 
             if (hangingOrders.IsEmpty())
@@ -1006,7 +1006,7 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public string ListOfOrdersWithWrongPaymentStatusBeforeSessionClose(ICafeSession session = null)
         {
-            string[] orderNumbers = dax.FrontEntities.GetAll<IBaseOrderEntity>(e => e.Status == OrderStatus.CLOSED
+            string[] orderNumbers = entitiesManager.FrontEntities.GetAll<IBaseOrderEntity>(e => e.Status == OrderStatus.CLOSED
                                                                && e.Payments.Any(p => p.Status != Brarovo.Data.PaymentItemStatus.Processed)
                                                                && (session == null || e.SessionId == session.Id))
                 .Select(o => o.Number.ToString())
@@ -1032,14 +1032,14 @@ namespace Brarovo.CashServer.Services
 
             // Sessions opened before the end of the previous schedule period get one error message
             // each, naming the terminal that last changed them.
-            var notClosedSessions = dax.FrontEntities.GetAll<ICafeSession>(session => session.IsClosed == false).ToList();
+            var notClosedSessions = entitiesManager.FrontEntities.GetAll<ICafeSession>(session => session.IsClosed == false).ToList();
 
             if (notClosedSessions.Count == 0)
             {
                 return;
             }
 
-            var departmentWeekSchedule = dax.ServerEntities.GetAll<IDepartment>().FirstOrDefault()?.WeekScheduleInfo?.Days;
+            var departmentWeekSchedule = entitiesManager.ServerEntities.GetAll<IDepartment>().FirstOrDefault()?.WeekScheduleInfo?.Days;
             var previousPeriodEnd = GetPreviousPeriodEnd(departmentWeekSchedule);  
 
             var sessionsFromPreviousPeriod = notClosedSessions.Where(session => session.OpenDate < previousPeriodEnd).ToList();
@@ -1050,7 +1050,7 @@ namespace Brarovo.CashServer.Services
             }
 
             var terminalIds = sessionsFromPreviousPeriod.Select(session => session.LastChangedTerminalId).Distinct().ToArray();
-            var terminals = dax.ServerEntities.TryGetByIds<ITerminal>(terminalIds).ToList();
+            var terminals = entitiesManager.ServerEntities.TryGetByIds<ITerminal>(terminalIds).ToList();
 
             foreach (var cafeSession in sessionsFromPreviousPeriod)
             {

@@ -46,13 +46,13 @@ namespace Brarovo.CashServer.Services
 {
     internal sealed partial class DeliveryService : ServiceBase, IDeliveryService, IInitable
     {
-        private IMainThreadDispatcher edm;
+        private IMainThreadDispatcher mainThreadDispatcher;
 
         private readonly ISubject<IDeliveryOrder> nonSavedDeliveryOrderRemoved;
 
         public DeliveryService(IMainThreadDispatcher mainThreadDispatcher, IServiceProvider serviceProvider) : base(serviceProvider)
         {
-            edm = mainThreadDispatcher;
+            this.mainThreadDispatcher = mainThreadDispatcher;
             nonSavedDeliveryOrderRemoved = new Subject<IDeliveryOrder>();
         }
 
@@ -407,7 +407,7 @@ namespace Brarovo.CashServer.Services
 
                 // On the main thread the payment runs while messages keep being pumped, so the UI
                 // stays responsive during the remote call.
-                if (edm.CheckAccess() ? new Func<bool>(Pay).ExecuteWithMessagePumping(edm) : Pay())
+                if (mainThreadDispatcher.CheckAccess() ? new Func<bool>(Pay).ExecuteWithMessagePumping(mainThreadDispatcher) : Pay())
                 {
                     // The debt sum is recorded on the order only after success; it is what later
                     // calls check.
@@ -488,7 +488,7 @@ namespace Brarovo.CashServer.Services
                            Services.PayInOut.ChangeWaitersDebt(courier, cafeSession.CashRegister, -sum);
                 }
 
-                if (edm.CheckAccess() ? new Func<bool>(Pay).ExecuteWithMessagePumping(edm) : Pay())
+                if (mainThreadDispatcher.CheckAccess() ? new Func<bool>(Pay).ExecuteWithMessagePumping(mainThreadDispatcher) : Pay())
                 {
                     // If the pay-in sum matches the recorded debt, this brings the debt back to
                     // zero and allows a new payout later.

@@ -4,32 +4,32 @@ using Brarovo.CashServer.Services.Extensions;
 namespace IxteMex.Api.V10Preview2.Data {
     using IxteMexApiV10::IxteMex.Api;
     internal sealed partial class Projector {
-        private sealed partial class elu {
-            public Projector aatm;
+        private sealed partial class OrderItemProjections {
+            public Projector projector;
             public Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity source;
             public Brarovo.CashServer.Services.Data.PriceList.IOrderPrices orderPrices;
             public System.Collections.Generic.IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts;
             public Brarovo.CashServer.Services.Data.PriceList.IOrderTaxes orderTaxes;
 
             /// <summary>
-            /// Each projection passes the same source to aatm.CreateFrom, so every item projected
-            /// through one elu instance is tied to the same order.
+            /// Each projection passes the same source to projector.CreateFrom, so every item projected
+            /// through one OrderItemProjections instance is tied to the same order.
             /// </summary>
-            internal IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountItem ProjectDiscount(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem item) { return aatm.CreateFrom(item, source); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountItem ProjectDiscount(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem item) { return projector.CreateFrom(item, source); }
 
-            internal IxteMexApiV10::IxteMex.Api.Data.Orders.IAppliedDiscountItem ProjectAppliedDiscount(Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem item) { return aatm.CreateFrom(item, source); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Orders.IAppliedDiscountItem ProjectAppliedDiscount(Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem item) { return projector.CreateFrom(item, source); }
 
-            internal IxteMexApiV10::IxteMex.Api.Data.Orders.IAppliedDiscountItem ProjectOtherAppliedDiscount(Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem item) { return aatm.CreateFrom(item, source); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Orders.IAppliedDiscountItem ProjectOtherAppliedDiscount(Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem item) { return projector.CreateFrom(item, source); }
 
             /// <summary>
             /// Root items are the only projection here that also gets the order's prices, discounts
             /// and taxes, because an item's values depend on totals of the whole order.
             /// </summary>
-            internal IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem ProjectRootItem(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) { return aatm.CreateFrom(item, source, orderPrices, orderDiscounts, orderTaxes); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem ProjectRootItem(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) { return projector.CreateFrom(item, source, orderPrices, orderDiscounts, orderTaxes); }
 
-            internal IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem ProjectPayment(Brarovo.CashServer.Services.Data.IPaymentItem item) { return aatm.CreateFrom(item, source); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem ProjectPayment(Brarovo.CashServer.Services.Data.IPaymentItem item) { return projector.CreateFrom(item, source); }
 
-            internal IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem ProjectOtherPayment(Brarovo.CashServer.Services.Data.IPaymentItem item) { return aatm.CreateFrom(item, source); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem ProjectOtherPayment(Brarovo.CashServer.Services.Data.IPaymentItem item) { return projector.CreateFrom(item, source); }
         }
 
         /// <summary>

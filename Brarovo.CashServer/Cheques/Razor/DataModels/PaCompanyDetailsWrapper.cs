@@ -11,26 +11,26 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
         /// Конструктор
         /// </summary>
         /// <param name="details">Полученная информация о ПСП</param>
-        public PaCompanyDetailsWrapper(Services.Data.PaCompanyDetails details) => pgd = details;
+        public PaCompanyDetailsWrapper(Services.Data.PaCompanyDetails details) => details = details;
 
         #endregion
 
         #region Methods
 
         /// <see cref="IPaCompanyDetails.DocumentNumber"/>
-        public string? DocumentNumber => pgd.DocumentNumber;
+        public string? DocumentNumber => details.DocumentNumber;
 
         /// <see cref="IPaCompanyDetails.CupCode"/>
-        public string? CupCode => pgd.CupCode;
+        public string? CupCode => details.CupCode;
 
         /// <see cref="IPaCompanyDetails.CigCode"/>
-        public string? CigCode => pgd.CigCode;
+        public string? CigCode => details.CigCode;
 
         #endregion
         #region Private
 
         /// <summary>Детали компании поставщика (ПСП)</summary>
-        private readonly Services.Data.PaCompanyDetails pgd;
+        private readonly Services.Data.PaCompanyDetails details;
         #endregion
     }
 }

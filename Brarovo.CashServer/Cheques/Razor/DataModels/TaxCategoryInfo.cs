@@ -15,10 +15,10 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
         /// <param name="vatSum">Сумма НДС</param>
         public TaxCategoryInfo(string? name, decimal sumWithoutVat, decimal vatPercent, decimal vatSum)
         {
-            pgr = name;
-            pgs = sumWithoutVat;
-            pgt = vatPercent;
-            pgu = vatSum;
+            this.name = name;
+            this.sumWithoutVat = sumWithoutVat;
+            this.vatPercent = vatPercent;
+            this.vatSum = vatSum;
         }
 
         #endregion
@@ -28,22 +28,22 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
         /// <summary>
         /// Сумма без НДС
         /// </summary>
-        public decimal SumWithoutVat { get { return pgs; } }
+        public decimal SumWithoutVat { get { return sumWithoutVat; } }
 
         /// <summary>
         /// Наименование налоговой категории
         /// </summary>
-        public string Name { get { return pgr; } }
+        public string Name { get { return name; } }
 
         /// <summary>
         /// Процент НДС
         /// </summary>
-        public decimal VatPercent { get { return pgt; } }
+        public decimal VatPercent { get { return vatPercent; } }
 
         /// <summary>
         /// Сумма НДС
         /// </summary>
-        public decimal VatSum { get { return pgu; } }
+        public decimal VatSum { get { return vatSum; } }
 
         #endregion
 
@@ -52,22 +52,22 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
         /// <summary>
         /// Наименование налоговой категории
         /// </summary>
-        private readonly string pgr;
+        private readonly string name;
 
         /// <summary>
         /// Сумма без НДС
         /// </summary>
-        private readonly decimal pgs;
+        private readonly decimal sumWithoutVat;
 
         /// <summary>
         /// Процент НДС
         /// </summary>
-        private readonly decimal pgt;
+        private readonly decimal vatPercent;
 
         /// <summary>
         /// Сумма НДС
         /// </summary>
-        private readonly decimal pgu;
+        private readonly decimal vatSum;
         #endregion
     }
 }
