@@ -10,8 +10,8 @@ using Stubs = IxteMex.Api.Editors.Stubs;
 namespace IxteMex.Api.V10.Editors.Actions
 {
     /// <summary>
-    /// Edit action that sets or clears the pricing time of an order within an edit session; it
-    /// requires no extra permissions.
+    /// Edit action that sets or clears the pricing time of a new order within an edit session, for a
+    /// user with access to the order.
     /// </summary>
     [Serializable]
     internal sealed class ChangeOrderPricingTime : IEditActionBase
@@ -57,6 +57,8 @@ namespace IxteMex.Api.V10.Editors.Actions
             // Resolves the stub either to an order created by an earlier action in this session or
             // to a cached existing order.
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+            EditSessionWriter.CheckOrderStatusIsNew(order.Status);
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 
             Apply(pricingTime, order, context);
 

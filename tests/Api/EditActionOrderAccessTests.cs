@@ -1,0 +1,69 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.Framework.Common;
+using IxteMex.Api.Licensing;
+using NSubstitute;
+using Unity;
+using Xunit;
+
+namespace Brarovo.Tests.Api
+{
+    /// <summary>
+    /// The order edit actions of each API version (internal, reached through their types) as an edit
+    /// session writes them: an action on an existing order is refused to a user with no access to that
+    /// order (another waiter's, no permission granted), and, where the action is for an order of some
+    /// status only, on an order in another status.
+    /// </summary>
+    public class EditActionOrderAccessTests
+    {
+        static EditActionOrderAccessTests()
+        {
+            // Permissions are asked of the users service through the process-wide ServiceFactory.
+            var container = UnityHelper.GetFactoryContainer();
+            if (!container.IsRegistered(typeof(IServiceFactory)))
+                container.RegisterInstance(Substitute.For<IServiceFactory>());
+        }
+
+        private static string WriteChanges(string version, string actionName, OrderStatus status)
+        {
+            var action = Activator.CreateInstance(typeof(IUser).Assembly.GetType("IxteMex.Api." + version + ".Editors.Actions." + actionName, true), true);
+            var order = action.GetType().GetProperty("Order");
+            order.SetValue(action, Substitute.For(new[] { order.PropertyType }, new object[0]));
+            var write = action.GetType().GetInterfaces().Single(i => i.Name == "IEditActionBase").GetMethod("WriteChanges");
+            var parameters = write.GetParameters();
+            var context = Activator.CreateInstance(parameters[0].ParameterType, Substitute.For<IUser>(), LicensableOperations.None);
+            var cached = context.GetType().GetProperty("CachedEntities").GetValue(context);
+            var orders = (IDictionary)cached.GetType().GetProperty("Orders").GetValue(cached);
+            // The order stub's id is Guid.Empty, the id under which the session has the order cached.
+            var builder = Substitute.For(new[] { orders.GetType().GetGenericArguments()[1] }, new object[0]);
+            var builderType = orders.GetType().GetGenericArguments()[1];
+            builderType.GetInterfaces().Prepend(builderType).Select(t => t.GetProperty("Status")).First(p => p != null).GetValue(builder).Returns(status);
+            orders[Guid.Empty] = builder;
+            var args = parameters.Select(p => p.ParameterType.IsInterface
+                ? Activator.CreateInstance(typeof(System.Collections.Generic.Dictionary<,>).MakeGenericType(p.ParameterType.GetGenericArguments()))
+                : p.ParameterType == typeof(int) ? (object)0 : context).ToArray();
+            try
+            {
+                write.Invoke(action, args);
+                return null;
+            }
+            catch (TargetInvocationException e)
+            {
+                return e.InnerException.GetType().Name;
+            }
+        }
+
+        [Theory]
+        [InlineData("V10", "ChangeOrderPricingTime", OrderStatus.CLOSED)]
+        public void OrderEditIsRefusedWithoutAccessToTheOrderOrOutsideItsStatus(string version, string actionName, OrderStatus refusedStatus)
+        {
+            Assert.Equal("PermissionDeniedException", WriteChanges(version, actionName, OrderStatus.NEW));
+            if (refusedStatus != OrderStatus.NEW)
+                Assert.Equal("ConstraintViolationException", WriteChanges(version, actionName, refusedStatus));
+        }
+    }
+}
