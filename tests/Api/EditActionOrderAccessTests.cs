@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Licensing;
 using NSubstitute;
@@ -28,11 +30,13 @@ namespace Brarovo.Tests.Api
                 container.RegisterInstance(Substitute.For<IServiceFactory>());
         }
 
-        private static string WriteChanges(string version, string actionName, OrderStatus status)
+        private static string WriteChanges(string version, string actionName, OrderStatus status, Action<object, IBaseOrderBuilder> arrange = null)
         {
             var action = Activator.CreateInstance(typeof(IUser).Assembly.GetType("IxteMex.Api." + version + ".Editors.Actions." + actionName, true), true);
-            var order = action.GetType().GetProperty("Order");
-            order.SetValue(action, Substitute.For(new[] { order.PropertyType }, new object[0]));
+            // Every stub (the order's, a combo's, an item's) names the entity of id Guid.Empty, as the
+            // entity it stands for where the contract has one (some versions cast the stub to it).
+            foreach (var stub in action.GetType().GetProperties().Where(p => p.PropertyType.Name.EndsWith("Stub")))
+                stub.SetValue(action, Substitute.For(new[] { stub.PropertyType.Assembly.GetTypes().FirstOrDefault(t => t.Name + "Stub" == stub.PropertyType.Name && stub.PropertyType.IsAssignableFrom(t)) ?? stub.PropertyType }, new object[0]));
             var write = action.GetType().GetInterfaces().Single(i => i.Name == "IEditActionBase").GetMethod("WriteChanges");
             var parameters = write.GetParameters();
             var context = Activator.CreateInstance(parameters[0].ParameterType, Substitute.For<IUser>(), LicensableOperations.None);
@@ -43,6 +47,8 @@ namespace Brarovo.Tests.Api
             var builderType = orders.GetType().GetGenericArguments()[1];
             builderType.GetInterfaces().Prepend(builderType).Select(t => t.GetProperty("Status")).First(p => p != null).GetValue(builder).Returns(status);
             orders[Guid.Empty] = builder;
+            ((IBaseOrderBuilder)builder).Combos.Returns(new List<IOrderComboBuilder> { Substitute.For<IOrderComboBuilder>() });
+            arrange?.Invoke(action, (IBaseOrderBuilder)builder);
             var args = parameters.Select(p => p.ParameterType.IsInterface
                 ? Activator.CreateInstance(typeof(System.Collections.Generic.Dictionary<,>).MakeGenericType(p.ParameterType.GetGenericArguments()))
                 : p.ParameterType == typeof(int) ? (object)0 : context).ToArray();
@@ -59,11 +65,41 @@ namespace Brarovo.Tests.Api
 
         [Theory]
         [InlineData("V10", "ChangeOrderPricingTime", OrderStatus.CLOSED)]
+        [InlineData("V10", "ChangeOrderBraratroCard5Coupons", OrderStatus.NEW)]
+        [InlineData("V10", "DeleteOrderCombo", OrderStatus.NEW)]
+        [InlineData("V10", "SetOrderHasFixedBraratroCardDiscounts", OrderStatus.NEW)]
+        [InlineData("V10", "SetChequeAdditionalInfo", OrderStatus.CLOSED)]
+        [InlineData("V10", "ChangeOrderAppliedBraratroCard5ManualConditions", OrderStatus.NEW)]
+        [InlineData("V10Preview1", "ChangeOrderBraratroCard5Coupons", OrderStatus.NEW)]
+        [InlineData("V10Preview1", "ChangeOrderPricingTime", OrderStatus.CLOSED)]
+        [InlineData("V10Preview1", "SetOrderHasFixedBraratroCardDiscounts", OrderStatus.NEW)]
+        [InlineData("V10Preview1", "SetChequeAdditionalInfo", OrderStatus.CLOSED)]
+        [InlineData("V10Preview1", "ChangeOrderAppliedBraratroCard5ManualConditions", OrderStatus.NEW)]
+        [InlineData("V10Preview2", "ChangeOrderLoyaltyDynamicDiscounts", OrderStatus.NEW)]
+        [InlineData("V10Preview2", "ChangeOrderPricingTime", OrderStatus.CLOSED)]
+        [InlineData("V10Preview2", "DeleteOrderCombo", OrderStatus.NEW)]
+        [InlineData("V10Preview2", "SetChequeAdditionalInfo", OrderStatus.CLOSED)]
+        [InlineData("V10Preview2", "SetOrderHasFixedBraratroCardDiscounts", OrderStatus.NEW)]
+        [InlineData("V10Preview2", "ChangeOrderAppliedBraratroCard5ManualConditions", OrderStatus.NEW)]
         public void OrderEditIsRefusedWithoutAccessToTheOrderOrOutsideItsStatus(string version, string actionName, OrderStatus refusedStatus)
         {
             Assert.Equal("PermissionDeniedException", WriteChanges(version, actionName, OrderStatus.NEW));
             if (refusedStatus != OrderStatus.NEW)
                 Assert.Equal("ConstraintViolationException", WriteChanges(version, actionName, refusedStatus));
+        }
+
+        [Fact]
+        public void ResendingAnItemsNameLeavesItsWaiterOnAnOrderOutOfReach()
+        {
+            // Same name: the status and access checks are skipped, so nothing may be written.
+            var item = Substitute.For<IProductOrderItemBuilder>();
+            item.DishCustomName.Returns("Tea");
+            Assert.Null(WriteChanges("V10", "SetProductItemCustomName", OrderStatus.CLOSED, (action, order) =>
+            {
+                action.GetType().GetProperty("CustomName").SetValue(action, "Tea");
+                order.Items.Returns(new List<IRootOrderItemBuilder> { item });
+            }));
+            item.DidNotReceive().Waiter = Arg.Any<IUser>();
         }
     }
 }

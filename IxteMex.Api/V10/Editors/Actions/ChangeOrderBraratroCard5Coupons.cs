@@ -77,8 +77,8 @@ namespace IxteMex.Api.V10.Editors.Actions
         {
             var braratroCard5Coupons = BraratroCard5Coupons;
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 
-            // Unlike the other actions, no order access check is made before applying.
             Apply(braratroCard5Coupons, order, context);
             context.CachedEntities.AddChangedOrder(order);
         }

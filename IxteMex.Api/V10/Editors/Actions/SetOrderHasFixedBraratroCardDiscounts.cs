@@ -40,13 +40,14 @@ namespace IxteMex.Api.V10.Editors.Actions
                 throw new System.ArgumentNullException("SetOrderHasFixedBraratroCardDiscounts.Order");
         }
         /// <summary>
-        /// Unlike the other actions, this one has no CheckArguments step. No status, permission or
-        /// card-presence check runs before the flag is written.
+        /// Unlike the other actions, this one has no CheckArguments step. Only the order access
+        /// check runs before the flag is written; no status or card-presence check does.
         /// </summary>
         void IEditActionBase.WriteChanges(SessionContext context, System.Collections.Generic.IDictionary<int, object> createdEntities, System.Collections.Generic.IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
         {
             var hasFixedBraratroCardDiscounts = HasFixedBraratroCardDiscounts;
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
             Apply(hasFixedBraratroCardDiscounts, order, context);
             // Marks the order as changed so the flag edit is picked up with the rest of the
             // session.

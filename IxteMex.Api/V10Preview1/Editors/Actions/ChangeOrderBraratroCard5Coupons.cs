@@ -66,8 +66,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 
 		/// <summary>
-		/// No permission is listed, and unlike the sibling actions, WriteChanges runs no order
-		/// access check before applying.
+		/// No permission is listed; WriteChanges checks the user's access to the order before
+		/// applying.
 		/// </summary>
 		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
 		{
@@ -102,6 +102,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			// Reads the property once, so resolving the order and applying both use the same list.
 			var braratroCard5Coupons = BraratroCard5Coupons;
 			var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 			Apply(braratroCard5Coupons, order, context);
 			context.CachedEntities.AddChangedOrder(order);
 		}

@@ -74,10 +74,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		}
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{
-			// Writes without further order checks: unlike the table and waiter steps, no status or
-			// access rule is enforced for this change.
 			var pricingTime = this.PricingTime;
 			var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+			EditSessionWriter.CheckOrderStatusIsNew(order.Status);
+			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 			Apply(pricingTime, order, context);
 			context.CachedEntities.AddChangedOrder(order);
 		}

@@ -18,8 +18,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
     using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
     /// <summary>
-    /// Edit action that sets whether loyalty-card discounts on the order are fixed; it runs no rule
-    /// checks, so the flag can be set whatever the order status.
+    /// Edit action that sets whether loyalty-card discounts on the order are fixed; it checks only
+    /// the user's access to the order, so the flag can be set whatever the order status.
     /// </summary>
     [Serializable]
     internal sealed class SetOrderHasFixedBraratroCardDiscounts : IEditActionBase {
@@ -51,6 +51,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i) {
             bool hasFixedBraratroCardDiscounts = HasFixedBraratroCardDiscounts;
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 
             // Setting the flag to the value it already has still marks the order as changed.
             Apply(hasFixedBraratroCardDiscounts, order, context);

@@ -95,10 +95,11 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities,
 			IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{
-			// Values are not validated again at write time; the checks in PreCheckArguments are
-			// the only ones applied.
+			// Values are not validated again at write time; only the user's access to the order is
+			// checked here.
 			var dynamicDiscounts = DynamicDiscounts;
 			var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 
 			Apply(dynamicDiscounts,  order, context);
 

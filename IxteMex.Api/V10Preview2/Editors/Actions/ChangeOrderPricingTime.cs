@@ -73,6 +73,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             // getter call.
             var pricingTime = PricingTime; // In case of problems with setter
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+            EditSessionWriter.CheckOrderStatusIsNew(order.Status);
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 
             Apply(pricingTime, order, context);
 

@@ -63,12 +63,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
 
 		/// <summary>
-		/// No order-status or permission check is made before writing, unlike SetOpenPrice.
+		/// Only the order access check is made before writing; unlike SetOpenPrice, no order-status
+		/// check is.
 		/// </summary>
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{
 			bool hasFixedBraratroCardDiscounts = HasFixedBraratroCardDiscounts;
 			IBaseOrderBuilder order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 			Apply(hasFixedBraratroCardDiscounts, order, context);
 			context.CachedEntities.AddChangedOrder(order);
 		}
