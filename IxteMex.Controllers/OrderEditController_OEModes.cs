@@ -237,12 +237,12 @@ namespace IxteMex.Controllers
                     throw new InvalidOperationException("Can't decrease quantity of some of selected order items");
                 }
 
-                // Deleting not-printed items needs a permission check; as with the increase, only
-                // the first item of each kind decides whether the check runs.
+                // Deleting not-printed items needs a permission check; it runs when any selected
+                // item of any kind is not printed.
                 if (
-                    (products.Any() && products[0].State == OrderProductState.Added)
-                    || (compounds.Any() && compounds[0].State == OrderProductState.Added)
-                    || (combos.Any() && combos[0].State == OrderProductState.Added))
+                    products.Any(p => p.State == OrderProductState.Added)
+                    || compounds.Any(p => p.State == OrderProductState.Added)
+                    || combos.Any(c => c.State == OrderProductState.Added))
                 {
                     // The check receives every selected item of all kinds together, and a refusal
                     // leaves the order unchanged.
