@@ -334,6 +334,7 @@ namespace IxteMex.Api.V4.Editors
 
             if (editAction is DeletePrintedOrderItemModifier)
             {
+                yield return Permission.CAN_DELETE_PRINTED;
                 yield break;
             }
 

@@ -107,11 +107,12 @@ namespace IxteMex.Api.V10.Editors.Actions
 		}
 
 		/// <summary>
-		/// No permissions are demanded up front; access is checked per order in CheckArguments.
+		/// Deleting printed modifiers needs the same permission as deleting printed items; access is
+		/// checked per order in CheckArguments.
 		/// </summary>
 		IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
 		{
-			yield break;
+			yield return Brarovo.Data.Permission.CAN_DELETE_PRINTED;
 		}
 
 		/// <summary>

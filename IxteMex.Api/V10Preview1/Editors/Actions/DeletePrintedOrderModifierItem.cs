@@ -48,9 +48,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
         {
-            // No permission is demanded up front; access is checked against the resolved order in
-            // CheckArguments.
-            return Array.Empty<Brarovo.Data.Permission>();
+            // Deleting printed modifiers needs the same permission as deleting printed items; access
+            // is checked against the resolved order in CheckArguments.
+            yield return Brarovo.Data.Permission.CAN_DELETE_PRINTED;
         }
 
         /// <summary>

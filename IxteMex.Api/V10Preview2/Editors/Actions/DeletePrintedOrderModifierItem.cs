@@ -104,9 +104,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
 		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
 		{
-			// No fixed permissions are declared here; access is checked against the order in
-			// CheckArguments.
-			return new Permission[0];
+			// Deleting printed modifiers needs the same permission as deleting printed items; access
+			// is checked against the order in CheckArguments.
+			yield return Permission.CAN_DELETE_PRINTED;
 		}
 
 		void IEditActionBase.PreCheckArguments(SessionContext context)

@@ -74,9 +74,9 @@ namespace IxteMex.Api.V7.Editors.Actions
 
         IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
         {
-            // No extra permissions are demanded up front; order access is checked later in
-            // CheckArguments against the session user.
-            return Enumerable.Empty<Permission>();
+            // Deleting printed modifiers needs the same permission as deleting printed items; order
+            // access is checked later in CheckArguments against the session user.
+            yield return Permission.CAN_DELETE_PRINTED;
         }
 
         void IEditActionBase.PreCheckArguments(SessionContext context)

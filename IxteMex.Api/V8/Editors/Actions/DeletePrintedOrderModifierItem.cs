@@ -59,11 +59,11 @@ namespace IxteMex.Api.V8.Editors.Actions {
 		}
 
 		/// <summary>
-		/// No extra permissions are declared up front; rights are checked against the live order in
-		/// CheckArguments.
+		/// Deleting printed modifiers needs the same permission as deleting printed items; order
+		/// access is checked against the live order in CheckArguments.
 		/// </summary>
 		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions() {
-			return Enumerable.Empty<Permission>();
+			yield return Permission.CAN_DELETE_PRINTED;
 		}
 
 		/// <summary>

@@ -47,12 +47,12 @@ namespace IxteMex.Api.V9.Editors.Actions
 		}
 
         /// <summary>
-        /// No extra permission is requested up front; access is checked later against the order and
-        /// the user in CheckArguments.
+        /// Deleting printed modifiers needs the same permission as deleting printed items; access is
+        /// checked later against the order and the user in CheckArguments.
         /// </summary>
         IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
 		{
-		    yield break;
+		    yield return Permission.CAN_DELETE_PRINTED;
 		}
 
 		void IEditActionBase.PreCheckArguments( SessionContext context )
