@@ -832,9 +832,9 @@ namespace IxteMex.Api.V9
 
 		private bool HasPermission(IEnumerable<string> permissionCodes)
 		{
-			// True when the restaurant has at least one permission whose code is in the list; an
-			// empty list gives false.
-			return localRestaurant.Permissions.Where(p => permissionCodes.Contains(p.Code)).Any();
+			// True when the restaurant has a permission for every code in the list; an empty list
+			// gives false.
+			return permissionCodes.Any() && permissionCodes.All(code => localRestaurant.Permissions.Any(p => p.Code == code));
 		}
 
 		void IOperationServiceInternal.RegisterPersistentData(Guid pluginId, byte[] data)
