@@ -51,12 +51,11 @@ namespace IxteMex.Controllers
                 {
                     throw new InvalidOperationException("Can't increase quantity of some of selected order items");
                 }
-                // Only the first selected item of each kind is checked for print state, so the
-                // whole selection of that kind is treated as sharing that item's state.
+                // A selection with any printed item of any kind is not increased.
                 if (
-                    (products.Any() && products[0].State != OrderProductState.Added)
-                    || (compounds.Any() && compounds[0].State != OrderProductState.Added)
-                    || (combos.Any() && combos[0].State != OrderProductState.Added))
+                    products.Any(p => p.State != OrderProductState.Added)
+                    || compounds.Any(p => p.State != OrderProductState.Added)
+                    || combos.Any(c => c.State != OrderProductState.Added))
                 {
                     throw new InvalidOperationException("Can't increase quantity of printed products");
                 }

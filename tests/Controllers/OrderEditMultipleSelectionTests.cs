@@ -20,7 +20,7 @@ namespace Brarovo.Tests.Controllers
 {
     /// <summary>
     /// The order screen's state for several selected lines (internal, reached through its type):
-    /// decreasing them together.
+    /// increasing or decreasing them together.
     /// </summary>
     public class OrderEditMultipleSelectionTests
     {
@@ -47,6 +47,7 @@ namespace Brarovo.Tests.Controllers
             }
             item.InMultipleSelection.Returns(true);
             item.CanRemoveOne.Returns(true);
+            item.CanAddOne.Returns(true);
             return item;
         }
 
@@ -78,6 +79,30 @@ namespace Brarovo.Tests.Controllers
             state.GetType().GetMethod("OrderItemMinus").Invoke(state, new object[] { LockedObjectsTokenExtensions.Empty });
 
             messageBox.Received(1).ShowCheckPermission(Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
+            order.DidNotReceive().InBatchUpdate(Arg.Any<ILockedObjectsToken>());
+        }
+
+        // A selection is not increased when any of its lines is printed, not only its first one.
+        [Theory]
+        [InlineData("product")]
+        [InlineData("compound")]
+        [InlineData("combo")]
+        public void IncreasingASelectionWithAPrintedLineIsRefused(string kind)
+        {
+            var container = UnityHelper.GetFactoryContainer();
+            if (!container.IsRegistered(typeof(IControllerFactory)))
+                container.RegisterInstance(Substitute.For<IControllerFactory>());
+            var items = new List<IOrderItemModel> { Item(kind, OrderProductState.Added), Item(kind, OrderProductState.PrintedNotCooking) };
+            var order = Substitute.For<IOrderModel>();
+            ((IEnumerable)order.ProductsWithCompoundsAndCombos).GetEnumerator().Returns(_ => items.GetEnumerator());
+            var type = typeof(IOrderOperationsController).Assembly.GetType("IxteMex.Controllers.OrderEditController", true);
+            var controller = FormatterServices.GetUninitializedObject(type);
+            type.GetField("order", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, order);
+            var state = Activator.CreateInstance(type.GetNestedType("StateSelectionModeMultiple", BindingFlags.NonPublic), controller);
+
+            var e = Assert.Throws<TargetInvocationException>(() => state.GetType().GetMethod("OrderItemPlus").Invoke(state, new object[] { LockedObjectsTokenExtensions.Empty }));
+
+            Assert.Equal("Can't increase quantity of printed products", e.InnerException.Message);
             order.DidNotReceive().InBatchUpdate(Arg.Any<ILockedObjectsToken>());
         }
     }
