@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Licensing;
 using NSubstitute;
@@ -28,11 +30,21 @@ namespace Brarovo.Tests.Api
                 container.RegisterInstance(Substitute.For<IServiceFactory>());
         }
 
+        /// <summary>
+        /// A stub of an existing entity (the order's, a combo's...) with id Guid.Empty, as the entity's
+        /// interface (IOrder for IOrderStub), which some versions cast their stubs to.
+        /// </summary>
+        private static object Stub(Type type) =>
+            Substitute.For(new[] { type.Assembly.GetTypes().FirstOrDefault(t => t.IsInterface && t.Name + "Stub" == type.Name && type.IsAssignableFrom(t)) ?? type }, new object[0]);
+
         private static string WriteChanges(string version, string actionName, OrderStatus status)
         {
             var action = Activator.CreateInstance(typeof(IUser).Assembly.GetType("IxteMex.Api." + version + ".Editors.Actions." + actionName, true), true);
-            var order = action.GetType().GetProperty("Order");
-            order.SetValue(action, Substitute.For(new[] { order.PropertyType }, new object[0]));
+            foreach (var stub in action.GetType().GetProperties().Where(p => p.PropertyType.Name.EndsWith("Stub")))
+                stub.SetValue(action, Stub(stub.PropertyType));
+            // Lists and maps of values (manual conditions, dynamic discounts) are given empty.
+            foreach (var values in action.GetType().GetProperties().Where(p => p.PropertyType.IsGenericType && new[] { typeof(List<>), typeof(IDictionary<,>) }.Contains(p.PropertyType.GetGenericTypeDefinition())))
+                values.SetValue(action, Activator.CreateInstance(values.PropertyType.IsInterface ? typeof(Dictionary<,>).MakeGenericType(values.PropertyType.GetGenericArguments()) : values.PropertyType));
             var write = action.GetType().GetInterfaces().Single(i => i.Name == "IEditActionBase").GetMethod("WriteChanges");
             var parameters = write.GetParameters();
             var context = Activator.CreateInstance(parameters[0].ParameterType, Substitute.For<IUser>(), LicensableOperations.None);
@@ -42,6 +54,8 @@ namespace Brarovo.Tests.Api
             var builder = Substitute.For(new[] { orders.GetType().GetGenericArguments()[1] }, new object[0]);
             var builderType = orders.GetType().GetGenericArguments()[1];
             builderType.GetInterfaces().Prepend(builderType).Select(t => t.GetProperty("Status")).First(p => p != null).GetValue(builder).Returns(status);
+            // The order holds a combo under the id of those stubs (Guid.Empty).
+            ((IBaseOrderBuilder)builder).Combos.Returns(new List<IOrderComboBuilder> { Substitute.For<IOrderComboBuilder>() });
             orders[Guid.Empty] = builder;
             var args = parameters.Select(p => p.ParameterType.IsInterface
                 ? Activator.CreateInstance(typeof(System.Collections.Generic.Dictionary<,>).MakeGenericType(p.ParameterType.GetGenericArguments()))
@@ -58,6 +72,21 @@ namespace Brarovo.Tests.Api
         }
 
         [Theory]
+        [InlineData("V5", "ChangeOrderBraratroCard5Coupon", OrderStatus.NEW)]
+        [InlineData("V7", "ChangeOrderBraratroCard5Coupon", OrderStatus.NEW)]
+        [InlineData("V5", "DeleteOrderCombo", OrderStatus.NEW)]
+        [InlineData("V7", "DeleteOrderCombo", OrderStatus.NEW)]
+        [InlineData("V8", "DeleteOrderCombo", OrderStatus.NEW)]
+        [InlineData("V5", "ChangeOrderAppliedBraratroCard5ManualConditions", OrderStatus.NEW)]
+        [InlineData("V7", "ChangeOrderAppliedBraratroCard5ManualConditions", OrderStatus.NEW)]
+        [InlineData("V8", "ChangeOrderAppliedBraratroCard5ManualConditions", OrderStatus.NEW)]
+        [InlineData("V9", "ChangeOrderAppliedBraratroCard5ManualConditions", OrderStatus.NEW)]
+        [InlineData("V5", "ChangeOrderPricingTime", OrderStatus.CLOSED)]
+        [InlineData("V9", "ChangeOrderPricingTime", OrderStatus.CLOSED)]
+        [InlineData("V8", "SetOrderHasFixedBraratroCardDiscounts", OrderStatus.NEW)]
+        [InlineData("V9", "SetOrderHasFixedBraratroCardDiscounts", OrderStatus.NEW)]
+        [InlineData("V9", "ChangeOrderLoyaltyDynamicDiscounts", OrderStatus.NEW)]
+        [InlineData("V9", "SetChequeAdditionalInfo", OrderStatus.CLOSED)]
         [InlineData("V10", "ChangeOrderPricingTime", OrderStatus.CLOSED)]
         public void OrderEditIsRefusedWithoutAccessToTheOrderOrOutsideItsStatus(string version, string actionName, OrderStatus refusedStatus)
         {

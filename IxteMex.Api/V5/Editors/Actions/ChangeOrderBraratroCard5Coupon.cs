@@ -56,6 +56,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		{
 			var braratroCard5Coupon = BraratroCard5Coupon;
 			var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 
 			Apply(braratroCard5Coupon, order, context);
 

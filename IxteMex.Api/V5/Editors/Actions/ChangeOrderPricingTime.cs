@@ -76,6 +76,8 @@ namespace IxteMex.Api.V5.Editors.Actions
         {
             var pricingTime = PricingTime;
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+            EditSessionWriter.CheckOrderStatusIsNew(order.Status);
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
             Apply(pricingTime, order, context);
             context.CachedEntities.AddChangedOrder(order);
         }

@@ -18,8 +18,8 @@ using Brarovo.Telemetry;
 namespace IxteMex.Api.V7.Editors.Actions
 {
 	/// <summary>
-	/// Edit action that stores a discount coupon number on an order. Unlike the other edit actions
-	/// it does no printed-item or order-access check before applying.
+	/// Edit action that stores a discount coupon number on an order, for a user with access to the
+	/// order; it does no printed-item check before applying.
 	/// </summary>
 	[Serializable]
 	internal sealed class ChangeOrderBraratroCard5Coupon : IEditActionBase
@@ -84,6 +84,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			// Resolves either an order created earlier in this session (through createdEntities)
 			// or a cached existing one.
 			var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 			Apply(braratroCard5Coupon, order, context);
 			// Registering the order as changed is what makes the edit get saved, so it must follow
 			// Apply.

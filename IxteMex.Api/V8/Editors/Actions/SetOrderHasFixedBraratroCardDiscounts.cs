@@ -91,8 +91,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 			// Returns the builder that earlier actions in this session may already have modified,
 			// so the flag is written onto their changes.
 			var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 
-			// This action runs no status or permission checks before writing, unlike SetOpenPrice.
+			// This action runs no status check before writing, unlike SetOpenPrice.
 			Apply(hasFixedBraratroCardDiscounts, order, context);
 
 			context.CachedEntities.AddChangedOrder(order);

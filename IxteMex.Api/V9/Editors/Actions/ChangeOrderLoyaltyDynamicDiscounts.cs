@@ -76,6 +76,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		{
 			var dynamicDiscounts = DynamicDiscounts;
 			IBaseOrderBuilder order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 			Apply(dynamicDiscounts, order, context);
 			context.CachedEntities.AddChangedOrder(order);
 		}

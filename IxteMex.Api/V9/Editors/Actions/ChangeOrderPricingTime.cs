@@ -73,6 +73,8 @@ namespace IxteMex.Api.V9.Editors.Actions
 			// Resolves the stub either to an entity created by an earlier action of this session
 			// or to a cached existing order.
 			var orderBuilder = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+			EditSessionWriter.CheckOrderStatusIsNew(orderBuilder.Status);
+			EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, context.User);
 			Apply(pricingTime, orderBuilder, context);
 			// Registers the order as changed so the session persists it; the new time alone is not
 			// saved otherwise.

@@ -14,8 +14,8 @@ using Brarovo.Framework.Attributes.JetBrains;
 namespace IxteMex.Api.V9.Editors.Actions
 {
 	/// <summary>
-	/// Edit action that replaces or clears the order's extra receipt details; no permission or
-	/// order status check applies.
+	/// Edit action that replaces or clears the extra receipt details of an open order, for a user
+	/// with access to the order.
 	/// </summary>
 	[Serializable]
 	internal sealed class SetChequeAdditionalInfo : IEditActionBase
@@ -50,7 +50,10 @@ namespace IxteMex.Api.V9.Editors.Actions
 
 		private void CheckArguments(ChequeAdditionalInfo chequeAdditionalInfo, IBaseOrderBuilder order, SessionContext context)
 		{
-			// Null skips validation entirely, since clearing the info needs no phone check.
+			EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
+			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
+
+			// Null skips the phone validation, since clearing the info needs no phone check.
 			if (chequeAdditionalInfo == null) return; // null is allowed - info is removed
 
 			// Blank or whitespace phones are not validated, so they pass through to the order as

@@ -17,8 +17,8 @@ using ApiExceptions = IxteMexApiV9::IxteMex.Api.Exceptions;
 namespace IxteMex.Api.V9.Editors.Actions
 {
     /// <summary>
-    /// Sets whether an order's loyalty-card discounts are fixed, with no checks on order status,
-    /// access or delivery mode.
+    /// Sets whether an order's loyalty-card discounts are fixed, for a user with access to the
+    /// order, with no checks on order status or delivery mode.
     /// </summary>
     [Serializable]
     internal sealed class SetOrderHasFixedBraratroCardDiscounts : IEditActionBase
@@ -67,9 +67,10 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             var hasFixedBraratroCardDiscounts = HasFixedBraratroCardDiscounts;
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 
             // The flag is written without any validation beyond the null check in
-            // PreCheckArguments.
+            // PreCheckArguments and the order access check.
             Apply(hasFixedBraratroCardDiscounts, order, context);
 
             // The order must be registered as changed after Apply, or the new flag is not recorded

@@ -36,7 +36,7 @@ namespace IxteMex.Api.V9Preview6.Editors.Actions
         }
 
         /// <summary>
-        /// No permission is demanded up front; this action performs no permission check of its own.
+        /// No permission is demanded up front; access to the order is checked in WriteChanges.
         /// </summary>
         IEnumerable<Permission> IEditActionBase.GetRequiredPermissions() => Array.Empty<Permission>();
 
@@ -80,6 +80,7 @@ namespace IxteMex.Api.V9Preview6.Editors.Actions
             // Resolves either an order created earlier in this session or the cached existing
             // order, so changes land on the same builder.
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
             Apply(coupon, order, context);
             context.CachedEntities.AddChangedOrder(order);
         }
