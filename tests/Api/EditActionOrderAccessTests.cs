@@ -6,6 +6,7 @@ using System.Reflection;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
+using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Licensing;
 using NSubstitute;
@@ -93,6 +94,51 @@ namespace Brarovo.Tests.Api
             Assert.Equal("PermissionDeniedException", WriteChanges(version, actionName, OrderStatus.NEW));
             if (refusedStatus != OrderStatus.NEW)
                 Assert.Equal("ConstraintViolationException", WriteChanges(version, actionName, refusedStatus));
+        }
+
+        private static object Create(string version, string actionName) =>
+            Activator.CreateInstance(typeof(IUser).Assembly.GetType("IxteMex.Api." + version + ".Editors.Actions." + actionName, true), true);
+
+        private static void Set(object action, string property, object value) => action.GetType().GetProperty(property).SetValue(action, value);
+
+        /// <summary>Writes the action for the user, with the order cached under Guid.Empty and created by action 0.</summary>
+        private static string Write(object action, IUser user, IBaseOrderBuilder order, Action<object> cache = null)
+        {
+            var write = action.GetType().GetInterfaces().Single(i => i.Name == "IEditActionBase").GetMethod("WriteChanges");
+            var parameters = write.GetParameters();
+            var context = Activator.CreateInstance(parameters[0].ParameterType, user, LicensableOperations.None);
+            var cached = context.GetType().GetProperty("CachedEntities").GetValue(context);
+            ((IDictionary)cached.GetType().GetProperty("Orders").GetValue(cached))[Guid.Empty] = order;
+            cache?.Invoke(cached);
+            var created = new Dictionary<int, object> { [0] = order };
+            try
+            {
+                write.Invoke(action, new[] { context, created, Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(parameters[2].ParameterType.GetGenericArguments())), 0 });
+                return null;
+            }
+            catch (TargetInvocationException e)
+            {
+                return e.InnerException.GetType().Name;
+            }
+        }
+
+        [Fact]
+        public void V4CommentOfAnItemOfAnotherOrderIsNotDeleted()
+        {
+            var action = Create("V4", "DeleteOrderItemComment");
+            var stubs = action.GetType().GetProperty("Order").PropertyType.Assembly;
+            var itemId = Guid.NewGuid();
+            Set(action, "Order", Activator.CreateInstance(stubs.GetType("IxteMex.Api.V4.Editors.Stubs.NewOrderStub"), 0, 0));
+            Set(action, "OrderItemProduct", Activator.CreateInstance(stubs.GetType("IxteMex.Api.V4.Editors.Stubs.ExistingOrderItemProductStub"), itemId, null, null));
+            // The user's own order, which does not hold the item the session has cached from another order.
+            var user = Substitute.For<IUser>();
+            ServiceFactory.Instance.Users.Allowed(user, Arg.Any<PermissionsCheckMode>(), Arg.Any<Permission[]>()).Returns(true);
+            var order = Substitute.For<IBaseOrderBuilder>();
+            order.Waiter.Returns(user);
+            order.Items.Returns(new List<IRootOrderItemBuilder>());
+            var item = Substitute.For<IProductOrderItemBuilder>();
+
+            Assert.Equal("EntityUsingException", Write(action, user, order, cached => ((IDictionary)cached.GetType().GetProperty("OrderItemProducts").GetValue(cached))[itemId] = item));
         }
     }
 }

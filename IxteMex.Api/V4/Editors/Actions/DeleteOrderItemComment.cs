@@ -72,6 +72,8 @@ namespace IxteMex.Api.V4.Editors.Actions {
 				throw new ConstraintViolationException("Cannot delete comment associated with printed item.");
 			}
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
+			if(!order.Items.Contains(orderItemProduct))
+				throw new EntityUsingException(orderItemProduct.Id, "The comment cannot be deleted because that order doesn't contain that item.");
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, ICreatedCashServerEntityToApiEntityConverter> actionNumbersToCreatedApiEntities, int i) {
