@@ -140,5 +140,26 @@ namespace Brarovo.Tests.Api
 
             Assert.Equal("EntityUsingException", Write(action, user, order, cached => ((IDictionary)cached.GetType().GetProperty("OrderItemProducts").GetValue(cached))[itemId] = item));
         }
+
+        [Theory]
+        [InlineData("V7")]
+        [InlineData("V8")]
+        [InlineData("V9")]
+        public void ServiceItemNameSentUnchangedLeavesItsWaiter(string version)
+        {
+            var action = Create(version, "SetServiceItemCustomName");
+            Set(action, "CustomName", "Tea");
+            foreach (var stub in new[] { "Order", "OrderItem" })
+                Set(action, stub, Stub(action.GetType().GetProperty(stub).PropertyType));
+            // A closed order the user has no access to: the name passes its checks only because it is unchanged.
+            var item = Substitute.For<ITimePayServiceOrderItemBuilder>();
+            item.DishCustomName.Returns("Tea");
+            var order = Substitute.For<IBaseOrderBuilder>();
+            order.Status.Returns(OrderStatus.CLOSED);
+            order.Items.Returns(new List<IRootOrderItemBuilder> { item });
+
+            Assert.Null(Write(action, Substitute.For<IUser>(), order));
+            item.DidNotReceiveWithAnyArgs().Waiter = null;
+        }
     }
 }

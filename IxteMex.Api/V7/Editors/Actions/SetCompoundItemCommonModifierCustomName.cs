@@ -61,6 +61,10 @@ namespace IxteMex.Api.V7.Editors.Actions
 
     void Apply(string customName, IBaseOrderBuilder order, ICompoundOrderItemBuilder orderItem, IChoiceBindingEntryBuilder modifier, SessionContext context)
     {
+      // An unchanged name writes nothing, since its checks were skipped.
+      if (modifier.DishCustomName == customName)
+        return;
+
       modifier.DishCustomName = customName;
       // The waiter is set on the compound item, not on the modifier.
       orderItem.Waiter = context.User;

@@ -23,6 +23,10 @@ namespace IxteMex.Api.V7.Editors.Actions
 
 		private static void Apply(string customName, IBaseOrderBuilder order, ICompoundItemComponentBuilder compoundComponent, SessionContext context)
 		{
+			// An unchanged name writes nothing, since its checks were skipped.
+			if (compoundComponent.DishCustomName == customName)
+				return;
+
 			compoundComponent.DishCustomName = customName;
 			// The waiter is recorded on the owning compound item, not on the component, so the
 			// item found for this component is the one marked as edited by the current user.

@@ -60,6 +60,10 @@ namespace IxteMex.Api.V7.Editors.Actions
 
     void Apply(string customName, IBaseOrderBuilder order, ICompoundItemComponentBuilder compoundComponent, IChoiceBindingEntryBuilder modifier, SessionContext context)
     {
+      // An unchanged name writes nothing, since its checks were skipped.
+      if (modifier.DishCustomName == customName)
+        return;
+
       modifier.DishCustomName = customName;
       // A component has no waiter of its own, so the owning compound item is looked up through the
       // order.

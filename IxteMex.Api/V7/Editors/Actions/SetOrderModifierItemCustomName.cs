@@ -23,6 +23,10 @@ namespace IxteMex.Api.V7.Editors.Actions
 
 		private static void Apply(string customName, IBaseOrderBuilder order, IProductOrderItemBuilder orderItem, IChoiceBindingEntryBuilder modifier, SessionContext context)
 		{
+			// An unchanged name writes nothing, since its checks were skipped.
+			if (modifier.DishCustomName == customName)
+				return;
+
 			modifier.DishCustomName = customName;
 			orderItem.Waiter = context.User;
 		}

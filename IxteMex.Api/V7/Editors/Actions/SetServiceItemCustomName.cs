@@ -23,6 +23,10 @@ namespace IxteMex.Api.V7.Editors.Actions
 
 		private static void Apply(string customName, IBaseOrderBuilder order, ITimePayServiceOrderItemBuilder orderItem, SessionContext context)
 		{
+			// An unchanged name writes nothing, since its checks were skipped.
+			if (orderItem.DishCustomName == customName)
+				return;
+
 			orderItem.DishCustomName = customName;
 			orderItem.Waiter = context.User;
 		}

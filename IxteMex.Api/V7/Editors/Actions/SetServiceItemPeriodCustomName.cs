@@ -17,7 +17,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
     [Serializable]
     internal sealed class SetServiceItemPeriodCustomName : IEditActionBase {
         /// <summary>
-        /// Writes the new name onto the period itself and makes the current session user the item's
+        /// Writes a changed name onto the period itself and makes the current session user the item's
         /// waiter, so renaming a period also reassigns who is recorded as serving the item.
         /// </summary>
         private static void Apply(
@@ -26,6 +26,10 @@ namespace IxteMex.Api.V7.Editors.Actions {
             ITimePayServiceOrderItemBuilder orderItem,
             IRateScheduleEntryBuilder period,
             SessionContext context) {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (period.DishCustomName == customName)
+                return;
+
             period.DishCustomName = customName;
             orderItem.Waiter = context.User;
         }

@@ -27,11 +27,14 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// <param name="context">Контекст действия</param>
         private static void Apply(string customName, IBaseOrderBuilder order, ICompoundOrderItemBuilder orderItem, IChoiceBindingEntryBuilder modifier, SessionContext context)
         {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (modifier.DishCustomName == customName)
+                return;
+
             // The name lands on the common modifier entry, not on the compound item; only the
             // waiter goes onto the compound item.
             modifier.DishCustomName = customName;
-            // The editing user replaces the compound item's waiter on every successful call, even
-            // if the name did not change.
+            // The editing user replaces the compound item's waiter whenever the name changes.
             orderItem.Waiter = context.User;
         }
 

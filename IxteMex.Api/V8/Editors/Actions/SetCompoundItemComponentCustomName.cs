@@ -24,6 +24,10 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// </summary>
         private static void Apply(string customName, IBaseOrderBuilder order, ICompoundItemComponentBuilder compoundComponent, SessionContext context)
         {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (compoundComponent.DishCustomName == customName)
+                return;
+
             compoundComponent.DishCustomName = customName;
             var compoundItem = EditSessionWriter.GetOrderCompoundItemByComponent(compoundComponent, order);
             compoundItem.Waiter = context.User;

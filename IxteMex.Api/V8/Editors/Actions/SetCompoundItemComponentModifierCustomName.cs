@@ -97,6 +97,10 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 		private static void Apply(string customName, IBaseOrderBuilder order, ICompoundItemComponentBuilder compoundComponent, IChoiceBindingEntryBuilder modifier, SessionContext context)
 		{
+			// An unchanged name writes nothing, since its checks were skipped.
+			if (modifier.DishCustomName == customName)
+				return;
+
 			modifier.DishCustomName = customName;
 
 			// The waiter is set on the owning compound item, not on the component or modifier.

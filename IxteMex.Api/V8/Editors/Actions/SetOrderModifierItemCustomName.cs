@@ -27,11 +27,15 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// <param name="context">Контекст действия</param>
         private static void Apply(string customName, IBaseOrderBuilder order, IProductOrderItemBuilder orderItem, IChoiceBindingEntryBuilder modifier, SessionContext context)
         {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (modifier.DishCustomName == customName)
+                return;
+
             // The name is stored on the modifier entry itself, not on the order item; only the
             // waiter goes onto the item.
             modifier.DishCustomName = customName;
             // The user who made the edit becomes the item's waiter, replacing any earlier waiter
-            // even when the name is unchanged.
+            // when the name changes.
             orderItem.Waiter = context.User;
         }
 

@@ -93,6 +93,10 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 		private static void Apply(string customName, IBaseOrderBuilder order, ITimePayServiceOrderItemBuilder orderItem, IRateScheduleEntryBuilder period, SessionContext context)
 		{
+			// An unchanged name writes nothing, since its checks were skipped.
+			if (period.DishCustomName == customName)
+				return;
+
 			period.DishCustomName = customName;
 			// Unlike the compound case, the waiter goes straight on the service item passed in.
 			orderItem.Waiter = context.User;

@@ -84,6 +84,10 @@ namespace IxteMex.Api.V9.Editors.Actions
         /// </summary>
         private static void Apply([UsedImplicitly] string customName, [UsedImplicitly] IBaseOrderBuilder order, [UsedImplicitly] ICompoundItemComponentBuilder compoundComponent, [UsedImplicitly] IChoiceBindingEntryBuilder modifier, [UsedImplicitly] SessionContext context)
         {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (modifier.DishCustomName == customName)
+                return;
+
             modifier.DishCustomName = customName;
             // стоит дважды подумать перед приминением этого же автоинкрементного свойства IUserStub User
             // к позициям и к независимым модификаторам, если только власти не пришлют соответствующее ТЗ

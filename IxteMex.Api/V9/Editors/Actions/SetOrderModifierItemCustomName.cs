@@ -83,6 +83,10 @@ namespace IxteMex.Api.V9.Editors.Actions
         /// </summary>
         private static void Apply(string customName, IBaseOrderBuilder order, IProductOrderItemBuilder orderItem, IChoiceBindingEntryBuilder modifier, SessionContext context)
         {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (modifier.DishCustomName == customName)
+                return;
+
             modifier.DishCustomName = customName;
             orderItem.Waiter = context.User;
         }

@@ -218,6 +218,10 @@ namespace IxteMex.Api.V9.Editors.Actions
         private static void Apply(string customName, IBaseOrderBuilder order, ICompoundItemComponentBuilder compoundComponent,
                                   SessionContext context)
         {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (compoundComponent.DishCustomName == customName)
+                return;
+
             compoundComponent.DishCustomName = customName;
             // The component has no waiter of its own, so the owning compound item is looked up in
             // the order and the current user is written to that item instead.
@@ -317,6 +321,10 @@ namespace IxteMex.Api.V9.Editors.Actions
         private static void Apply(string customName, IBaseOrderBuilder order, ITimePayServiceOrderItemBuilder orderItem,
                                   SessionContext context)
         {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (orderItem.DishCustomName == customName)
+                return;
+
             orderItem.DishCustomName = customName;
             // As with product items, renaming the service item makes the current user its waiter.
             orderItem.Waiter = context.User;

@@ -84,6 +84,10 @@ namespace IxteMex.Api.V9.Editors.Actions
         /// </summary>
         private static void Apply([UsedImplicitly] string customName, [UsedImplicitly] IBaseOrderBuilder order, [UsedImplicitly] ITimePayServiceOrderItemBuilder orderItem, [UsedImplicitly] IRateScheduleEntryBuilder period, [UsedImplicitly] SessionContext context)
         {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (period.DishCustomName == customName)
+                return;
+
             period.DishCustomName = customName;
             // стоит дважды подумать перед приминением этого же автоинкрементного свойства IUserStub User
             // к позициям и к периодам, если только власти не пришлют соответствующее ТЗ
