@@ -6,6 +6,7 @@ using System.Reflection;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
+using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Licensing;
 using NSubstitute;
@@ -30,13 +31,21 @@ namespace Brarovo.Tests.Api
                 container.RegisterInstance(Substitute.For<IServiceFactory>());
         }
 
-        private static string WriteChanges(string version, string actionName, OrderStatus status, Action<object, IBaseOrderBuilder> arrange = null)
+        /// <summary>
+        /// A stub of an existing entity (the order's, a combo's...) with id Guid.Empty, as the entity's
+        /// interface (IOrder for IOrderStub), which some versions cast their stubs to.
+        /// </summary>
+        private static object Stub(Type type) =>
+            Substitute.For(new[] { type.Assembly.GetTypes().FirstOrDefault(t => t.IsInterface && t.Name + "Stub" == type.Name && type.IsAssignableFrom(t)) ?? type }, new object[0]);
+
+        private static string WriteChanges(string version, string actionName, OrderStatus status)
         {
             var action = Activator.CreateInstance(typeof(IUser).Assembly.GetType("IxteMex.Api." + version + ".Editors.Actions." + actionName, true), true);
-            // Every stub (the order's, a combo's, an item's) names the entity of id Guid.Empty, as the
-            // entity it stands for where the contract has one (some versions cast the stub to it).
             foreach (var stub in action.GetType().GetProperties().Where(p => p.PropertyType.Name.EndsWith("Stub")))
-                stub.SetValue(action, Substitute.For(new[] { stub.PropertyType.Assembly.GetTypes().FirstOrDefault(t => t.Name + "Stub" == stub.PropertyType.Name && stub.PropertyType.IsAssignableFrom(t)) ?? stub.PropertyType }, new object[0]));
+                stub.SetValue(action, Stub(stub.PropertyType));
+            // Lists and maps of values (manual conditions, dynamic discounts) are given empty.
+            foreach (var values in action.GetType().GetProperties().Where(p => p.PropertyType.IsGenericType && new[] { typeof(List<>), typeof(IDictionary<,>) }.Contains(p.PropertyType.GetGenericTypeDefinition())))
+                values.SetValue(action, Activator.CreateInstance(values.PropertyType.IsInterface ? typeof(Dictionary<,>).MakeGenericType(values.PropertyType.GetGenericArguments()) : values.PropertyType));
             var write = action.GetType().GetInterfaces().Single(i => i.Name == "IEditActionBase").GetMethod("WriteChanges");
             var parameters = write.GetParameters();
             var context = Activator.CreateInstance(parameters[0].ParameterType, Substitute.For<IUser>(), LicensableOperations.None);
@@ -46,9 +55,9 @@ namespace Brarovo.Tests.Api
             var builder = Substitute.For(new[] { orders.GetType().GetGenericArguments()[1] }, new object[0]);
             var builderType = orders.GetType().GetGenericArguments()[1];
             builderType.GetInterfaces().Prepend(builderType).Select(t => t.GetProperty("Status")).First(p => p != null).GetValue(builder).Returns(status);
-            orders[Guid.Empty] = builder;
+            // The order holds a combo under the id of those stubs (Guid.Empty).
             ((IBaseOrderBuilder)builder).Combos.Returns(new List<IOrderComboBuilder> { Substitute.For<IOrderComboBuilder>() });
-            arrange?.Invoke(action, (IBaseOrderBuilder)builder);
+            orders[Guid.Empty] = builder;
             var args = parameters.Select(p => p.ParameterType.IsInterface
                 ? Activator.CreateInstance(typeof(System.Collections.Generic.Dictionary<,>).MakeGenericType(p.ParameterType.GetGenericArguments()))
                 : p.ParameterType == typeof(int) ? (object)0 : context).ToArray();
@@ -64,6 +73,21 @@ namespace Brarovo.Tests.Api
         }
 
         [Theory]
+        [InlineData("V5", "ChangeOrderBraratroCard5Coupon", OrderStatus.NEW)]
+        [InlineData("V7", "ChangeOrderBraratroCard5Coupon", OrderStatus.NEW)]
+        [InlineData("V5", "DeleteOrderCombo", OrderStatus.NEW)]
+        [InlineData("V7", "DeleteOrderCombo", OrderStatus.NEW)]
+        [InlineData("V8", "DeleteOrderCombo", OrderStatus.NEW)]
+        [InlineData("V5", "ChangeOrderAppliedBraratroCard5ManualConditions", OrderStatus.NEW)]
+        [InlineData("V7", "ChangeOrderAppliedBraratroCard5ManualConditions", OrderStatus.NEW)]
+        [InlineData("V8", "ChangeOrderAppliedBraratroCard5ManualConditions", OrderStatus.NEW)]
+        [InlineData("V9", "ChangeOrderAppliedBraratroCard5ManualConditions", OrderStatus.NEW)]
+        [InlineData("V5", "ChangeOrderPricingTime", OrderStatus.CLOSED)]
+        [InlineData("V9", "ChangeOrderPricingTime", OrderStatus.CLOSED)]
+        [InlineData("V8", "SetOrderHasFixedBraratroCardDiscounts", OrderStatus.NEW)]
+        [InlineData("V9", "SetOrderHasFixedBraratroCardDiscounts", OrderStatus.NEW)]
+        [InlineData("V9", "ChangeOrderLoyaltyDynamicDiscounts", OrderStatus.NEW)]
+        [InlineData("V9", "SetChequeAdditionalInfo", OrderStatus.CLOSED)]
         [InlineData("V10", "ChangeOrderPricingTime", OrderStatus.CLOSED)]
         [InlineData("V10", "ChangeOrderBraratroCard5Coupons", OrderStatus.NEW)]
         [InlineData("V10", "DeleteOrderCombo", OrderStatus.NEW)]
@@ -88,18 +112,74 @@ namespace Brarovo.Tests.Api
                 Assert.Equal("ConstraintViolationException", WriteChanges(version, actionName, refusedStatus));
         }
 
-        [Fact]
-        public void ResendingAnItemsNameLeavesItsWaiterOnAnOrderOutOfReach()
+        private static object Create(string version, string actionName) =>
+            Activator.CreateInstance(typeof(IUser).Assembly.GetType("IxteMex.Api." + version + ".Editors.Actions." + actionName, true), true);
+
+        private static void Set(object action, string property, object value) => action.GetType().GetProperty(property).SetValue(action, value);
+
+        /// <summary>Writes the action for the user, with the order cached under Guid.Empty and created by action 0.</summary>
+        private static string Write(object action, IUser user, IBaseOrderBuilder order, Action<object> cache = null)
         {
-            // Same name: the status and access checks are skipped, so nothing may be written.
-            var item = Substitute.For<IProductOrderItemBuilder>();
-            item.DishCustomName.Returns("Tea");
-            Assert.Null(WriteChanges("V10", "SetProductItemCustomName", OrderStatus.CLOSED, (action, order) =>
+            var write = action.GetType().GetInterfaces().Single(i => i.Name == "IEditActionBase").GetMethod("WriteChanges");
+            var parameters = write.GetParameters();
+            var context = Activator.CreateInstance(parameters[0].ParameterType, user, LicensableOperations.None);
+            var cached = context.GetType().GetProperty("CachedEntities").GetValue(context);
+            ((IDictionary)cached.GetType().GetProperty("Orders").GetValue(cached))[Guid.Empty] = order;
+            cache?.Invoke(cached);
+            var created = new Dictionary<int, object> { [0] = order };
+            try
             {
-                action.GetType().GetProperty("CustomName").SetValue(action, "Tea");
-                order.Items.Returns(new List<IRootOrderItemBuilder> { item });
-            }));
-            item.DidNotReceive().Waiter = Arg.Any<IUser>();
+                write.Invoke(action, new[] { context, created, Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(parameters[2].ParameterType.GetGenericArguments())), 0 });
+                return null;
+            }
+            catch (TargetInvocationException e)
+            {
+                return e.InnerException.GetType().Name;
+            }
+        }
+
+        [Fact]
+        public void V4CommentOfAnItemOfAnotherOrderIsNotDeleted()
+        {
+            var action = Create("V4", "DeleteOrderItemComment");
+            var stubs = action.GetType().GetProperty("Order").PropertyType.Assembly;
+            var itemId = Guid.NewGuid();
+            Set(action, "Order", Activator.CreateInstance(stubs.GetType("IxteMex.Api.V4.Editors.Stubs.NewOrderStub"), 0, 0));
+            Set(action, "OrderItemProduct", Activator.CreateInstance(stubs.GetType("IxteMex.Api.V4.Editors.Stubs.ExistingOrderItemProductStub"), itemId, null, null));
+            // The user's own order, which does not hold the item the session has cached from another order.
+            var user = Substitute.For<IUser>();
+            ServiceFactory.Instance.Users.Allowed(user, Arg.Any<PermissionsCheckMode>(), Arg.Any<Permission[]>()).Returns(true);
+            var order = Substitute.For<IBaseOrderBuilder>();
+            order.Waiter.Returns(user);
+            order.Items.Returns(new List<IRootOrderItemBuilder>());
+            var item = Substitute.For<IProductOrderItemBuilder>();
+
+            Assert.Equal("EntityUsingException", Write(action, user, order, cached => ((IDictionary)cached.GetType().GetProperty("OrderItemProducts").GetValue(cached))[itemId] = item));
+        }
+
+        [Theory]
+        [InlineData("V7", "SetServiceItemCustomName")]
+        [InlineData("V8", "SetServiceItemCustomName")]
+        [InlineData("V9", "SetServiceItemCustomName")]
+        [InlineData("V10", "SetProductItemCustomName")]
+        [InlineData("V10", "SetServiceItemCustomName")]
+        [InlineData("V10Preview1", "SetServiceItemCustomName")]
+        [InlineData("V10Preview2", "SetServiceItemCustomName")]
+        public void ItemNameSentUnchangedLeavesItsWaiter(string version, string actionName)
+        {
+            var action = Create(version, actionName);
+            Set(action, "CustomName", "Tea");
+            foreach (var stub in new[] { "Order", "OrderItem" })
+                Set(action, stub, Stub(action.GetType().GetProperty(stub).PropertyType));
+            // A closed order the user has no access to: the name passes its checks only because it is unchanged.
+            var item = actionName == "SetServiceItemCustomName" ? Substitute.For<ITimePayServiceOrderItemBuilder>() : (IRootOrderItemBuilder)Substitute.For<IProductOrderItemBuilder>();
+            ((IDishOrderEntryBuilder)item).DishCustomName.Returns("Tea");
+            var order = Substitute.For<IBaseOrderBuilder>();
+            order.Status.Returns(OrderStatus.CLOSED);
+            order.Items.Returns(new List<IRootOrderItemBuilder> { item });
+
+            Assert.Null(Write(action, Substitute.For<IUser>(), order));
+            item.DidNotReceiveWithAnyArgs().Waiter = null;
         }
     }
 }

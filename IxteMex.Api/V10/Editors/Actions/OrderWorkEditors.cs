@@ -173,6 +173,10 @@ namespace IxteMex.Api.V10.Editors.Actions
         private static void Apply(string customName, IBaseOrderBuilder order, ICompoundItemComponentBuilder compoundComponent,
             SessionContext context)
         {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (compoundComponent.DishCustomName == customName)
+                return;
+
             compoundComponent.DishCustomName = customName;
             // The owning compound item is looked up through the order, so the component must
             // belong to this order.
@@ -277,6 +281,10 @@ namespace IxteMex.Api.V10.Editors.Actions
         /// </summary>
         private static void Apply(string customName, IBaseOrderBuilder order, ITimePayServiceOrderItemBuilder orderItem, SessionContext context)
         {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (orderItem.DishCustomName == customName)
+                return;
+
             orderItem.DishCustomName = customName;
             orderItem.Waiter = context.User;
         }

@@ -98,6 +98,10 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 		static void Apply(string customName ,IBaseOrderBuilder order, ICompoundItemComponentBuilder compoundComponent, IChoiceBindingEntryBuilder modifier, SessionContext context)
 		{
+			// An unchanged name writes nothing, since its checks were skipped.
+			if (modifier.DishCustomName == customName)
+				return;
+
 			modifier.DishCustomName = customName;
 			// The waiter is set on the compound item that owns the component, not on the component
 			// itself.

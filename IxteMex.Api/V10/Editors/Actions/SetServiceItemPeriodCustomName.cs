@@ -94,6 +94,10 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 		static void Apply(string customName ,IBaseOrderBuilder order, ITimePayServiceOrderItemBuilder orderItem, IRateScheduleEntryBuilder period, SessionContext context)
 		{
+			// An unchanged name writes nothing, since its checks were skipped.
+			if (period.DishCustomName == customName)
+				return;
+
 			period.DishCustomName = customName;
 			// The waiter is recorded on the service item, not on the period.
 			orderItem.Waiter = context.User;

@@ -102,6 +102,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 		private static void Apply(string customName, IBaseOrderBuilder order, ICompoundOrderItemBuilder orderItem, IChoiceBindingEntryBuilder modifier, SessionContext context)
 		{
+			// An unchanged name writes nothing, since its checks were skipped.
+			if (modifier.DishCustomName == customName)
+				return;
+
 			modifier.DishCustomName = customName;
             // The user who renames the modifier becomes the waiter of the compound item.
             orderItem.Waiter = context.User;

@@ -27,6 +27,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       ICompoundItemComponentBuilder compoundComponent,
       SessionContext context)
     {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (compoundComponent.DishCustomName == customName)
+                return;
+
             compoundComponent.DishCustomName = customName;
             EditSessionWriter.GetOrderCompoundItemByComponent(compoundComponent, order).Waiter = context.User;
     }

@@ -54,6 +54,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
         private static void Apply(string customName, IBaseOrderBuilder order, ICompoundItemComponentBuilder compoundComponent, IChoiceBindingEntryBuilder modifier, SessionContext context) {
             // Only the modifier gets the new name. The waiter is set on the combo item that owns
             // the component, not on the modifier itself.
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (modifier.DishCustomName == customName)
+                return;
+
             modifier.DishCustomName = customName;
 
             // The combo item is found through the component inside this order, so the current user

@@ -104,6 +104,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 		private static void Apply(string customName, IBaseOrderBuilder order, IProductOrderItemBuilder orderItem, IChoiceBindingEntryBuilder modifier, SessionContext context)
 		{
+			// An unchanged name writes nothing, since its checks were skipped.
+			if (modifier.DishCustomName == customName)
+				return;
+
 			modifier.DishCustomName = customName;
             // Whoever renames the modifier becomes the waiter of the item, not of the order.
             orderItem.Waiter = context.User;

@@ -26,6 +26,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       ITimePayServiceOrderItemBuilder orderItem,
       SessionContext context)
     {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (orderItem.DishCustomName == customName)
+                return;
+
             orderItem.DishCustomName = customName;
             orderItem.Waiter = context.User;
     }

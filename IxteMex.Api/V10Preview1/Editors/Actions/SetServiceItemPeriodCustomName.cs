@@ -54,6 +54,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
         private static void Apply(string customName, IBaseOrderBuilder order, ITimePayServiceOrderItemBuilder orderItem, IRateScheduleEntryBuilder period, SessionContext context) {
             // Only the period gets the new name. The waiter is set on the service item that owns
             // the period.
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (period.DishCustomName == customName)
+                return;
+
             period.DishCustomName = customName;
 
             // The service item is passed in directly, so no lookup is needed, unlike the combo

@@ -26,6 +26,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             // The name goes on the component, but the waiter is set on the compound item that owns
             // it, since the waiter is kept on the compound item.
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (compoundComponent.DishCustomName == customName)
+                return;
+
             compoundComponent.DishCustomName = customName;
             EditSessionWriter.GetOrderCompoundItemByComponent(compoundComponent, order).Waiter = context.User;
         }

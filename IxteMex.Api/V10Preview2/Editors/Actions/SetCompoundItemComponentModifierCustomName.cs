@@ -128,6 +128,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
 		private static void Apply(string customName, IBaseOrderBuilder order, ICompoundItemComponentBuilder compoundComponent, IChoiceBindingEntryBuilder modifier, SessionContext context)
 		{
+			// An unchanged name writes nothing, since its checks were skipped.
+			if (modifier.DishCustomName == customName)
+				return;
+
 			modifier.DishCustomName = customName;
 			// The waiter is set on the compound item that owns the component, not on the modifier
 			// itself.

@@ -25,6 +25,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             SessionContext context)
         {
             // Setting the name also makes the current user the service item's waiter.
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (orderItem.DishCustomName == customName)
+                return;
+
             orderItem.DishCustomName = customName;
             orderItem.Waiter = context.User;
         }

@@ -124,6 +124,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
 		private static void Apply(string customName, IBaseOrderBuilder order, ITimePayServiceOrderItemBuilder orderItem, IRateScheduleEntryBuilder period, SessionContext context)
 		{
+			// An unchanged name writes nothing, since its checks were skipped.
+			if (period.DishCustomName == customName)
+				return;
+
 			period.DishCustomName = customName;
 			// The waiter goes on the owning service item, since a period has no waiter of its own
 			// here.
