@@ -91,12 +91,11 @@ namespace IxteMex.Model.CurrentCafeSessionOrders
                 throw new ArgumentNullException("order");
 
             var orderModel = orderModels.TryGetById(order.Id);
-            // A delete event or a Deleted status drops an existing row; the row is not updated
-            // first.
-            if (orderModel != null && (eventType == EntityEventType.Removed || order.Status == OrderStatus.DELETED))
+            // A delete event, or an order that is no longer shown (deleted, or hidden by its
+            // status, session or waiter), drops an existing row; the row is not updated first.
+            if (orderModel != null && (eventType == EntityEventType.Removed || !ShowOrder(order)))
                 orderModels.Remove(orderModel);
-            // A still-visible order updates its row or gets a new one. An order that is no longer
-            // visible but not deleted keeps its row.
+            // A still-visible order updates its row or gets a new one.
             if (eventType != EntityEventType.Removed && order.Status != OrderStatus.DELETED && ShowOrder(order))
             {
                 if (orderModel == null)

@@ -608,14 +608,14 @@ namespace IxteMex.Views.Cheques.Xslt
                         if (mixedProductsSelector(product) || !printOnlyGivenProducts)
                         {
                             yield return KitchenChequeMixGroup.Create(product, product.CookingPlace);
-                        }
 
-                        // Separate modifier blocks are emitted even when the product block above
-                        // was skipped.
-                        foreach (var modifier in separatePrintModifiers.Where(m => !printedModifiers.Contains(m)))
-                        {
-                            yield return KitchenChequeMixGroup.Create(modifier, modifier.CookingPlace);
-                            printedModifiers.Add(modifier);
+                            // Separate modifier blocks go only with the product's own block, so a
+                            // skipped product prints none of its modifiers.
+                            foreach (var modifier in separatePrintModifiers.Where(m => !printedModifiers.Contains(m)))
+                            {
+                                yield return KitchenChequeMixGroup.Create(modifier, modifier.CookingPlace);
+                                printedModifiers.Add(modifier);
+                            }
                         }
                     }
                     else
