@@ -148,9 +148,6 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
       if(command == null)
         throw new ArgumentNullException(nameof(command));
 
-      // The transaction is cleared so the read runs outside any transaction. A command previously
-      // bound to one would otherwise carry it into this query.
-      command.Transaction = null;
       command.CommandText = @"SELECT * FROM [Messages]";
 
       var result = new List<Message>();
@@ -229,10 +226,6 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
       command.Parameters.Clear();
 
       DbCommandExtensions.AddParameter(command, "Id", id, null);
-
-      // The caller's transaction is detached, so this read does not take part in it even if the
-      // command was enlisted.
-      command.Transaction = null;
 
       using(var reader = command.ExecuteReader())
       {

@@ -139,8 +139,6 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
       if(command == null)
         throw new ArgumentNullException(nameof(command));
 
-      // Detaching the transaction makes this read run outside any transaction the command carried.
-      command.Transaction = null;
       command.CommandText = @"SELECT * FROM [ModifierSchemaAdditions]";
 
       var result = new List<ModifierSchemaAdditionsTableItem>();

@@ -149,9 +149,6 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers
 				throw new ArgumentNullException("command");
 			}
 
-			// The transaction is always cleared, so the read runs outside whatever transaction the
-			// caller put on the command.
-			command.Transaction = null;
 			command.CommandType = CommandType.TableDirect;
 			command.CommandText = MessageHelpers.TableName;
 

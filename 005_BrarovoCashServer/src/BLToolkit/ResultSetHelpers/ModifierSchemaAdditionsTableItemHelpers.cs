@@ -143,9 +143,6 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers
 				throw new ArgumentNullException("command");
 			}
 
-			// The transaction is always cleared, so this read does not take part in any
-			// transaction set on the command.
-			command.Transaction = null;
 			command.CommandType = CommandType.TableDirect;
 			command.CommandText = ModifierSchemaAdditionsTableItemHelpers.TableName;
 

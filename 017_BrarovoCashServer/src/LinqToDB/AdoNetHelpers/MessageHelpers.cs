@@ -114,8 +114,6 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers {
 			if (command == null)
 				throw new ArgumentNullException(nameof(command));
 
-			// Any transaction left on a reused command is dropped, so the select runs outside it.
-			command.Transaction = null;
 			command.CommandText = $"SELECT * FROM [{TableName}]";
 
 			var result = new List<Message>();
@@ -159,7 +157,6 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers {
 			// avoids a duplicate @Id.
 			command.Parameters.Clear();
 			command.AddParameter(nameof(Message.Id), id);
-			command.Transaction = null;
 
 			using (var reader = command.ExecuteReader()) {
 				EnsureColumnIndices(reader);

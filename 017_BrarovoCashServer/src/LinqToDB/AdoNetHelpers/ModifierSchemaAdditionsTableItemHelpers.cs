@@ -95,8 +95,6 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers {
 			if (command == null)
 				throw new ArgumentNullException(nameof(command));
 
-			// Any transaction left on a reused command is dropped before the select.
-			command.Transaction = null;
 			command.CommandText = $"SELECT * FROM [{TableName}]";
 
 			var result = new List<ModifierSchemaAdditionsTableItem>();
