@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
@@ -94,6 +95,41 @@ namespace Brarovo.Tests.CashServer
             Assert.Equal("Ann", customer.Name);
             Assert.Equal("+100", customer.Phones.Single().Number);
             Assert.Equal("Main street", customer.Addresses.Single().GetStreet().Name);
+        }
+
+        private ICustomerEntity ReadCustomer(Guid id)
+        {
+            var cache = Activator.CreateInstance(StorageType.GetNestedType("LinkedListCache`1", BindingFlags.NonPublic).MakeGenericType(typeof(IStreetEntity)), 10);
+            return ((IReadOnlyList<ICustomerEntity>)Call("GetCustomersByIds", new[] { id }, context, cache, true)).Single();
+        }
+
+        private Guid SaveCustomerWithCounteragent(int revision, Counteragent counteragent)
+        {
+            var builder = new CustomerBuilder(Guid.NewGuid()) { Name = "Ann", Timestamp = 1, TimestampId = Guid.NewGuid(), Counteragent = counteragent };
+            Save(revision, new[] { (Customer)builder.ToCustomer() }, new Street[0], out _);
+            return builder.Id;
+        }
+
+        private static Counteragent NewCounteragent(string name, string financiallyResponsiblePerson) =>
+            new Counteragent(name, "7700000000", null, null, null, null, null, null, null, null, null, null, null, financiallyResponsiblePerson);
+
+        [Fact]
+        public void UpdatingACounteragentWritesOnlyTheGivenCustomersRow()
+        {
+            var first = SaveCustomerWithCounteragent(0, NewCounteragent("Horns Ltd", null));
+            var second = SaveCustomerWithCounteragent(1, NewCounteragent("Hoofs Ltd", null));
+            var update = typeof(IEntitiesManager).Assembly.GetType("Brarovo.CashServer.LinqToDB.AdoNetHelpers.CustomerCounteragentHelpers", true)
+                .GetMethod("Update", new[] { typeof(Counteragent), typeof(Guid), typeof(IDbCommand) });
+
+            using (var connection = new SQLiteConnection($"Data Source={StorageType.BaseType.GetProperty("DatabaseFileFullPath", Flags).GetValue(storage)}; Version=3;"))
+            using (var command = connection.CreateCommand())
+            {
+                connection.Open();
+                Assert.Equal(1, update.Invoke(null, new object[] { NewCounteragent("Horns and Hoofs Ltd", null), first, command }));
+            }
+
+            Assert.Equal("Horns and Hoofs Ltd", ReadCustomer(first).Counteragent.Name);
+            Assert.Equal("Hoofs Ltd", ReadCustomer(second).Counteragent.Name);
         }
 
         [Fact]

@@ -271,19 +271,21 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 
         /// <summary>
         /// Writes every column from the object, and null properties overwrite stored values with
-        /// SQL NULL. CustomerId is not in the SET list, so this never moves a row to another
-        /// customer.
+        /// SQL NULL. The row is the given customer's (a customer has one counteragent); CustomerId
+        /// is not in the SET list, so this never moves a row to another customer.
         /// </summary>
-        public static int Update(Counteragent customerCounteragent, IDbCommand command)
+        public static int Update(Counteragent customerCounteragent, Guid customerId, IDbCommand command)
         {
             if (customerCounteragent == null) throw new ArgumentNullException("customerCounteragent");
             if (command == null) throw new ArgumentNullException("command");
 
             command.CommandText =
-                "UPDATE [Counteragents] SET [Name]=@Name, [Code]=@Code, [Address]=@Address, [AccountingReasonCode]=@AccountingReasonCode, [RecipientCode]=@RecipientCode, [PublicOrganizationProjectCode]=@PublicOrganizationProjectCode, [PublicOrganizationTenderCode]=@PublicOrganizationTenderCode, [FullAddressPostCode]=@FullAddressPostCode, [FullAddressCountry]=@FullAddressCountry, [FullAddressRegion]=@FullAddressRegion, [FullAddressCity]=@FullAddressCity, [FullAddressStreet]=@FullAddressStreet, [FullAddressHouse]=@FullAddressHouse WHERE ";
+                "UPDATE [Counteragents] SET [Name]=@Name, [Code]=@Code, [Address]=@Address, [AccountingReasonCode]=@AccountingReasonCode, [RecipientCode]=@RecipientCode, [PublicOrganizationProjectCode]=@PublicOrganizationProjectCode, [PublicOrganizationTenderCode]=@PublicOrganizationTenderCode, [FullAddressPostCode]=@FullAddressPostCode, [FullAddressCountry]=@FullAddressCountry, [FullAddressRegion]=@FullAddressRegion, [FullAddressCity]=@FullAddressCity, [FullAddressStreet]=@FullAddressStreet, [FullAddressHouse]=@FullAddressHouse WHERE [CustomerId]=@CustomerId";
             // The command may come in carrying parameters from an earlier statement. Clearing them
-            // keeps only the thirteen set below.
+            // keeps only the fourteen set below.
             command.Parameters.Clear();
+
+            command.AddParameter("CustomerId", customerId);
 
             if (customerCounteragent.Name != null)
             {

@@ -141,10 +141,10 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
         }
 
         /// <summary>
-        /// Writes the same fourteen text fields as Insert. The owning customer's key is not
-        /// rewritten.
+        /// Writes the same fourteen text fields as Insert to the given customer's row (a customer
+        /// has one counteragent). The owning customer's key is not rewritten.
         /// </summary>
-        internal static int Update(Counteragent customerCounteragent, IDbCommand command)
+        internal static int Update(Counteragent customerCounteragent, Guid customerId, IDbCommand command)
         {
             if (customerCounteragent == null) {
                 throw new ArgumentNullException(nameof(customerCounteragent));
@@ -154,10 +154,12 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 throw new ArgumentNullException(nameof(command));
             }
 
-            command.CommandText = @"UPDATE [Counteragents] SET [Name]=@Name, [Code]=@Code, [Address]=@Address, [AccountingReasonCode]=@AccountingReasonCode, [RecipientCode]=@RecipientCode, [PublicOrganizationProjectCode]=@PublicOrganizationProjectCode, [PublicOrganizationTenderCode]=@PublicOrganizationTenderCode, [FullAddressPostCode]=@FullAddressPostCode, [FullAddressCountry]=@FullAddressCountry, [FullAddressRegion]=@FullAddressRegion, [FullAddressCity]=@FullAddressCity, [FullAddressStreet]=@FullAddressStreet, [FullAddressHouse]=@FullAddressHouse, [FinanciallyResponsiblePerson]=@FinanciallyResponsiblePerson WHERE ";
+            command.CommandText = @"UPDATE [Counteragents] SET [Name]=@Name, [Code]=@Code, [Address]=@Address, [AccountingReasonCode]=@AccountingReasonCode, [RecipientCode]=@RecipientCode, [PublicOrganizationProjectCode]=@PublicOrganizationProjectCode, [PublicOrganizationTenderCode]=@PublicOrganizationTenderCode, [FullAddressPostCode]=@FullAddressPostCode, [FullAddressCountry]=@FullAddressCountry, [FullAddressRegion]=@FullAddressRegion, [FullAddressCity]=@FullAddressCity, [FullAddressStreet]=@FullAddressStreet, [FullAddressHouse]=@FullAddressHouse, [FinanciallyResponsiblePerson]=@FinanciallyResponsiblePerson WHERE [CustomerId]=@CustomerId";
             // Same reuse reason as in Insert: parameters from earlier use of this command must not
             // carry over.
             command.Parameters.Clear();
+
+            command.AddParameter("CustomerId", customerId);
 
             // Each parameter name must match its @ placeholder in the SET list above. A mismatch
             // is only caught when the provider executes the statement.
