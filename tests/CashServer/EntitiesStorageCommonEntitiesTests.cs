@@ -114,6 +114,14 @@ namespace Brarovo.Tests.CashServer
             new Counteragent(name, "7700000000", null, null, null, null, null, null, null, null, null, null, null, financiallyResponsiblePerson);
 
         [Fact]
+        public void ACounteragentIsReadBackWithItsFinanciallyResponsiblePerson()
+        {
+            var id = SaveCustomerWithCounteragent(0, NewCounteragent("Horns Ltd", "Smith"));
+
+            Assert.Equal("Smith", ReadCustomer(id).Counteragent.FinanciallyResponsiblePerson);
+        }
+
+        [Fact]
         public void UpdatingACounteragentWritesOnlyTheGivenCustomersRow()
         {
             var first = SaveCustomerWithCounteragent(0, NewCounteragent("Horns Ltd", null));

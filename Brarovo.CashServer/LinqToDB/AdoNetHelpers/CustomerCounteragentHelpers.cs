@@ -91,7 +91,9 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                     ? null
                     : record.GetString(ColumnIndices.FullAddressStreet),
                 record.IsDBNull(ColumnIndices.FullAddressHouse) ? null : record.GetString(ColumnIndices.FullAddressHouse),
-                null);
+                record.IsDBNull(ColumnIndices.FinanciallyResponsiblePerson)
+                    ? null
+                    : record.GetString(ColumnIndices.FinanciallyResponsiblePerson));
         }
 
         /// <summary>
@@ -152,7 +154,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             if (command == null) throw new ArgumentNullException("command");
 
             command.CommandText =
-                "INSERT INTO [Counteragents] ([CustomerId], [Name], [Code], [Address], [AccountingReasonCode], [RecipientCode], [PublicOrganizationProjectCode], [PublicOrganizationTenderCode], [FullAddressPostCode], [FullAddressCountry], [FullAddressRegion], [FullAddressCity], [FullAddressStreet], [FullAddressHouse]) VALUES (@CustomerId, @Name, @Code, @Address, @AccountingReasonCode, @RecipientCode, @PublicOrganizationProjectCode, @PublicOrganizationTenderCode, @FullAddressPostCode, @FullAddressCountry, @FullAddressRegion, @FullAddressCity, @FullAddressStreet, @FullAddressHouse)";
+                "INSERT INTO [Counteragents] ([CustomerId], [Name], [Code], [Address], [AccountingReasonCode], [RecipientCode], [PublicOrganizationProjectCode], [PublicOrganizationTenderCode], [FullAddressPostCode], [FullAddressCountry], [FullAddressRegion], [FullAddressCity], [FullAddressStreet], [FullAddressHouse], [FinanciallyResponsiblePerson]) VALUES (@CustomerId, @Name, @Code, @Address, @AccountingReasonCode, @RecipientCode, @PublicOrganizationProjectCode, @PublicOrganizationTenderCode, @FullAddressPostCode, @FullAddressCountry, @FullAddressRegion, @FullAddressCity, @FullAddressStreet, @FullAddressHouse, @FinanciallyResponsiblePerson)";
             // The command may be reused between calls. Clearing stops parameters from a previous
             // statement from duplicating or clashing with the names added below.
             command.Parameters.Clear();
@@ -264,7 +266,15 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             {
                 command.AddParameter("FullAddressHouse", DBNull.Value);
             }
-            // All fourteen placeholders in the insert text must have a matching parameter by this
+            if (customerCounteragent.FinanciallyResponsiblePerson != null)
+            {
+                command.AddParameter("FinanciallyResponsiblePerson", customerCounteragent.FinanciallyResponsiblePerson);
+            }
+            else
+            {
+                command.AddParameter("FinanciallyResponsiblePerson", DBNull.Value);
+            }
+            // All fifteen placeholders in the insert text must have a matching parameter by this
             // point. A name that is added or removed in one place must also change in the other.
             return command.ExecuteNonQueryChecked();
         }
@@ -280,9 +290,9 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             if (command == null) throw new ArgumentNullException("command");
 
             command.CommandText =
-                "UPDATE [Counteragents] SET [Name]=@Name, [Code]=@Code, [Address]=@Address, [AccountingReasonCode]=@AccountingReasonCode, [RecipientCode]=@RecipientCode, [PublicOrganizationProjectCode]=@PublicOrganizationProjectCode, [PublicOrganizationTenderCode]=@PublicOrganizationTenderCode, [FullAddressPostCode]=@FullAddressPostCode, [FullAddressCountry]=@FullAddressCountry, [FullAddressRegion]=@FullAddressRegion, [FullAddressCity]=@FullAddressCity, [FullAddressStreet]=@FullAddressStreet, [FullAddressHouse]=@FullAddressHouse WHERE [CustomerId]=@CustomerId";
+                "UPDATE [Counteragents] SET [Name]=@Name, [Code]=@Code, [Address]=@Address, [AccountingReasonCode]=@AccountingReasonCode, [RecipientCode]=@RecipientCode, [PublicOrganizationProjectCode]=@PublicOrganizationProjectCode, [PublicOrganizationTenderCode]=@PublicOrganizationTenderCode, [FullAddressPostCode]=@FullAddressPostCode, [FullAddressCountry]=@FullAddressCountry, [FullAddressRegion]=@FullAddressRegion, [FullAddressCity]=@FullAddressCity, [FullAddressStreet]=@FullAddressStreet, [FullAddressHouse]=@FullAddressHouse, [FinanciallyResponsiblePerson]=@FinanciallyResponsiblePerson WHERE [CustomerId]=@CustomerId";
             // The command may come in carrying parameters from an earlier statement. Clearing them
-            // keeps only the fourteen set below.
+            // keeps only the fifteen set below.
             command.Parameters.Clear();
 
             command.AddParameter("CustomerId", customerId);
@@ -391,6 +401,14 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             {
                 command.AddParameter("FullAddressHouse", DBNull.Value);
             }
+            if (customerCounteragent.FinanciallyResponsiblePerson != null)
+            {
+                command.AddParameter("FinanciallyResponsiblePerson", customerCounteragent.FinanciallyResponsiblePerson);
+            }
+            else
+            {
+                command.AddParameter("FinanciallyResponsiblePerson", DBNull.Value);
+            }
             // Each SET placeholder has exactly one parameter added above with the same name.
             return command.ExecuteNonQueryChecked();
         }
@@ -426,6 +444,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 FullAddressCity = record.GetOrdinal("FullAddressCity");
                 FullAddressStreet = record.GetOrdinal("FullAddressStreet");
                 FullAddressHouse = record.GetOrdinal("FullAddressHouse");
+                FinanciallyResponsiblePerson = record.GetOrdinal("FinanciallyResponsiblePerson");
             }
 
             #endregion
@@ -446,6 +465,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             public readonly int FullAddressCity;
             public readonly int FullAddressStreet;
             public readonly int FullAddressHouse;
+            public readonly int FinanciallyResponsiblePerson;
 
             #endregion
         }
