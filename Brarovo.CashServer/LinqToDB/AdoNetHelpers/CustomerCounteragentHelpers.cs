@@ -91,7 +91,9 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                     ? null
                     : record.GetString(ColumnIndices.FullAddressStreet),
                 record.IsDBNull(ColumnIndices.FullAddressHouse) ? null : record.GetString(ColumnIndices.FullAddressHouse),
-                null);
+                record.IsDBNull(ColumnIndices.FinanciallyResponsiblePerson)
+                    ? null
+                    : record.GetString(ColumnIndices.FinanciallyResponsiblePerson));
         }
 
         /// <summary>
@@ -152,7 +154,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             if (command == null) throw new ArgumentNullException("command");
 
             command.CommandText =
-                "INSERT INTO [Counteragents] ([CustomerId], [Name], [Code], [Address], [AccountingReasonCode], [RecipientCode], [PublicOrganizationProjectCode], [PublicOrganizationTenderCode], [FullAddressPostCode], [FullAddressCountry], [FullAddressRegion], [FullAddressCity], [FullAddressStreet], [FullAddressHouse]) VALUES (@CustomerId, @Name, @Code, @Address, @AccountingReasonCode, @RecipientCode, @PublicOrganizationProjectCode, @PublicOrganizationTenderCode, @FullAddressPostCode, @FullAddressCountry, @FullAddressRegion, @FullAddressCity, @FullAddressStreet, @FullAddressHouse)";
+                "INSERT INTO [Counteragents] ([CustomerId], [Name], [Code], [Address], [AccountingReasonCode], [RecipientCode], [PublicOrganizationProjectCode], [PublicOrganizationTenderCode], [FullAddressPostCode], [FullAddressCountry], [FullAddressRegion], [FullAddressCity], [FullAddressStreet], [FullAddressHouse], [FinanciallyResponsiblePerson]) VALUES (@CustomerId, @Name, @Code, @Address, @AccountingReasonCode, @RecipientCode, @PublicOrganizationProjectCode, @PublicOrganizationTenderCode, @FullAddressPostCode, @FullAddressCountry, @FullAddressRegion, @FullAddressCity, @FullAddressStreet, @FullAddressHouse, @FinanciallyResponsiblePerson)";
             // The command may be reused between calls. Clearing stops parameters from a previous
             // statement from duplicating or clashing with the names added below.
             command.Parameters.Clear();
@@ -264,26 +266,36 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             {
                 command.AddParameter("FullAddressHouse", DBNull.Value);
             }
-            // All fourteen placeholders in the insert text must have a matching parameter by this
+            if (customerCounteragent.FinanciallyResponsiblePerson != null)
+            {
+                command.AddParameter("FinanciallyResponsiblePerson", customerCounteragent.FinanciallyResponsiblePerson);
+            }
+            else
+            {
+                command.AddParameter("FinanciallyResponsiblePerson", DBNull.Value);
+            }
+            // All fifteen placeholders in the insert text must have a matching parameter by this
             // point. A name that is added or removed in one place must also change in the other.
             return command.ExecuteNonQueryChecked();
         }
 
         /// <summary>
         /// Writes every column from the object, and null properties overwrite stored values with
-        /// SQL NULL. CustomerId is not in the SET list, so this never moves a row to another
-        /// customer.
+        /// SQL NULL. The row is the given customer's (a customer has one counteragent); CustomerId
+        /// is not in the SET list, so this never moves a row to another customer.
         /// </summary>
-        public static int Update(Counteragent customerCounteragent, IDbCommand command)
+        public static int Update(Counteragent customerCounteragent, Guid customerId, IDbCommand command)
         {
             if (customerCounteragent == null) throw new ArgumentNullException("customerCounteragent");
             if (command == null) throw new ArgumentNullException("command");
 
             command.CommandText =
-                "UPDATE [Counteragents] SET [Name]=@Name, [Code]=@Code, [Address]=@Address, [AccountingReasonCode]=@AccountingReasonCode, [RecipientCode]=@RecipientCode, [PublicOrganizationProjectCode]=@PublicOrganizationProjectCode, [PublicOrganizationTenderCode]=@PublicOrganizationTenderCode, [FullAddressPostCode]=@FullAddressPostCode, [FullAddressCountry]=@FullAddressCountry, [FullAddressRegion]=@FullAddressRegion, [FullAddressCity]=@FullAddressCity, [FullAddressStreet]=@FullAddressStreet, [FullAddressHouse]=@FullAddressHouse WHERE ";
+                "UPDATE [Counteragents] SET [Name]=@Name, [Code]=@Code, [Address]=@Address, [AccountingReasonCode]=@AccountingReasonCode, [RecipientCode]=@RecipientCode, [PublicOrganizationProjectCode]=@PublicOrganizationProjectCode, [PublicOrganizationTenderCode]=@PublicOrganizationTenderCode, [FullAddressPostCode]=@FullAddressPostCode, [FullAddressCountry]=@FullAddressCountry, [FullAddressRegion]=@FullAddressRegion, [FullAddressCity]=@FullAddressCity, [FullAddressStreet]=@FullAddressStreet, [FullAddressHouse]=@FullAddressHouse, [FinanciallyResponsiblePerson]=@FinanciallyResponsiblePerson WHERE [CustomerId]=@CustomerId";
             // The command may come in carrying parameters from an earlier statement. Clearing them
-            // keeps only the thirteen set below.
+            // keeps only the fifteen set below.
             command.Parameters.Clear();
+
+            command.AddParameter("CustomerId", customerId);
 
             if (customerCounteragent.Name != null)
             {
@@ -389,6 +401,14 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             {
                 command.AddParameter("FullAddressHouse", DBNull.Value);
             }
+            if (customerCounteragent.FinanciallyResponsiblePerson != null)
+            {
+                command.AddParameter("FinanciallyResponsiblePerson", customerCounteragent.FinanciallyResponsiblePerson);
+            }
+            else
+            {
+                command.AddParameter("FinanciallyResponsiblePerson", DBNull.Value);
+            }
             // Each SET placeholder has exactly one parameter added above with the same name.
             return command.ExecuteNonQueryChecked();
         }
@@ -424,6 +444,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 FullAddressCity = record.GetOrdinal("FullAddressCity");
                 FullAddressStreet = record.GetOrdinal("FullAddressStreet");
                 FullAddressHouse = record.GetOrdinal("FullAddressHouse");
+                FinanciallyResponsiblePerson = record.GetOrdinal("FinanciallyResponsiblePerson");
             }
 
             #endregion
@@ -444,6 +465,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             public readonly int FullAddressCity;
             public readonly int FullAddressStreet;
             public readonly int FullAddressHouse;
+            public readonly int FinanciallyResponsiblePerson;
 
             #endregion
         }
