@@ -41,7 +41,7 @@ namespace Brarovo.CashServer.PaymentSystem.Hoist
             // The cast assumes the destination is a hoist transaction, which ConvertTo always
             // supplies.
             var details = (Brarovo.Data.HoistCardTransaction)destination;
-            details.HoistCard = new Brarovo.Data.HoistCard();
+            details.HoistCard = card.NullSafeConvertTo();
             details.HoistOperationTime = operationTime;
         }
 
