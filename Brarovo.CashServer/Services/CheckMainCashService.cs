@@ -159,13 +159,15 @@ namespace Brarovo.CashServer.Services
         {
             if (configService.CashServerConfig.IgnoreFrontVersionCheck)
             {
+                needPluginsCheck = false;
                 return;
             }
 
-            // With no subscriber the flag stays set, so the plugin check is retried on later ticks
-            // until someone listens.
+            // With no subscriber the check is dropped until the next lost connection, so the ping
+            // still runs and a lost main terminal is still noticed.
             if (!needPluginsCheck || OnIncompatibleWithMainCashPlugins == null)
             {
+                needPluginsCheck = false;
                 return;
             }
 
@@ -218,6 +220,7 @@ namespace Brarovo.CashServer.Services
 
             if (OnIncompatibleWithMainCashRoutine == null)
             {
+                needRoutineCheck = false;
                 return;
             }
 

@@ -1201,7 +1201,7 @@ namespace Brarovo.CashServer.Services
                 invoice: parent,
                 store: store,
                 code: code,
-                price: product.SalePrice,
+                price: priceWithVAT,
                 priceWithoutNds: priceWithoutVAT,
                 priceUnit: null,
                 sum: sumWithVAT,

@@ -217,9 +217,11 @@ namespace Brarovo.CashServer.Services {
         public void Dispose() {
             lock (this.gate) {
                 this.cts?.Cancel();
-                this.janitorTask?.Wait();
-                this.cts?.Dispose();
             }
+            // The wait is outside the gate: a janitor woken just before the cancel needs the gate
+            // to finish its pass and see the cancel.
+            this.janitorTask?.Wait();
+            this.cts?.Dispose();
         }
 
         private void AddOrUpdateByNameCache(string notificationName, Guid agentId) {

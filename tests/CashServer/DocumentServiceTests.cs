@@ -4,9 +4,11 @@ using System.ComponentModel;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Documents;
+using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.MainCash;
 using Brarovo.Data;
+using Brarovo.Framework.Common.Currency;
 using NSubstitute;
 using Xunit;
 using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
@@ -18,7 +20,7 @@ namespace Brarovo.Tests.CashServer
     /// Store documents at the till (Services/DocumentService, internal): a new document takes the
     /// next order number, and when the front can't be reached the till goes offline instead; the
     /// actions on each document kind need that kind's permissions; only a document already sent
-    /// to the server is printed.
+    /// to the server is printed; an outgoing invoice line is priced by the customer's price category.
     /// </summary>
     public class DocumentServiceTests
     {
@@ -91,6 +93,35 @@ namespace Brarovo.Tests.CashServer
 
             Assert.Throws<InvalidOperationException>(() => service.Print(document, 1));
             _ = document.DidNotReceive().Items;
+        }
+
+        /// <summary>2.5 units of a product whose sale price is 100 and whose price in the customer's category is 118, VAT 18%.</summary>
+        [Fact]
+        public void AnOutgoingInvoiceLineTakesThePriceOfTheCustomersCategory()
+        {
+            var currency = Substitute.For<ICurrencyProvider>();
+            currency.Currency.Returns(Substitute.For<ICurrency>());
+            currency.MoneyPrecision.Returns(2);
+            CurrencyHelper.SetCurrencyProviderResolver(() => currency);
+            var prices = Substitute.For<IPriceListService>();
+            var product = Substitute.For<IProduct, Brarovo.CashServer.Data.IRmsCompatible<Brarovo.Data.Product>>();
+            product.SalePrice.Returns(100m);
+            product.MeasuringUnit.Returns(Substitute.For<IMeasuringUnit, Brarovo.CashServer.Data.IRmsCompatible<Brarovo.Data.MeasureUnit>>());
+            var category = Substitute.For<IClientPriceCategory>();
+            prices.GetPrice(product, null, category).Returns(118m);
+            prices.GetTaxCategory(product, null, null, null).VatPercent.Returns(18m);
+            var line = Substitute.For<IDocumentItem>();
+            line.Dish.Returns(product);
+            line.ProductSize.Returns((IProductSize)null);
+            line.SourceStore.Returns(Substitute.For<IStore, Brarovo.CashServer.Data.IRmsCompatible<Brarovo.Data.Store>>());
+            var container = Substitute.For<IDocumentItemContainer>();
+            container.Mode.Returns(InventoryMode.UnitsCalculating);
+            container.Amount.Returns(2.5m);
+            var documents = ServiceFakes.Create("Brarovo.CashServer.Services.DocumentService", prices);
+
+            var item = (OutgoingInvoiceItem)ServiceFakes.Call(documents, "ConvertToOutgoingInvoiceItem", line, container, 1, category, null);
+
+            Assert.Equal(new decimal?[] { 118m, 100m, 295m }, new decimal?[] { item.Price, item.PriceWithoutNds, item.Sum });
         }
     }
 }
