@@ -4,8 +4,8 @@ using Brarovo.Framework.Data;
 namespace Brarovo.Data
 {
     /// <summary>
-    /// Stored as a root entity with a localizable name. The two-argument constructor leaves
-    /// SystemType at the default value of its type.
+    /// Stored as a root entity with a localizable name. The two-argument constructor sets
+    /// SystemType to UNSPECIFIED_EDI_SYSTEM, as no system type is chosen.
     /// </summary>
     [DataClass(nameof(EdiSystem))]
     [RootEntity]
@@ -24,6 +24,7 @@ namespace Brarovo.Data
 
         public EdiSystem(Guid id, LocalizableValue name) : base(id, name)
         {
+            this.systemType = EdiSystemType.UNSPECIFIED_EDI_SYSTEM;
         }
 
         public EdiSystemType SystemType

@@ -321,7 +321,7 @@ namespace Brarovo.Data
         /// <summary>ACCOUNTING_CATEGORY_GOODS</summary>
         public static readonly PredefinedGuids ACCOUNTING_CATEGORY_GOODS = new PredefinedGuids("ACCOUNTING_CATEGORY_GOODS", "AccountingCategory", "", Guid.Parse("8bc08505-c81d-075d-8572-af7b636d049b"));
         /// <summary>ACCOUNTING_CATEGORY_FOOD</summary>
-        public static readonly PredefinedGuids ACCOUNTING_CATEGORY_FOOD = new PredefinedGuids("ACCOUNTING_CATEGORY_FOOD", "AccountingCategory", "", Guid.Parse("8bc08505-c81d-075d-8572-af7b636d049b"));
+        public static readonly PredefinedGuids ACCOUNTING_CATEGORY_FOOD = new PredefinedGuids("ACCOUNTING_CATEGORY_FOOD", "AccountingCategory", "", Guid.Parse("63fe49bb-0679-46a2-ad22-4935d3725ab1"));
         /// <summary>ACCOUNTING_CATEGORY_DRINKS</summary>
         public static readonly PredefinedGuids ACCOUNTING_CATEGORY_DRINKS = new PredefinedGuids("ACCOUNTING_CATEGORY_DRINKS", "AccountingCategory", "", Guid.Parse("b96b69fa-9019-998f-bf75-5120e876a2bd"));
         /// <summary>ACCOUNTING_CATEGORY_HOUSEHOLD_GOODS</summary>
