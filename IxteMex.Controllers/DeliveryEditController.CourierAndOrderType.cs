@@ -237,13 +237,8 @@ namespace IxteMex.Controllers
                 return false;
             }
 
-            // All combos are removed from the order, not only those containing printed items; the
-            // caller repoints the combos that remain afterwards.
-            foreach (var combo in order.Combos.ToList())
-            {
-                Controller.Services.Combo.RemoveCombo(order, combo);
-            }
-
+            // Combos stay in the order: the caller repoints their slots from the deleted items to
+            // the copies.
             order.ToBaseOrder().Save(token);
 
             // After saving, any printed product still not deleted means the deletion was only
