@@ -1,6 +1,7 @@
 #nullable enable
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
+using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ClientCardBinding;
@@ -39,9 +40,9 @@ namespace IxteMex.Controllers.EntryCard
             Events.OnSuspendClientCardBoundOrderSearch(this);
             this.AddDisposable(Disposable.Create(() => Events.OnResumeClientCardBoundOrderSearch(this)));
 
-            // Mode decides which authorization events arrive: RMS mode raises guest events with a
-            // card track, other modes raise customer events with a card number.
-            if (Controller.ModelFactory.GroupSettings.EntryCardMode == EntryCardMode.Rms)
+            // Mode decides which authorization events arrive: the RMS and braratroCard5 modes raise
+            // customer events with a card number, other modes raise guest events with a card track.
+            if (!Controller.ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.BraratroCard5, EntryCardMode.Rms))
             {
                 Events.GuestAuthorized += Events_GuestAuthorized;
                 Events.GuestAuthorizationFailed += Events_GuestAuthorizationFailed;
