@@ -122,7 +122,7 @@ namespace IxteMex.Api.V10Preview1
                 var paymentItem = orderBuilder.GetPaymentItems().SingleOrDefault(i => i.Id == apiPaymentItem.Id);
                 if (paymentItem == null)
                     throw new ArgumentException(string.Format("Order №{0} ({1}) doesn't contain payment item ({2}).", order.Number, order.Id, apiPaymentItem.Id));
-                if (paymentItem.Status != PaymentItemStatus.Processed)
+                if (paymentItem.Status != PaymentItemStatus.New)
                     throw new ConstraintViolationException(string.Format("Cannot process payment item in status {0}.", paymentItem.Status));
                 if (paymentItem.Prepay)
                     throw new ConstraintViolationException("Cannot process prepay.");

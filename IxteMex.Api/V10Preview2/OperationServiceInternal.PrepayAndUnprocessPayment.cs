@@ -60,9 +60,9 @@ namespace IxteMex.Api.V10Preview2
                 // here rather than being reported as missing.
                 IPaymentItem paymentItem = builder.GetPaymentItems().SingleOrDefault(i => i.Id == apiPaymentItem.Id);
                 if (paymentItem == null) throw new ArgumentException(string.Format("Order №{0} ({1}) doesn't contain payment item ({2}).", order.Number, order.Id, apiPaymentItem.Id));
-                // Only a payment that has already been processed can be turned into a prepay, and
-                // it must not already be one.
-                if (paymentItem.Status != PaymentItemStatus.Processed) throw new ConstraintViolationException(string.Format("Cannot process payment item in status {0}.", paymentItem.Status));
+                // Only a new (not yet processed) payment can be turned into a prepay, and it must
+                // not already be one.
+                if (paymentItem.Status != PaymentItemStatus.New) throw new ConstraintViolationException(string.Format("Cannot process payment item in status {0}.", paymentItem.Status));
                 if (paymentItem.Prepay) throw new ConstraintViolationException("Cannot process prepay.");
                 if (!paymentItem.Type.IsPrepayAllowed()) throw new ConstraintViolationException(string.Format("Cannot process payment item of type “{0}”.", paymentItem.Type.Name));
                 EditSessionWriter.CheckOrderStatusIsOpen(builder.Status);

@@ -40,6 +40,22 @@ namespace Brarovo.Tests.Api
         }
 
         [Fact]
+        public void OnlyANewPaymentThatIsNotExternalCanBeDeleted()
+        {
+            var type = V8Type("Actions.DeletePaymentItem");
+            var check = type.GetMethod("CheckArguments", BindingFlags.Instance | BindingFlags.NonPublic);
+            var action = Activator.CreateInstance(type, true);
+            var payment = Substitute.For<IPaymentItem>();
+
+            payment.Status.Returns(Brarovo.Data.PaymentItemStatus.Paid);
+            Assert.Contains("in status Paid", Assert.Throws<TargetInvocationException>(() => check.Invoke(action, new object[] { payment, null, null })).InnerException.Message);
+
+            payment.Status.Returns(Brarovo.Data.PaymentItemStatus.New);
+            payment.IsExternal.Returns(true);
+            Assert.Equal("Cannot delete external payment item", Assert.Throws<TargetInvocationException>(() => check.Invoke(action, new object[] { payment, null, null })).InnerException.Message);
+        }
+
+        [Fact]
         public void WriteoffPaymentItemRefusesRatioOtherThanOne()
         {
             var create = typeof(IUser).Assembly.GetType("IxteMex.Api.V8.Extensions.PaymentTypeExtensions", true).GetMethod("CreatePaymentItem");
