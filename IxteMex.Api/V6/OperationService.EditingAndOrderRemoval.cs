@@ -248,7 +248,7 @@ namespace IxteMex.Api.V6
                 {
                     throw new ArgumentException($"Order №{order.Number} ({((IWithId<Guid>) order).Id}) doesn't contain payment item ({apiPaymentItem.Id}).");
                 }
-                if (paymentItem.Status != PaymentItemStatus.OPEN)
+                if (paymentItem.Status != PaymentItemStatus.New)
                 {
                     throw new ConstraintViolationException($"Cannot process payment item in status {paymentItem.Status}.");
                 }

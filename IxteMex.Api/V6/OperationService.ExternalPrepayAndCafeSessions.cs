@@ -63,9 +63,9 @@ namespace IxteMex.Api.V6 {
 
 				EditSessionWriter.CheckOrderStatusIsOpen(orderBuilder.Status);
 
-				// Only an item in Initial status that is external and already processed externally
+				// Only a new item that is external and already processed externally
 				// can become a prepay. Each failed rule throws before anything is changed.
-				if (paymentItem.Status != PaymentItemStatus.Initial) {
+				if (paymentItem.Status != PaymentItemStatus.New) {
 					throw new ConstraintViolationException("Cannot process payment item in status {0}.", paymentItem.Status);
 				}
 				if (!paymentItem.IsExternal) {

@@ -107,9 +107,9 @@ namespace IxteMex.Api.V9 {
                 if (paymentItem == null) {
                     throw new ArgumentException($"Order №{order.Number} ({order.Id}) doesn't contain payment item ({apiPaymentItem.Id}).");
                 }
-                // Only items that are still NotPrinted qualify, and items already marked as prepay
+                // Only items that are still New qualify, and items already marked as prepay
                 // are rejected just below.
-                if (paymentItem.Status != PaymentItemStatus.NotPrinted) {
+                if (paymentItem.Status != PaymentItemStatus.New) {
                     throw new ConstraintViolationException($"Cannot process payment item in status {paymentItem.Status}.");
                 }
                 if (paymentItem.Prepay) {

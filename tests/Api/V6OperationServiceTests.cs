@@ -14,7 +14,7 @@ using Xunit;
 namespace Brarovo.Tests.Api
 {
     /// <summary>
-    /// V6's OperationService adding a donation to an order (internal, reached through its type), over fakes
+    /// V6's OperationService adding a donation to an order and processing an external prepay (internal, reached through its type), over fakes
     /// of the server services it calls.
     /// </summary>
     public class V6OperationServiceTests
@@ -99,6 +99,25 @@ namespace Brarovo.Tests.Api
 
             Assert.Equal(refusal, e?.GetType().Name);
             Assert.Contains(reason, e.Message);
+        }
+
+        [Fact]
+        public void AnExternalPrepayIsProcessedForANewPaymentItemAndRefusedForAProcessedOne()
+        {
+            Services.Locks.GetLock<ILockable>(Arg.Any<ILockedObjectsToken>(), false, Arg.Any<System.Collections.Generic.IReadOnlyCollection<ILockable>>()).Returns(lockHolder);
+            var item = Substitute.For<IPaymentItem>();
+            ((IBaseOrder)order.CreateBuilder()).Payments.Returns(new[] { item });
+            var type = typeof(IUser).Assembly.GetType("IxteMex.Api.V6.OperationService", true);
+            var method = type.GetMethod("ProcessExternalPrepay", BindingFlags.Instance | BindingFlags.NonPublic);
+            var service = FormatterServices.GetUninitializedObject(type);
+            var arguments = new[] { Substitute.For<IUser>(), order, Substitute.For(new[] { method.GetParameters()[2].ParameterType }, new object[0]) };
+
+            // A new item passes the status check and stops at the next one: it is not external.
+            item.Status.Returns(Brarovo.Data.PaymentItemStatus.New);
+            Assert.Contains("not external", Assert.Throws<TargetInvocationException>(() => method.Invoke(service, arguments)).InnerException.Message);
+
+            item.Status.Returns(Brarovo.Data.PaymentItemStatus.Processed);
+            Assert.Contains("in status Processed", Assert.Throws<TargetInvocationException>(() => method.Invoke(service, arguments)).InnerException.Message);
         }
     }
 }

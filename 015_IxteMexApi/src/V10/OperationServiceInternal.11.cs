@@ -79,7 +79,7 @@ namespace IxteMex.Api.V10
                 {
                     throw new ArgumentException(string.Format("Order №{0} ({1}) doesn't contain payment item ({2}).", order.Number, order.Id, apiPaymentItem.Id));
                 }
-                if (paymentItem.Status != PaymentItemStatus.Initial)
+                if (paymentItem.Status != PaymentItemStatus.New)
                 {
                     throw new ConstraintViolationException(
                         string.Format("Cannot process payment item in status {0}.", paymentItem.Status));

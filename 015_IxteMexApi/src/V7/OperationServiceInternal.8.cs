@@ -73,7 +73,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 
             // Only an unpaid item that is not yet a prepay can be turned into one, so running this
             // twice on the same item fails here instead of adding a second prepay.
-            if (orderItem.Status != PaymentItemStatus.NOT_PAID)
+            if (orderItem.Status != PaymentItemStatus.New)
             {
                 throw new ConstraintViolationException("Cannot process payment item in status {0}.",
                     orderItem.Status);

@@ -52,7 +52,7 @@ namespace IxteMex.Api.V9Preview6 {
                     throw new ArgumentException(string.Format("Order №{0} ({1}) doesn't contain payment item ({2}).",
                         order.Number, order.Id, apiPaymentItem.Id));
 
-                if (item.Status != PaymentItemStatus.OK)
+                if (item.Status != PaymentItemStatus.New)
                     throw new ConstraintViolationException(string.Format("Cannot process payment item in status {0}.", item.Status));
                 // A payment item that is already a prepay cannot be processed a second time.
                 if (item.Prepay)
