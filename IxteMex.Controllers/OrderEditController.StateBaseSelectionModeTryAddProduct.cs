@@ -108,15 +108,16 @@ namespace IxteMex.Controllers
                     Order.SelectedPriceListDocumentBySchedule, Order.UseBasePriceListDocument);
                 var priceCategory = Order.Builder.GetPriceCategory();
 
+                // Only lines the added product may join are candidates, both for the plain merge
+                // and for the line that absorbs the amount under an auto-print delay.
                 var existingProductsForAdd = Order.GetAddedProducts().OfType<IOrderItemProductModel>()
-                    .Where(p => p.Dish.Id == product.Id).ToList();
+                    .Where(p => p.Dish.Id == product.Id &&
+                       Controller.CanChangeProductAmountByProductClick(p,product, amount, productSize, selectedPriceListDocument,
+                            Order.SelectedPriceListDocumentBySchedule, Order.UseBasePriceListDocument,
+                            priceCategory, barcode, mark, isChangeAmount)).ToList();
 
                 //пытаемся найти уже имеющийся товар чтобы просто увеличить его количество
-                var existingItem =
-                    existingProductsForAdd.FirstOrDefault(
-                       p=> Controller.CanChangeProductAmountByProductClick(p,product, amount, productSize, selectedPriceListDocument,
-                            Order.SelectedPriceListDocumentBySchedule, Order.UseBasePriceListDocument,
-                            priceCategory, barcode, mark, isChangeAmount));
+                var existingItem = existingProductsForAdd.FirstOrDefault();
 
                 // A skipped mark scan on a markable product always forces a new line, so an
                 // unmarked unit is never merged into a line that already carries marks.
@@ -233,6 +234,7 @@ namespace IxteMex.Controllers
                 else
                 {
                     var quantity = amount;
+                    OrderItemIdentifierCode[] newIdentifierCodes = null;
                     // For products with several marks per unit, merging needs a mark for each
                     // added unit. Marks are asked for only when none was passed, scanning was not
                     // skipped and the section does not postpone scanning.
@@ -252,12 +254,9 @@ namespace IxteMex.Controllers
                         // becomes the number of codes scanned rather than the requested amount.
                         if (gsToNoDigits != null && gsToNoDigits.Count > 0)
                         {
-                            var newIdentifierCodes = gsToNoDigits
+                            newIdentifierCodes = gsToNoDigits
                                 .Select(codeValue => new OrderItemIdentifierCode(Guid.NewGuid(), new IdentifierCode(codeValue),
                                     IdentifierCodeFlags.Edited | IdentifierCodeFlags.Scanned | IdentifierCodeFlags.MarkingCode)).ToArray();
-                            // Codes are attached before the limit and stop-list checks, so they
-                            // stay on the line even if those checks reject the add.
-                            existingItem.ProductOrderItem.AddIdentifierCodesToUnit(newIdentifierCodes);
                             quantity = newIdentifierCodes.Length;
                         }
                         else
@@ -274,6 +273,13 @@ namespace IxteMex.Controllers
                     if (!CheckStopList(GetProductDependentAmounts(existingItem, quantity)))
                     {
                         return false;
+                    }
+
+                    // Codes are attached only after the limit and stop-list checks, so a rejected
+                    // add leaves the line's marks untouched.
+                    if (newIdentifierCodes != null)
+                    {
+                        existingItem.ProductOrderItem.AddIdentifierCodesToUnit(newIdentifierCodes);
                     }
 
                     ChangeOrderItemProductAmount(existingItem, quantity);
