@@ -85,6 +85,7 @@ namespace IxteMex.Model
             var orderComboBuilder = Services.DataFactory.CreateBuilder(Services.Orders.GetNewComboBasedOnExisting(oldItem.BaseOrderCombo), null);
 
             var orderRootItemsByGroups = new Dictionary<ComboGroupIdAndName, Guid>();
+            var newChildren = new List<IOrderItemModel>();
             foreach (var child in oldItem.Children.Cast<IOrderItemCookingModel>())
             {
                 if (copySelectedOnly && !child.InMultipleSelection)
@@ -97,10 +98,21 @@ namespace IxteMex.Model
                     newChild = CreateItemCopy(iocm, iocm.Amount < 1 ? iocm.Amount : 1, token, _ => true, copySelectedOnly, OrderStatus.NEW, selectedGuestId);
                 else
                     throw new NotSupportedException();
-                // If any child copy is declined, null is returned before the combo is built or
-                // added, so no combo is created.
+                // If any child copy is declined, the children copied before it are removed again
+                // and null is returned before the combo is built or added, so no combo is created.
                 if (newChild == null)
+                {
+                    foreach (var copied in newChildren)
+                    {
+                        if (copied is IOrderItemCompoundModel copiedCompound)
+                            RemoveCompound(copiedCompound, false);
+                        else
+                            RemoveProduct((IOrderItemWithChildrenModelBase)copied, false);
+                        copied.Dispose();
+                    }
                     return null;
+                }
+                newChildren.Add(newChild);
                 // Single throws unless exactly one group in the source combo maps to this child's
                 // id.
                 orderRootItemsByGroups.Add(oldItem.BaseOrderCombo.OrderRootItemsByGroups.Single(kvp => kvp.Value == child.Id).Key, newChild.Id);
