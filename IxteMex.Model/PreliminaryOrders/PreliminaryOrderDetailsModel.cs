@@ -78,10 +78,11 @@ namespace IxteMex.Model.PreliminaryOrders
       get { return preliminaryOrder; }
     }
 
-    public DateTime CreateTime => preliminaryOrder.CreateTime;
+    public DateTime CreateTime { get; private set; }
 
     /// <summary>
-    /// A null order means deleted: the item list is emptied and Number keeps its last value.
+    /// A null order means deleted: the item list is emptied and Number and CreateTime keep their
+    /// last values.
     /// </summary>
     private void Update(IPreliminaryOrder newPreliminaryOrder)
     {
@@ -93,6 +94,7 @@ namespace IxteMex.Model.PreliminaryOrders
         return;
       }
       Number = preliminaryOrder.Number;
+      CreateTime = preliminaryOrder.CreateTime;
       // Rebuilds inside one transaction so bound views see a single refresh instead of one per
       // added row.
       using (itemsLinear.InTransaction())
