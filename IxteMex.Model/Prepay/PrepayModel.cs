@@ -26,7 +26,7 @@ namespace IxteMex.Model.Prepay
 
             var paymentItems =
                 Order.GetPaymentItems()
-                    .Where(p => p.IsExternalNonProcessedInternally() || p.Status == PaymentItemStatus.Cancelled)
+                    .Where(p => p.IsExternalNonProcessedInternally() || p.Status == PaymentItemStatus.Processed)
                     .Select(item => PrepayItemModel.Create(item));
 
             var prepayItems =
