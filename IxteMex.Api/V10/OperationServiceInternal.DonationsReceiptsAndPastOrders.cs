@@ -258,8 +258,8 @@ namespace IxteMex.Api.V10
                 if (report.IsDeleted)
                     throw new ArgumentOutOfRangeException("reportId", reportId, "Report with Id “" + reportId + "” was mark deleted.");
 
-                // Reports with no requirements are refused unless the connection is in local mode.
-                if ((report.Requirements == ReportRequirements.None) && Services.RmsConnection.ConnectionStatus != ConnectionStatus.LocalModeOn)
+                // Reports that need the server are refused unless the server is connected.
+                if ((report.Requirements == ReportRequirements.RequiresServer) && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
                     throw new ServerConnectionException("Server is not connected. Report “" + reportId + "” requires server connection.");
 
                 // This binds the report to the register before calculation. The register may be

@@ -287,9 +287,9 @@ namespace IxteMex.Api.V10Preview1
 				if (report.IsDeleted)
 					throw new ArgumentOutOfRangeException("reportId", reportId, "Report with Id “" + reportId + "” was mark deleted.");
 
-				// Only reports with no requirements are refused while the server connection is
+				// Only reports that need the server are refused while the server connection is
 				// down.
-				if (report.Requirements == ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
+				if (report.Requirements == ReportRequirements.RequiresServer && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
 					throw new ServerConnectionException("Server is not connected. Report “" + reportId + "” requires server connection.");
 
 				// The register is set before Calculate, and may be null for reports other than X

@@ -459,9 +459,9 @@ namespace IxteMex.Api.V7 {
                     throw new ArgumentOutOfRangeException("reportId", reportId, string.Concat("Report with Id “", reportId, "” not found."));
                 }
 
-                // Reports with no requirements still need a connected server here; reports with
+                // Reports that need the server need a connected server here; reports with
                 // other requirements skip this check.
-                if (report.Requirements == ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected) {
+                if (report.Requirements == ReportRequirements.RequiresServer && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected) {
                     throw new ServerConnectionException(string.Concat("Server is not connected. Report “", reportId, "” requires server connection."));
                 }
 

@@ -293,9 +293,9 @@ namespace IxteMex.Api.V7
 					throw new ArgumentOutOfRangeException(nameof(reportId), reportId, $"Report with Id “{reportId}” not found.");
 				}
 
-				// Reports marked with no requirements need a live server connection; reports with
-				// any requirement flag skip this check.
-				if (report.Requirements == ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
+				// Reports marked as needing the server need a live server connection; reports with
+				// any other requirement skip this check.
+				if (report.Requirements == ReportRequirements.RequiresServer && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
 				{
 					throw new ServerConnectionException($"Server is not connected. Report “{reportId}” requires server connection.");
 				}

@@ -404,9 +404,9 @@ namespace IxteMex.Api.V8
                 if (report.IsDeleted)
                     throw new ArgumentOutOfRangeException(nameof(reportId), reportId, $@"Report with Id “{reportId}” was mark deleted.");
 
-                // Reports with no declared requirements are refused unless the server connection
+                // Reports that need the server are refused unless the server connection
                 // is Connected.
-                if (report.Requirements == Brarovo.CashServer.Services.Data.Reports.ReportRequirements.None && Services.RmsConnection.ConnectionStatus != Brarovo.CashServer.Services.Core.ConnectionStatus.Connected)
+                if (report.Requirements == Brarovo.CashServer.Services.Data.Reports.ReportRequirements.RequiresServer && Services.RmsConnection.ConnectionStatus != Brarovo.CashServer.Services.Core.ConnectionStatus.Connected)
                     throw new ServerConnectionException(string.Concat("Server is not connected. Report “", reportId, "” requires server connection."));
 
                 report.CashRegister = cashRegister;

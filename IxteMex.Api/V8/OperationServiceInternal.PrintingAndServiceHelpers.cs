@@ -232,9 +232,9 @@ namespace IxteMex.Api.V8
                 if (report.IsDeleted)
                     throw new ArgumentOutOfRangeException(nameof(reportId), reportId, $@"Report with Id “{reportId}” was mark deleted.");
 
-                // A report whose requirements are None is treated as needing a live server
+                // A report whose requirements are RequiresServer needs a live server
                 // connection.
-                if (report.Requirements == Brarovo.CashServer.Services.Data.Reports.ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
+                if (report.Requirements == Brarovo.CashServer.Services.Data.Reports.ReportRequirements.RequiresServer && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
                     throw new ServerConnectionException($@"Server is not connected. Report “{reportId}” requires server connection.");
 
                 // The register may be null here, and the report is calculated for whatever was

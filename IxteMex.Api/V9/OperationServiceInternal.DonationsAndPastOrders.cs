@@ -223,9 +223,9 @@ namespace IxteMex.Api.V9 {
                 if (report == null) throw new ArgumentOutOfRangeException(nameof(reportId), reportId, @"Report with Id “" + reportId + @"” not found.");
                 if (report.IsDeleted) throw new ArgumentOutOfRangeException(nameof(reportId), reportId, @"Report with Id “" + reportId + @"” was mark deleted.");
                 // Reports are rejected without a connected server only when
-                // their requirements are None; reports with other requirements are not checked
+                // their requirements are RequiresServer; reports with other requirements are not checked
                 // here.
-                if (report.Requirements == ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected) {
+                if (report.Requirements == ReportRequirements.RequiresServer && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected) {
                     throw new ServerConnectionException(@"Server is not connected. Report “" + reportId + @"” requires server connection.");
                 }
 

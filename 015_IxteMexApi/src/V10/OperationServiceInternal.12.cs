@@ -240,9 +240,9 @@ namespace IxteMex.Api.V10
                     throw new ArgumentOutOfRangeException(nameof(reportId), reportId, $"Report with Id “{reportId}” was mark deleted.");
                 }
 
-                // Reports whose requirements are None are refused while the server connection is
+                // Reports whose requirements are RequiresServer are refused while the server connection is
                 // anything other than Connected.
-                if (report.Requirements == ReportRequirements.None && (Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected))
+                if (report.Requirements == ReportRequirements.RequiresServer && (Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected))
                     throw new ServerConnectionException($"Server is not connected. Report “{reportId}” requires server connection.");
 
                 // The cash register may be null for custom reports and is assigned as is before

@@ -173,9 +173,9 @@ namespace IxteMex.Api.V9
 				report = Services.Reports.GetReports(true).FirstOrDefault(r => r.Id == reportId);
 				if (report == null) throw new ArgumentOutOfRangeException(nameof(reportId), reportId, $"Report with Id “{reportId}” not found.");
 				if (report.IsDeleted) throw new ArgumentOutOfRangeException(nameof(reportId), reportId, $"Report with Id “{reportId}” was mark deleted.");
-				// Only reports whose Requirements are None need a live server connection; reports
+				// Only reports whose Requirements are RequiresServer need a live server connection; reports
 				// with any other requirement value skip this check.
-				if (report.Requirements == ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
+				if (report.Requirements == ReportRequirements.RequiresServer && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
 					throw new ServerConnectionException($"Server is not connected. Report “{reportId}” requires server connection.");
 
 				report.CashRegister = cashRegister;

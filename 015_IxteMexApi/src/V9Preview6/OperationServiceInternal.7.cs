@@ -214,9 +214,9 @@ namespace IxteMex.Api.V9Preview6
 					throw new ArgumentOutOfRangeException(nameof(reportId), reportId, "Report with Id “" + reportId + "” was mark deleted.");
 				}
 
-				// Reports whose requirements are None are refused unless the server connection is
+				// Reports whose requirements are RequiresServer are refused unless the server connection is
 				// up.
-				if (report.Requirements == ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
+				if (report.Requirements == ReportRequirements.RequiresServer && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
 				{
 					throw new ServerConnectionException("Server is not connected. Report “" + reportId + "” requires server connection.");
 				}

@@ -246,9 +246,9 @@ namespace IxteMex.Api.V9Preview7
                     throw new ArgumentOutOfRangeException(nameof(reportId), reportId, $"Report with Id “{reportId}” not found.");
                 if (report.IsDeleted)
                     throw new ArgumentOutOfRangeException(nameof(reportId), reportId, $"Report with Id “{reportId}” was mark deleted.");
-                // Only reports with no requirements are refused while the server is offline;
+                // Only reports that need the server are refused while the server is offline;
                 // reports with any other requirement flags pass this check.
-                if (report.Requirements == ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Online)
+                if (report.Requirements == ReportRequirements.RequiresServer && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Online)
                     throw new ServerConnectionException($"Server is not connected. Report “{reportId}” requires server connection.");
 
                 // The cash register has to be set before Calculate, because the report is computed
