@@ -92,9 +92,9 @@ namespace IxteMex.Api.V10.Editors.Actions
 			// rejected.
 			if (rootItems.Any(i => i.CalculateOrderItemStatus() == OrderItemStatus.Added))
 				throw new ConstraintViolationException("Combo ″{0}″ ({1}) is in ″{2}″ status. Combo`s amount can be decreased only for printed combo.", combo.Name, combo.Id, OrderItemStatus.Added);
-			// Items at PrintedServiceCheque state or beyond cannot be decreased this way.
-			if (rootItems.Any(i => i.CalculateItemState(order.Status) >= OrderProductState.PrintedNotCooking))
-				throw new ConstraintViolationException("Can`t decrease amount for combo items with status {0} or higher.", OrderProductState.PrintedNotCooking);
+			// Items at Served state or beyond cannot be decreased this way.
+			if (rootItems.Any(i => i.CalculateItemState(order.Status) >= OrderProductState.Served))
+				throw new ConstraintViolationException("Can`t decrease amount for combo items with status {0} or higher.", OrderProductState.Served);
 
 			EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(order, context.User, null, null, null);
 		}

@@ -197,9 +197,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                     combo.Name, combo.Id, OrderItemStatus.Added);
             }
 
-            if (comboItems.Any(i => (int) i.CalculateItemState(order.Status) >= (int) OrderProductState.PrintedNotCooking))
+            if (comboItems.Any(i => (int) i.CalculateItemState(order.Status) >= (int) OrderProductState.Served))
             {
-                throw new ConstraintViolationException("Can`t decrease amount for combo items with status {0} or higher.", OrderProductState.PrintedNotCooking);
+                throw new ConstraintViolationException("Can`t decrease amount for combo items with status {0} or higher.", OrderProductState.Served);
             }
             // This runs last, after all combo-specific checks have passed.
             EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(order, context.User);
