@@ -92,8 +92,8 @@ namespace IxteMex.Api.V10.Payment
 		}
 
 		/// <summary>
-		/// Pay goes to the processor's PaySilently, so the view manager and operation service are
-		/// created and disposed around the call but never passed to it.
+		/// Pay goes to the processor's interactive Pay, with the view manager and operation service
+		/// created and disposed around the call.
 		/// </summary>
 		public void Pay(decimal sum, IBaseOrderEntity order, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, ICashRegister cashRegister,
 			Action<string> changeProgressBarMessage, IExternalPaymentItem paymentItem, ExtensionPoints extensionPoint, ILockedObjectsToken token)
@@ -105,8 +105,8 @@ namespace IxteMex.Api.V10.Payment
 			{
 				var projector = new Projector();
 				WrapExpectedExceptions(() =>
-					paymentProcessor.PaySilently(sum, projector.CreateFrom(order), projector.CreateFrom(paymentItem, order), transactionId,
-						projector.CreateFrom(pointOfSale), projector.CreateFrom(cashier), printer, paymentContext));
+					paymentProcessor.Pay(sum, projector.CreateFrom(order), projector.CreateFrom(paymentItem, order), transactionId,
+						projector.CreateFrom(pointOfSale), projector.CreateFrom(cashier), operationService, printer, viewManager, paymentContext));
 			}
 		}
 

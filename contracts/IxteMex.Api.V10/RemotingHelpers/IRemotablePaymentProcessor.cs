@@ -7,7 +7,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.RemotingHelpers
 {
-    public interface IRemotablePaymentProcessor
+    public partial interface IRemotablePaymentProcessor
     {
         string PaymentSystemKey { get; }
         string PaymentSystemName { get; }
