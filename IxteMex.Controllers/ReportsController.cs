@@ -128,8 +128,8 @@ namespace IxteMex.Controllers
             // External reports skip the server and shift checks and are always calculated.
             if (!report.IsExternalReport)
             {
-                // A report with no requirements still needs the server; when it is unreachable, an
-                // "unaccessible" page is shown instead of calculating.
+                // A report that needs the server is not calculated while the server is unreachable:
+                // an "unaccessible" page is shown instead.
                 if (
                     report.Requirements == ReportRequirements.RequiresServer &&
                     !ModelFactory.EnvironmentInfo.IsServerAvailable)

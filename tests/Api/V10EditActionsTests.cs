@@ -52,6 +52,8 @@ namespace Brarovo.Tests.Api
         [InlineData("V10", true, true)]
         [InlineData("V10Preview1", false, false)]
         [InlineData("V10Preview1", true, true)]
+        [InlineData("V10Preview2", false, false)]
+        [InlineData("V10Preview2", true, true)]
         public void APrintedCombosAmountCanBeDecreasedUntilItIsServed(string version, bool served, bool refused)
         {
             var action = Activator.CreateInstance(typeof(IUser).Assembly.GetType("IxteMex.Api." + version + ".Editors.Actions.DecreasePrintedComboAmount", true), true);

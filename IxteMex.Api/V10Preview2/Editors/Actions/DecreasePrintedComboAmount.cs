@@ -114,10 +114,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             // printed combos only.
             if (orderComboRootItems.Any(i => i.CalculateOrderItemStatus() == OrdersC.OrderItemStatus.Added))
                 throw new ConstraintViolationException("Combo ″{0}″ ({1}) is in ″{2}″ status. Combo`s amount can be decreased only for printed combo.", combo.Name, combo.Id, OrdersC.OrderItemStatus.Added);
-            // Once any root item is Ready or further along, its amount can no longer be lowered
+            // Once any root item is Served or further along, its amount can no longer be lowered
             // here.
-            if (orderComboRootItems.Any(i => i.CalculateItemState(order.Status) >= OrderProductState.READY))
-                throw new ConstraintViolationException("Can`t decrease amount for combo items with status {0} or higher.", OrderProductState.READY);
+            if (orderComboRootItems.Any(i => i.CalculateItemState(order.Status) >= OrderProductState.Served))
+                throw new ConstraintViolationException("Can`t decrease amount for combo items with status {0} or higher.", OrderProductState.Served);
             EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(order, context.User, null, null, null);
         }
 
