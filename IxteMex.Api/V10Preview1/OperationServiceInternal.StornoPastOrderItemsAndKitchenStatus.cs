@@ -381,9 +381,9 @@ namespace IxteMex.Api.V10Preview1 {
 
                 var s = newStatus.FromApi();
                 // A request to mark the order Cooked is dropped without error when the manual
-                // status is already Cooked, Cooking, Packed or Issued. This keeps an order that is
+                // status is already Cooked, Packed or Issued. This keeps an order that is
                 // further along from being moved back to Cooked.
-                if (s == OrderProcessingStatus.Ready && order.ManualStatus is OrderProcessingStatus.Ready or OrderProcessingStatus.Cooking or OrderProcessingStatus.Packed or OrderProcessingStatus.Served) {
+                if (s == OrderProcessingStatus.Ready && order.ManualStatus is OrderProcessingStatus.Ready or OrderProcessingStatus.Packed or OrderProcessingStatus.Served) {
                     return;
                 }
 

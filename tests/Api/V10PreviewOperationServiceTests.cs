@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using Brarovo.CashServer.Services;
@@ -52,6 +53,26 @@ namespace Brarovo.Tests.Api
 
             item.Status.Returns(Brarovo.Data.PaymentItemStatus.Processed);
             Assert.Contains("in status Processed", Assert.Throws<TargetInvocationException>(() => method.Invoke(service, arguments)).InnerException.Message);
+        }
+
+        [Theory]
+        [InlineData(Brarovo.CashServer.Services.Data.Kitchen.OrderProcessingStatus.Cooking, true)]
+        [InlineData(Brarovo.CashServer.Services.Data.Kitchen.OrderProcessingStatus.Ready, false)]
+        [InlineData(Brarovo.CashServer.Services.Data.Kitchen.OrderProcessingStatus.Packed, false)]
+        public void V10Preview1MarksAKitchenOrderCookedOnlyWhenItIsNotAlreadyCookedOrFurther(
+            Brarovo.CashServer.Services.Data.Kitchen.OrderProcessingStatus manualStatus, bool isSet)
+        {
+            var order = Substitute.For<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>();
+            order.Id.Returns(Guid.NewGuid());
+            order.ManualStatus.Returns(manualStatus);
+            var method = typeof(IUser).Assembly.GetType("IxteMex.Api.V10Preview1.OperationServiceInternal", true)
+                .GetMethods(BindingFlags.Static | BindingFlags.NonPublic)
+                .Single(m => m.Name == "SetKitchenOrderProcessingStatus" && m.GetParameters()[0].ParameterType == typeof(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder));
+            var cooked = Enum.Parse(Nullable.GetUnderlyingType(method.GetParameters()[1].ParameterType), "Cooked");
+
+            method.Invoke(null, new[] { order, cooked });
+
+            ServiceFactory.Instance.Kitchen.Received(isSet ? 1 : 0).SetOrderProcessingStatus(order.Id, Brarovo.CashServer.Services.Data.Kitchen.OrderProcessingStatus.Ready, null);
         }
     }
 }

@@ -102,7 +102,7 @@ namespace IxteMex.Api.V10Preview2
 			if (getProductSizeHandler == null)
 				return Maybe<ProductSize>.Empty;
 
-			var size = OperationServiceProvider.MenuService.ProductSizes.FirstOrDefault(s => s.Scale == scale);
+			var size = getProductSizeHandler(scale);
 			// Once a handler is registered, a missing size is reported as Return(null), not Empty;
 			// Empty only means no handler.
 			return size != null ? Maybe<ProductSize>.Return(size.ConvertToInternalApi()) : Maybe<ProductSize>.Return(null);
