@@ -384,7 +384,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Gets user roles list.
         ///<param name="user">
-        ///User to get roles or null to get current user roles
+        ///User to get roles; null throws ArgumentNullException
         ///</param>
         ///<returns>
         ///User roles list

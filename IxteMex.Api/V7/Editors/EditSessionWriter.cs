@@ -331,9 +331,9 @@ namespace IxteMex.Api.V7.Editors
 				return;
 			}
 
-			// Bill and closed orders and delivery orders do not occupy a table for this rule.
+			// Closed and deleted orders and delivery orders do not occupy a table for this rule.
 			var allOrders = Services.Orders.GetAllNotDeletedOrders()
-				.Where(order => order.Status.NotIn(OrderStatus.BILL, OrderStatus.CLOSED) &&
+				.Where(order => order.Status.NotIn(OrderStatus.CLOSED, OrderStatus.DELETED) &&
 					!(order is IDeliveryOrder) &&
 					(order.ReserveId == Guid.Empty || order.Waiter != null))
 				.ToList();

@@ -65,7 +65,7 @@ namespace IxteMex.Api.V9.Editors
             {
                 return;
             }
-            // Orders that have reached Bill, deleted orders and delivery orders do not count as
+            // Closed orders, deleted orders and delivery orders do not count as
             // occupying a table.
             var rawOrders = ServiceFactory.Instance.Orders.GetAllNotDeletedOrders()
                                           .Where(order => order.Status.NotIn(OrderStatus.CLOSED, OrderStatus.DELETED)
