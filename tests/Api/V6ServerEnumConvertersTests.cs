@@ -8,7 +8,8 @@ namespace Brarovo.Tests.Api
 {
     /// <summary>
     /// V6's delivery status converter (internal, reached through its type): a server status goes to
-    /// the API under V6's spelling and back unchanged.
+    /// the API under V6's spelling and back unchanged. A cash register status field goes to V6's of
+    /// the same name.
     /// </summary>
     public class V6ServerEnumConvertersTests
     {
@@ -33,5 +34,11 @@ namespace Brarovo.Tests.Api
             var error = Assert.Throws<TargetInvocationException>(() => Call("ToApiProcessingStatus", ProductProcessingStatus.Idle, "KitchenOrderItemExtensions"));
             Assert.IsType<ArgumentOutOfRangeException>(error.InnerException);
         }
+
+        [Theory]
+        [InlineData(Brarovo.Data.CashRegisterStatusField.SessionStatus)]
+        [InlineData(Brarovo.Data.CashRegisterStatusField.OfdChequeSum)]
+        public void CashRegisterStatusFieldGoesToV6sFieldOfTheSameName(Brarovo.Data.CashRegisterStatusField field) =>
+            Assert.Equal(field.ToString(), Call("ConvertToApi", field, "CashRegisterStatusFieldExtensions").ToString());
     }
 }

@@ -21,28 +21,28 @@ namespace IxteMex.Api.V6.Extensions
         }
 
         /// <summary>
-        /// Several host fields map to the same API value, so this conversion cannot be reversed.
+        /// Each host field maps to the API value of the same name.
         /// </summary>
         private static readonly Dictionary<Brarovo.Data.CashRegisterStatusField, CashRegisterStatusField> CashRegisterStatusFieldToApiCashRegisterStatusField = new Dictionary<Brarovo.Data.CashRegisterStatusField, CashRegisterStatusField>
         {
             { Brarovo.Data.CashRegisterStatusField.ErrorCode,                    CashRegisterStatusField.ErrorCode },
             { Brarovo.Data.CashRegisterStatusField.RegisterDateTime,             CashRegisterStatusField.RegisterDateTime },
             { Brarovo.Data.CashRegisterStatusField.IsOfdConnected,               CashRegisterStatusField.IsOfdConnected },
-            { Brarovo.Data.CashRegisterStatusField.SessionStatus,                CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.RestaurantMode,               CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.OfflineMode,                  CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.FiscalStorage,                CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.ExtendedStatus,               CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.OfdResponseCode,              CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.FnResponseCode,               CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.OfdBufferedDocuments,         CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.OfdDocumentNumber,            CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.OfdUrl,                       CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.OfdOrgName,                   CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.OfdSalesAddress,              CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.OfdKkmRegistrationNumber,     CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.OfdChequeDateTime,            CashRegisterStatusField.RegisterDateTime },
-            { Brarovo.Data.CashRegisterStatusField.OfdChequeSum,                 CashRegisterStatusField.RegisterDateTime },
+            { Brarovo.Data.CashRegisterStatusField.SessionStatus,                CashRegisterStatusField.SessionStatus },
+            { Brarovo.Data.CashRegisterStatusField.RestaurantMode,               CashRegisterStatusField.RestaurantMode },
+            { Brarovo.Data.CashRegisterStatusField.OfflineMode,                  CashRegisterStatusField.OfflineMode },
+            { Brarovo.Data.CashRegisterStatusField.FiscalStorage,                CashRegisterStatusField.FiscalStorage },
+            { Brarovo.Data.CashRegisterStatusField.ExtendedStatus,               CashRegisterStatusField.ExtendedStatus },
+            { Brarovo.Data.CashRegisterStatusField.OfdResponseCode,              CashRegisterStatusField.OfdResponseCode },
+            { Brarovo.Data.CashRegisterStatusField.FnResponseCode,               CashRegisterStatusField.FnResponseCode },
+            { Brarovo.Data.CashRegisterStatusField.OfdBufferedDocuments,         CashRegisterStatusField.OfdBufferedDocuments },
+            { Brarovo.Data.CashRegisterStatusField.OfdDocumentNumber,            CashRegisterStatusField.OfdDocumentNumber },
+            { Brarovo.Data.CashRegisterStatusField.OfdUrl,                       CashRegisterStatusField.OfdUrl },
+            { Brarovo.Data.CashRegisterStatusField.OfdOrgName,                   CashRegisterStatusField.OfdOrgName },
+            { Brarovo.Data.CashRegisterStatusField.OfdSalesAddress,              CashRegisterStatusField.OfdSalesAddress },
+            { Brarovo.Data.CashRegisterStatusField.OfdKkmRegistrationNumber,     CashRegisterStatusField.OfdKkmRegistrationNumber },
+            { Brarovo.Data.CashRegisterStatusField.OfdChequeDateTime,            CashRegisterStatusField.OfdChequeDateTime },
+            { Brarovo.Data.CashRegisterStatusField.OfdChequeSum,                 CashRegisterStatusField.OfdChequeSum },
         };
     }
 }

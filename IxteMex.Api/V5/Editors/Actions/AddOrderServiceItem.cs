@@ -103,8 +103,8 @@ namespace IxteMex.Api.V5.Editors.Actions
                 throw new ConstraintViolationException("Product “{0}” ({1}) isn't time pay service. Use {2} method to add regular products.", service.Name, service.Id, nameof(AddOrderProductItem));
             if (service.Id == PredefinedGuids.PRODUCT_ROUNDING_DOWN_GUID.Id || service.Id == PredefinedGuids.PRODUCT_ROUNDING_PRICE_PER_UNIT_GUID.Id)
                 throw new ConstraintViolationException("Cannot add product “{0}” ({1}): it's used only internally.", service.Name, service.Id);
-            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.TableService || order.IsFastFoodOrder())
-                throw new ConstraintViolationException("Time pay services can be used only in “{0}” configuration.", CashServerRoutine.FastFood);
+            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.FastFood || order.IsFastFoodOrder())
+                throw new ConstraintViolationException("Time pay services can be used only in “{0}” configuration.", CashServerRoutine.TableService);
             if (order is IDeliveryOrderBuilder)
                 throw new ConstraintViolationException("Time pay services cannot be used within delivery orders.");
 

@@ -173,9 +173,9 @@ namespace IxteMex.Api.V9.Editors.Actions
                 throw new ConstraintViolationException("Cannot add product “{0}” ({1}): it's used only internally.",
                     service.Name, service.Id);
 
-            // Time pay services are refused in table service mode; every other routine passes this
+            // Time pay services are refused in fast food mode; every other routine passes this
             // check.
-            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.TableService)
+            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.FastFood)
                 throw new ConstraintViolationException(
                     "Product “{0}” ({1}) is time pay service and can be used only in “{2}” terminals group service mode.",
                     service.Name, service.Id, CashServerRoutine.TerminalsGroupServer);

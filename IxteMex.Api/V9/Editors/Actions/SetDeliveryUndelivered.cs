@@ -11,7 +11,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // Only the status is reset. Other delivery fields, such as a close time, are left
             // unchanged.
-            order.Delivery.Status = Brarovo.CashServer.Services.Data.DeliveryStatus.New;
+            order.Delivery.Status = Brarovo.CashServer.Services.Data.DeliveryStatus.OnWay;
             return;
         }
         
