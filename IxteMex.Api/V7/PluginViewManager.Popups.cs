@@ -351,8 +351,8 @@ namespace IxteMex.Api.V7
 				throw new ArgumentNullException(nameof(message));
 
 			CheckNotDisposed();
-			// For a UI-bound manager the callback is non-null. For a background one it was
-			// supplied by construction, so the call reaches the progress bar.
+			// For a UI-bound manager the callback is non-null. A background one has none (its null
+			// callback is what marks it background), so the message is then dropped.
 			changeProgressBarMessage?.Invoke(message);
 		}
 #endif

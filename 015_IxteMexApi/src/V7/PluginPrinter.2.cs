@@ -25,7 +25,7 @@ namespace IxteMex.Api.V7
         }
 
         /// <summary>
-        /// Печатает <see cref="ReceiptSlip.Doc"/>, дополняя чек данными <see cref="ReceiptSlip.PrintSlipType"/>.
+        /// Печатает <see cref="ReceiptSlip.Doc"/>.
         /// </summary>
         public void Print(ReceiptSlip slip)
         {

@@ -68,12 +68,12 @@ namespace IxteMex.Api.V4.Editors.Actions
 			set;
 		}
 		/// <summary>
-		/// The item is created with the ApiExt source; only simple discount items can take an
+		/// The item is created with the User source; only simple discount items can take an
 		/// explicit sum, so any other kind is rejected before the order is touched.
 		/// </summary>
 		private static void Apply(decimal sum, IBaseDiscountType discountType, IBaseOrderBuilder order, SessionContext context)
 		{
-			var discountItem = discountType.CreateDiscountItem(DiscountSource.Auto, context.AuthData);
+			var discountItem = discountType.CreateDiscountItem(DiscountSource.User, context.AuthData);
 			var simpleDiscountItem = discountItem as ISimpleDiscountItem;
 			if (simpleDiscountItem == null)
 			{

@@ -102,7 +102,7 @@ namespace IxteMex.Api.V4.Editors.Actions
             // on the order the service returns them in.
             ICustomer customerToseAssign = owners.FirstOrDefault(c => !c.IsDeleted && !c.InBlackList);
             // A null customer id creates the item without an owner.
-            var discountItem = discountCard.CreateDiscountItem(DiscountSource.Auto, context.AuthData, customerToseAssign?.Id);
+            var discountItem = discountCard.CreateDiscountItem(DiscountSource.User, context.AuthData, customerToseAssign?.Id);
 		    if (!(discountItem is ISimpleDiscountItem simpleDiscountItem))
 		    {
 		        throw new V4::Exceptions.EntityUsingException(discountCard.Id, "discountCard.Type (Id = {0}, Name = {1}) cannot be created.",

@@ -67,7 +67,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			IBaseOrderBuilder order,
 			SessionContext context)
 		{
-			IDiscountItem discountItem = discountType.CreateDiscountItem(DiscountSource.Auto, context.AuthData);
+			IDiscountItem discountItem = discountType.CreateDiscountItem(DiscountSource.User, context.AuthData);
 			if (!(discountItem is ISimpleDiscountItem simpleDiscountItem))
 				throw new EntityUsingException(discountType.Id, "discountType (Id = {0}, Name = {1}) cannot be created.",
 				                               discountType.Id, discountType.Name);

@@ -83,7 +83,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		{
 			// Only simple discount items can take an explicit sum, so any other kind of created
 			// item is rejected.
-			var discountItem = discountType.CreateDiscountItem(DiscountSource.Auto, context.AuthData);
+			var discountItem = discountType.CreateDiscountItem(DiscountSource.User, context.AuthData);
 			var simpleDiscountItem = discountItem as ISimpleDiscountItem;
 			if (simpleDiscountItem == null)
 				throw new EntityUsingException(discountType.Id, "discountType (Id = {0}, Name = {1}) cannot be created.", discountType.Id, discountType.Name);
